@@ -1,0 +1,10 @@
+namespace Network
+{
+    [JsonSerializable()]
+    public class CNickNameData
+    {
+        public int		id;
+        public string	nickname;
+        public string	created_at;
+    }
+}

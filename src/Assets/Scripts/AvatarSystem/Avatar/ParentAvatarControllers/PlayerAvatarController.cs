@@ -1,0 +1,5 @@
+using PlayerAvatar;
+
+public class PlayerAvatarController : AvatarController
+{
+}

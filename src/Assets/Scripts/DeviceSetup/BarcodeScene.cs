@@ -1,0 +1,4 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public class BarcodeScene : MonoBehaviour {}

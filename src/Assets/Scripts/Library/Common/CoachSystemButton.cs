@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class CoachSystemButton : MonoBehaviour
+{
+	public PlayerListItem m_PlayerListItemObject;
+	
+	private void OnClickCoachSystemButton()
+	{
+		m_PlayerListItemObject.OnClickCoachSystemButton();
+	}
+}

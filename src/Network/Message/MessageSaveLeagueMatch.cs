@@ -1,0 +1,168 @@
+using System.Collections;
+using System.Collections.Generic;
+using Network;
+
+namespace Network
+{
+	/// <summary>
+	/// リーグマッチ結果送信.
+	/// </summary>
+	public class MessageSaveLeagueMatch : Message
+	{
+		//==============================
+		// public
+		//==============================
+		/// <summary>
+		/// パラメータ構造体.
+		/// </summary>
+		[JsonSerializable]
+		public struct SendParameter
+		{
+			public string transaction_id;
+			public OpponentType opponent_type;
+			public int opponent_id;
+			public int user_score;
+			public int opponent_score;
+			public long? user_scorer_footballer_id;
+			public string user_scorer_footballer_name;
+			public long? opponent_scorer_footballer_id;
+			public string opponent_scorer_footballer_name;
+			public OwnedFootballerExperienceData[] experiences;
+			public int tactical_training_id_1st;
+			public int tactical_training_id_2nd;
+		}
+
+		public SendParameter Parameter
+		{
+			get;
+			private set;
+		}
+
+		public bool IsInvalidTransaction
+		{
+			get;
+			private set;
+		}
+
+		public LeagueMatchState State
+		{
+			get;
+			private set;
+		}
+		
+		public LeagueMatchHistory History
+		{
+			get;
+			private set;
+		}
+		
+		public Network.UserData UserData
+		{
+			get;
+			private set;
+		}
+
+		public Dictionary<long, OwnedFootballerData> OwnedFootballers
+		{
+			get;
+			private set;
+		}
+
+		/// <summary>
+		/// コンストラクタ.
+		/// </summary>
+		/// <param name="parameter">試合結果パラメータ</param>
+		/// <param name="callback">コールバック</param>
+		public MessageSaveLeagueMatch(Callback callback, SendParameter parameter) 
+			: base(Network.Command.SaveLeagueMatch, callback, null)
+		{
+			Parameter = parameter;
+		}
+
+		//==============================
+		// Message
+		//==============================
+		protected override bool SendContent(ref string url, ref IDictionary data)
+		{
+			url = this.GetUrlWithStandardParam(Command);
+
+			data = JsonHelper.ToJson(Parameter);
+
+			return true;
+		}
+
+		protected override bool CallbackNetworkContent(bool success, IDictionary data, StatusCode statusCode)
+		{
+			// トランザクション済み
+			if (statusCode == StatusCode.TRANSACTION_ALREADY_COMMITTED)
+			{
+				success = true;
+				IsSuccess = success;
+			}
+			
+			IsInvalidTransaction = (statusCode == StatusCode.TRANSACTION_NOT_FOUND);
+
+			if(success == false)
+			{
+				return false;
+			}
+
+			// リーグマッチステータス.
+			LeagueMatchState state;
+			if(JsonHelper.FromJson<LeagueMatchState>(data, out state, "league_match_stats") == false)
+			{
+				return false;
+			}
+			
+			State = state;
+			
+			// リーグマッチ履歴.
+			LeagueMatchHistory history;
+			if(JsonHelper.FromJson<LeagueMatchHistory>(data, out history, "league_match_history") == false)
+			{
+				return false;
+			}
+			
+			History = history;
+
+			// お財布データ
+			Network.UserData userData;
+			if(MessageGetUser.GetUserData(data, out userData) == false)
+			{
+				return false;
+			}
+			
+			UserData = userData;
+
+			// 保有ＦＰデータ
+			Dictionary<long, OwnedFootballerData> model_footballers;
+			if(MessageGetUserTeam.GetOwnedFootballerData(data, out model_footballers) == false)
+			{
+				return false;
+			}
+			
+			OwnedFootballers = model_footballers;
+
+			// ボーナスカウント
+			int bonus_supporter_count;
+			if(Message.GetData(data, "bonus_supporter_count", out bonus_supporter_count) == false)
+			{
+				return false;
+			}
+			GameResultScreen.formationPrize.supporters = bonus_supporter_count;
+			int bonus_money;
+			if(Message.GetData(data, "bonus_game_point", out bonus_money) == false)
+			{
+				return false;
+			}
+			GameResultScreen.formationPrize.money = bonus_money;
+			int bonus_exp;
+			if(Message.GetData(data, "bonus_experience", out bonus_exp) == false)
+			{
+				return false;
+			}
+			GameResultScreen.formationPrize.exp = bonus_exp;
+			return true;
+		}
+	}
+}

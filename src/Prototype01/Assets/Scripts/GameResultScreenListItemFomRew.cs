@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class GameResultScreenListItemFomRew : UIListItem
+{
+	public Label viewItemName;
+
+	public Renderer viewItemRenderer;
+
+	public Label viewFormationName;
+}
