@@ -1,0 +1,457 @@
+// Stand-in for the Unity engine: the player loop. Keeps the live objects, runs the life cycle by reflection
+// (Awake, OnEnable, Start, Update, LateUpdate, OnDisable, OnDestroy), coroutines, Invoke, end-of-frame destruction,
+// scene loading (a scene is its root script: the MonoBehaviour named NAME or NAME + "Scene"), Instantiate and the
+// blank placeholders that stand in for the scenes' and prefabs' serialized references.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+
+namespace UnityEngine
+{
+	/// <summary>What the Player and the tests call to run the engine.</summary>
+	public static class FrameRunner
+	{
+		public const float FrameTime = 1f / 30f;
+		/// <summary>Resets the engine: no objects, time 0, PlayerPrefs and persistent data under the given folder.</summary>
+		public static void Setup(string persistentDataPath)
+		{
+			Engine.Reset();
+			Application.persistentDataPath = persistentDataPath;
+			System.IO.Directory.CreateDirectory(persistentDataPath);
+			PlayerPrefs.Reload();
+		}
+		public static void Step() { Engine.Frame(); }
+		public static void RunFrames(int n) { for (int i = 0; i < n; i++) Engine.Frame(); }
+		public static IEnumerable<GameObject> AllObjects { get { return Engine.LiveObjects(); } }
+		public static int FrameCount { get { return Time.frameCount; } }
+	}
+
+	public static class Engine
+	{
+		const BindingFlags All = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
+		static readonly List<GameObject> s_objects = new List<GameObject>();
+		static readonly List<(Object obj, float time)> s_toDestroy = new List<(Object, float)>();
+		static string s_pendingScene; static bool s_pendingAdditive; static AsyncOperation s_pendingOp;
+		internal static readonly List<Func<bool>> s_pendingIO = new List<Func<bool>>();
+		internal static string s_loadedLevel = "";
+
+		internal static void Reset()
+		{
+			s_objects.Clear(); s_toDestroy.Clear(); s_pendingScene = null; s_pendingOp = null; s_pendingIO.Clear();
+			Time.Reset(); s_loadedLevel = ""; Resources.Reset();
+		}
+		internal static void Register(GameObject go) { s_objects.Add(go); }
+		internal static IEnumerable<GameObject> LiveObjects() { return s_objects.Where(o => !o.m_destroyed).ToList(); }
+
+		// ---- the frame ----
+		internal static void Frame()
+		{
+			WaitForIO();
+			Time.Advance(FrameRunner.FrameTime);
+			foreach (MonoBehaviour b in Behaviours()) if (!b.m_started && b.isActiveAndEnabled) { b.m_started = true; Call(b, "Start"); }
+			foreach (MonoBehaviour b in Behaviours()) if (b.m_started && b.isActiveAndEnabled) Call(b, "Update");
+			foreach (MonoBehaviour b in Behaviours()) RunInvokes(b);
+			foreach (MonoBehaviour b in Behaviours()) StepRoutines(b, false);
+			foreach (MonoBehaviour b in Behaviours()) if (b.m_started && b.isActiveAndEnabled) Call(b, "LateUpdate");
+			foreach (MonoBehaviour b in Behaviours()) StepRoutines(b, true);
+			ProcessDestroy();
+			if (s_pendingScene != null) LoadPendingScene();
+		}
+
+		static List<MonoBehaviour> Behaviours()
+		{
+			return s_objects.Where(o => !o.m_destroyed && o.activeInHierarchy)
+				.SelectMany(o => o.m_components.OfType<MonoBehaviour>()).Where(b => !b.m_destroyed).ToList();
+		}
+
+		static void WaitForIO()
+		{
+			// What is in flight on the network or the disk is let finish between two frames (2 s at most).
+			var until = DateTime.UtcNow.AddSeconds(2);
+			lock (s_pendingIO)
+			{
+				while (s_pendingIO.Count > 0 && DateTime.UtcNow < until)
+				{
+					s_pendingIO.RemoveAll(done => done());
+					if (s_pendingIO.Count > 0) System.Threading.Thread.Sleep(1);
+				}
+				s_pendingIO.Clear();
+			}
+		}
+
+		// ---- life cycle ----
+		internal static Component AddComponent(GameObject go, Type type, bool runLifeCycle)
+		{
+			foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
+				foreach (Type t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
+					if (t != null && go.GetComponent(t) == null) AddComponent(go, t, runLifeCycle);
+			if (type == typeof(Transform)) return go.transform;
+			var c = (Component)Activator.CreateInstance(type, true);
+			c.m_gameObject = go;
+			go.m_components.Add(c);
+			SerializedDefaults(c);
+			if (runLifeCycle && go.activeInHierarchy) Wake(c);
+			return c;
+		}
+
+		internal static void Wake(Component c)
+		{
+			if (c.m_destroyed) return;
+			if (!c.m_awoken) { c.m_awoken = true; if (c is MonoBehaviour) Call(c, "Awake"); }
+			if (c is Behaviour b && b.enabled && !c.m_enabledCalled && !c.m_destroyed && c.m_gameObject.activeInHierarchy)
+			{
+				c.m_enabledCalled = true;
+				if (c is MonoBehaviour) Call(c, "OnEnable");
+			}
+		}
+		static void Sleep(Component c)
+		{
+			if (!c.m_enabledCalled) return;
+			c.m_enabledCalled = false;
+			if (c is MonoBehaviour mb) { Call(c, "OnDisable"); mb.m_routines.Clear(); }
+		}
+
+		internal static void ActivationChanged(GameObject go, bool wasActive)
+		{
+			bool now = go.activeInHierarchy;
+			if (now == wasActive) return;
+			foreach (Transform t in go.transform.SelfAndDescendants().ToList())
+			{
+				if (now && !t.m_gameObject.activeInHierarchy) continue;
+				foreach (Component c in t.m_gameObject.m_components.ToList())
+					if (now) Wake(c); else Sleep(c);
+			}
+		}
+		internal static void EnabledChanged(Behaviour b)
+		{
+			if (b.m_gameObject == null || !b.m_gameObject.activeInHierarchy) return;
+			if (b.enabled) Wake(b); else Sleep(b);
+		}
+
+		static readonly ConditionalWeakTable<Type, Dictionary<string, MethodInfo>> s_methods = new ConditionalWeakTable<Type, Dictionary<string, MethodInfo>>();
+		static MethodInfo Method(Type type, string name, int argc)
+		{
+			var cache = s_methods.GetOrCreateValue(type);
+			string key = name + "/" + argc;
+			lock (cache)
+			{
+				if (cache.TryGetValue(key, out MethodInfo m)) return m;
+				for (Type t = type; t != null && m == null; t = t.BaseType)
+					m = t.GetMethods(All | BindingFlags.DeclaredOnly).FirstOrDefault(x => x.Name == name && !x.IsGenericMethodDefinition && x.GetParameters().Length == argc)
+						?? (argc == 0 ? null : t.GetMethods(All | BindingFlags.DeclaredOnly).FirstOrDefault(x => x.Name == name && x.GetParameters().Length == 0));
+				cache[key] = m;
+				return m;
+			}
+		}
+		static void Call(Component c, string name) { CallByName(c, name, null); }
+
+		/// <summary>Calls the method of that name (with the value if it takes one); the result is returned.</summary>
+		internal static object CallByName(object target, string name, object value)
+		{
+			MethodInfo m = Method(target.GetType(), name, value == null ? 0 : 1) ?? Method(target.GetType(), name, 1);
+			if (m == null) return null;
+			object[] args = m.GetParameters().Length == 0 ? null : new[] { value };
+			try { return m.Invoke(target, args); }
+			catch (TargetInvocationException e) { ReportException(e.InnerException); return null; }
+		}
+		internal static bool InvokeByName(object target, string name, object value, bool startRoutine)
+		{
+			MethodInfo m = Method(target.GetType(), name, value == null ? 0 : 1) ?? Method(target.GetType(), name, 1);
+			if (m == null) return false;
+			object r = CallByName(target, name, value);
+			if (startRoutine && r is IEnumerator e && target is MonoBehaviour mb) StartRoutine(mb, e, name);
+			return true;
+		}
+
+		/// <summary>An exception in a script is logged and the frame goes on, as in Unity.</summary>
+		public static Action<Exception> OnException = e => Console.Error.WriteLine("[Unity] exception: " + e);
+		internal static void ReportException(Exception e) { OnException?.Invoke(e); }
+
+		// ---- Invoke ----
+		internal class Invocation
+		{
+			public readonly string Method; public float At; public readonly float Rate;
+			public Invocation(string m, float at, float rate) { Method = m; At = at; Rate = rate; }
+		}
+		static void RunInvokes(MonoBehaviour b)
+		{
+			foreach (Invocation i in b.m_invokes.ToList())
+			{
+				if (Time.time < i.At || b.m_destroyed || !b.m_invokes.Contains(i)) continue;
+				if (i.Rate < 0f) b.m_invokes.Remove(i); else i.At += Math.Max(i.Rate, FrameRunner.FrameTime);
+				CallByName(b, i.Method, null);
+			}
+		}
+
+		// ---- coroutines ----
+		internal class Routine
+		{
+			public readonly Stack<IEnumerator> Stack = new Stack<IEnumerator>();
+			public IEnumerator Root; public string MethodName; public Coroutine Handle;
+			public object Waiting; public bool Done;
+		}
+		internal static Coroutine StartRoutine(MonoBehaviour b, IEnumerator e, string methodName = null)
+		{
+			var r = new Routine { Root = e, MethodName = methodName, Handle = new Coroutine() };
+			r.Handle.m_routine = r;
+			r.Stack.Push(e);
+			if (!b.isActiveAndEnabled && !(b.m_gameObject != null && b.m_gameObject.activeInHierarchy))
+			{
+				Debug.LogError("Coroutine couldn't be started because the the game object '" + b.name + "' is inactive!");
+				r.Done = true;
+				return r.Handle;
+			}
+			b.m_routines.Add(r);
+			Advance(b, r);
+			return r.Handle;
+		}
+		internal static void StopRoutines(MonoBehaviour b, Func<Routine, bool> which)
+		{
+			foreach (Routine r in b.m_routines.Where(which).ToList()) { r.Done = true; b.m_routines.Remove(r); }
+		}
+		static bool Ready(object w, bool endOfFrame)
+		{
+			switch (w)
+			{
+				case null: return !endOfFrame;
+				case WaitForEndOfFrame _: return endOfFrame;
+				case WaitForSeconds s: return !endOfFrame && Time.time >= s.m_until;
+				case Coroutine c: return c.m_routine == null || c.m_routine.Done;
+				case CustomYieldInstruction y: return !y.keepWaiting;
+				case AsyncOperation op: return op.isDone;
+				case WWW www: return www.isDone;
+				default: return !endOfFrame;
+			}
+		}
+		static void StepRoutines(MonoBehaviour b, bool endOfFrame)
+		{
+			foreach (Routine r in b.m_routines.ToList())
+			{
+				if (r.Done || b.m_destroyed || !b.m_routines.Contains(r)) continue;
+				if (!Ready(r.Waiting, endOfFrame)) continue;
+				Advance(b, r);
+			}
+		}
+		static void Advance(MonoBehaviour b, Routine r)
+		{
+			while (r.Stack.Count > 0)
+			{
+				IEnumerator top = r.Stack.Peek();
+				bool more;
+				try { more = top.MoveNext(); }
+				catch (Exception e) { ReportException(e); more = false; r.Stack.Clear(); break; }
+				if (r.Done) return;
+				if (!more) { r.Stack.Pop(); r.Waiting = null; continue; }
+				object y = top.Current;
+				if (y is WaitForSeconds s) s.m_until = Time.time + s.m_seconds;
+				if (y is IEnumerator nested) { r.Stack.Push(nested); continue; }
+				r.Waiting = y;
+				if (y is Coroutine c && (c.m_routine == null || c.m_routine.Done)) continue;
+				return;
+			}
+			r.Done = true;
+			b.m_routines.Remove(r);
+		}
+
+		// ---- destruction ----
+		internal static void ScheduleDestroy(Object obj, float t) { s_toDestroy.Add((obj, Time.time + t)); }
+		static void ProcessDestroy()
+		{
+			foreach (var d in s_toDestroy.ToList())
+			{
+				if (d.time > Time.time + 1e-4f) continue;
+				s_toDestroy.Remove(d);
+				DestroyNow(d.obj);
+			}
+		}
+		internal static void DestroyNow(Object obj)
+		{
+			if (Object.IsNull(obj)) return;
+			if (obj is Transform tr) obj = tr.m_gameObject;
+			if (obj is GameObject go)
+			{
+				foreach (Transform t in go.transform.SelfAndDescendants().Reverse().ToList())
+				{
+					foreach (Component c in t.m_gameObject.m_components.ToList()) DestroyComponent(c);
+					t.m_gameObject.m_destroyed = true;
+				}
+				if (go.transform.m_parent != null) go.transform.m_parent.m_children.Remove(go.transform);
+				s_objects.RemoveAll(o => o.m_destroyed);
+			}
+			else if (obj is Component comp) { DestroyComponent(comp); comp.m_gameObject.m_components.Remove(comp); }
+			else obj.m_destroyed = true;
+		}
+		static void DestroyComponent(Component c)
+		{
+			if (c.m_destroyed) return;
+			Sleep(c);
+			if (c.m_awoken && c is MonoBehaviour) Call(c, "OnDestroy");
+			if (c is MonoBehaviour mb) { mb.m_routines.Clear(); mb.m_invokes.Clear(); }
+			c.m_destroyed = true;
+		}
+
+		// ---- scenes ----
+		internal static void RequestScene(string name, bool additive, AsyncOperation op)
+		{
+			s_pendingScene = name; s_pendingAdditive = additive; s_pendingOp = op;
+		}
+		static void LoadPendingScene()
+		{
+			string name = s_pendingScene; bool additive = s_pendingAdditive; AsyncOperation op = s_pendingOp;
+			s_pendingScene = null; s_pendingOp = null;
+			if (!additive)
+			{
+				foreach (GameObject go in s_objects.Where(o => !o.m_destroyed && o.transform.m_parent == null && !o.m_dontDestroy).ToList())
+					DestroyNow(go);
+				s_loadedLevel = name;
+			}
+			Type root = FindType(name, typeof(MonoBehaviour)) ?? FindType(name + "Scene", typeof(MonoBehaviour));
+			if (root == null) Debug.LogWarning("scene " + name + " has no script");
+			else CreateWithPlaceholders(name, root, false);
+			if (op != null) op.m_done = true;
+		}
+		/// <summary>The root script of the loaded scene, or null.</summary>
+		public static Type SceneScript(string name) { return FindType(name, typeof(MonoBehaviour)) ?? FindType(name + "Scene", typeof(MonoBehaviour)); }
+
+		internal static Type FindType(string name, Type baseType = null)
+		{
+			foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+			{
+				if (a.IsDynamic) continue;
+				Type t;
+				try { t = a.GetType(name, false); } catch { t = null; }
+				if (t != null && !t.IsAbstract && (baseType == null || baseType.IsAssignableFrom(t))) return t;
+			}
+			return null;
+		}
+
+		// ---- placeholders for serialized references ----
+		internal static GameObject CreateWithPlaceholders(string name, Type script, bool asset)
+		{
+			var go = new GameObject(name, asset);
+			if (script != null)
+			{
+				var c = AddComponent(go, script, false);
+				FillPlaceholders(go, 1);
+			}
+			if (!asset) foreach (Transform t in go.transform.SelfAndDescendants().ToList())
+				foreach (Component c in t.m_gameObject.m_components.ToList()) if (t.m_gameObject.activeInHierarchy) Wake(c);
+			return go;
+		}
+		const int PlaceholderDepth = 2;
+		static void FillPlaceholders(GameObject go, int depth)
+		{
+			foreach (Component c in go.m_components.ToList())
+			{
+				if (c is Transform) continue;
+				foreach (FieldInfo f in SerializedFields(c.GetType()))
+				{
+					Type ft = f.FieldType;
+					if (f.GetValue(c) != null || ft.IsAbstract && ft != typeof(Component) || ft.IsInterface) continue;
+					if (ft != typeof(GameObject) && !typeof(Component).IsAssignableFrom(ft)) continue;
+					if (ft.ContainsGenericParameters) continue;
+					bool prefab = f.Name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0;
+					var child = new GameObject(f.Name, go.m_isAsset || prefab);
+					if (!child.m_isAsset) child.transform.SetParent(go.transform, false);
+					Component comp = null;
+					if (ft != typeof(GameObject) && ft != typeof(Transform) && ft != typeof(Component)) comp = AddComponent(child, ft, false);
+					if (depth < PlaceholderDepth) FillPlaceholders(child, depth + 1);
+					f.SetValue(c, ft == typeof(GameObject) ? (object)child : ft == typeof(Transform) || ft == typeof(Component) ? child.transform : comp);
+				}
+			}
+		}
+		static IEnumerable<FieldInfo> SerializedFields(Type type)
+		{
+			for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(Component); t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(All | BindingFlags.DeclaredOnly))
+					if (!f.IsInitOnly && !f.IsLiteral && !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField), true)))
+						yield return f;
+		}
+		/// <summary>Unity's serializer leaves no public string, array or list null.</summary>
+		static void SerializedDefaults(Component c)
+		{
+			foreach (FieldInfo f in SerializedFields(c.GetType()))
+			{
+				if (f.GetValue(c) != null) continue;
+				Type ft = f.FieldType;
+				if (ft == typeof(string)) f.SetValue(c, "");
+				else if (ft.IsArray && ft.GetArrayRank() == 1) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
+				else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(ft));
+			}
+		}
+
+		// ---- Instantiate ----
+		internal static Object Instantiate(Object original, Vector3? position, Quaternion? rotation)
+		{
+			if (Object.IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
+			GameObject srcGo = original as GameObject ?? (original as Component)?.m_gameObject;
+			if (srcGo == null)
+			{
+				Object copy = original.CloneShallow();
+				copy.ResetId(); copy.name = original.name + "(Clone)";
+				return copy;
+			}
+			var map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
+			GameObject clone = CloneTree(srcGo, null, map);
+			clone.name = srcGo.name + "(Clone)";
+			foreach (Object o in map.Values.ToList()) if (o is Component c && !(c is Transform)) Remap(c, map);
+			if (position.HasValue) clone.transform.position = position.Value;
+			if (rotation.HasValue) clone.transform.rotation = rotation.Value;
+			foreach (Transform t in clone.transform.SelfAndDescendants().ToList())
+				if (t.m_gameObject.activeInHierarchy)
+					foreach (Component c in t.m_gameObject.m_components.ToList()) Wake(c);
+			return map[original];
+		}
+		static GameObject CloneTree(GameObject src, Transform parent, Dictionary<Object, Object> map)
+		{
+			var go = new GameObject(src.name, false) { tag = src.tag, layer = src.layer };
+			go.m_activeSelf = src.m_activeSelf;
+			map[src] = go; map[src.transform] = go.transform;
+			go.transform.localPosition = src.transform.localPosition;
+			go.transform.localRotation = src.transform.localRotation;
+			go.transform.localScale = src.transform.localScale;
+			if (parent != null) { go.transform.m_parent = parent; parent.m_children.Add(go.transform); }
+			foreach (Component c in src.m_components)
+			{
+				if (c is Transform || c.m_destroyed) continue;
+				var copy = (Component)c.CloneShallow();
+				copy.ResetId();
+				copy.m_gameObject = go; copy.m_awoken = false; copy.m_started = false; copy.m_enabledCalled = false;
+				if (copy is MonoBehaviour mb)
+				{
+					typeof(MonoBehaviour).GetField("m_routines", All).SetValue(mb, new List<Routine>());
+					typeof(MonoBehaviour).GetField("m_invokes", All).SetValue(mb, new List<Invocation>());
+				}
+				go.m_components.Add(copy);
+				map[c] = copy;
+			}
+			foreach (Transform child in src.transform.m_children) CloneTree(child.m_gameObject, go.transform, map);
+			return go;
+		}
+		static void Remap(Component c, Dictionary<Object, Object> map)
+		{
+			for (Type t = c.GetType(); t != null && t != typeof(Component); t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(All | BindingFlags.DeclaredOnly))
+				{
+					if (f.IsLiteral || f.DeclaringType.Assembly == typeof(Engine).Assembly && f.DeclaringType.Namespace == "UnityEngine" && f.Name.StartsWith("m_")) continue;
+					object v = f.GetValue(c);
+					if (v is Object o) { if (map.TryGetValue(o, out Object n)) f.SetValue(c, n); }
+					else if (v is Array a && !(v is string))
+					{
+						var copy = (Array)a.Clone();
+						for (int i = 0; i < copy.Length; i++) if (copy.GetValue(i) is Object e && map.TryGetValue(e, out Object n)) copy.SetValue(n, i);
+						f.SetValue(c, copy);
+					}
+					else if (v is IList list && v.GetType().IsGenericType && v.GetType().GetGenericTypeDefinition() == typeof(List<>))
+					{
+						var copy = (IList)Activator.CreateInstance(v.GetType());
+						foreach (object e in list) copy.Add(e is Object eo && map.TryGetValue(eo, out Object n) ? n : e);
+						f.SetValue(c, copy);
+					}
+				}
+		}
+	}
+}
