@@ -50,13 +50,30 @@ namespace UnityEngine
 			if (type == null || type == typeof(Object)) type = LooksLikeArt(path) ? typeof(Texture2D) : typeof(GameObject);
 			if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
 			{
-				GameObject go = Engine.CreateWithPlaceholders(name, Engine.FindType(name, typeof(MonoBehaviour)), true);
+				GameObject go = Engine.CreateWithPlaceholders(name, PrefabScript(path), true);
 				return type == typeof(GameObject) ? (Object)go : go.GetComponent(type) ?? go.AddComponent(type);
 			}
 			if (type.IsAbstract) type = typeof(Texture2D);
 			var asset = (Object)Activator.CreateInstance(type, true);
 			asset.name = name;
 			return asset;
+		}
+		/// <summary>The script of a prefab: the MonoBehaviour named after the path's last part (spaces left out), else
+		/// the one that names this path in a constant of its own (a manager that loads its own prefab).</summary>
+		static Type PrefabScript(string path)
+		{
+			string name = path.Split('/').Last().Replace(" ", "");
+			Type t = Engine.FindType(name, typeof(MonoBehaviour));
+			if (t != null) return t;
+			const System.Reflection.BindingFlags flags = System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly;
+			return AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic).SelectMany(a => { try { return a.GetTypes(); } catch { return new Type[0]; } })
+				.Where(x => typeof(MonoBehaviour).IsAssignableFrom(x) && !x.IsAbstract)
+				.FirstOrDefault(x => x.GetFields(flags).Any(f => f.FieldType == typeof(string) && (f.IsLiteral || f.IsInitOnly) && path.Equals(ConstantValue(f))));
+		}
+		static object ConstantValue(System.Reflection.FieldInfo f)
+		{
+			try { return f.IsLiteral ? f.GetRawConstantValue() : f.GetValue(null); }
+			catch (Exception) { return null; }
 		}
 		static bool LooksLikeArt(string path)
 		{

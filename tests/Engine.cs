@@ -1,0 +1,42 @@
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Every test starts the engine afresh, as the Player does.</summary>
+public abstract class EngineTest
+{
+	protected EngineTest()
+	{
+		string dir = Path.Combine(Path.GetTempPath(), "bfb-tests", GetType().Name);
+		if (Directory.Exists(dir)) Directory.Delete(dir, true);
+		FrameRunner.Setup(dir);
+	}
+}
+
+public class StartTests : EngineTest
+{
+	[Fact]
+	public void SoundManagerComesFromItsPrefabAndOutlivesASceneChange()
+	{
+		Sound sound = Sound.GetInstance();
+		Assert.NotNull(sound);
+		Assert.Same(sound, Sound.GetInstance());
+		Application.LoadLevel("Nowhere");
+		FrameRunner.RunFrames(2);
+		Assert.True(sound);
+		Assert.Same(sound, Object.FindObjectOfType(typeof(Sound)));
+	}
+
+	[Fact]
+	public void EffectEmitterDestroysItselfWhenItsTimeIsUp()
+	{
+		var go = new GameObject("effect");
+		go.AddComponent<EffectEmitter>().duration = 0.5f;
+		FrameRunner.RunFrames(10);
+		Assert.True(go);
+		FrameRunner.RunFrames(10);
+		Assert.False(go);
+	}
+}
