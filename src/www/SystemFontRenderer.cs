@@ -45,3 +45,79 @@ public class SystemFontRendererAutoBind : SystemFontRenderer
     }
   }
 }
+
+/// <summary>
+/// System font text on a mesh: keeps the text, its size and the texture size it is laid out in,
+/// and lays out one quad a line (in texture units, the transform is scaled to the texture size by Label).
+/// The colour is the one of fontMaterial (Label sets renderer.material.color).
+/// </summary>
+public abstract class SystemFontRenderer : MonoBehaviour
+{
+  public string text = string.Empty;
+  public int textSize = 30;
+  public int textureWidth = 256;
+  public int textureHeight = 32;
+
+  private string lastText;
+  private int lastTextSize;
+  private int lastTextureWidth;
+  private int lastTextureHeight;
+
+  protected abstract MeshFilter meshFilter { get; }
+  protected abstract MeshRenderer meshRenderer { get; }
+  protected abstract Material fontMaterial { get; }
+
+  public void Update()
+  {
+    if (text == lastText && textSize == lastTextSize && textureWidth == lastTextureWidth && textureHeight == lastTextureHeight) {
+      return;
+    }
+    lastText = text;
+    lastTextSize = textSize;
+    lastTextureWidth = textureWidth;
+    lastTextureHeight = textureHeight;
+
+    string[] lines = (text ?? string.Empty).Split('\n');
+    Vector3[] vertices = new Vector3[lines.Length * 4];
+    Vector2[] uv = new Vector2[lines.Length * 4];
+    int[] triangles = new int[lines.Length * 6];
+    float w = Mathf.Max(textureWidth, 1);
+    float h = Mathf.Max(textureHeight, 1);
+    for (int i = 0; i < lines.Length; i++) {
+      float left = -0.5f;
+      float right = left + SystemFontUtility.GetWidth(lines[i], textSize) / w;
+      float top = 0.5f - i * textSize / h;
+      float bottom = top - textSize / h;
+      int v = i * 4;
+      vertices[v] = new Vector3(left, top, 0);
+      vertices[v + 1] = new Vector3(right, top, 0);
+      vertices[v + 2] = new Vector3(left, bottom, 0);
+      vertices[v + 3] = new Vector3(right, bottom, 0);
+      uv[v] = new Vector2(left + 0.5f, top + 0.5f);
+      uv[v + 1] = new Vector2(right + 0.5f, top + 0.5f);
+      uv[v + 2] = new Vector2(left + 0.5f, bottom + 0.5f);
+      uv[v + 3] = new Vector2(right + 0.5f, bottom + 0.5f);
+      int t = i * 6;
+      triangles[t] = v;
+      triangles[t + 1] = v + 1;
+      triangles[t + 2] = v + 2;
+      triangles[t + 3] = v + 2;
+      triangles[t + 4] = v + 1;
+      triangles[t + 5] = v + 3;
+    }
+
+    MeshFilter filter = meshFilter;
+    if (filter == null) {
+      return;
+    }
+    Mesh mesh = filter.mesh;
+    if (mesh == null) {
+      mesh = new Mesh();
+      filter.mesh = mesh;
+    }
+    mesh.Clear();
+    mesh.vertices = vertices;
+    mesh.uv = uv;
+    mesh.triangles = triangles;
+  }
+}

@@ -47,10 +47,11 @@ namespace UnityEngine
 				if (type == typeof(TextAsset)) return null;
 			}
 			string name = path.Split('/').Last();
-			if (type == null || type == typeof(Object)) type = LooksLikeArt(path) ? typeof(Texture2D) : typeof(GameObject);
+			Type script = PrefabScript(path);
+			if (type == null || type == typeof(Object)) type = script == null && LooksLikeArt(path) ? typeof(Texture2D) : typeof(GameObject);
 			if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
 			{
-				GameObject go = Engine.CreateWithPlaceholders(name, PrefabScript(path), true);
+				GameObject go = Engine.CreateWithPlaceholders(name, script, true);
 				return type == typeof(GameObject) ? (Object)go : go.GetComponent(type) ?? go.AddComponent(type);
 			}
 			if (type.IsAbstract) type = typeof(Texture2D);
@@ -78,7 +79,7 @@ namespace UnityEngine
 		static bool LooksLikeArt(string path)
 		{
 			string p = path.ToLowerInvariant();
-			return new[] { "tex", "icon", "image", "img", "sprite", "emblem", "uniform", "face", "bg", "png", "jpg", "material", "sound", "se/", "bgm" }.Any(p.Contains);
+			return new[] { "tex", "icon", "image", "img", "sprite", "emblem", "uniform", "face", "bg", "png", "jpg", "material", "se/", "bgm" }.Any(p.Contains);
 		}
 	}
 

@@ -213,7 +213,7 @@ public class AwardWindow : MonoBehaviour
             
             if( footballerData != null && userData != null )
             {
-				PlayerAvatar.UniformAvatarInfomation uniform = footballerData.position_id != FootballerPositionType.GK ? userData.field_uniform : userData.keeper_uniform;
+				UniformAvatarInfomation uniform = footballerData.position_id != FootballerPositionType.GK ? userData.field_uniform : userData.keeper_uniform;
 
                 avatar_Award[in_index].Infomation.SetInfomation( footballerData.person );
 				avatar_Award[in_index].Infomation.SetInfomation( uniform );

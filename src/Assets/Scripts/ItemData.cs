@@ -14,6 +14,11 @@ public enum PlayerAvatarType
 	
 	MAN = 1,		// 男性
 	WOMAN = 2,		// 女性
+
+	FieldPlayer = 0,	// フィールドプレイヤー (PlayerAvatar.PlayerType と同じ並び)
+	GoalKeeper = 1,		// ゴールキーパー
+	Num = 2,
+	Forward = FieldPlayer,
 }
 
 // アイテムカテゴリID
@@ -40,6 +45,18 @@ public enum ItemAvatarPartType
 	SHOES = 4,			// シューズ
 	GLOVE = 5,			// グローブ
 	ALL = 6,
+
+	Shirt = SHIRT,
+	Trousers = TROUSERS,
+	Socks = SOCKS,
+	Shoes = SHOES,
+	Glove = GLOVE,
+
+	UNIFORM_SHIRT = SHIRT,
+	UNIFORM_PENTS = TROUSERS,
+	UNIFORM_SOCKS = SOCKS,
+	UNIFORM_SHOES = SHOES,
+	UNIFORM_GLOVES = GLOVE,
 }
 
 [Serializable]

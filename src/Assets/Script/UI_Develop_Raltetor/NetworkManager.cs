@@ -870,6 +870,12 @@ namespace Network {
         [Url("use_item_footballer_experience_up")]
         UseItemFootballerExperienceUp,
 
+        /// <summary>
+        /// キャンペーンガチャ履歴取得
+        /// </summary>
+        [Url("get_campaign_gacha_play_histories")]
+        GetCampaignGachaPlayHistories,
+
         Kind,
     }
 
@@ -1084,5 +1090,208 @@ namespace Network {
         BARCODE_CAMPAIGN_USER_ALREADY_USED               = StatusCode.CAMPAIGN_USER_ALREADY_USED + 100000, // キャンペーンをユーザーが使用済み
         
         GACHA_NOT_ACTIVE        = 100150 // ガチャ非対応
+    }
+}
+
+
+/// <summary>
+/// サーバとの通信を行うマネージャ
+/// </summary>
+public class NetworkManager : MonoBehaviour
+{
+    /// <summary>
+    /// 通信終了時のコールバック
+    /// </summary>
+    public delegate bool Callback(object idnt, bool success, string html);
+
+    // 自分自身
+    static NetworkManager instance;
+
+    // プレファブロード
+    static readonly string MANAGER_PREFAB = "Network/NetworkManager";
+
+    // 端末識別子の保存キー
+    const string UIID_KEY = "UIID";
+
+    // 通信用キー
+    const string NETWORK_KEY = "YOUR_NETWORK_KEY";
+
+    // URL事のデバッグログ
+    readonly System.Collections.Generic.Dictionary<string, string> debugLog = new System.Collections.Generic.Dictionary<string, string>();
+
+    public static NetworkManager Instance
+    {
+        get
+        {
+            return GetInstance();
+        }
+    }
+
+    public static NetworkManager GetInstance()
+    {
+        if (instance == null)
+        {
+            UnityEngine.Object LoadObj = Resources.Load(MANAGER_PREFAB);
+            GameObject.Instantiate(LoadObj);
+        }
+        return instance;
+    }
+
+    void Awake()
+    {
+        if (instance != null)
+        {
+            GameObject.Destroy(gameObject);
+            return;
+        }
+        DontDestroyOnLoad(gameObject);
+        instance = this;
+    }
+
+    /// <summary>
+    /// セッションID
+    /// </summary>
+    public string SessionId { get; private set; }
+
+    /// <summary>
+    /// セッション中かどうか
+    /// </summary>
+    public bool IsSession
+    {
+        get { return !string.IsNullOrEmpty(SessionId); }
+    }
+
+    /// <summary>
+    /// セッション開始
+    /// </summary>
+    public void StartSession(string sessionId)
+    {
+        SessionId = sessionId;
+    }
+
+    /// <summary>
+    /// セッション終了
+    /// </summary>
+    public void EndSession()
+    {
+        SessionId = null;
+    }
+
+    /// <summary>
+    /// 端末識別子(無ければ作成して保存する)
+    /// </summary>
+    public string Uiid
+    {
+        get
+        {
+            if (!PlayerPrefs.HasKey(UIID_KEY))
+            {
+                UpdateUiid();
+            }
+            return PlayerPrefs.GetString(UIID_KEY);
+        }
+    }
+
+    /// <summary>
+    /// 端末識別子を作り直す
+    /// </summary>
+    public void UpdateUiid()
+    {
+        PlayerPrefs.SetString(UIID_KEY, System.Guid.NewGuid().ToString());
+        PlayerPrefs.Save();
+    }
+
+    /// <summary>
+    /// サーバ時間と端末時間の差をチェックするかどうか
+    /// </summary>
+    public bool IsSererTimeCheck { get; private set; }
+
+    /// <summary>
+    /// チェック開始時のサーバ時間と端末時間の差
+    /// </summary>
+    public System.TimeSpan GetServerTimeGap { get; private set; }
+
+    public void StartServerTimeCheck(System.TimeSpan gap)
+    {
+        GetServerTimeGap = gap;
+        IsSererTimeCheck = true;
+    }
+
+    public void EndServerTimeCheck()
+    {
+        IsSererTimeCheck = false;
+    }
+
+    /// <summary>
+    /// 通信用キー取得
+    /// </summary>
+    public string getKeyNetwork()
+    {
+        return NETWORK_KEY;
+    }
+
+    /// <summary>
+    /// URL事のデバッグログに追加
+    /// </summary>
+    public void AddDebugLog(string url, string log)
+    {
+        string text;
+        debugLog.TryGetValue(url ?? string.Empty, out text);
+        debugLog[url ?? string.Empty] = text + log;
+    }
+
+    /// <summary>
+    /// URL事のデバッグログを設定(nullで消す)
+    /// </summary>
+    public void SetDebugLog(string url, string log)
+    {
+        if (log == null)
+        {
+            debugLog.Remove(url ?? string.Empty);
+        }
+        else
+        {
+            debugLog[url ?? string.Empty] = log;
+        }
+    }
+
+    /// <summary>
+    /// サーバへ送信する(bodyがあればPOST、無ければGET)
+    /// </summary>
+    public void Send(object idnt, Callback callback, string url, byte[] body, string contentType)
+    {
+        System.Collections.Hashtable headers = new System.Collections.Hashtable();
+        if (contentType != null)
+        {
+            headers["Content-Type"] = contentType;
+        }
+        string text = body != null ? System.Text.Encoding.UTF8.GetString(body) : string.Empty;
+        string path = url.StartsWith(Network.NetworkDefine.URL_API_BASE) ? "/" + Network.NetworkDefine.URL_API_VER + url.Substring(Network.NetworkDefine.URL_API_BASE.Length) : url;
+        byte[] hash = Utility.CalcSha256(System.Text.Encoding.UTF8.GetBytes(path + " " + text + " " + getKeyNetwork()));
+        headers["X-BFB-RequestHash"] = Utility.BytesToHexString(hash);
+        headers["X-BFB-SessionId"] = SessionId ?? string.Empty;
+
+        DialogManager.Instance.AddNetworkAccess();
+        StartCoroutine(SendCoroutine(idnt, callback, new WWW(url, body, headers)));
+    }
+
+    System.Collections.IEnumerator SendCoroutine(object idnt, Callback callback, WWW www)
+    {
+        float startTime = Time.realtimeSinceStartup;
+        while (!www.isDone && Time.realtimeSinceStartup - startTime < Network.NetworkDefine.TIME_OUT)
+        {
+            yield return null;
+        }
+
+        bool success = www.isDone && string.IsNullOrEmpty(www.error);
+        string html = success ? www.text : null;
+        if (!success)
+        {
+            AddDebugLog(www.url, "\n NetworkManager#Send fail error=" + (www.isDone ? www.error : "timeout"));
+        }
+        www.Dispose();
+        DialogManager.Instance.SubNetworkAccess();
+
+        callback(idnt, success, html);
     }
 }

@@ -3,6 +3,10 @@ using DataBase;
 
 public abstract partial class ItemTabPanelChild : MonoBehaviour
 {
+    // 子パネルのボタン押下を受け取るリスナーの共通型 (各子パネルの OnClickListener の基底)
+    public interface OnClickListenerBase { }
+    public interface CallbackTabChild : OnClickListenerBase { }
+
     protected UIPanelManager mPanelManager;
     protected ItemTabPanel mParent;
     protected DataBasis mCurrentItemData;

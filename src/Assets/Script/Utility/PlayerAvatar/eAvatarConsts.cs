@@ -22,7 +22,12 @@ namespace PlayerAvatar
         [NameFormat("FaceBeard/face_beard_{0:d3}")]
         Beard,
 
-        Kind
+        Kind,
+
+        // 顔ベースは肌の色 (BodyPart.Skin) と揃える
+        [NameFormat("FaceBase/face_base_{0:d3}")]
+        Skin = Base,
+        NUM = Kind
     }
 
     public enum MainPart
@@ -110,7 +115,8 @@ namespace PlayerAvatar
         ]
         Number,
 
-        Kind
+        Kind,
+        NUM = Kind
 
     }
 
@@ -274,6 +280,7 @@ namespace PlayerAvatar
         C_TrophyOnehand,
 
 
-        Kind
+        Kind,
+        MAX = Kind
     }
 }

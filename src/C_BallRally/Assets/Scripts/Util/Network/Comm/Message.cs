@@ -140,7 +140,7 @@ namespace Network
                     try {
                         GMTOffset = TimeSpan.FromSeconds( double.Parse( gmtString ) ); // 秒で返ってくるtime spanに変換する
                         {// GMTオフセットを使って、サーバ時間と端末時間の差を更新（自分のタイムゾーンが変わるとprefを強制的に消してもずれが発生するのでここで処理する）
-                            var timeDifferenceAtRegistration = TimeZone.CurrentTimeZone.GetUtcOffset( DateTime.Now ) - GMTOffset;
+                            var timeDifferenceAtRegistration = System.TimeZone.CurrentTimeZone.GetUtcOffset( DateTime.Now ) - GMTOffset;
                             PlayerPrefs.SetString( "TIME_DIFFERENCE", timeDifferenceAtRegistration.ToString() );
                             PlayerPrefs.Save();
                         }
