@@ -1,0 +1,94 @@
+// The start, standing in for Unity's player on the phone: starts the game-server stand-in on this machine, points the
+// game's settings at it (GAME_SERVER_URL), loads the first scene ("Initial") and runs frames. It reads one command a
+// line for what a person does on the phone:
+//   click PATH        tap the button at PATH (a GameObject name or path, as GameObject.Find takes it)
+//   type PATH TEXT    enter TEXT into the text field at PATH
+//   frames N          run N frames
+//   dump              the active objects with their texts and button states (the renderer's stand-in)
+//   quit
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+
+static class Program
+{
+	static int Main(string[] args)
+	{
+		string data = args.Length > 0 ? args[0] : Path.Combine(Path.GetTempPath(), "bfb-player");
+		var server = GameServer.Server.Start();
+		try
+		{
+			Environment.SetEnvironmentVariable("GAME_SERVER_URL", server.Url);
+			Assembly.Load("Game");
+			FrameRunner.Setup(data);
+			Console.WriteLine("server " + server.Url + ", data " + data);
+			if (Engine.SceneScript("Initial") == null) Console.WriteLine("scene Initial has no script");
+			Application.LoadLevel("Initial");
+			FrameRunner.RunFrames(1);
+			string line;
+			while ((line = Console.ReadLine()) != null)
+			{
+				string[] words = line.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+				if (words.Length == 0) continue;
+				switch (words[0])
+				{
+					case "quit": return 0;
+					case "frames": FrameRunner.RunFrames(words.Length > 1 ? int.Parse(words[1]) : 1); break;
+					case "dump": Console.Write(Dump()); break;
+					case "click": Console.WriteLine(Act(words.Length > 1 ? words[1] : "", "Tap", new object[0])); break;
+					case "type": Console.WriteLine(Act(words.Length > 1 ? words[1] : "", "Type", new object[] { words.Length > 2 ? words[2] : "" })); break;
+					default: Console.WriteLine("commands: click PATH, type PATH TEXT, frames N, dump, quit"); break;
+				}
+			}
+		}
+		finally { server.Stop(); }
+		return 0;
+	}
+
+	/// <summary>Finds the object and the control on it that answers to a finger (Tap) or a keyboard (Type).</summary>
+	public static string Act(string path, string action, object[] args)
+	{
+		GameObject go = GameObject.Find(path);
+		if (go == null) return "no active object " + path;
+		foreach (Component c in go.GetComponents(typeof(Component)))
+		{
+			MethodInfo m = c.GetType().GetMethod(action, args.Select(a => a.GetType()).ToArray());
+			if (m == null) continue;
+			m.Invoke(c, args);
+			FrameRunner.Step();
+			return "ok " + action.ToLowerInvariant() + " " + Path(go.transform);
+		}
+		return "nothing to " + action.ToLowerInvariant() + " on " + path;
+	}
+
+	public static string Dump()
+	{
+		var sb = new System.Text.StringBuilder();
+		sb.AppendLine("scene " + Application.loadedLevelName);
+		foreach (GameObject go in FrameRunner.AllObjects.Where(g => g.activeInHierarchy))
+		{
+			sb.Append(Path(go.transform));
+			foreach (Component c in go.GetComponents(typeof(Component)))
+			{
+				if (c is Transform) continue;
+				sb.Append(" [" + c.GetType().Name);
+				foreach (string n in new[] { "Text", "text" })
+				{
+					PropertyInfo p = c.GetType().GetProperty(n, BindingFlags.Public | BindingFlags.Instance, null, typeof(string), Type.EmptyTypes, null);
+					string v = p != null && p.CanRead ? p.GetValue(c) as string : null;
+					if (!string.IsNullOrEmpty(v)) { sb.Append(" \"" + v.Replace("\n", "\\n") + "\""); break; }
+				}
+				MemberInfo enabled = c.GetType().GetMember("controlIsEnabled").FirstOrDefault();
+				object e = enabled is PropertyInfo ep ? ep.GetValue(c) : enabled is FieldInfo ef ? ef.GetValue(c) : null;
+				if (e is bool b && !b) sb.Append(" disabled");
+				sb.Append("]");
+			}
+			sb.AppendLine();
+		}
+		return sb.ToString();
+	}
+
+	static string Path(Transform t) { return t.parent == null ? t.name : Path(t.parent) + "/" + t.name; }
+}
