@@ -58,7 +58,7 @@ static class Program
 			if (m == null) continue;
 			m.Invoke(c, args);
 			FrameRunner.Step();
-			return "ok " + action.ToLowerInvariant() + " " + Path(go.transform);
+			return "ok " + action.ToLowerInvariant() + " " + PathOf(go.transform);
 		}
 		return "nothing to " + action.ToLowerInvariant() + " on " + path;
 	}
@@ -69,7 +69,7 @@ static class Program
 		sb.AppendLine("scene " + Application.loadedLevelName);
 		foreach (GameObject go in FrameRunner.AllObjects.Where(g => g.activeInHierarchy))
 		{
-			sb.Append(Path(go.transform));
+			sb.Append(PathOf(go.transform));
 			foreach (Component c in go.GetComponents(typeof(Component)))
 			{
 				if (c is Transform) continue;
@@ -90,5 +90,5 @@ static class Program
 		return sb.ToString();
 	}
 
-	static string Path(Transform t) { return t.parent == null ? t.name : Path(t.parent) + "/" + t.name; }
+	static string PathOf(Transform t) { return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name; }
 }
