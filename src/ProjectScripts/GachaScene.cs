@@ -5,6 +5,7 @@ using Network;
 using DataBase;
 using System;
 using PlayerAvatar;
+using GachaListScene;
 
 /// <summary>
 /// ガチャシーン
@@ -463,7 +464,7 @@ public class GachaScene : MonoBehaviour
 			// ★★★★★ チケット
 			if (GameStateManager.HaveItemStack(gachaData.payment_item_id) < gachaData.payment_item_count) {
 				pointCheck = false;
-				mErrorMessage = string.Format(TextDataManager.Change(GACHA_MESSAGE_LESS_GACHA_TICKET), DataBase.ItemDataManager.Get(mItemGatchaData.payment_item_id).name);	// "#が不足しています"
+				mErrorMessage = string.Format(TextDataManager.Change(GACHA_MESSAGE_LESS_GACHA_TICKET), ItemDataManager.Get(mItemGatchaData.payment_item_id).name);	// "#が不足しています"
 				
 				DialogManager.Instance.CallAppliDialog(
 					mErrorMessage,
@@ -548,7 +549,7 @@ public class GachaScene : MonoBehaviour
 
 			if(data.category_id == (int)Category.GOLD)
 			{
-				myGoldId = DataBase.GameConstantDataManager.Get( MY_GOLD_GACHA_TICKET_ITEM_ID ).intValue;
+				myGoldId = GameConstantDataManager.Get( MY_GOLD_GACHA_TICKET_ITEM_ID ).intValue;
 				myGoldTicketNum = GameStateManager.HaveItemStack( myGoldId );
 				if(myGoldTicketNum > 0)
 				{
@@ -847,7 +848,7 @@ public class GachaScene : MonoBehaviour
 			}
 
 			// NO.006 ユーザデータとアイテムチケットの帳簿が異なるので補正
-			int useItemID = DataBase.GameConstantDataManager.Get("FRIEND_POINT_ITEM_ID").intValue;	// フレンドポイント
+			int useItemID = GameConstantDataManager.Get("FRIEND_POINT_ITEM_ID").intValue;	// フレンドポイント
 			int itemNum = GameStateManager.HaveItemStack(useItemID);
 
 			if (itemNum != this.mFrirndPoint) {
@@ -926,18 +927,18 @@ public class GachaScene : MonoBehaviour
 				ItemData ticketData = null;
 				if (data.category_id == (int)Category.BRONZE)
 				{
-					ticketId = DataBase.GameConstantDataManager.Get(BRONZE_GACHA_TICKET_ITEM_ID).intValue;
-					ticketData = DataBase.ItemDataManager.Get(ticketId);
+					ticketId = GameConstantDataManager.Get(BRONZE_GACHA_TICKET_ITEM_ID).intValue;
+					ticketData = ItemDataManager.Get(ticketId);
 				}
 				if (data.category_id == (int)Category.GOLD)
 				{
-					ticketId = DataBase.GameConstantDataManager.Get(GOLD_GACHA_TICKET_ITEM_ID).intValue;
-					ticketData = DataBase.ItemDataManager.Get(ticketId);
+					ticketId = GameConstantDataManager.Get(GOLD_GACHA_TICKET_ITEM_ID).intValue;
+					ticketData = ItemDataManager.Get(ticketId);
 				}
 				if (data.category_id == (int)Category.CAMPAIGN)
 				{
-					ticketId = DataBase.GameConstantDataManager.Get(data.payment_item_id).intValue;
-					ticketData = DataBase.ItemDataManager.Get(ticketId);
+					ticketId = GameConstantDataManager.Get(data.payment_item_id).intValue;
+					ticketData = ItemDataManager.Get(ticketId);
 				}
 
 				if (ticketData != null)
@@ -1080,15 +1081,15 @@ public class GachaScene : MonoBehaviour
 
 		if (ticketId != null) {
 			if( itemId == 0 ){
-				itemId = DataBase.GameConstantDataManager.Get(ticketId).intValue;
+				itemId = GameConstantDataManager.Get(ticketId).intValue;
 			}
-			ItemData ticketData = DataBase.ItemDataManager.Get(itemId);
+			ItemData ticketData = ItemDataManager.Get(itemId);
 			if (ticketData != null) {
 				int itemNum = GameStateManager.HaveItemStack(itemId);
 
 				if( IsDestObj == true )
 				{
-					int myGoldID = DataBase.GameConstantDataManager.Get(MY_GOLD_GACHA_TICKET_ITEM_ID).intValue;
+					int myGoldID = GameConstantDataManager.Get(MY_GOLD_GACHA_TICKET_ITEM_ID).intValue;
 					int myGoldNum = GameStateManager.HaveItemStack(myGoldID);
 
 					if( myGoldNum > 0 )
@@ -1115,7 +1116,7 @@ public class GachaScene : MonoBehaviour
 	
 	// ★★★★★ 売却によるクラブマネー加算
 	private void exchangeClubMoney(PcFootballerData player) {
-		long maxClubMoney = DataBase.GameConstantDataManager.Get("MAX_GAME_POINT").longValue;
+		long maxClubMoney = GameConstantDataManager.Get("MAX_GAME_POINT").longValue;
 
 		if ((this.mClubMoney += player.sell_price) > maxClubMoney) {
 			this.mClubMoney = maxClubMoney;
@@ -1275,7 +1276,7 @@ public class GachaScene : MonoBehaviour
 			}
 
 			if ((Category)groupData.category_id == Category.PREMIUM) {
-				if (DataBase.GameConstantDataManager.Get("BFB_GACHA_BONUS_TYPE").intValue == BFB_GACHA_BONUS_TYPE_DAILY) {
+				if (GameConstantDataManager.Get("BFB_GACHA_BONUS_TYPE").intValue == BFB_GACHA_BONUS_TYPE_DAILY) {
 					mIsSpecialPrices[i] = isSpecialPrice(gachaHistories[groupData.id].played_at);
 				}
 				continue;
@@ -1283,7 +1284,7 @@ public class GachaScene : MonoBehaviour
 			
 			if (groupData.category_id == (int)Category.SILVER) // NO.211
             {
-                if (DataBase.GameConstantDataManager.Get("GAME_POINT_GACHA_BONUS_TYPE").intValue == GAME_POINT_GACHA_BONUS_TYPE_DAILY)
+                if (GameConstantDataManager.Get("GAME_POINT_GACHA_BONUS_TYPE").intValue == GAME_POINT_GACHA_BONUS_TYPE_DAILY)
                 {
                     mIsSpecialPrices[i] = isSpecialPrice(gachaHistories[groupData.id].played_at);
                 }
@@ -1298,7 +1299,7 @@ public class GachaScene : MonoBehaviour
 
 	private bool isSpecialPrice(string playedAt) {
 
-		int greetingTimeSpan = DataBase.GameConstantDataManager.Get("GREETING_TIME_SPAN").intValue;
+		int greetingTimeSpan = GameConstantDataManager.Get("GREETING_TIME_SPAN").intValue;
 		TimeSpan greetingSpan = new TimeSpan(greetingTimeSpan / 3600, greetingTimeSpan / 60 % 60, greetingTimeSpan % 60);
 
 		DateTime registeredDateTime = DateTime.Parse(playedAt).Add(TimeSpan.Parse(PlayerPrefs.GetString("TIME_DIFFERENCE")));
@@ -1456,7 +1457,7 @@ public class GachaScene : MonoBehaviour
         }
         else
         {
-            UniformSetData mUniform = DataBase.UniformSetDataManager.Get(1);
+            UniformSetData mUniform = UniformSetDataManager.Get(1);
             if (playerData.position_id != FootballerPositionType.GK)
             {
                 uniformInfo = mUniform.field_uniform;
@@ -1503,7 +1504,7 @@ public class GachaScene : MonoBehaviour
                 }
             case MessagePlayGacha.Status.EXCHANGED_MONEY:
                 {
-                    int getPoint = DataBase.PcFootballerDataManager.Get(gachaData.pc_footballer_id).sell_price * DataBase.GameConstantDataManager.Get("GET_LAVELMAX_FOOTBALLER_BY_GACHA").intValue;
+                    int getPoint = PcFootballerDataManager.Get(gachaData.pc_footballer_id).sell_price * GameConstantDataManager.Get("GET_LAVELMAX_FOOTBALLER_BY_GACHA").intValue;
                     if (getPoint > 0)
                     {
                         mResultMessage = string.Format(TextDataManager.Change(GACHA_MESSAGE_EXCHANGED_MONEY), getPoint);    //売却 
@@ -1578,16 +1579,16 @@ public class GachaScene : MonoBehaviour
 			clubMoney = userData.game_point;
 		}
 		
-		itemId = DataBase.GameConstantDataManager.Get(BRONZE_GACHA_TICKET_ITEM_ID).intValue;
+		itemId = GameConstantDataManager.Get(BRONZE_GACHA_TICKET_ITEM_ID).intValue;
 		bronzeTicket = GameStateManager.HaveItemStack(itemId);
 
-		itemId = DataBase.GameConstantDataManager.Get(SILVER_GACHA_TICKET_ITEM_ID).intValue;
+		itemId = GameConstantDataManager.Get(SILVER_GACHA_TICKET_ITEM_ID).intValue;
 		silverTicket = GameStateManager.HaveItemStack( itemId );
 
-		itemId = DataBase.GameConstantDataManager.Get(GOLD_GACHA_TICKET_ITEM_ID).intValue;
+		itemId = GameConstantDataManager.Get(GOLD_GACHA_TICKET_ITEM_ID).intValue;
 		goldTicket = GameStateManager.HaveItemStack( itemId );
 		
-		itemId = DataBase.GameConstantDataManager.Get(MY_GOLD_GACHA_TICKET_ITEM_ID).intValue;
+		itemId = GameConstantDataManager.Get(MY_GOLD_GACHA_TICKET_ITEM_ID).intValue;
 		goldTicket += GameStateManager.HaveItemStack( itemId );
 
 		itemId = groupData.payment_item_id;

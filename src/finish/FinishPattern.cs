@@ -5087,6 +5087,27 @@ public class FinishPattern : MonoBehaviour
 		PK          = 9, // PK
 		OneOnOne	= 10,// 1on1
 		ShortRangeFK  = 11,
+		FREE_KICK   = (int)Formation.FinishPattern.L_FreeKick,  // FinishPatternID と比べる
+		PENALTY_KICK = (int)Formation.FinishPattern.PenaltyKick,
+	}
+	
+	// カットシーンの攻撃パターン (FinishPatternID, Formation.FinishPattern と同じ番号)
+	public enum Results
+	{
+		L_TO_C_FORWARD_CROSS = (int)Formation.FinishPattern.LtoC_Cross, L_TO_C_MIDDLE_CROSS = (int)Formation.FinishPattern.RtoC_Cross,
+		L_TO_C_FORWARD_EARLY_CROSS = (int)Formation.FinishPattern.LtoC_EarlyCross, L_TO_C_MIDDLE_EARLY_CROSS = (int)Formation.FinishPattern.RtoC_EarlyCross,
+		L_TO_L_SHORT_PASS = (int)Formation.FinishPattern.LtoL_ShortPass, L_TO_L_POST_PLAY_SHORT_PASS = (int)Formation.FinishPattern.RtoR_ShortPass,
+		C_TO_C_COUNTER = (int)Formation.FinishPattern.CtoC_Counter, C_TO_C_THROUGH = (int)Formation.FinishPattern.CtoC_Through,
+		C_TO_C_ONETWO = (int)Formation.FinishPattern.CtoL_OneTwo, C_TO_L_ONETWO = (int)Formation.FinishPattern.CtoR_OneTwo,
+		C_TO_C_POSTPLAY = (int)Formation.FinishPattern.CtoC_PostPlay, C_TO_C_DRIBBLE = (int)Formation.FinishPattern.CtoC_Dribble,
+		C_TO_C_MIDDLE = (int)Formation.FinishPattern.MiddleShot, CORNER_KICK = (int)Formation.FinishPattern.L_CornerKick, CORNER_KICK_2 = (int)Formation.FinishPattern.R_CornerKick,
+		C_TO_L_POST_PLAY_TIP = (int)Formation.FinishPattern.CtoL_PostPlay, C_TO_L_POST_PLAY = (int)Formation.FinishPattern.CtoR_PostPlay,
+		L_TO_C_MIDDLE_LEFT_CUTIN = (int)Formation.FinishPattern.LtoC_CutInShot, L_TO_C_MIDDLE_RIGHT_CUTIN = (int)Formation.FinishPattern.RtoC_CutInShot,
+		L_TO_L_SIDE_FORWARD_BACK_ATTACK = (int)Formation.FinishPattern.LtoL_SideBackAttack, L_TO_L_SIDE_BACK_BACK_ATTACK = (int)Formation.FinishPattern.RtoR_SideBackAttack,
+		FOUL = (int)Formation.FinishPattern.L_FreeKick, PENALTY_KICK = (int)Formation.FinishPattern.PenaltyKick,
+		L_TO_C_BACK_FORWARD_CROSS = (int)Formation.FinishPattern.LtoC_Cross_backpass, L_TO_C_BACK_MIDDLE_CROSS = (int)Formation.FinishPattern.RtoC_Cross_backpass,
+		L_TO_C_MIDDLE_FORWARD_CUTIN = (int)Formation.FinishPattern.LtoC_CutInDribble, L_TO_C_MIDDLE_DRIBBLE_SHOOT = (int)Formation.FinishPattern.RtoC_CutInDribble,
+		FOUL_NEAR_P_AREA = (int)Formation.FinishPattern.ShortRangeFK,
 	}
 	#endregion
 }

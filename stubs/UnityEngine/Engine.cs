@@ -308,21 +308,33 @@ namespace UnityEngine
 					DestroyNow(go);
 				s_loadedLevel = name;
 			}
-			Type root = FindType(name, typeof(MonoBehaviour)) ?? FindType(name + "Scene", typeof(MonoBehaviour));
+			Type root = SceneScript(name);
 			if (root == null) Debug.LogWarning("scene " + name + " has no script");
 			else CreateWithPlaceholders(name, root, false);
 			if (op != null) op.m_done = true;
 		}
-		/// <summary>The root script of the loaded scene, or null.</summary>
-		public static Type SceneScript(string name) { return FindType(name, typeof(MonoBehaviour)) ?? FindType(name + "Scene", typeof(MonoBehaviour)); }
+		/// <summary>Scenes whose root script carries none of the names below (the scene files are not in the repository).</summary>
+		static readonly Dictionary<string, string> s_sceneScripts = new Dictionary<string, string> { { "FriendMatchList", "FriendMatchScene" } };
+		/// <summary>The root script of scene NAME: NAME + "Scene", NAME + "Manager", NAME, a cut scene's "CS_" + NAME,
+		/// NAME + "Main" (letter case aside), or null.</summary>
+		public static Type SceneScript(string name)
+		{
+			if (s_sceneScripts.TryGetValue(name, out string script)) name = script;
+			foreach (string n in new[] { name + "Scene", name + "Manager", name, "CS_" + name, name + "Main" })
+			{
+				Type t = FindType(n, typeof(MonoBehaviour), true);
+				if (t != null) return t;
+			}
+			return null;
+		}
 
-		internal static Type FindType(string name, Type baseType = null)
+		internal static Type FindType(string name, Type baseType = null, bool ignoreCase = false)
 		{
 			foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
 			{
 				if (a.IsDynamic) continue;
 				Type t;
-				try { t = a.GetType(name, false); } catch { t = null; }
+				try { t = a.GetType(name, false, ignoreCase); } catch { t = null; }
 				if (t != null && !t.IsAbstract && (baseType == null || baseType.IsAssignableFrom(t))) return t;
 			}
 			return null;

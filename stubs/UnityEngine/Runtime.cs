@@ -47,8 +47,8 @@ namespace UnityEngine
 
 	public static class Screen
 	{
-		public static int width { get; set; } = 640;
-		public static int height { get; set; } = 960;
+		public static int width { get; set; } = 960;
+		public static int height { get; set; } = 640;
 		public static int sleepTimeout { get; set; }
 		public static float dpi { get { return 326f; } }
 	}

@@ -208,7 +208,7 @@ public class AwardWindow : MonoBehaviour
                 image_Award[in_index] = null;
             }
             
-			Master.UserData userData = GameStateManager.UserData.Value;
+			UserData userData = GameStateManager.UserData.Value;
 			PcFootballerData footballerData = PcFootballerDataManager.Get(in_footballer_id);
             
             if( footballerData != null && userData != null )

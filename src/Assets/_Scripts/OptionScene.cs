@@ -52,15 +52,15 @@ public class OptionScene : MonoBehaviour
 		}
 	
 		// ヘルプ設定データロード
-		if( DataBase.HelpMenuDataManager.Count == 0 )
-			DataBase.HelpMenuDataManager.Instance.Load();
+		if( HelpMenuDataManager.Count == 0 )
+			HelpMenuDataManager.Instance.Load();
 	
 		// ヘルプテキストデータロード
-		if( DataBase.HelpTextDataManager.Count == 0 )
-			DataBase.HelpTextDataManager.Instance.Load();
+		if( HelpTextDataManager.Count == 0 )
+			HelpTextDataManager.Instance.Load();
 
-        if (DataBase.CampaignDataManager.Count == 0)
-            DataBase.CampaignDataManager.Instance.Load();
+        if (CampaignDataManager.Count == 0)
+            CampaignDataManager.Instance.Load();
         
 		fbHelper.SetCallBack( this.CallBackSocial );
 		
@@ -80,13 +80,13 @@ public class OptionScene : MonoBehaviour
     public void OnDestroy()
     {
         Debug.Log("OnDestroy");
-        if (DataBase.HelpMenuDataManager.IsExistInstance)
-            DataBase.HelpMenuDataManager.Instance.Reset();
-        if (DataBase.HelpTextDataManager.IsExistInstance)
-            DataBase.HelpTextDataManager.Instance.Reset();
+        if (HelpMenuDataManager.IsExistInstance)
+            HelpMenuDataManager.Instance.Reset();
+        if (HelpTextDataManager.IsExistInstance)
+            HelpTextDataManager.Instance.Reset();
 
-        if (DataBase.CampaignDataManager.IsExistInstance)
-            DataBase.CampaignDataManager.Instance.Reset();
+        if (CampaignDataManager.IsExistInstance)
+            CampaignDataManager.Instance.Reset();
     }
 
 	
@@ -96,7 +96,7 @@ public class OptionScene : MonoBehaviour
 	public void Start()
 	{
 		// 機種変更はゲーム定数で判定
-		int nChangeEnable = DataBase.GameConstantDataManager.Get( "TERMINAL_CHANGE_ENABLE" ).intValue;
+		int nChangeEnable = GameConstantDataManager.Get( "TERMINAL_CHANGE_ENABLE" ).intValue;
 		if( nChangeEnable == 0 )
 		{
 			GameObject btnTerChange = GameObject.Find( "OP_Button_DeviceChange" );
@@ -107,7 +107,7 @@ public class OptionScene : MonoBehaviour
 			}
 		}
 
-        int OptionQuestionnaireEnable = DataBase.GameConstantDataManager.Get("OPTION_QUESTIONNAIRE_BUTTON_ENABLE").intValue;
+        int OptionQuestionnaireEnable = GameConstantDataManager.Get("OPTION_QUESTIONNAIRE_BUTTON_ENABLE").intValue;
         if (OptionQuestionnaireEnable == 0)
         {
             GameObject btn = GameObject.Find("OP_Button_Questionnaire");
@@ -351,7 +351,7 @@ public class OptionScene : MonoBehaviour
 
     public void SetUpMelmagaButton()
     {
-         int nMailMagajinEnable = DataBase.GameConstantDataManager.Get("OPTION_MAILMAGAJIN_BUTTON_ENABLE").intValue;
+         int nMailMagajinEnable = GameConstantDataManager.Get("OPTION_MAILMAGAJIN_BUTTON_ENABLE").intValue;
              
          if( nMailMagajinEnable == 0 )
          {
@@ -465,7 +465,7 @@ public class OptionScene : MonoBehaviour
 	/// <returns></returns>
 	public static bool IsEnableInvite()
 	{
-		int version = DataBase.GameConstantDataManager.Get("NO_INVITATION_VIEW_VERSION").intValue;
+		int version = GameConstantDataManager.Get("NO_INVITATION_VIEW_VERSION").intValue;
 		return ( version > 0 && version != 3522);
 	}
 	

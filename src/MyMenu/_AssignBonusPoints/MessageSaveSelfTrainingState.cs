@@ -43,7 +43,7 @@ public class MessageSaveSelfTrainingState : Network.Message
 		private set;
 	}
 
-	public Network.UserData MyData
+	public UserData MyData
 	{
 		get;
 		private set;
@@ -66,7 +66,7 @@ public class MessageSaveSelfTrainingState : Network.Message
 	protected override bool SendContent(ref string url, ref IDictionary data)
 	{
 		url = this.GetUrlWithStandardParam(Command);
-		data = Network.JsonHelper.ToJson(Parameter);
+		data = JsonHelper.ToJson(Parameter);
 		
 		return true;
 	}
@@ -94,8 +94,8 @@ public class MessageSaveSelfTrainingState : Network.Message
 		OwnedFootballer = ownedFootballerData;
 		
 		//　結果
-		Network.UserData userData;
-		if( Network.JsonHelper.FromJson <Network.UserData> (data, out userData, "user") == false){
+		UserData userData;
+		if( JsonHelper.FromJson <UserData> (data, out userData, "user") == false){
 			return false;
 		}
 		MyData = userData;
@@ -109,14 +109,14 @@ public class MessageSaveSelfTrainingState : Network.Message
 		if(Network.NetworkTest.IsTest == false)
 		{
 			IDictionary writeData;
-			Network.JsonUtility.GetData<IDictionary>(data, "user_footballer", out writeData);
+			JsonUtility.GetData<IDictionary>(data, "user_footballer", out writeData);
 			if(writeData == null)
 			{
 				return false;
 			}
 
 			OwnedFootballerData model;
-			if(Network.JsonHelper.FromJson<OwnedFootballerData>(writeData, out model) == false)
+			if(JsonHelper.FromJson<OwnedFootballerData>(writeData, out model) == false)
 			{
 				return false;
 			}

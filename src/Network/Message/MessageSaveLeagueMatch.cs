@@ -56,7 +56,7 @@ namespace Network
 			private set;
 		}
 		
-		public Network.UserData UserData
+		public UserData UserData
 		{
 			get;
 			private set;
@@ -126,7 +126,7 @@ namespace Network
 			History = history;
 
 			// お財布データ
-			Network.UserData userData;
+			UserData userData;
 			if(MessageGetUser.GetUserData(data, out userData) == false)
 			{
 				return false;

@@ -20,7 +20,7 @@ namespace Network
 			: base(Command.SaveTeamEstablished, callback, null)
 		{ }
 
-		public Network.UserData UserData
+		public UserData UserData
 		{
 			get;
 			private set;
@@ -44,7 +44,7 @@ namespace Network
 				return false;
 			}
 			
-			Network.UserData userData;
+			UserData userData;
 			if(MessageGetUser.GetUserData(data, out userData) == false)
 			{
 				return false;

@@ -31,7 +31,7 @@ namespace Network
 			}
 		}
 
-		public Network.UserData UserData
+		public UserData UserData
 		{
 			get;
 			private set;
@@ -74,7 +74,7 @@ namespace Network
 				return false;
 			}
 			
-			Network.UserData userData;
+			UserData userData;
 			if(MessageGetUser.GetUserData(data, out userData) == false)
 			{
 				return false;

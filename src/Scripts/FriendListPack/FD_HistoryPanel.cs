@@ -105,14 +105,14 @@ public class FD_HistoryPanel : MonoBehaviour
 				labelTime.Text = string.Format(fmt2,d_date.Hour, d_date.Minute, d_date.Second);
 			}
 			
-			buttonGreetingSkip.Text = DataBase.GreetingCommentDataManager.Get(1).comment;
+			buttonGreetingSkip.Text = GreetingCommentDataManager.Get(1).comment;
 			
 			labelMessage.Text = string.Empty;
 			if(friendData.message_type == 0)//COMMENT
 			{
 				if(friendData.message_id != null)
 				{
-					labelMessage.Text = DataBase.GreetingCommentDataManager.Get(friendData.message_id).comment;
+					labelMessage.Text = GreetingCommentDataManager.Get(friendData.message_id).comment;
 				}
 			}
 			else if(friendData.message_type == 1)//TEXT_ID
@@ -130,7 +130,7 @@ public class FD_HistoryPanel : MonoBehaviour
 				}
 			}
 			if( friendData.from_user_emblem_id > 0){
-				DataBase.EmblemData em_data = DataBase.EmblemDataManager.Get(friendData.from_user_emblem_id);
+				EmblemData em_data = EmblemDataManager.Get(friendData.from_user_emblem_id);
 				imageEmblem.renderer.material.mainTexture = em_data.LoadIcon();
 			}
 		}

@@ -62,7 +62,7 @@ public class FD_HistoryView : MonoBehaviour
 			{
 				if(friendData.message_id != null)
 				{
-					messageView.Text = DataBase.GreetingCommentDataManager.Get(friendData.message_id).comment;
+					messageView.Text = GreetingCommentDataManager.Get(friendData.message_id).comment;
 				}
 			}
 			else if(friendData.message_type == 1)//TEXT_ID
@@ -81,7 +81,7 @@ public class FD_HistoryView : MonoBehaviour
 			}
 			
 			if( friendData.from_user_emblem_id > 0){
-				DataBase.EmblemData em_data = DataBase.EmblemDataManager.Get(friendData.from_user_emblem_id);
+				EmblemData em_data = EmblemDataManager.Get(friendData.from_user_emblem_id);
 				emblemView.renderer.material.mainTexture = em_data.LoadIcon();
 			}
 			

@@ -39,8 +39,8 @@ public class FD_InviteInputWindow : MonoBehaviour
 		
 	public void OpenWindow(Callback _callback)
 	{
-		EscapeKey.EscapeHandler.Instance.Push(
-			new EscapeKey.EscapeHandler.Callback(
+		EscapeHandler.Instance.Push(
+			new EscapeHandler.Callback(
 				OnClickCancelButton
 				)
 			);
@@ -62,8 +62,8 @@ public class FD_InviteInputWindow : MonoBehaviour
 	
 	public void CloseWindow(int _result)
 	{
-		EscapeKey.EscapeHandler.Instance.RemoveIfContain(
-			new EscapeKey.EscapeHandler.Callback(
+		EscapeHandler.Instance.RemoveIfContain(
+			new EscapeHandler.Callback(
 				OnClickCancelButton
 			)
 		);

@@ -18,7 +18,7 @@ public class FD_InvitePresentPanel : MonoBehaviour
 
 	public Texture2D texStar;
 
-	private DataBase.InviteAwardData data;
+	private InviteAwardData data;
 	
 	// Use this for initialization
 	void Awake()
@@ -39,7 +39,7 @@ public class FD_InvitePresentPanel : MonoBehaviour
 		}
 	}
 
-	public void SetData( DataBase.InviteAwardData _data)
+	public void SetData( InviteAwardData _data)
 	{
 		UserData user = GameStateManager.UserData.Value;
 		
@@ -53,7 +53,7 @@ public class FD_InvitePresentPanel : MonoBehaviour
 		string itemName = null;
 		if( this.data.item_id != 0 )
 		{
-			DataBase.ItemData itemData = DataBase.ItemDataManager.Get(this.data.item_id);
+			ItemData itemData = ItemDataManager.Get(this.data.item_id);
 			if( itemData != null )
 			{
 				image.renderer.material.mainTexture = itemData.LoadIcon();
@@ -69,7 +69,7 @@ public class FD_InvitePresentPanel : MonoBehaviour
 			}
 
 
-			DataBase.PcFootballerData fbData = DataBase.PcFootballerDataManager.Get(this.data.footballer_id);
+			PcFootballerData fbData = PcFootballerDataManager.Get(this.data.footballer_id);
 			if( fbData != null && user != null)
 			{
 				//キーパー活性？

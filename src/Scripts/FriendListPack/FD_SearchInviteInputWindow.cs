@@ -42,8 +42,8 @@ public class FD_SearchInviteInputWindow : MonoBehaviour
 		
 	public void OpenWindow(Callback _callback)
 	{
-		EscapeKey.EscapeHandler.Instance.Push(
-			new EscapeKey.EscapeHandler.Callback(
+		EscapeHandler.Instance.Push(
+			new EscapeHandler.Callback(
 				OnClickCancelButton
 				)
 			);
@@ -65,8 +65,8 @@ public class FD_SearchInviteInputWindow : MonoBehaviour
 	
 	public void CloseWindow(int _result)
 	{
-		EscapeKey.EscapeHandler.Instance.RemoveIfContain(
-			new EscapeKey.EscapeHandler.Callback(
+		EscapeHandler.Instance.RemoveIfContain(
+			new EscapeHandler.Callback(
 				OnClickCancelButton
 			)
 		);

@@ -104,7 +104,7 @@ public class FD_SearchPanel : MonoBehaviour
 					labelTime.Text = TextDataManager.Change("C_FRIEND_LABEL_TIME_LASTPLAY")+fmt1;
 				}
 
-				int max_friend_num = DataBase.ClubLevelDataManager.Get(user.level).max_friend_cnt;
+				int max_friend_num = ClubLevelDataManager.Get(user.level).max_friend_cnt;
 				int current_friend_num = user.friend_count + user.friend_invited_count + user.friend_inviting_count;
 
 				labelFriendNumber.Text = string.Format(TextDataManager.Change("C_FRIEND_LABEL_FRIEND_NUM"),current_friend_num, max_friend_num);
@@ -112,7 +112,7 @@ public class FD_SearchPanel : MonoBehaviour
 
 				//クラブエンブレム設定
 				if( user.emblem_id > 0){
-					DataBase.EmblemData em_data = DataBase.EmblemDataManager.Get(user.emblem_id);
+					EmblemData em_data = EmblemDataManager.Get(user.emblem_id);
 					imageEmblem.renderer.material.mainTexture = em_data.LoadIcon();
 				}
 

@@ -459,7 +459,7 @@ public class DialogManager : MonoBehaviour
     }
 
     // アプリダイアログ
-    public SystemDialog CallAppliDialog(string message, SystemDialog.AppearanceType appearanceType, SystemDialog.ButtonType buttonType, Dialog.Callback callback,float _wait = 0f, int nationalityID = -1)
+    public SystemDialog CallAppliDialog(string message, SystemDialog.AppearanceType appearanceType = SystemDialog.AppearanceType.Infomation, SystemDialog.ButtonType buttonType = SystemDialog.ButtonType.Ok, Dialog.Callback callback = null,float _wait = 0f, int nationalityID = -1)
     {
 
         // アプリダイアログは、エラー以外

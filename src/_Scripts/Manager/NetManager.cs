@@ -41,7 +41,7 @@ public class NetManager {
 		public string strValue;
 		public int nValueType;
 		
-		public KeyValue( string _strKey, string _strValue, int _nValueType )
+		public KeyValue( string _strKey, string _strValue, int _nValueType = VALUE_TYPE_STRING )
 		{
 			strKey = _strKey;
 			strValue = _strValue;

@@ -219,14 +219,14 @@ public class GameStateParam<TData> : GameStateParamManager, IGameStateParam wher
 			return;
 		}
 
-		Network.Message.Callback callbackMessage = delegate( Network.Message message )
+		Network.Message.Callback callbackMessage = delegate( Network.Message getMessage )
 		{
             // 画面遷移時のコールバックで戻ってくる可能性があるのでisFailの結果だけSendBack
             bool isSendBack = false;
 
-			if ( message.IsSuccess == true )
+			if ( getMessage.IsSuccess == true )
 			{
-				SetupDataAll( message );
+				SetupDataAll( getMessage );
                 isSendBack = true;
 			}
             else

@@ -1148,6 +1148,12 @@ public class NetworkManager : MonoBehaviour
         instance = this;
     }
 
+    void Update()
+    {
+        // NetManager(APIを直接呼ぶ通信)の送受信を進める
+        NetManager.getInstance().update();
+    }
+
     /// <summary>
     /// セッションID
     /// </summary>

@@ -50,7 +50,7 @@ public class ItemScene : MonoBehaviour
         if (sceneDeliveryData != null)
         {
             int id = (int)sceneDeliveryData;
-            ItemData data2 = DataBase.ManagerBase<DataBase.ItemDataManager, DataBase.ItemData>.Get(id);
+            ItemData data2 = DataBase.ManagerBase<ItemDataManager, ItemData>.Get(id);
             if (data2.category_id == ItemCategoryId.AVATAR)
             {
                 this.mItemTabPanelAvatar.setSpecifiedItemId(id);

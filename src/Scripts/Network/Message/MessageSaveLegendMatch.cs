@@ -50,7 +50,7 @@ namespace Network
 			private set;
 		}
 
-		public Network.UserData UserData
+		public UserData UserData
 		{
 			get;
 			private set;
@@ -103,7 +103,7 @@ namespace Network
 			}
 			
 			// お財布データ
-			Network.UserData userData;
+			UserData userData;
 			if(MessageGetUser.GetUserData(data, out userData) == false)
 			{
 				return false;

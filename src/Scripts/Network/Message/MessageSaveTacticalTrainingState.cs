@@ -43,7 +43,7 @@ namespace Network
 			private set;
 		}
 		
-		public Network.UserData UserData
+		public UserData UserData
 		{
 			get;
 			private set;
@@ -104,7 +104,7 @@ namespace Network
 			State = model_state;
 			
 			// お財布データ
-			Network.UserData userData;
+			UserData userData;
 			if(MessageGetUser.GetUserData(data, out userData) == false)
 			{
 				return false;

@@ -1,5 +1,5 @@
 using UnityEngine;
-using TheGame;
+//using TheGame;
 
 /// <summary>
 /// 相手チーム管理

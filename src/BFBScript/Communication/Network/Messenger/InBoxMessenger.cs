@@ -109,7 +109,7 @@ public class InBoxMessenger
 				OwnedFootballerData ownedFootballer = msg.OwnedFootballer;
 				if( ownedFootballer != null ) {
 					CurrentLevel = ownedFootballer.level;
-					foreach(KeyValuePair<int, OwnedFootballerData> wkOwned in GameStateManager.OwnedFootballerData.Value) {
+					foreach(KeyValuePair<long, OwnedFootballerData> wkOwned in GameStateManager.OwnedFootballerData.Value) {
 						if( wkOwned.Value.footballer_type == OwnedFootballerType.Pc && wkOwned.Value.footballer_id == ownedFootballer.footballer_id ) {
 							if( wkOwned.Value.can_gift != ownedFootballer.can_gift && ownedFootballer.can_gift == 1 ) {
 								isOpenSize = true;
@@ -161,7 +161,7 @@ public class InBoxMessenger
 				OwnedFootballerData ownedFootballer = msg.OwnedFootballer;
 				if (ownedFootballer != null && msg.TeamData != null) {
 					CurrentLevel = ownedFootballer.level;
-					foreach (KeyValuePair<int, OwnedFootballerData> wkOwned in GameStateManager.OwnedFootballerData.Value) {
+					foreach (KeyValuePair<long, OwnedFootballerData> wkOwned in GameStateManager.OwnedFootballerData.Value) {
 						if (wkOwned.Value.footballer_type == OwnedFootballerType.Pc && wkOwned.Value.footballer_id == ownedFootballer.footballer_id) {
 							if (wkOwned.Value.can_gift != ownedFootballer.can_gift && ownedFootballer.can_gift == 1) {
 								isOpenSize = true;
@@ -235,17 +235,17 @@ public class InBoxMessenger
 				} else {
 					//アイテム
 					//ＢＦＢポイント
-					if (mItemData.target_id == DataBase.GameConstantDataManager.Get("BFB_POINT_ITEM_ID").intValue) {
+					if (mItemData.target_id == GameConstantDataManager.Get("BFB_POINT_ITEM_ID").intValue) {
 
 						//現金
-					} else if (mItemData.target_id == DataBase.GameConstantDataManager.Get("CLUB_MONEY_ITEM_ID").intValue) {
+					} else if (mItemData.target_id == GameConstantDataManager.Get("CLUB_MONEY_ITEM_ID").intValue) {
 
 						//アイテム
 					} else {
 						GameStateManager.IncItemStack(mItemData.target_id, mItemData.cnt);
 
 						//友人ポイント
-						if (mItemData.target_id == DataBase.GameConstantDataManager.Get("FRIEND_POINT_ITEM_ID").intValue) {
+						if (mItemData.target_id == GameConstantDataManager.Get("FRIEND_POINT_ITEM_ID").intValue) {
 							UserData wkUser = GameStateManager.UserData.Value;
 							wkUser.greeting_point += mItemData.cnt;
 						}
@@ -273,7 +273,7 @@ public class InBoxMessenger
 					if (ownedFootballer != null && msg.TeamData != null) {
 
 						CurrentLevel = ownedFootballer.level;
-						foreach (KeyValuePair<int, OwnedFootballerData> wkOwned in GameStateManager.OwnedFootballerData.Value) {
+						foreach (KeyValuePair<long, OwnedFootballerData> wkOwned in GameStateManager.OwnedFootballerData.Value) {
 							if (wkOwned.Value.footballer_type == OwnedFootballerType.Pc && wkOwned.Value.footballer_id == ownedFootballer.footballer_id) {
 								if (wkOwned.Value.can_gift != ownedFootballer.can_gift && ownedFootballer.can_gift == 1) {
 									isOpenSize = true;

@@ -236,8 +236,8 @@ public class InBoxListPanel : MonoBehaviour, InBoxListGenerator.IOnInBoxListGene
 		List<int> receivedIDs = new List<int>();
 		bool showMultiReceiveButton = false;
 
-		int friendPointID = DataBase.GameConstantDataManager.Get("FRIEND_POINT_ITEM_ID").intValue;
-		int bfbPointID = DataBase.GameConstantDataManager.Get("BFB_POINT_ITEM_ID").intValue;
+		int friendPointID = GameConstantDataManager.Get("FRIEND_POINT_ITEM_ID").intValue;
+		int bfbPointID = GameConstantDataManager.Get("BFB_POINT_ITEM_ID").intValue;
 
 		foreach (KeyValuePair<int, MessageGetUserBoxItems.InBoxItemData> keyPair in inBoxItemList) {
 			if (keyPair.Value.target_type == MessageSellItem.ItemType.ITEM) {

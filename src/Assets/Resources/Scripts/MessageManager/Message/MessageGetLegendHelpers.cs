@@ -109,7 +109,7 @@ namespace Network
                     LegendHelper item = new LegendHelper();
                     item.user             = user;
                     item.user_footballer  = ownedFootballerData;
-                    item.footballer_type  = (Network.OwnedFootballerType) footballerType;
+                    item.footballer_type  = (OwnedFootballerType) footballerType;
                     item.footballer_id    = footballerId;
                     item.footballer       = barFootballer;
                     item.Setup();

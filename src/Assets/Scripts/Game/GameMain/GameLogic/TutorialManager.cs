@@ -665,7 +665,7 @@ public class TutorialManager : UnityEngine.MonoBehaviour
 		{
 		case Step.Start:
 			int	money = GameStateManager.UserData.Value.Money;
-			int	LimitForest = DataBase.ManagerBase<DataBase.GameConstantDataManager, DataBase.GameConstantData>.Get("INIT_BFB_POINT").intValue;
+			int	LimitForest = DataBase.ManagerBase<GameConstantDataManager, GameConstantData>.Get("INIT_BFB_POINT").intValue;
 			if (money < LimitForest)
 			{
 				// 所持ポイントが少ないので、スキップ
@@ -861,7 +861,7 @@ public class TutorialManager : UnityEngine.MonoBehaviour
 			if (nowScene == GameScene.Training)
 			{
 				int	trainingID = GameStateManager.UserData.Value.tactical_training_id;
-				int	supporterID = DataBase.ManagerBase<DataBase.GameConstantDataManager, DataBase.GameConstantData>.Get("INIT_TACTICAL_TRAINING_ID").intValue;
+				int	supporterID = DataBase.ManagerBase<GameConstantDataManager, GameConstantData>.Get("INIT_TACTICAL_TRAINING_ID").intValue;
 				TacticalTrainingData	trainingData = DataBase.ManagerBase<TacticalTrainingDataManager, TacticalTrainingData>.Get(trainingID);
 				Dictionary<int, TrainingTeamState>	trainingTeamState = GameStateManager.TrainingTeamState.Value;
 				TrainingTeamState	unlockTeam = trainingTeamState[trainingID];
@@ -873,7 +873,7 @@ public class TutorialManager : UnityEngine.MonoBehaviour
 				if (trainingID != supporterID)
 				{
 					// バーコード読取からスキップする場合
-					if (DataBase.ManagerBase<DataBase.GameConstantDataManager, DataBase.GameConstantData>.ContainsId("SKIP_BARCODE_TUTORIAL") && DataBase.ManagerBase<DataBase.GameConstantDataManager, DataBase.GameConstantData>.Get("SKIP_BARCODE_TUTORIAL").intValue == 1)
+					if (DataBase.ManagerBase<GameConstantDataManager, GameConstantData>.ContainsId("SKIP_BARCODE_TUTORIAL") && DataBase.ManagerBase<GameConstantDataManager, GameConstantData>.Get("SKIP_BARCODE_TUTORIAL").intValue == 1)
 					{
 						_user.tutorial = TutorialState.CREATECLUB;
 					}
@@ -899,7 +899,7 @@ public class TutorialManager : UnityEngine.MonoBehaviour
 
 					case TrainingTeamState.Status.Master:
 						// バーコード読取からスキップする場合
-						if (DataBase.ManagerBase<DataBase.GameConstantDataManager, DataBase.GameConstantData>.ContainsId("SKIP_BARCODE_TUTORIAL") && DataBase.ManagerBase<DataBase.GameConstantDataManager, DataBase.GameConstantData>.Get("SKIP_BARCODE_TUTORIAL").intValue == 1)
+						if (DataBase.ManagerBase<GameConstantDataManager, GameConstantData>.ContainsId("SKIP_BARCODE_TUTORIAL") && DataBase.ManagerBase<GameConstantDataManager, GameConstantData>.Get("SKIP_BARCODE_TUTORIAL").intValue == 1)
 						{
 							_user.tutorial = TutorialState.CREATECLUB;
 						}
@@ -1178,10 +1178,10 @@ public class TutorialManager : UnityEngine.MonoBehaviour
 			break;
 
 		case Step.CallBack:
-			if(DataBase.ManagerBase<DataBase.GameConstantDataManager, DataBase.GameConstantData>.ContainsId("DISPLAY_BARCODE") && DataBase.ManagerBase<DataBase.GameConstantDataManager, DataBase.GameConstantData>.Get("DISPLAY_BARCODE").intValue == 1)
+			if(DataBase.ManagerBase<GameConstantDataManager, GameConstantData>.ContainsId("DISPLAY_BARCODE") && DataBase.ManagerBase<GameConstantDataManager, GameConstantData>.Get("DISPLAY_BARCODE").intValue == 1)
 			{
 				// バーコード読取からスキップする場合
-				if (DataBase.ManagerBase<DataBase.GameConstantDataManager, DataBase.GameConstantData>.ContainsId("SKIP_BARCODE_TUTORIAL") && DataBase.ManagerBase<DataBase.GameConstantDataManager, DataBase.GameConstantData>.Get("SKIP_BARCODE_TUTORIAL").intValue == 1)
+				if (DataBase.ManagerBase<GameConstantDataManager, GameConstantData>.ContainsId("SKIP_BARCODE_TUTORIAL") && DataBase.ManagerBase<GameConstantDataManager, GameConstantData>.Get("SKIP_BARCODE_TUTORIAL").intValue == 1)
 				{
 					_user.tutorial = TutorialState.CREATECLUB;
 				}
@@ -1236,7 +1236,7 @@ public class TutorialManager : UnityEngine.MonoBehaviour
 			else
 			{
 				// バーコード読取からスキップする場合
-				if (DataBase.ManagerBase<DataBase.GameConstantDataManager, DataBase.GameConstantData>.ContainsId("SKIP_BARCODE_TUTORIAL") && DataBase.ManagerBase<DataBase.GameConstantDataManager, DataBase.GameConstantData>.Get("SKIP_BARCODE_TUTORIAL").intValue == 1)
+				if (DataBase.ManagerBase<GameConstantDataManager, GameConstantData>.ContainsId("SKIP_BARCODE_TUTORIAL") && DataBase.ManagerBase<GameConstantDataManager, GameConstantData>.Get("SKIP_BARCODE_TUTORIAL").intValue == 1)
 				{
 					_user.tutorial = TutorialState.CREATECLUB;
 				}
@@ -1279,7 +1279,7 @@ public class TutorialManager : UnityEngine.MonoBehaviour
 			else
 			{
 				// バーコード読取からスキップする場合
-				if (DataBase.ManagerBase<DataBase.GameConstantDataManager, DataBase.GameConstantData>.ContainsId("SKIP_BARCODE_TUTORIAL") && DataBase.ManagerBase<DataBase.GameConstantDataManager, DataBase.GameConstantData>.Get("SKIP_BARCODE_TUTORIAL").intValue == 1)
+				if (DataBase.ManagerBase<GameConstantDataManager, GameConstantData>.ContainsId("SKIP_BARCODE_TUTORIAL") && DataBase.ManagerBase<GameConstantDataManager, GameConstantData>.Get("SKIP_BARCODE_TUTORIAL").intValue == 1)
 				{
 					_user.tutorial = TutorialState.CREATECLUB;
 				}
@@ -1356,7 +1356,7 @@ public class TutorialManager : UnityEngine.MonoBehaviour
 				// ほぼ二重である。また、演出の全スキップ処理が入る場合はチュートリアル処理の一部として
 				// ここが必要ではなくなる
 				// バーコード読取からスキップする場合
-				if (DataBase.ManagerBase<DataBase.GameConstantDataManager, DataBase.GameConstantData>.ContainsId("SKIP_BARCODE_TUTORIAL") && DataBase.ManagerBase<DataBase.GameConstantDataManager, DataBase.GameConstantData>.Get("SKIP_BARCODE_TUTORIAL").intValue == 1)
+				if (DataBase.ManagerBase<GameConstantDataManager, GameConstantData>.ContainsId("SKIP_BARCODE_TUTORIAL") && DataBase.ManagerBase<GameConstantDataManager, GameConstantData>.Get("SKIP_BARCODE_TUTORIAL").intValue == 1)
 				{
 					_user.tutorial = TutorialState.CREATECLUB;
 				}
@@ -1392,7 +1392,7 @@ public class TutorialManager : UnityEngine.MonoBehaviour
 				TutorialDialog (TextDataManager.Change ("C_TUTORIAL_MESSAGE_INPUT_PLAYERNAME"));
 			} else {
 				// バーコード読取からスキップする場合
-				if (DataBase.ManagerBase<DataBase.GameConstantDataManager, DataBase.GameConstantData>.ContainsId("SKIP_BARCODE_TUTORIAL") && DataBase.ManagerBase<DataBase.GameConstantDataManager, DataBase.GameConstantData>.Get("SKIP_BARCODE_TUTORIAL").intValue == 1)
+				if (DataBase.ManagerBase<GameConstantDataManager, GameConstantData>.ContainsId("SKIP_BARCODE_TUTORIAL") && DataBase.ManagerBase<GameConstantDataManager, GameConstantData>.Get("SKIP_BARCODE_TUTORIAL").intValue == 1)
 				{
 					_user.tutorial = TutorialState.CREATECLUB;
 				}
@@ -1429,7 +1429,7 @@ public class TutorialManager : UnityEngine.MonoBehaviour
 			if (nowScene == GameScene.Barcode) {
 			} else {
 				// バーコード読取からスキップする場合
-				if (DataBase.ManagerBase<DataBase.GameConstantDataManager, DataBase.GameConstantData>.ContainsId("SKIP_BARCODE_TUTORIAL") && DataBase.ManagerBase<DataBase.GameConstantDataManager, DataBase.GameConstantData>.Get("SKIP_BARCODE_TUTORIAL").intValue == 1)
+				if (DataBase.ManagerBase<GameConstantDataManager, GameConstantData>.ContainsId("SKIP_BARCODE_TUTORIAL") && DataBase.ManagerBase<GameConstantDataManager, GameConstantData>.Get("SKIP_BARCODE_TUTORIAL").intValue == 1)
 				{
 					_user.tutorial = TutorialState.CREATECLUB;
 				}
@@ -1552,7 +1552,7 @@ public class TutorialManager : UnityEngine.MonoBehaviour
 	public void TutorialProc_FirstMatch()
 	{
 		objectImageScreen	= UnityEngine.GameObject.Instantiate(prefabImageScreen) as ImageScreenMask;	
-		UnityEngine.AssetBundle bundle = AssetBundleLoader.Instance.LoadAssetBundleFromLocal(DataBase.AssetBundleData.Type.TUTORIAL.GetLabel());
+		UnityEngine.AssetBundle bundle = AssetBundleLoader.Instance.LoadAssetBundleFromLocal(AssetBundleData.Type.TUTORIAL.GetLabel());
 		if (bundle != null)
 		{
 			objectImageScreen.SetImage(bundle.Load("uiTutorialStill_2") as UnityEngine.Texture2D, CallbackImageFirstMatch);

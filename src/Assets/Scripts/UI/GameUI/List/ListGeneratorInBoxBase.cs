@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using Network;
-using Utility;
+//using Utility;
 using System;
 
 public abstract class InBoxBaseListGenerator : ListGenerator

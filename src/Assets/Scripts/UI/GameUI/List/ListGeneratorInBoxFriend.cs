@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Network;
-using Utility;
+//using Utility;
 
 public class InBoxFriendListGenerator : ListGenerator
 {

@@ -2,7 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using Network;
-using Utility;
+//using Utility;
 
 public class InBoxFriendPanel : MonoBehaviour
 {

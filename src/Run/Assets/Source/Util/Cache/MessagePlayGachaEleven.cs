@@ -1,7 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using Config;
-using FootballClub.InGame;
 
 namespace Network
 {

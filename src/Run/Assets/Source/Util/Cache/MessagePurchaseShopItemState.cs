@@ -1,5 +1,4 @@
 using System.Collections;
-using FootballClub.InGame;
 
 /// <summary>
 /// PurchaseShopItem

@@ -1,7 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using CppLib;
-using Util.Cache;
 
 namespace Network
 {

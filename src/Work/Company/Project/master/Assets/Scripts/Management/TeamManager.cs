@@ -507,7 +507,7 @@ public class TeamManager : MonoBehaviour {
             TutorialManager.StartTutorialEasy();
         }
         else if (game == null) {
-            TutorialManager.TutorialProc_FirstTeam();
+            TutorialManager.TutorialProc_FirstTeam(false);
         }
         else if (game.matchType == TheGame.MatchType.RepresentationGame) {
             TutorialManager.TutorialProc_FirstPrepareGame_RepresentationGame();

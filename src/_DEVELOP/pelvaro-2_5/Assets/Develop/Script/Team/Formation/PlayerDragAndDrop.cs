@@ -1000,7 +1000,7 @@ public class PlayerDragAndDrop : MonoBehaviour {
 		if ( teamManager.getNowClipItem () == TeamManager.clipItemName.RESERVE ) {
 			if( ! IsSameAsFilter( whoToChange.GetComponent<Player>() ) ) {
 				for(var i=0;i<list.Count;i++) {
-					UIListItemContainer item = list.GetItem(i);
+					UIListItemContainer item = (UIListItemContainer)list.GetItem(i);
 					var listItem = item.GetComponent<PlayerListItem>();
 					if( listItem != null && listItem == thisLabel.listItem ) {
 						index = i;
@@ -1024,7 +1024,7 @@ public class PlayerDragAndDrop : MonoBehaviour {
 			// indexの再代入
 			int idx = 0;
 			for(var i=0;i<list.Count;i++) {
-				UIListItemContainer item = list.GetItem(i);
+				UIListItemContainer item = (UIListItemContainer)list.GetItem(i);
 				var listItem = item.GetComponent<PlayerListItem>();
 				if( listItem != null) {
 					listItem.reserveListIndex = idx++;

@@ -1,0 +1,7 @@
+/// <summary>
+/// ポジション (Player.positionCategory)
+/// </summary>
+public enum PositionType
+{
+	GK = (int)Player.category.GK,
+}

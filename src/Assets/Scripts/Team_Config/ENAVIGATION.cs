@@ -1,0 +1,9 @@
+/// <summary>
+/// ナビゲーションアイコンの状態.
+/// </summary>
+public enum ENAVIGATION
+{
+	ON,
+	OFF,
+	NOT_ACTION,
+}

@@ -1,0 +1,59 @@
+using System.Collections;
+
+namespace Network {
+	/// <summary>
+	/// 杯戦の試合開始
+	/// </summary>
+	public class MessageStartCupMatch : Network.Message {
+		/// <summary>
+		/// パラメータ構造体.
+		/// </summary>
+		[JsonSerializable]
+		public struct SendParameter {
+			public string transaction_id;
+		}
+
+		public MessageStartCupMatch( Callback callback, SendParameter parameter )
+			: base( Network.Command.StartCupMatch, callback ) {
+			Parameter = parameter;
+		}
+
+		/// <summary>
+		/// 送信パラメータ
+		/// </summary>
+		public SendParameter Parameter { get; private set; }
+		/// <summary>
+		/// 処理済みトランザクション
+		/// </summary>
+		public bool IsInvalidTransaction { get; private set; }
+		/// <summary>
+		/// まだ開催していない
+		/// </summary>
+		public bool IsNotOpen { get; private set; }
+
+		/// <summary>
+		/// 送信して引数にして取得したいものを設定してください
+		/// </summary>
+		protected override bool SendContent( ref string url,ref IDictionary data ) {
+			url = GetUrlWithStandardParam( Command );
+			data = JsonHelper.ToJson( Parameter );
+			return true;
+		}
+
+		/// <summary>
+		/// サーバからの返答後の処理です
+		/// </summary>
+		protected override bool CallbackNetworkContent( bool success, IDictionary data, Network.StatusCode statusCode ) {
+			IsInvalidTransaction = statusCode == Network.StatusCode.TRANSACTION_NOT_FOUND;
+			IsNotOpen = CheckNotOpen( statusCode );
+			return success;
+		}
+
+		/// <summary>
+		/// 杯戦が開催していないエラーか
+		/// </summary>
+		public static bool CheckNotOpen( Network.StatusCode statusCode ) {
+			return statusCode == Network.StatusCode.CUP_NOT_OPEN;
+		}
+	}
+}

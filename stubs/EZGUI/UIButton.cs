@@ -1,0 +1,61 @@
+// Stand-in for EZ GUI's UIButton: a button with its text, its control state and what a tap does. Tap() is what a
+// finger does (the Player's "click"): unless the control is switched off, it calls the value-changed delegate, then
+// the method named methodToInvoke on scriptWithMethodToInvoke. Nothing is drawn.
+using System;
+using UnityEngine;
+
+public class UIButton : AutoSpriteBase, IUIObject
+{
+	public enum CONTROL_STATE
+	{
+		NORMAL,
+		OVER,
+		ACTIVE,
+		DISABLED
+	}
+
+	public MonoBehaviour scriptWithMethodToInvoke;
+	public string methodToInvoke = string.Empty;
+
+	protected CONTROL_STATE m_ctrlState;
+	bool m_controlIsEnabled = true;
+	string m_text = string.Empty;
+	Action<IUIObject> m_changeDelegate;
+
+	public object Data { get; set; }
+
+	public virtual string Text
+	{
+		get { return m_text; }
+		set { m_text = value; }
+	}
+
+	public bool controlIsEnabled
+	{
+		get { return m_controlIsEnabled; }
+		set
+		{
+			m_controlIsEnabled = value;
+			SetControlState(value ? CONTROL_STATE.NORMAL : CONTROL_STATE.DISABLED);
+		}
+	}
+
+	public virtual void SetControlState(CONTROL_STATE s)
+	{
+		m_ctrlState = s;
+	}
+
+	public void SetValueChangedDelegate(Action<IUIObject> del)
+	{
+		m_changeDelegate = del;
+	}
+
+	public virtual void Tap()
+	{
+		if (!m_controlIsEnabled || !enabled || !gameObject.activeInHierarchy)
+			return;
+		if (m_changeDelegate != null)
+			m_changeDelegate(this);
+		EZInvoke.Call(scriptWithMethodToInvoke, methodToInvoke);
+	}
+}
