@@ -7,12 +7,15 @@ using Xunit;
 /// <summary>Every test starts the engine afresh, as the Player does.</summary>
 public abstract class EngineTest
 {
+	protected readonly string dir;
 	protected EngineTest()
 	{
-		string dir = Path.Combine(Path.GetTempPath(), "bfb-tests", GetType().Name);
+		dir = Path.Combine(Path.GetTempPath(), "bfb-tests", GetType().Name);
 		if (Directory.Exists(dir)) Directory.Delete(dir, true);
 		FrameRunner.Setup(dir);
 	}
+	/// <summary>The app is started again on the same device: the engine anew, the saved data kept.</summary>
+	protected void Restart() { FrameRunner.Setup(dir); }
 }
 
 public class StartTests : EngineTest

@@ -199,6 +199,7 @@ namespace UnityEngine
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance, int layerMask) { hitInfo = new RaycastHit(); return false; }
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance) { hitInfo = new RaycastHit(); return false; }
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo) { hitInfo = new RaycastHit(); return false; }
+		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance) { hitInfo = new RaycastHit(); return false; }
 	}
 
 	public enum WrapMode { Once = 1, Loop = 2, PingPong = 4, Default = 0, ClampForever = 8 }
@@ -321,6 +322,7 @@ namespace UnityEngine
 		public static bool Toggle(Rect r, bool value, string text) { return value; }
 		public static string TextField(Rect r, string text, int maxLength) { return text; }
 		public static string TextField(Rect r, string text) { return text; }
+		public static string TextField(Rect r, string text, GUIStyle style) { return text; }
 		public static float HorizontalSlider(Rect r, float value, float left, float right) { return value; }
 	}
 	public static class Gizmos

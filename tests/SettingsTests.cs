@@ -1,0 +1,42 @@
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+public class SettingsTests : EngineTest
+{
+	[Fact]
+	public void ChosenServerIsKeptAcrossARestartUntilReset()
+	{
+		Settings settings = Settings.Instance;
+		Assert.False(settings.SetConfig("TW", "no such server"));
+		Assert.Equal("default", settings.Current.LOCALE);
+		Assert.True(settings.SetConfig("TW", "bfb01"));
+		Restart();
+		Assert.True(settings.LoadConfig());
+		Assert.Equal("TW", settings.Current.LOCALE);
+		settings.ResetConfig();
+		Restart();
+		Assert.False(settings.LoadConfig());
+		Assert.Equal("default", settings.Current.LOCALE);
+	}
+
+	[Fact]
+	public void SaveDataSurvivesSaveAndReload()
+	{
+		SaveDataManager.Data.makeUserData = true;
+		SaveDataManager.Data.shop_signature = "signed";
+		SaveDataManager.Save();
+		Restart();
+		typeof(SaveDataManager).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		Assert.True(SaveDataManager.Data.makeUserData);
+		Assert.Equal("signed", SaveDataManager.Data.shop_signature);
+	}
+
+	[Fact]
+	public void SceneOfAGameSceneIsItsLabel()
+	{
+		Assert.Equal("Top", GameScene.Top.GetLabel());
+		Assert.Equal("Option", GameScene.Config.GetLabel());
+		Assert.Null(GameScene.Kind.GetLabel());
+	}
+}
