@@ -5,6 +5,11 @@ public class Dialog : MonoBehaviour {
 
 	public delegate void Callback(Dialog dialog, int result);
 
+	// 押されたボタン (Finish に渡る値)
+	public enum ButtonSelect {
+		Yes = (int)SystemDialog.Result.Yes,
+	}
+
 	private Callback callback;
 
 	public DialogManager.CallType CallType { get; set; }

@@ -1753,7 +1753,7 @@ public class GameStateManager : MonoBehaviour {
     public static bool IsLegendDeckSignUp(){
         return (_LegendTeamData != null);
     }
-    public static void DeactivateChildren(GameObject g, bool a)
+    public static void DeactivateChildren(GameObject g, bool a = false)
     {
         g.SetActive( a );
         foreach( Transform t in g.transform )

@@ -16,6 +16,8 @@ public class Tutorial2Scene : MonoBehaviour
 	/// @name public 定数宣言
 	//! @{
 	public static readonly string PREFAB_PATH = "Tutorial2/Tutorial2Manager";
+	public const int TUTORIAL_PROGRESS_1 = 1;	//!< 課題の進行中 (tutorial2.progress)
+	public const int MISSION_NO_8 = 8;			//!< 課題8 (フレンド)
 	/// @}
 
 

@@ -49,7 +49,7 @@ public class SystemFontRendererAutoBind : SystemFontRenderer
 /// <summary>
 /// System font text on a mesh: keeps the text, its size and the texture size it is laid out in,
 /// and lays out one quad a line (in texture units, the transform is scaled to the texture size by Label).
-/// The colour is the one of fontMaterial (Label sets renderer.material.color).
+/// The colour is the one of fontMaterial (Label sets renderer.material.color); it goes to the vertex colours.
 /// </summary>
 public abstract class SystemFontRenderer : MonoBehaviour
 {
@@ -62,6 +62,7 @@ public abstract class SystemFontRenderer : MonoBehaviour
   private int lastTextSize;
   private int lastTextureWidth;
   private int lastTextureHeight;
+  private Color lastColor;
 
   protected abstract MeshFilter meshFilter { get; }
   protected abstract MeshRenderer meshRenderer { get; }
@@ -69,17 +70,20 @@ public abstract class SystemFontRenderer : MonoBehaviour
 
   public void Update()
   {
-    if (text == lastText && textSize == lastTextSize && textureWidth == lastTextureWidth && textureHeight == lastTextureHeight) {
+    Color color = fontMaterial.color;
+    if (text == lastText && textSize == lastTextSize && textureWidth == lastTextureWidth && textureHeight == lastTextureHeight && color == lastColor) {
       return;
     }
     lastText = text;
     lastTextSize = textSize;
     lastTextureWidth = textureWidth;
     lastTextureHeight = textureHeight;
+    lastColor = color;
 
     string[] lines = (text ?? string.Empty).Split('\n');
     Vector3[] vertices = new Vector3[lines.Length * 4];
     Vector2[] uv = new Vector2[lines.Length * 4];
+    Color[] colors = new Color[lines.Length * 4];
     int[] triangles = new int[lines.Length * 6];
     float w = Mathf.Max(textureWidth, 1);
     float h = Mathf.Max(textureHeight, 1);
@@ -97,6 +101,7 @@ public abstract class SystemFontRenderer : MonoBehaviour
       uv[v + 1] = new Vector2(right + 0.5f, top + 0.5f);
       uv[v + 2] = new Vector2(left + 0.5f, bottom + 0.5f);
       uv[v + 3] = new Vector2(right + 0.5f, bottom + 0.5f);
+      colors[v] = colors[v + 1] = colors[v + 2] = colors[v + 3] = color;
       int t = i * 6;
       triangles[t] = v;
       triangles[t + 1] = v + 1;
@@ -106,18 +111,12 @@ public abstract class SystemFontRenderer : MonoBehaviour
       triangles[t + 5] = v + 3;
     }
 
-    MeshFilter filter = meshFilter;
-    if (filter == null) {
-      return;
-    }
-    Mesh mesh = filter.mesh;
-    if (mesh == null) {
-      mesh = new Mesh();
-      filter.mesh = mesh;
-    }
+    Mesh mesh = meshFilter.mesh;
     mesh.Clear();
     mesh.vertices = vertices;
     mesh.uv = uv;
     mesh.triangles = triangles;
+    mesh.colors = colors;
+    mesh.RecalculateBounds();
   }
 }

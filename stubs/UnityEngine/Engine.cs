@@ -40,6 +40,11 @@ namespace UnityEngine
 
 		internal static void Reset()
 		{
+			foreach (GameObject go in s_objects)
+			{
+				go.m_destroyed = true;
+				foreach (Component c in go.m_components) c.m_destroyed = true;
+			}
 			s_objects.Clear(); s_toDestroy.Clear(); s_pendingScene = null; s_pendingOp = null; s_pendingIO.Clear();
 			Time.Reset(); s_loadedLevel = ""; Resources.Reset();
 		}

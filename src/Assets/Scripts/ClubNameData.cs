@@ -33,6 +33,7 @@ public class ClubNameData : DataBase.DataBasis
 		BOTH = 0,	// 全部
 		HEAD = 1,	// 頭
 		BACK = 2,	// 後
+		BTM = BACK,	// 末尾
 	}
 	
 	#region Database

@@ -34,6 +34,7 @@ public class CupAwardData : DataBase.DataBasis
 		NONE 	= 0,	// 表示しない
 		LEFT 	= 1,	// 左側に表示
 		RIGHT 	= 2,	// 右側に表示
+		OFF 	= NONE,	// 表示しない
 
 	}
 	#region Database

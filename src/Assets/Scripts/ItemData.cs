@@ -24,9 +24,29 @@ public enum PlayerAvatarType
 // アイテムカテゴリID
 public enum ItemCategoryId : int
 {
+	NONE			= 0,	// 指定無し
 	CONSUME			= 100,	// 消費系アイテム
+	FRIEND_POINT	= 101,	// フレンドポイント
+	BFB_POINT		= 102,	// BFBポイント
+	CLUB_MONEY		= 103,	// クラブマネー
+	GACHA_LOW		= 104,	// ガチャチケット（ブロンズ）
+	GACHA_MID		= 105,	// ガチャチケット（シルバー）
+	GACHA_HIG		= 106,	// ガチャチケット（ゴールド）
+	GACHA_CAMPAIGN	= 107,	// キャンペーンガチャチケット
+	ITEM_GACHA_CAMPAIGN	= 108,	// アイテムガチャのキャンペーンチケット
+	LEVEL_UP		= 111,	// ステータスアップ・移動経験アップ
+	COACH			= 112,	// 監督薬
+	STATUS_RESET	= 113,	// ステータスリセット
+	SKILL_BALL		= 114,	// スキルボール
+	SKILL_SPOIT		= 115,	// スキルスポイト
+	FOR_EXTEND_FOOTBALLER_SLOT			= 116,	// 人選の扉・鍵（選手枠の拡張）
+	FOR_EXTEND_FOOTBALLER_LEVEL_LIMIT	= 117,	// 選手のレベル上限の拡張
 	CABINET			= 200,	// 監督室のアイテム
+	EMBLEM			= 201,	// エンブレム
 	RECOVERY		= 300,	// 回復アイテム
+	FOR_TRAINING	= 301,	// 練習ポイント回復
+	FOR_MATCH		= 302,	// 試合ポイント回復
+	FOR_LEGEND		= 303,	// レジェンドポイント回復
 	AVATAR			= 400,	// 着せ替え
 
 	UNKNOWN			= -1,

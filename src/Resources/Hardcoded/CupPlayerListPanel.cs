@@ -132,7 +132,7 @@ public class CupPlayerListPanel : MonoBehaviour
 				star.layer = base.gameObject.layer;
 			}
 			
-			positionIcon.renderer.material.mainTexture	= Resources.Load(PlayerPositionIcon.GetIconPath((int)_data.commonData.position_id) , typeof(Texture2D)) as Texture2D;
+			positionIcon.renderer.material.mainTexture	= Resources.Load(PlayerPositionIcon.GetIconPath((int)_data.commonData.position_id, true) , typeof(Texture2D)) as Texture2D;
 			
 			callback			= _callback;
 		}

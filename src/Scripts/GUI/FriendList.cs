@@ -21,6 +21,12 @@ public class FriendList: MonoBehaviour {
 
 	}
 	
+	// itemPrefab から項目を１つ作る
+	public UIListItemContainer Instantiate () {
+		Transform item = (Transform)Object.Instantiate(itemPrefab);
+		return item.GetComponent<UIListItemContainer>();
+	}
+	
 	
 	
 }

@@ -2028,7 +2028,7 @@ public class ShopScene : MonoBehaviour {
 			m_nLastBuyItemId = -1;
 			m_nLastBuyShopItemId = -1;
 			MessagePurchaseShopItemState pm = new MessagePurchaseShopItemState((Message message) => {
-				bool bState = false;
+				bool bSuccess = false;
 				MessagePurchaseShopItemState msg = (MessagePurchaseShopItemState)message;
 				if(message.IsSuccess) {
 					
@@ -2062,16 +2062,16 @@ public class ShopScene : MonoBehaviour {
 						}
 					}
 					
-					bState = true;
+					bSuccess = true;
 				}
 				
 				// リザルトへ引継ぎ
 				ChangeMode((int)MODE.RESULT);
 				
 				// 結果
-				m_bResult = bState;
+				m_bResult = bSuccess;
 				
-				return bState;
+				return bSuccess;
 			}, sendParameterPurchaseShopItem);
 
 			pm.Send();

@@ -70,7 +70,19 @@ public class SystemDialog : Dialog {
         No,
 
         // ############# AUgm  -->
-        Kind
+        Kind,
+
+        YES = Yes,
+    }
+
+    // 押されたボタン (ID_A:いいえ ID_B:はい)
+    public enum PushedButton {
+        ID_A = (int)Result.No,
+        ID_B = (int)Result.Yes,
+    }
+
+    public enum PushButtonType {
+        Yes = (int)Result.Yes,
     }
 
     //Ԑ̊i[

@@ -2,6 +2,7 @@ using System;
 using UnityEngine;
 using System.Collections.Generic;
 
+namespace GachaListScene.GachaItem {
 public class GachaItemListGenerator : ListGenerator {
 	public delegate void Callback(int _index, ItemGatyaHistoryData _data, int _result);
 	private Callback callback				= null;
@@ -62,4 +63,5 @@ public class GachaItemListGenerator : ListGenerator {
 		}
 		return false;
 	}
+}
 }

@@ -2,6 +2,7 @@ using System;
 using UnityEngine;
 using System.Collections.Generic;
 
+namespace GachaListScene.PlayerItem {
 public class GachaPlayerListGenerator : ListGenerator {
 	public delegate void Callback(int _index, GatyaHistoryData _data, int _result);
 	private Callback callback				= null;
@@ -62,4 +63,5 @@ public class GachaPlayerListGenerator : ListGenerator {
 		}
 		return false;
 	}
+}
 }

@@ -7,8 +7,21 @@ public enum eLegendDialogButtonType
 
 public enum eLegendDialogCallBackType
 {
+    NONE = -1,
     ENTRY,
     RESULT,
     SKILLSLOT,
     MAX
+}
+
+// レジェンドの周回結果 (LegendInfo.legend_circle_result) のキー
+public enum eLegendType
+{
+    MEDIUM = 1,
+}
+
+// 表示確認フラグ (GameDefine.LEGEND_VIEW_*)
+public enum eLegendFlg
+{
+    OFF = GameDefine.LEGEND_VIEW_NOSHOW,    // まだ
 }

@@ -3,6 +3,7 @@ using Network;
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using ScrollItemData = UIListItem;	// リストの項目 (ListGenerator が作る UIListItem)
 
 public class RepresentationFriendSelectScene : MonoBehaviour
 {

@@ -10,6 +10,13 @@ using PlayerAvatar;
 public class PlayerInformationWindow : MonoBehaviour
 {
     public delegate void Callback(int _result);
+
+    // Callback の結果 (閉じた時は OK)
+    public enum Result
+    {
+        OK = 0,
+        Don = 1,
+    }
 		
 	public GameObject thisPlayer;
 	public OwnedFootballerData playerData; 

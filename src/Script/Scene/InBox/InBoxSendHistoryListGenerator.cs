@@ -33,7 +33,7 @@ public class InBoxSendHistoryListGenerator : InBoxBaseListGenerator
         this.mInBoxItemDataList.AddRange(itemDatas);
 
         ResourceLoaderCache cacheController = ResourceLoaderCache.Instance;
-        AssetBundleData.ResourceLabel label = AssetBundleData.Type.ITEM.GetLabel();
+        string label = AssetBundleData.Type.ITEM.GetLabel();
 
         // ビューを追加
         cacheController.getCacheData(label);

@@ -31,11 +31,11 @@ public class ScrollListForPrefab : MonoBehaviour
 	/// <summary>
 	/// 選択されている項目
 	/// </summary>
-	public object SelectItem
+	public UIListItem SelectItem
 	{
 		get
 		{
-			return List.SelectedItem;
+			return List.SelectedItem as UIListItem;
 		}
 	}
 

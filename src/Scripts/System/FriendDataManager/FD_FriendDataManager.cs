@@ -24,6 +24,10 @@ public class FD_FriendDataManager : MonoBehaviour {
 		INVITER_OVER,				//! あなたが友達数の上限に達しているため処理が行えませんでした
 		INVALID_STATE,				//! フレンドの状態が不正です
 		ERROR,
+
+		SUCCEED		= SUCCESS,		//! 成功 (別名)
+		SUCCEEDED	= SUCCESS,
+		COMPLETE	= SUCCESS,
 	};
 	public delegate void Callback ( RESULT _result );
 	public delegate void CallbackGreeting ( RESULT _result, int _old_point, int _new_point );

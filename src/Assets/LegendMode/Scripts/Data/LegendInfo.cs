@@ -74,6 +74,13 @@ public class LegendInfo
 	const int STAR_END_FINISH = 2000;
 	const int FINISH_END_SKILL = 2100;
 	const int SKILL_END = 3000;
+
+	// トップ画面の演出の結果 (CLegendAppearanceScene._callBack の in_index。0:エントリー演出)
+	public static class STATE
+	{
+		public const int LEGEND_RESULT = 1;	// 前回のリザルト表示
+		public const int NON = -1;			// 表示なし
+	}
     public int legend_schedule_id;//開催中のレジェンドモードのマスタID
 	public int previous_legend_schedule_id;//前回ときのマスタID
 	public int next_legend_schedule_id;//次回のマスタID

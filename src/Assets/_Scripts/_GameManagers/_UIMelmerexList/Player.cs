@@ -115,7 +115,8 @@ public class Player : MonoBehaviour
 	public float ratingOnThePlay;
 	public int EXPinTheGame;
 
-	private Vector3 originalScale;
+	private Vector3 baseScale;		// 拡大する前の大きさ
+	private bool isScaled;
 	private bool isScaling;
 
 	public bool IsHelper
@@ -128,9 +129,13 @@ public class Player : MonoBehaviour
 		get { return legend_helperData != null; }
 	}
 
+	/// <summary>
+	/// 選手はシーン (ロッカールーム・カットシーン) をまたいで残る
+	/// (消すのは Team.ResetTeamAndPlayers や ReturnButton)
+	/// </summary>
 	public void Awake()
 	{
-		originalScale = transform.localScale;
+		DontDestroyOnLoad(gameObject);
 	}
 
 	#region 表示
@@ -163,19 +168,38 @@ public class Player : MonoBehaviour
 		}
 	}
 
+	private void BeginScale()
+	{
+		if (!isScaled)
+		{
+			baseScale = transform.localScale;
+			isScaled = true;
+		}
+	}
+
+	private void EndScale()
+	{
+		if (isScaled)
+		{
+			transform.localScale = baseScale;
+			isScaled = false;
+		}
+	}
+
 	/// <summary>
 	/// 選択された (ドラッグ中)
 	/// </summary>
 	public void Selected()
 	{
-		StopScaling();
-		transform.localScale = originalScale * SCALING_RATE;
+		isScaling = false;
+		BeginScale();
+		transform.localScale = baseScale * SCALING_RATE;
 	}
 
 	public void NotSelected()
 	{
-		StopScaling();
-		transform.localScale = originalScale;
+		isScaling = false;
+		EndScale();
 	}
 
 	/// <summary>
@@ -187,17 +211,15 @@ public class Player : MonoBehaviour
 		{
 			return;
 		}
+		BeginScale();
 		isScaling = true;
 		StartCoroutine(Scaling());
 	}
 
 	public void StopScaling()
 	{
-		if (isScaling)
-		{
-			isScaling = false;
-			transform.localScale = originalScale;
-		}
+		isScaling = false;
+		EndScale();
 	}
 
 	private IEnumerator Scaling()
@@ -206,7 +228,7 @@ public class Player : MonoBehaviour
 		while (isScaling)
 		{
 			t += Time.deltaTime * 4f;
-			transform.localScale = originalScale * (1f + (SCALING_RATE - 1f) * (Mathf.Sin(t) + 1f) * 0.5f);
+			transform.localScale = baseScale * (1f + (SCALING_RATE - 1f) * (Mathf.Sin(t) + 1f) * 0.5f);
 			yield return null;
 		}
 	}
@@ -250,7 +272,6 @@ public class Player : MonoBehaviour
 		StopScaling();
 		transform.localScale = new Vector3(MANAGEMENT_SCALE, MANAGEMENT_SCALE, MANAGEMENT_SCALE);
 		transform.localRotation = Quaternion.Euler(0, 180, 0);
-		originalScale = transform.localScale;
 		ResetAnimationState();
 	}
 
@@ -262,7 +283,6 @@ public class Player : MonoBehaviour
 		StopScaling();
 		transform.localScale = Vector3.one;
 		transform.localRotation = Quaternion.identity;
-		originalScale = transform.localScale;
 		if (GetComponent<Rigidbody>() == null)
 		{
 			Rigidbody body = gameObject.AddComponent<Rigidbody>();

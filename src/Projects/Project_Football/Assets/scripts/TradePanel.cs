@@ -16,6 +16,7 @@ public class TradePanel : MonoBehaviour
 	public enum BUTTON_TYPE
 	{
 		REQUEST,
+		SELECT = REQUEST,	// 申請 (選手選択へ)
 		CONFIRM
 	}
 

@@ -35,6 +35,8 @@ public class TradePlayerListPanel : MonoBehaviour
 		CHECK,
 		DONE,
 		DISBLE,
+
+		NONE = NON,
 	};
 
 	void Awake()

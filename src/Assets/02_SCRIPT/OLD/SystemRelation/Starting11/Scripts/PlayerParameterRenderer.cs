@@ -80,7 +80,11 @@ public class PlayerParameterRenderer : MonoBehaviour {
 
 	private static string[] textData = new string[29];
 
-	public static void GetPlayerParameters(GameObject player, bool isOpponent) {
+	// GetPlayerParameters の結果 (表示する値は各 PlayerParameterRenderer が ShowTheNumber で読む)
+	public class myParameter {
+	}
+
+	public static myParameter GetPlayerParameters(GameObject player, bool isOpponent) {
 
 	    string invalidText = TextDataManager.Change("C_PLAYER_WINDOW_OPPONENT_INVAID");
 	    // 選手選択画面でのみ、相手チームの選手情報を参照する場合がある
@@ -237,6 +241,7 @@ public class PlayerParameterRenderer : MonoBehaviour {
 				textData[17] = string.Empty;
 			}
 		}
+		return new myParameter();
 	}
 	
 	public void ShowTheNumber() {

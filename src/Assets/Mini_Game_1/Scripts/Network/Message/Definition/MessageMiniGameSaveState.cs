@@ -10,7 +10,7 @@ public class MessageMiniGameSaveState : Network.Message
 	public struct SendParameter
 	{
 		public string	transaction_id;
-		public int		user_footballer_id;
+		public long		user_footballer_id;
 		public int		experience;
 		public int		training_type;
 		public int		training_point;

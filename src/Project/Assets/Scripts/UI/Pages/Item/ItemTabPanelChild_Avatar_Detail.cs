@@ -48,7 +48,7 @@ public class ItemTabPanelChildAvatarDetail : ItemTabPanelChild
 
 		if (avatar != null) {
 			if (!crateAvatarFlg) {
-				createAvatar(mCurrentItemData, mAvatarPreview, null);
+				createAvatar((ItemData)mCurrentItemData, mAvatarPreview, null);
 				crateAvatarFlg = true;
 			}
 		}
@@ -108,7 +108,7 @@ public class ItemTabPanelChildAvatarDetail : ItemTabPanelChild
 	{
 
 			UserData userData = (UserData)GameStateManager.UserData.Value.Clone();
-			ItemData itemData = mCurrentItemData;
+			ItemData itemData = (ItemData)mCurrentItemData;
 			userData.SetUniformItem(itemData.id);
 
 			mParent.sendSeveUser (userData, delegate (bool isSuccess) {

@@ -45,7 +45,7 @@ public class ItemTabPanelChildAvatarSaleConfirm : ItemTabPanelChild
 	public void onCLickSaleOK()
 	{
 
-		ItemData itemData = mCurrentItemData;
+		ItemData itemData = (ItemData)mCurrentItemData;
 
 		mParent.sendSellItem(MessageSellItem.ItemType.ITEM, itemData.id, delegate(bool isSuccess) {
 			string str = ItemTabPanel.getFormatedText(ItemConstants.ITEM_MESSAGE_SOLD_OK , itemData.name);

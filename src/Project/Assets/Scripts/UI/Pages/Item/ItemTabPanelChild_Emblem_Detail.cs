@@ -118,7 +118,7 @@ public class ItemTabPanelChildEmblemDetail : ItemTabPanelChild
 
 	public void onCLickOk()
 	{
-		EmblemData emblemData = this.getEmblemData(mCurrentItemData);
+		EmblemData emblemData = this.getEmblemData((ItemData)mCurrentItemData);
 		UserData userData = GameStateManager.UserData.Value;
 		if(userData != null && userData.emblem_id != emblemData.id)
 		{
