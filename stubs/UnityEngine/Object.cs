@@ -71,7 +71,10 @@ namespace UnityEngine
 				foreach (Component c in go.m_components)
 					if (type.IsInstanceOfType(c)) list.Add(c);
 			}
-			return list.ToArray();
+			// as in Unity, the array is of the asked type (callers write "as Team[]")
+			Array typed = Array.CreateInstance(type.IsSubclassOf(typeof(Object)) || type == typeof(Object) ? type : typeof(Object), list.Count);
+			for (int i = 0; i < list.Count; i++) typed.SetValue(list[i], i);
+			return (Object[])typed;
 		}
 		public static T[] FindObjectsOfType<T>() where T : Object { return FindObjectsOfType(typeof(T)).Cast<T>().ToArray(); }
 
