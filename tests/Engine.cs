@@ -7,6 +7,14 @@ using Xunit;
 /// <summary>Every test starts the engine afresh, as the Player does.</summary>
 public abstract class EngineTest
 {
+	/// <summary>One game-server stand-in for all tests; the game's settings point at it, as the Player's do.</summary>
+	protected static readonly GameServer.Server Server;
+	static EngineTest()
+	{
+		Server = GameServer.Server.Start();
+		System.Environment.SetEnvironmentVariable("GAME_SERVER_URL", Server.Url);
+	}
+
 	protected readonly string dir;
 	protected EngineTest()
 	{
