@@ -341,7 +341,7 @@ namespace DataBase
 		{
 			foreach (KeyValuePair<string, TData> pair in m_datas)
 			{
-				Debug.Log(m_name + "[" + pair.Key + "] " + pair.Value);
+				Debug.Log(m_name + "[" + pair.Key + "] " + Utility.ToDefaultString(pair.Value));
 			}
 		}
 		#endregion
