@@ -14,6 +14,13 @@ public class MasterDataTests : EngineTest
 		return message;
 	}
 
+	/// <summary>Master data as the login sets it up.</summary>
+	public static void SetupMasters()
+	{
+		MessageGetMasters masters = GetMasters();
+		GameTotalDataManager.Instance.SetupAll(masters.Versions, masters.Datas);
+	}
+
 	[Fact]
 	public void TablesHandedOverByGetMastersAreReadThroughTheManagersLookups()
 	{
