@@ -1,5 +1,5 @@
 // Stand-in for the Prime31 Google In-App Billing plug-in (GoogleIAB): there is no Google Play here, so billing
-// answers unpaid. Billing is reported as supported, the inventory is empty, every purchase fails and there is
+// answers unpaid. Subscriptions are not supported (as off Android), the inventory is empty, every purchase fails and there is
 // nothing to consume. The answers come through GoogleIABManager's events on a later frame, as Google Play's do.
 using System.Collections.Generic;
 
@@ -16,9 +16,11 @@ public static class GoogleIAB
 	{
 	}
 
+	// as the plug-in answers off Android (the stand-in's platform): the game's purchase listener, an object of the
+	// Unity scenes that are not in the repository, is then not needed to recover purchases
 	public static bool areSubscriptionsSupported()
 	{
-		return true;
+		return UnityEngine.Application.platform == UnityEngine.RuntimePlatform.Android;
 	}
 
 	public static void queryInventory(string[] skus)

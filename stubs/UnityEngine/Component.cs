@@ -40,7 +40,7 @@ namespace UnityEngine
 		public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { m_gameObject.SendMessageUpwards(methodName, value, options); }
 		public bool CompareTag(string t) { return m_gameObject.CompareTag(t); }
 
-		public Renderer renderer { get { return GetComponent<Renderer>(); } }
+		public Renderer renderer { get { return m_gameObject.renderer; } }
 		public Collider collider { get { return GetComponent<Collider>(); } }
 		public Animation animation { get { return GetComponent<Animation>(); } }
 		public Camera camera { get { return GetComponent<Camera>(); } }

@@ -56,7 +56,7 @@ namespace UnityEngine
 		{
 			WaitForIO();
 			Time.Advance(FrameRunner.FrameTime);
-			foreach (MonoBehaviour b in Behaviours()) if (!b.m_started && b.isActiveAndEnabled) { b.m_started = true; Call(b, "Start"); }
+			foreach (MonoBehaviour b in Behaviours()) if (!b.m_started && b.isActiveAndEnabled) { b.m_started = true; InvokeByName(b, "Start", null, true); }	// Start may be a coroutine
 			foreach (MonoBehaviour b in Behaviours()) if (b.m_started && b.isActiveAndEnabled) Call(b, "Update");
 			foreach (MonoBehaviour b in Behaviours()) RunInvokes(b);
 			foreach (MonoBehaviour b in Behaviours()) StepRoutines(b, false);
@@ -92,7 +92,7 @@ namespace UnityEngine
 		{
 			foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
 				foreach (Type t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-					if (t != null && go.GetComponent(t) == null) AddComponent(go, t, runLifeCycle);
+					if (t != null && go.FindComponent(t) == null) AddComponent(go, t, runLifeCycle);
 			if (type == typeof(Transform)) return go.transform;
 			var c = (Component)Activator.CreateInstance(type, true);
 			c.m_gameObject = go;
@@ -348,37 +348,96 @@ namespace UnityEngine
 		// ---- placeholders for serialized references ----
 		internal static GameObject CreateWithPlaceholders(string name, Type script, bool asset)
 		{
-			var go = new GameObject(name, asset);
+			var go = new GameObject(name, asset) { m_placeholder = script == null };	// a scene's or prefab's own script is known
 			if (script != null)
 			{
-				var c = AddComponent(go, script, false);
-				FillPlaceholders(go, 1);
+				AddComponent(go, script, false);
+				FillPlaceholders(go, 1, null);
 			}
 			if (!asset) foreach (Transform t in go.transform.SelfAndDescendants().ToList())
 				foreach (Component c in t.m_gameObject.m_components.ToList()) if (t.m_gameObject.activeInHierarchy) Wake(c);
 			return go;
 		}
 		const int PlaceholderDepth = 2;
-		static void FillPlaceholders(GameObject go, int depth)
+		const int PrefabDepth = 3;	// prefabs in prefabs
+		static void FillPlaceholders(GameObject go, int depth, Component owner, int prefabs = 0)
 		{
-			foreach (Component c in go.m_components.ToList())
+			foreach (Component c in go.m_components.ToList()) if (!(c is Transform)) FillPlaceholders(c, depth, owner, prefabs);
+		}
+		/// <summary>Fills a placeholder script's serialized references as its scene would have: blank objects (to a
+		/// small depth), and the wiring of a control to the script that refers to it (see SceneWiring).</summary>
+		static void FillPlaceholders(Component c, int depth, Component owner, int prefabs = 0)
+		{
+			GameObject go = c.m_gameObject;
+			foreach (FieldInfo f in SerializedFields(c.GetType()))
 			{
-				if (c is Transform) continue;
-				foreach (FieldInfo f in SerializedFields(c.GetType()))
+				Type ft = f.FieldType;
+				if (SceneWiring.Wire(c, f, owner, go.name) || NominalSize(c, f) || depth > PlaceholderDepth) continue;
+				if (ft.IsArray && ft.GetArrayRank() == 1 && f.GetValue(c) is Array array)
 				{
-					Type ft = f.FieldType;
-					if (f.GetValue(c) != null || ft.IsAbstract && ft != typeof(Component) || ft.IsInterface) continue;
-					if (ft != typeof(GameObject) && !typeof(Component).IsAssignableFrom(ft)) continue;
-					if (ft.ContainsGenericParameters) continue;
-					bool prefab = f.Name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0;
-					var child = new GameObject(f.Name, go.m_isAsset || prefab);
-					if (!child.m_isAsset) child.transform.SetParent(go.transform, false);
-					Component comp = null;
-					if (ft != typeof(GameObject) && ft != typeof(Transform) && ft != typeof(Component)) comp = AddComponent(child, ft, false);
-					if (depth < PlaceholderDepth) FillPlaceholders(child, depth + 1);
-					f.SetValue(c, ft == typeof(GameObject) ? (object)child : ft == typeof(Transform) || ft == typeof(Component) ? child.transform : comp);
+					// a scene's list of objects has a few entries (if the script did not size it); each is filled
+					if (array.Length == 0 && IsPlaceholderType(ft.GetElementType()))
+						f.SetValue(c, array = Array.CreateInstance(ft.GetElementType(), NominalArrayLength));
+					for (int i = 0; i < array.Length; i++)
+						if (array.GetValue(i) == null) array.SetValue(Placeholder(go, f.Name + "[" + i + "]", ft.GetElementType(), c, depth, prefabs), i);
 				}
+				else if (f.GetValue(c) == null) f.SetValue(c, Placeholder(go, f.Name, ft, c, depth, prefabs));
 			}
+			if (depth <= PlaceholderDepth) SceneWiring.AddHandlerControls(c);
+		}
+		static readonly Type[] s_art = { typeof(Texture), typeof(Material), typeof(Mesh), typeof(Shader), typeof(AudioClip), typeof(Motion) };
+		const int NominalArrayLength = 4;
+		static bool IsPlaceholderType(Type ft)
+		{
+			if (ft.IsAbstract && ft != typeof(Component) || ft.IsInterface || ft.ContainsGenericParameters) return false;
+			return IsArt(ft) || ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft);
+		}
+		static bool IsArt(Type ft) { return s_art.Any(a => a.IsAssignableFrom(ft)); }
+		/// <summary>A blank object standing for what a placeholder's field refers to (null: not an object type).</summary>
+		static object Placeholder(GameObject go, string name, Type ft, Component c, int depth, int prefabs)
+		{
+			if (!IsPlaceholderType(ft)) return null;
+			if (IsArt(ft))
+			{
+				// missing art is a blank asset
+				var asset = (Object)Activator.CreateInstance(ft == typeof(Texture) ? typeof(Texture2D) : ft, true);
+				asset.name = name;
+				return asset;
+			}
+			bool prefab = name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0;
+			var child = new GameObject(name, go.m_isAsset || prefab) { m_placeholder = true };
+			if (!prefab) child.transform.SetParent(go.transform, false);	// a prefab's parts are in its tree; another prefab is not
+			Component comp = null;
+			if (ft != typeof(GameObject) && ft != typeof(Transform) && ft != typeof(Component)) comp = AddComponent(child, ft, false);
+			// a prefab is an asset of its own (referring to no scene object), filled from its top, a few prefabs deep
+			if (prefab) FillPlaceholders(child, prefabs < PrefabDepth ? 1 : depth + 1, null, prefabs + 1);
+			else FillPlaceholders(child, depth + 1, c, prefabs);
+			return ft == typeof(GameObject) ? (object)child : ft == typeof(Transform) || ft == typeof(Component) ? child.transform : comp;
+		}
+		/// <summary>What is placed in a scene has a size: a placeholder's width, height or size (a number its script
+		/// leaves at 0 for the scene to set) is given a nominal one. True for every number field (no object to make).</summary>
+		static bool NominalSize(Component c, FieldInfo f)
+		{
+			if (f.FieldType != typeof(int) && f.FieldType != typeof(float)) return false;
+			if (!System.Text.RegularExpressions.Regex.IsMatch(f.Name, "(^|[a-z_])(width|height|size|Width|Height|Size)($|[A-Z_])")) return true;
+			if (Convert.ToDouble(f.GetValue(c)) == 0) f.SetValue(c, Convert.ChangeType(NominalSizeValue, f.FieldType));
+			return true;
+		}
+		const int NominalSizeValue = 32;
+		/// <summary>A placeholder stands for a scene object or prefab whose components are not known: a script that
+		/// asks it for a script component it lacks, named like the object's place, gets one, made as a placeholder, since
+		/// the scene's object had what its scripts ask of it. An abstract type gives its subclass named like the place
+		/// (see SceneWiring.NamedLike).</summary>
+		internal static Component PlaceholderComponent(GameObject go, Type type)
+		{
+			if (!typeof(MonoBehaviour).IsAssignableFrom(type) || type == typeof(MonoBehaviour) || type.Namespace == "UnityEngine") return null;
+			type = SceneWiring.NamedLike(type, go);
+			if (type == null) return null;
+			Component c = AddComponent(go, type, false);
+			FillPlaceholders(c, 1, null);
+			if (!go.m_isAsset) foreach (Transform t in go.transform.SelfAndDescendants().ToList())
+				foreach (Component r in t.m_gameObject.m_components.ToList()) if (t.m_gameObject.activeInHierarchy) Wake(r);
+			return c;
 		}
 		static IEnumerable<FieldInfo> SerializedFields(Type type)
 		{
@@ -425,7 +484,7 @@ namespace UnityEngine
 		static GameObject CloneTree(GameObject src, Transform parent, Dictionary<Object, Object> map)
 		{
 			var go = new GameObject(src.name, false) { tag = src.tag, layer = src.layer };
-			go.m_activeSelf = src.m_activeSelf;
+			go.m_activeSelf = src.m_activeSelf; go.m_placeholder = src.m_placeholder;
 			map[src] = go; map[src.transform] = go.transform;
 			go.transform.localPosition = src.transform.localPosition;
 			go.transform.localRotation = src.transform.localRotation;

@@ -15,6 +15,7 @@ namespace UnityEngine
 		internal bool m_activeSelf = true;
 		internal bool m_dontDestroy;
 		internal bool m_isAsset;
+		internal bool m_placeholder;	// a blank stand-in for a part of a scene or prefab (see Engine.PlaceholderComponent)
 		Transform m_transform;
 
 		public GameObject() : this("New Game Object") { }
@@ -66,9 +67,21 @@ namespace UnityEngine
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 		public Component AddComponent(string className) { return AddComponent(Engine.FindType(className)); }
 
-		public Component GetComponent(Type type) { return m_components.FirstOrDefault(c => !IsNull(c) && type.IsInstanceOfType(c)); }
+		public Component GetComponent(Type type)
+		{
+			Component found = FindComponent(type);
+			return found == null && m_placeholder && !m_destroyed ? Engine.PlaceholderComponent(this, type) : found;
+		}
+		internal Component FindComponent(Type type) { return m_components.FirstOrDefault(c => !IsNull(c) && type.IsInstanceOfType(c)); }
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
-		public Component GetComponent(string type) { return m_components.FirstOrDefault(c => !IsNull(c) && HasTypeName(c.GetType(), type)); }
+		public Component GetComponent(string type)
+		{
+			Component found = m_components.FirstOrDefault(c => !IsNull(c) && HasTypeName(c.GetType(), type));
+			if (found != null || !m_placeholder || m_destroyed) return found;
+			if (type == "Renderer") return renderer;
+			Type script = Engine.FindType(type, typeof(MonoBehaviour));
+			return script == null ? null : Engine.PlaceholderComponent(this, script);
+		}
 		public Component[] GetComponents(Type type) { return m_components.Where(c => !IsNull(c) && type.IsInstanceOfType(c)).ToArray(); }
 		public T[] GetComponents<T>() { return GetComponents(typeof(T)).Cast<T>().ToArray(); }
 		public Component GetComponentInChildren(Type type) { return GetComponentsInChildren(type, false).FirstOrDefault(); }
@@ -88,7 +101,7 @@ namespace UnityEngine
 		{
 			for (Transform t = m_transform; t != null; t = t.m_parent)
 			{
-				Component c = t.m_gameObject.GetComponent(type);
+				Component c = t.m_gameObject.FindComponent(type);
 				if (c != null) return c;
 			}
 			return null;
@@ -128,7 +141,8 @@ namespace UnityEngine
 
 		public bool CompareTag(string t) { return tag == t; }
 
-		public Renderer renderer { get { return GetComponent<Renderer>(); } }
+		/// <summary>A blank placeholder stands for something drawn: asked for its renderer, it has one.</summary>
+		public Renderer renderer { get { return GetComponent<Renderer>() ?? (m_placeholder && !m_destroyed ? AddComponent<MeshRenderer>() : null); } }
 		public Collider collider { get { return GetComponent<Collider>(); } }
 		public Animation animation { get { return GetComponent<Animation>(); } }
 		public Camera camera { get { return GetComponent<Camera>(); } }

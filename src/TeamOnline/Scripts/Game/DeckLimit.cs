@@ -108,14 +108,17 @@ public class DeckLimit
 			{
 				return Refuse("C_DECK_LIMIT_MESSAGE_DUPLICATED", _cupData.max_duplicated_footballer);
 			}
-			int level = GameStateManager.UserData.Value.level;
-			if (award_check && _cupData.max_level > 0 && level > _cupData.max_level)
+			if (award_check)
 			{
-				return Refuse("C_DECK_LIMIT_MESSAGE_MAX_LEVEL", _cupData.max_level);
-			}
-			if (award_check && level < _cupData.min_level)
-			{
-				return Refuse("C_DECK_LIMIT_MESSAGE_MIN_LEVEL", _cupData.min_level);
+				int level = GameStateManager.UserData.Value.level;
+				if (_cupData.max_level > 0 && level > _cupData.max_level)
+				{
+					return Refuse("C_DECK_LIMIT_MESSAGE_MAX_LEVEL", _cupData.max_level);
+				}
+				if (level < _cupData.min_level)
+				{
+					return Refuse("C_DECK_LIMIT_MESSAGE_MIN_LEVEL", _cupData.min_level);
+				}
 			}
 		}
 		if (nightCupData != null && nightCupData.max_legend > 0 && nowLegendNum > nightCupData.max_legend)

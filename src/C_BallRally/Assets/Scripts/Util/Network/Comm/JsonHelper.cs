@@ -6,7 +6,7 @@ using System.Reflection;
 
 /// <summary>
 /// データクラスとJSON辞書(MiniJSON)の相互変換
-/// publicなフィールド(JsonNonSerialized以外)をフィールド名のキーで読み書きする
+/// publicなフィールド(JsonNonSerialized以外)をフィールド名のキーで読み書きする(nullのフィールドは書かない)
 /// </summary>
 public static class JsonHelper
 {
@@ -80,7 +80,10 @@ public static class JsonHelper
         }
         var ret = new Dictionary<string,object>();
         foreach ( FieldInfo field in JsonFields( value.GetType() ) ) {
-            ret.Add( field.Name, ToJsonValue( field.GetValue( value ) ) );
+            object fieldValue = field.GetValue( value );
+            if ( fieldValue != null ) {   // 未設定(null)のフィールドは送らない(呼び出し側が後から足すキーと重ならないように)
+                ret.Add( field.Name, ToJsonValue( fieldValue ) );
+            }
         }
         return ret;
     }

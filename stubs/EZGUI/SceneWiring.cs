@@ -1,0 +1,129 @@
+// Part of the EZ GUI stand-in: how the scenes' EZ GUI controls were wired to their scripts. The scenes and prefabs
+// are not in the repository; the Unity stand-in makes blank placeholders for the objects a script refers to and asks
+// here what the scene had set on them (the names the scripts use are all there is to go by):
+// - a control (a component with a script reference and "methodToInvoke..." method names, as EZ GUI's controls and the
+//   game's own have) that a script refers to calls that script: its handler named like the control (buttonStart ->
+//   OnButtonClickStart, okButton -> OnButtonClickOkFor..., regionChoice -> OnChoicePanelNameRegion), else its only one;
+// - a button handler of a placeholder script that none of its controls calls (a button of the scene that no field
+//   refers to, e.g. a window's "agree" button) gets a blank button of its own, named after the method;
+// - a script asked of a placeholder (see Engine.PlaceholderComponent) is given to it if it is named like the object's
+//   place (prefabDialog: SystemDialog); an abstract one is its subclass named most like it
+//   (regionChoice/list and ListGenerator -> CreateRegionListGenerator).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Text.RegularExpressions;
+using UnityEngine;
+
+internal static class SceneWiring
+{
+	const BindingFlags Members = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly;
+
+	// Unity's own messages (parameterless, named On...): not handlers of a control.
+	static readonly HashSet<string> s_unityMessages = new HashSet<string> {
+		"OnEnable", "OnDisable", "OnDestroy", "OnApplicationQuit", "OnApplicationPause", "OnApplicationFocus",
+		"OnLevelWasLoaded", "OnBecameVisible", "OnBecameInvisible", "OnGUI", "OnDrawGizmos", "OnDrawGizmosSelected",
+		"OnValidate", "OnPreRender", "OnPostRender", "OnRenderObject", "OnWillRenderObject", "OnPreCull", "OnMouseDown",
+		"OnMouseUp", "OnMouseUpAsButton", "OnMouseEnter", "OnMouseExit", "OnMouseOver", "OnMouseDrag",
+		"OnTransformParentChanged", "OnTransformChildrenChanged", "OnAnimatorMove" };
+
+	/// <summary>Sets field f of control c (on the placeholder named place, made for a field of owner, if any) as the
+	/// scene did: the script reference is the owner, an empty method name the owner's handler for it (a prefab's control
+	/// has none: it is set by the script that makes it). False: not such a field.</summary>
+	internal static bool Wire(Component c, FieldInfo f, Component owner, string place)
+	{
+		if (!IsControl(c.GetType())) return false;
+		if (f.FieldType == typeof(MonoBehaviour))
+		{
+			if (f.GetValue(c) == null && owner is MonoBehaviour) f.SetValue(c, owner);
+			return true;
+		}
+		if (IsMethodName(f))
+		{
+			if (string.IsNullOrEmpty((string)f.GetValue(c)) && owner is MonoBehaviour) f.SetValue(c, Handler(owner.GetType(), place, c.GetType()) ?? string.Empty);
+			return true;
+		}
+		return false;
+	}
+
+	/// <summary>Gives a placeholder script a button for each of its button handlers that none of its controls calls.</summary>
+	internal static void AddHandlerControls(Component script)
+	{
+		Type type = script.GetType();
+		if (!(script is MonoBehaviour) || type.Assembly == typeof(SceneWiring).Assembly || IsControl(type)) return;
+		var called = new HashSet<string>();
+		foreach (Component c in script.gameObject.GetComponentsInChildren(typeof(MonoBehaviour), true))
+			if (c != null && IsControl(c.GetType()) && Fields(c.GetType()).Any(f => f.FieldType == typeof(MonoBehaviour) && f.GetValue(c) == (object)script))
+				foreach (FieldInfo f in Fields(c.GetType()).Where(IsMethodName)) called.Add((string)f.GetValue(c));
+		foreach (MethodInfo m in Handlers(type).Where(m => m.IsPublic && IsButtonHandler(m.Name) && !called.Contains(m.Name)))
+		{
+			var go = new GameObject(m.Name, script.gameObject.m_isAsset) { m_placeholder = true };
+			go.transform.SetParent(script.transform, false);
+			var button = (UIButton)Engine.AddComponent(go, typeof(UIButton), false);
+			button.scriptWithMethodToInvoke = (MonoBehaviour)script;
+			button.methodToInvoke = m.Name;
+		}
+	}
+
+	/// <summary>The script asked of a placeholder if its name fits the object's place (a word of it is in the path of
+	/// the object); for an abstract script, the one subclass whose own words fit it best. Else null.</summary>
+	internal static Type NamedLike(Type type, GameObject go)
+	{
+		var place = new HashSet<string>();
+		for (Transform t = go.transform; t != null; t = t.parent) place.UnionWith(Words(t.name));
+		place.ExceptWith(s_commonWords);
+		if (!type.IsAbstract && !type.ContainsGenericParameters) return Words(type.Name).Overlaps(place) ? type : null;
+		place.ExceptWith(Words(type.Name));
+		var scored = AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic)
+			.SelectMany(a => { try { return a.GetTypes(); } catch (ReflectionTypeLoadException e) { return e.Types.Where(x => x != null).ToArray(); } })
+			.Where(x => type.IsAssignableFrom(x) && !x.IsAbstract && !x.ContainsGenericParameters)
+			.Select(x => new { Type = x, Score = Words(x.Name).Count(place.Contains) })
+			.Where(x => x.Score > 0).OrderByDescending(x => x.Score).ToList();
+		return scored.Count == 1 || scored.Count > 1 && scored[0].Score > scored[1].Score ? scored[0].Type : null;
+	}
+	// words of object names that say nothing of what the object is
+	static readonly HashSet<string> s_commonWords = new HashSet<string> { "clone", "prefab", "obj", "object", "game", "manager", "scene", "ui" };
+
+	// ---- names ----
+	static string Handler(Type owner, string place, Type control)
+	{
+		var stem = Words(place);
+		for (Type t = control; t != null && t != typeof(MonoBehaviour); t = t.BaseType) stem.ExceptWith(Words(t.Name));
+		List<MethodInfo> handlers = Handlers(owner).ToList();
+		var named = handlers.Where(m => stem.Count > 0 && stem.IsSubsetOf(Words(m.Name)))
+			.OrderBy(m => EndsWith(m.Name, stem) ? 0 : 1).ThenBy(m => m.Name.Length).ToList();
+		if (named.Count > 0) return named[0].Name;
+		return handlers.Count == 1 ? handlers[0].Name : null;
+	}
+	static bool EndsWith(string name, HashSet<string> stem)
+	{
+		List<string> w = WordList(name);
+		return w.Skip(Math.Max(0, w.Count - stem.Count)).All(stem.Contains);
+	}
+	static IEnumerable<MethodInfo> Handlers(Type type)
+	{
+		var seen = new HashSet<string>();
+		for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+			foreach (MethodInfo m in t.GetMethods(Members))
+				if (m.Name.Length > 2 && m.Name.StartsWith("On", StringComparison.Ordinal) && char.IsUpper(m.Name[2])
+					&& m.GetParameters().Length == 0 && !m.IsGenericMethodDefinition && !s_unityMessages.Contains(m.Name) && seen.Add(m.Name))
+					yield return m;
+	}
+	static bool IsButtonHandler(string name)
+	{
+		return name.StartsWith("OnButton", StringComparison.Ordinal) || name.StartsWith("OnClick", StringComparison.Ordinal) || name.EndsWith("Button", StringComparison.Ordinal);
+	}
+	static bool IsControl(Type type) { return Fields(type).Any(IsMethodName); }
+	static bool IsMethodName(FieldInfo f) { return f.FieldType == typeof(string) && f.Name.StartsWith("methodToInvoke", StringComparison.Ordinal); }
+	static IEnumerable<FieldInfo> Fields(Type type)
+	{
+		for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+			foreach (FieldInfo f in t.GetFields(Members)) yield return f;
+	}
+	static HashSet<string> Words(string name) { return new HashSet<string>(WordList(name)); }
+	static List<string> WordList(string name)
+	{
+		return Regex.Matches(name ?? "", "[A-Z]+(?![a-z])|[A-Z]?[a-z]+|[0-9]+").Cast<Match>().Select(m => m.Value.ToLowerInvariant()).ToList();
+	}
+}
