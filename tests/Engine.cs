@@ -20,13 +20,18 @@ public abstract class EngineTest
 	{
 		dir = Path.Combine(Path.GetTempPath(), "bfb-tests", GetType().Name);
 		if (Directory.Exists(dir)) Directory.Delete(dir, true);
-		FrameRunner.Setup(dir);
+		Restart();
 	}
-	/// <summary>The app is started again on the same device: the engine anew, the saved data kept.</summary>
-	protected void Restart() { FrameRunner.Setup(dir); }
+	/// <summary>The app is started again on the same device: the engine anew, the saved data kept and read afresh
+	/// (the test process, and so the game's statics, lives on).</summary>
+	protected void Restart()
+	{
+		FrameRunner.Setup(dir);
+		typeof(SaveDataManager).GetField("instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+	}
 }
 
-public class StartTests : EngineTest
+public class EngineTests : EngineTest
 {
 	[Fact]
 	public void SoundManagerComesFromItsPrefabAndOutlivesASceneChange()

@@ -1,4 +1,3 @@
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -8,6 +7,7 @@ public class SettingsTests : EngineTest
 	public void ChosenServerIsKeptAcrossARestartUntilReset()
 	{
 		Settings settings = Settings.Instance;
+		settings.ResetConfig();
 		Assert.False(settings.SetConfig("TW", "no such server"));
 		Assert.Equal("default", settings.Current.LOCALE);
 		Assert.True(settings.SetConfig("TW", "bfb01"));
@@ -27,7 +27,6 @@ public class SettingsTests : EngineTest
 		SaveDataManager.Data.shop_signature = "signed";
 		SaveDataManager.Save();
 		Restart();
-		typeof(SaveDataManager).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		Assert.True(SaveDataManager.Data.makeUserData);
 		Assert.Equal("signed", SaveDataManager.Data.shop_signature);
 	}

@@ -12,7 +12,7 @@ using System.Linq;
 using System.Reflection;
 using UnityEngine;
 
-static class Program
+public static class Program
 {
 	static int Main(string[] args)
 	{
@@ -56,9 +56,10 @@ static class Program
 		{
 			MethodInfo m = c.GetType().GetMethod(action, args.Select(a => a.GetType()).ToArray());
 			if (m == null) continue;
+			string done = "ok " + action.ToLowerInvariant() + " " + PathOf(go.transform);
 			m.Invoke(c, args);
 			FrameRunner.Step();
-			return "ok " + action.ToLowerInvariant() + " " + PathOf(go.transform);
+			return done;
 		}
 		return "nothing to " + action.ToLowerInvariant() + " on " + path;
 	}
