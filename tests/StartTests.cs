@@ -72,4 +72,24 @@ public class StartTests : EngineTest
 		}
 		finally { Server.ForceResultCode("get_application_status", 0); }
 	}
+
+	[Fact]
+	public void AMenuBarEntryLoadsItsScene()
+	{
+		PlayerPrefs.SetString("UIID", "seed-user-1001");
+		StartGame();
+		// the menu bar's entries, as its prefab (not in the repository) holds them: one a menu-bar scene, with a mask
+		var menu = (GameMenuBar)Object.FindObjectOfType(typeof(GameMenuBar));
+		for (int i = 0; i < 19; i++)
+		{
+			var item = new GameObject("TopMenuListItem" + (GameScene)i);
+			item.AddComponent<UIListItem>();
+			new GameObject("Mask").transform.parent = item.transform;
+			menu.menuList.AddItem(item);
+		}
+		FrameRunner.RunFrames(30);
+		Tap(Program.PathOf(menu.menuList.transform) + "/TopMenuListItemLeague");
+		FrameRunner.RunFrames(60);
+		Assert.Equal("League", Application.loadedLevelName);
+	}
 }
