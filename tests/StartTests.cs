@@ -3,39 +3,13 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>The start, driven as the Player drives it: frames and taps.</summary>
-public class StartTests : EngineTest
+public class StartTests : GameTest
 {
-	static void Tap(string path)
-	{
-		string result = Program.Act(path, "Tap", new object[0]);
-		Assert.StartsWith("ok", result);
-	}
-
-	/// <summary>From the first scene to the login screen's start button, through the region and server picker of a first run.</summary>
-	void StartGame()
-	{
-		Application.LoadLevel("Initial");
-		FrameRunner.RunFrames(30);
-		Assert.Equal("Login", Application.loadedLevelName);
-		Tap("Login/buttonStart");
-		FrameRunner.RunFrames(5);
-		Tap("Login/regionChoice");
-		FrameRunner.RunFrames(2);
-		Tap("Login/regionChoice/list/itemPrefab(Clone)");
-		FrameRunner.RunFrames(2);
-		Tap("Login/okButton");
-		FrameRunner.RunFrames(90);
-	}
-
-	string[] Apis(int from) { return Server.Log.Skip(from).Select(l => l.Split(' ')[0]).ToArray(); }
-
 	[Fact]
 	public void AnExistingUserLogsInAndArrivesAtTopWithTheClubFromTheServer()
 	{
-		PlayerPrefs.SetString("UIID", "seed-user-1001");
 		int from = Server.Log.Count;
-		StartGame();
-		Assert.Equal("Top", Application.loadedLevelName);
+		StartAtTop();
 		string screen = Program.Dump();
 		Assert.Contains("Top/clubNameView [MeshRenderer] [MeshFilter] [SystemFontRendererAutoBind] [Label \"Barcode FC\"]", screen);
 		Assert.Contains("[Label \"Lv.5\"]", screen);
@@ -76,8 +50,7 @@ public class StartTests : EngineTest
 	[Fact]
 	public void AMenuBarEntryLoadsItsScene()
 	{
-		PlayerPrefs.SetString("UIID", "seed-user-1001");
-		StartGame();
+		StartAtTop();
 		// the menu bar's entries, as its prefab (not in the repository) holds them: one a menu-bar scene, with a mask
 		var menu = (GameMenuBar)Object.FindObjectOfType(typeof(GameMenuBar));
 		for (int i = 0; i < 19; i++)
