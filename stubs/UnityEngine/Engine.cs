@@ -7,6 +7,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Reflection.Emit;
 using System.Runtime.CompilerServices;
 
 namespace UnityEngine
@@ -74,8 +75,9 @@ namespace UnityEngine
 
 		static void WaitForIO()
 		{
-			// What is in flight on the network or the disk is let finish between two frames (2 s at most).
-			var until = DateTime.UtcNow.AddSeconds(2);
+			// What is in flight on the network or the disk is let finish between two frames (30 s at most), so that a run
+			// does not depend on how busy the machine is.
+			var until = DateTime.UtcNow.AddSeconds(30);
 			lock (s_pendingIO)
 			{
 				while (s_pendingIO.Count > 0 && DateTime.UtcNow < until)
@@ -372,7 +374,7 @@ namespace UnityEngine
 			foreach (FieldInfo f in SerializedFields(c.GetType()))
 			{
 				Type ft = f.FieldType;
-				if (SceneWiring.Wire(c, f, owner, go.name) || NominalSize(c, f) || depth > PlaceholderDepth) continue;
+				if (SceneWiring.Wire(c, f, owner, go.name) || NominalSize(c, f) || depth > PlaceholderDepth || FilledWhenEmpty(f)) continue;
 				if (ft.IsArray && ft.GetArrayRank() == 1 && f.GetValue(c) is Array array)
 				{
 					// a scene's list of objects has a few entries (if the script did not size it); each is filled
@@ -397,6 +399,15 @@ namespace UnityEngine
 		static object Placeholder(GameObject go, string name, Type ft, Component c, int depth, int prefabs)
 		{
 			if (!IsPlaceholderType(ft)) return null;
+			// a part of a scene (or a prefab made in it) that refers to a script of the kind that holds it, or of the
+			// scene's root script, means that one
+			if (typeof(MonoBehaviour).IsAssignableFrom(ft))
+			{
+				for (Transform t = go.transform.m_parent; t != null; t = t.m_parent)
+					if (t.m_gameObject.FindComponent(ft) is Component holder) return holder;
+				GameObject root = s_objects.FirstOrDefault(o => !o.m_destroyed && !o.m_isAsset && o.transform.m_parent == null && o.name == s_loadedLevel);
+				if (root?.FindComponent(ft) is Component sceneScript) return sceneScript;
+			}
 			if (IsArt(ft))
 			{
 				// missing art is a blank asset
@@ -431,13 +442,79 @@ namespace UnityEngine
 		internal static Component PlaceholderComponent(GameObject go, Type type)
 		{
 			if (!typeof(MonoBehaviour).IsAssignableFrom(type) || type == typeof(MonoBehaviour) || type.Namespace == "UnityEngine") return null;
-			type = SceneWiring.NamedLike(type, go);
+			type = AskedByOwnScript(go) && !type.IsAbstract ? type : SceneWiring.NamedLike(type, go);
 			if (type == null) return null;
 			Component c = AddComponent(go, type, false);
 			FillPlaceholders(c, 1, null);
 			if (!go.m_isAsset) foreach (Transform t in go.transform.SelfAndDescendants().ToList())
 				foreach (Component r in t.m_gameObject.m_components.ToList()) if (t.m_gameObject.activeInHierarchy) Wake(r);
 			return c;
+		}
+		/// <summary>A field its script fills itself when it finds it empty (in one method: compares it with null and
+		/// stores into it, e.g. "if (playerTeam == null) playerTeam = AddComponent...") is the script's own, left empty in
+		/// its scene.</summary>
+		static bool FilledWhenEmpty(FieldInfo f)
+		{
+			Type type = f.ReflectedType;
+			if (!s_filledWhenEmpty.TryGetValue(type, out HashSet<FieldInfo> set))
+			{
+				s_filledWhenEmpty[type] = set = new HashSet<FieldInfo>();
+				var methods = new List<MethodBase>();
+				for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(Component); t = t.BaseType)
+					foreach (Type x in new[] { t }.Concat(t.GetNestedTypes(BindingFlags.NonPublic)))	// with its coroutines and lambdas
+						methods.AddRange(x.GetMethods(All | BindingFlags.Static | BindingFlags.DeclaredOnly));
+				foreach (MethodBase m in methods)
+				{
+					List<(OpCode op, object arg)> code = ReadIL(m);
+					var stored = new HashSet<object>(code.Where(i => i.op == OpCodes.Stfld).Select(i => i.arg));
+					for (int i = 0; i + 1 < code.Count; i++)
+						if (code[i].op == OpCodes.Ldfld && code[i].arg is FieldInfo lf && stored.Contains(lf) && IsNullTest(code, i + 1)) set.Add(lf);
+				}
+			}
+			return set.Contains(f) || set.Any(x => x.DeclaringType == f.DeclaringType && x.MetadataToken == f.MetadataToken);
+		}
+		static readonly Dictionary<Type, HashSet<FieldInfo>> s_filledWhenEmpty = new Dictionary<Type, HashSet<FieldInfo>>();
+		static bool IsNullTest(List<(OpCode op, object arg)> code, int i)
+		{
+			if (code[i].op == OpCodes.Ldnull && i + 1 < code.Count) i++;
+			return code[i].op == OpCodes.Call && code[i].arg is MethodInfo m && m.DeclaringType == typeof(Object) && (m.Name == "op_Equality" || m.Name == "op_Implicit");
+		}
+		static readonly Dictionary<short, OpCode> s_opCodes = typeof(OpCodes).GetFields(BindingFlags.Public | BindingFlags.Static)
+			.Select(x => (OpCode)x.GetValue(null)).ToDictionary(o => o.Value);
+		/// <summary>The instructions of a method, with field and method operands resolved (others null).</summary>
+		static List<(OpCode op, object arg)> ReadIL(MethodBase m)
+		{
+			var list = new List<(OpCode, object)>();
+			byte[] il = m.GetMethodBody()?.GetILAsByteArray();
+			for (int p = 0; il != null && p < il.Length;)
+			{
+				short v = il[p++];
+				if (v == 0xFE) v = (short)(0xFE00 | il[p++]);
+				if (!s_opCodes.TryGetValue(v, out OpCode op)) break;
+				int size = op.OperandType == OperandType.InlineNone ? 0 : op.OperandType == OperandType.ShortInlineBrTarget || op.OperandType == OperandType.ShortInlineI
+					|| op.OperandType == OperandType.ShortInlineVar ? 1 : op.OperandType == OperandType.InlineVar ? 2 : op.OperandType == OperandType.InlineI8
+					|| op.OperandType == OperandType.InlineR ? 8 : op.OperandType == OperandType.InlineSwitch ? 4 + 4 * BitConverter.ToInt32(il, p) : 4;
+				object arg = null;
+				if (op.OperandType == OperandType.InlineField || op.OperandType == OperandType.InlineMethod)
+					try { arg = m.Module.ResolveMember(BitConverter.ToInt32(il, p)); } catch (Exception) { }
+				list.Add((op, arg));
+				p += size;
+			}
+			return list;
+		}
+		/// <summary>True if the game's code asking go for a component is a script on go itself: a script asks its own
+		/// object for the parts it was placed with (a NumberRenderer for its Label), while another script may ask an
+		/// object what kind it is.</summary>
+		static bool AskedByOwnScript(GameObject go)
+		{
+			foreach (System.Diagnostics.StackFrame frame in new System.Diagnostics.StackTrace().GetFrames())
+			{
+				Type t = frame.GetMethod()?.DeclaringType;
+				if (t == null || t.Assembly == typeof(Engine).Assembly) continue;
+				while (t.IsDefined(typeof(CompilerGeneratedAttribute), false) && t.DeclaringType != null) t = t.DeclaringType;	// coroutines, lambdas
+				return go.m_components.Any(c => !(c is Transform) && t.IsInstanceOfType(c));
+			}
+			return false;
 		}
 		static IEnumerable<FieldInfo> SerializedFields(Type type)
 		{
