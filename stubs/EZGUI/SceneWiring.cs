@@ -47,16 +47,17 @@ internal static class SceneWiring
 		return false;
 	}
 
-	/// <summary>Gives a placeholder script a button for each of its button handlers that none of its controls calls.</summary>
+	/// <summary>Gives a placeholder script a button for each of its button handlers that none of its controls calls (EZ GUI
+	/// calls a handler whatever its visibility; a list's select handler, guessed from names, is no button's).</summary>
 	internal static void AddHandlerControls(Component script)
 	{
 		Type type = script.GetType();
 		if (!(script is MonoBehaviour) || type.Assembly == typeof(SceneWiring).Assembly || IsControl(type)) return;
 		var called = new HashSet<string>();
 		foreach (Component c in script.gameObject.GetComponentsInChildren(typeof(MonoBehaviour), true))
-			if (c != null && IsControl(c.GetType()) && Fields(c.GetType()).Any(f => f.FieldType == typeof(MonoBehaviour) && f.GetValue(c) == (object)script))
+			if (c != null && IsControl(c.GetType()) && !IsList(c.GetType()) && Fields(c.GetType()).Any(f => f.FieldType == typeof(MonoBehaviour) && f.GetValue(c) == (object)script))
 				foreach (FieldInfo f in Fields(c.GetType()).Where(IsMethodName)) called.Add((string)f.GetValue(c));
-		foreach (MethodInfo m in Handlers(type).Where(m => m.IsPublic && IsButtonHandler(m.Name) && !called.Contains(m.Name)))
+		foreach (MethodInfo m in Handlers(type).Where(m => IsButtonHandler(m.Name) && !called.Contains(m.Name)))
 		{
 			var go = new GameObject(m.Name, script.gameObject.m_isAsset) { m_placeholder = true };
 			go.transform.SetParent(script.transform, false);
@@ -94,8 +95,18 @@ internal static class SceneWiring
 		var named = handlers.Where(m => stem.Count > 0 && stem.IsSubsetOf(Words(m.Name)))
 			.OrderBy(m => EndsWith(m.Name, stem) ? 0 : 1).ThenBy(m => m.Name.Length).ToList();
 		if (named.Count > 0) return named[0].Name;
+		// else a method of the script's own named like the control (skipButton: SkipAction)
+		for (Type t = owner; t != null && t != typeof(MonoBehaviour) && stem.Count > 0; t = t.BaseType)
+			foreach (MethodInfo m in t.GetMethods(Members).OrderBy(x => x.Name.Length))
+				if (m.GetParameters().Length == 0 && m.ReturnType == typeof(void) && !m.IsSpecialName && !m.IsGenericMethodDefinition
+					&& !s_unityMessages.Contains(m.Name) && !s_lifeCycle.Contains(m.Name) && stem.IsSubsetOf(Words(m.Name)))
+					return m.Name;
+		// else the one handler with all of the control's words but one (buttonOkRed: OnButtonClickOk)
+		var nearly = handlers.Where(m => stem.Count > 1 && Words(m.Name).Count(stem.Contains) == stem.Count - 1).ToList();
+		if (nearly.Count == 1) return nearly[0].Name;
 		return handlers.Count == 1 ? handlers[0].Name : null;
 	}
+	static readonly HashSet<string> s_lifeCycle = new HashSet<string> { "Awake", "Start", "Update", "LateUpdate", "FixedUpdate", "Reset" };
 	static bool EndsWith(string name, HashSet<string> stem)
 	{
 		List<string> w = WordList(name);
@@ -106,15 +117,21 @@ internal static class SceneWiring
 		var seen = new HashSet<string>();
 		for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
 			foreach (MethodInfo m in t.GetMethods(Members))
-				if (m.Name.Length > 2 && m.Name.StartsWith("On", StringComparison.Ordinal) && char.IsUpper(m.Name[2])
+				if ((HandlerName(m.Name, "On") || HandlerName(m.Name, "on") || HandlerName(m.Name, "Click"))
 					&& m.GetParameters().Length == 0 && !m.IsGenericMethodDefinition && !s_unityMessages.Contains(m.Name) && seen.Add(m.Name))
 					yield return m;
 	}
+	// a handler's name: On..., on... (onClick_GachaStart) or Click... (ClickHistoryTab), then a capital
+	static bool HandlerName(string name, string prefix)
+	{
+		return name.Length > prefix.Length && name.StartsWith(prefix, StringComparison.Ordinal) && char.IsUpper(name[prefix.Length]);
+	}
 	static bool IsButtonHandler(string name)
 	{
-		return name.StartsWith("OnButton", StringComparison.Ordinal) || name.StartsWith("OnClick", StringComparison.Ordinal) || name.EndsWith("Button", StringComparison.Ordinal);
+		return name.StartsWith("OnButton", StringComparison.OrdinalIgnoreCase) || name.StartsWith("OnClick", StringComparison.OrdinalIgnoreCase) || name.StartsWith("Click", StringComparison.Ordinal) || name.EndsWith("Button", StringComparison.Ordinal);
 	}
 	static bool IsControl(Type type) { return Fields(type).Any(IsMethodName); }
+	static bool IsList(Type type) { return type.Name.EndsWith("List", StringComparison.Ordinal); }
 	static bool IsMethodName(FieldInfo f) { return f.FieldType == typeof(string) && f.Name.StartsWith("methodToInvoke", StringComparison.Ordinal); }
 	static IEnumerable<FieldInfo> Fields(Type type)
 	{

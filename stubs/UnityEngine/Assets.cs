@@ -102,6 +102,7 @@ namespace UnityEngine
 	{
 		static readonly HttpClient s_client = new HttpClient();
 		readonly Task m_task;
+		readonly int m_frame = Time.frameCount;	// as in Unity, what is asked in a frame is there in a later one
 		byte[] m_bytes = new byte[0];
 		string m_error;
 		public string url { get; private set; }
@@ -139,7 +140,7 @@ namespace UnityEngine
 			}
 			catch (Exception e) { m_error = e.InnerException?.Message ?? e.Message; }
 		}
-		public bool isDone { get { return m_task.IsCompleted; } }
+		public bool isDone { get { return m_task.IsCompleted && Time.frameCount > m_frame; } }
 		public float progress { get { return isDone ? 1f : 0f; } }
 		public string error { get { return isDone ? m_error : null; } }
 		public byte[] bytes { get { return isDone ? m_bytes : new byte[0]; } }

@@ -320,6 +320,11 @@ namespace UnityEngine
 			else CreateWithPlaceholders(name, root, false);
 			if (op != null) op.m_done = true;
 		}
+		/// <summary>The loaded scene's root object (named after the scene, carrying its root script), or null.</summary>
+		internal static GameObject SceneRoot()
+		{
+			return s_objects.FirstOrDefault(o => !o.m_destroyed && !o.m_isAsset && o.transform.m_parent == null && o.name == s_loadedLevel);
+		}
 		/// <summary>Scenes whose root script carries none of the names below (the scene files are not in the repository).</summary>
 		static readonly Dictionary<string, string> s_sceneScripts = new Dictionary<string, string> { { "FriendMatchList", "FriendMatchScene" } };
 		/// <summary>The root script of scene NAME: NAME + "Scene", NAME + "Manager", NAME, a cut scene's "CS_" + NAME,
@@ -350,7 +355,7 @@ namespace UnityEngine
 		// ---- placeholders for serialized references ----
 		internal static GameObject CreateWithPlaceholders(string name, Type script, bool asset)
 		{
-			var go = new GameObject(name, asset) { m_placeholder = script == null };	// a scene's or prefab's own script is known
+			var go = new GameObject(name, asset) { m_placeholder = true };	// of a scene's or prefab's object only its own script is known
 			if (script != null)
 			{
 				AddComponent(go, script, false);
@@ -360,7 +365,7 @@ namespace UnityEngine
 				foreach (Component c in t.m_gameObject.m_components.ToList()) if (t.m_gameObject.activeInHierarchy) Wake(c);
 			return go;
 		}
-		const int PlaceholderDepth = 2;
+		const int PlaceholderDepth = 3;	// a scene script, its windows, their controls, the controls' parts (a label, a list)
 		const int PrefabDepth = 3;	// prefabs in prefabs
 		static void FillPlaceholders(GameObject go, int depth, Component owner, int prefabs = 0)
 		{
@@ -374,7 +379,7 @@ namespace UnityEngine
 			foreach (FieldInfo f in SerializedFields(c.GetType()))
 			{
 				Type ft = f.FieldType;
-				if (SceneWiring.Wire(c, f, owner, go.name) || NominalSize(c, f) || depth > PlaceholderDepth || FilledWhenEmpty(f)) continue;
+				if (SceneWiring.Wire(c, f, owner, go.name) || NominalSize(c, f) || depth > PlaceholderDepth || FilledWhenEmpty(c.GetType(), f)) continue;
 				if (ft.IsArray && ft.GetArrayRank() == 1 && f.GetValue(c) is Array array)
 				{
 					// a scene's list of objects has a few entries (if the script did not size it); each is filled
@@ -405,8 +410,7 @@ namespace UnityEngine
 			{
 				for (Transform t = go.transform.m_parent; t != null; t = t.m_parent)
 					if (t.m_gameObject.FindComponent(ft) is Component holder) return holder;
-				GameObject root = s_objects.FirstOrDefault(o => !o.m_destroyed && !o.m_isAsset && o.transform.m_parent == null && o.name == s_loadedLevel);
-				if (root?.FindComponent(ft) is Component sceneScript) return sceneScript;
+				if (SceneRoot()?.FindComponent(ft) is Component sceneScript) return sceneScript;
 			}
 			if (IsArt(ft))
 			{
@@ -416,13 +420,14 @@ namespace UnityEngine
 				return asset;
 			}
 			bool prefab = name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0;
-			var child = new GameObject(name, go.m_isAsset || prefab) { m_placeholder = true };
+			var child = new GameObject(name, go.m_isAsset || prefab) { m_placeholder = true, m_placeholderFor = c.GetType() };
 			if (!prefab) child.transform.SetParent(go.transform, false);	// a prefab's parts are in its tree; another prefab is not
 			Component comp = null;
 			if (ft != typeof(GameObject) && ft != typeof(Transform) && ft != typeof(Component)) comp = AddComponent(child, ft, false);
 			// a prefab is an asset of its own (referring to no scene object), filled from its top, a few prefabs deep
 			if (prefab) FillPlaceholders(child, prefabs < PrefabDepth ? 1 : depth + 1, null, prefabs + 1);
 			else FillPlaceholders(child, depth + 1, c, prefabs);
+			if (comp != null && !prefab && ClosedInScene(ft)) child.m_activeSelf = false;
 			return ft == typeof(GameObject) ? (object)child : ft == typeof(Transform) || ft == typeof(Component) ? child.transform : comp;
 		}
 		/// <summary>What is placed in a scene has a size: a placeholder's width, height or size (a number its script
@@ -442,7 +447,10 @@ namespace UnityEngine
 		internal static Component PlaceholderComponent(GameObject go, Type type)
 		{
 			if (!typeof(MonoBehaviour).IsAssignableFrom(type) || type == typeof(MonoBehaviour) || type.Namespace == "UnityEngine") return null;
-			type = AskedByOwnScript(go) && !type.IsAbstract ? type : SceneWiring.NamedLike(type, go);
+			// asked for another kind of what it carries (a Foul of a CutScene, a GoalKeeper of a FieldPlayer: both Players), it is
+			// not of that kind
+			if (go.m_components.Any(c => KindsOf(c.GetType()).Any(k => type.IsSubclassOf(k)))) return null;
+			type = AskedByItsScript(go) && !type.IsAbstract ? type : SceneWiring.NamedLike(type, go);
 			if (type == null) return null;
 			Component c = AddComponent(go, type, false);
 			FillPlaceholders(c, 1, null);
@@ -450,34 +458,64 @@ namespace UnityEngine
 				foreach (Component r in t.m_gameObject.m_components.ToList()) if (t.m_gameObject.activeInHierarchy) Wake(r);
 			return c;
 		}
-		/// <summary>A field its script fills itself when it finds it empty (in one method: compares it with null and
-		/// stores into it, e.g. "if (playerTeam == null) playerTeam = AddComponent...") is the script's own, left empty in
-		/// its scene.</summary>
-		static bool FilledWhenEmpty(FieldInfo f)
+		// the game's classes a script derives from
+		static IEnumerable<Type> KindsOf(Type t)
 		{
-			Type type = f.ReflectedType;
+			for (t = t.BaseType; t != null && t != typeof(MonoBehaviour) && t.Assembly != typeof(Engine).Assembly; t = t.BaseType) yield return t;
+		}
+		/// <summary>A field its script both tests for null and fills itself (in any of its methods: "if (playerTeam == null)
+		/// playerTeam = ...", CutScene's shooter_PK) is the script's own state, set as it runs: its scene left it empty.</summary>
+		static bool FilledWhenEmpty(Type type, FieldInfo f)
+		{
 			if (!s_filledWhenEmpty.TryGetValue(type, out HashSet<FieldInfo> set))
 			{
-				s_filledWhenEmpty[type] = set = new HashSet<FieldInfo>();
-				var methods = new List<MethodBase>();
+				var tested = new HashSet<FieldInfo>(); var stored = new HashSet<FieldInfo>();
 				for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(Component); t = t.BaseType)
 					foreach (Type x in new[] { t }.Concat(t.GetNestedTypes(BindingFlags.NonPublic)))	// with its coroutines and lambdas
-						methods.AddRange(x.GetMethods(All | BindingFlags.Static | BindingFlags.DeclaredOnly));
-				foreach (MethodBase m in methods)
-				{
-					List<(OpCode op, object arg)> code = ReadIL(m);
-					var stored = new HashSet<object>(code.Where(i => i.op == OpCodes.Stfld).Select(i => i.arg));
-					for (int i = 0; i + 1 < code.Count; i++)
-						if (code[i].op == OpCodes.Ldfld && code[i].arg is FieldInfo lf && stored.Contains(lf) && IsNullTest(code, i + 1)) set.Add(lf);
-				}
+						foreach (MethodBase m in x.GetMethods(All | BindingFlags.Static | BindingFlags.DeclaredOnly))
+						{
+							List<(OpCode op, object arg)> code = ReadIL(m);
+							for (int i = 1; i + 1 < code.Count; i++)
+							{
+								if (!(code[i].arg is FieldInfo fi)) continue;
+								if (code[i].op == OpCodes.Ldfld && IsNullTest(code, i + 1)) tested.Add(fi);
+								if (code[i].op == OpCodes.Stfld && code[i - 1].op != OpCodes.Ldnull) stored.Add(fi);
+							}
+						}
+				tested.IntersectWith(stored);
+				s_filledWhenEmpty[type] = set = tested;
 			}
-			return set.Contains(f) || set.Any(x => x.DeclaringType == f.DeclaringType && x.MetadataToken == f.MetadataToken);
+			return set.Contains(f);
+		}
+		/// <summary>A window its script opens and closes itself (sets its own object active in a method, as an
+		/// OpendWindow does) was placed closed, inactive, in its scene, unless the script closes it itself as it wakes
+		/// (in Awake, Start or OnEnable, or a method of its own that these call).</summary>
+		static bool ClosedInScene(Type type)
+		{
+			if (s_closedInScene.TryGetValue(type, out bool closed)) return closed;
+			var methods = new List<MethodBase>();
+			for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType) methods.AddRange(t.GetMethods(All | BindingFlags.DeclaredOnly));
+			var waking = methods.Where(m => m.Name == "Awake" || m.Name == "Start" || m.Name == "OnEnable").ToList();
+			waking.AddRange(waking.SelectMany(m => ReadIL(m)).Select(i => i.arg as MethodBase).Where(m => m != null && m.DeclaringType.IsAssignableFrom(type)).ToList());
+			closed = methods.Except(waking).Any(m => SetsOwnActive(m, OpCodes.Ldc_I4_1)) && !waking.Any(m => SetsOwnActive(m, OpCodes.Ldc_I4_0));
+			return s_closedInScene[type] = closed;
+		}
+		static readonly Dictionary<Type, bool> s_closedInScene = new Dictionary<Type, bool>();
+		// "gameObject.SetActive(value)" or "gameObject.SetActiveRecursively(value)" on the script's own object
+		static bool SetsOwnActive(MethodBase m, OpCode value)
+		{
+			List<(OpCode op, object arg)> code = ReadIL(m);
+			for (int i = 3; i < code.Count; i++)
+				if (code[i].arg is MethodInfo set && set.DeclaringType == typeof(GameObject) && (set.Name == "SetActive" || set.Name == "SetActiveRecursively")
+					&& code[i - 1].op == value && code[i - 2].arg is MethodInfo get && get.Name == "get_gameObject" && code[i - 3].op == OpCodes.Ldarg_0)
+					return true;
+			return false;
 		}
 		static readonly Dictionary<Type, HashSet<FieldInfo>> s_filledWhenEmpty = new Dictionary<Type, HashSet<FieldInfo>>();
 		static bool IsNullTest(List<(OpCode op, object arg)> code, int i)
 		{
 			if (code[i].op == OpCodes.Ldnull && i + 1 < code.Count) i++;
-			return code[i].op == OpCodes.Call && code[i].arg is MethodInfo m && m.DeclaringType == typeof(Object) && (m.Name == "op_Equality" || m.Name == "op_Implicit");
+			return code[i].op == OpCodes.Call && code[i].arg is MethodInfo m && m.DeclaringType == typeof(Object) && (m.Name == "op_Equality" || m.Name == "op_Inequality" || m.Name == "op_Implicit");
 		}
 		static readonly Dictionary<short, OpCode> s_opCodes = typeof(OpCodes).GetFields(BindingFlags.Public | BindingFlags.Static)
 			.Select(x => (OpCode)x.GetValue(null)).ToDictionary(o => o.Value);
@@ -502,17 +540,17 @@ namespace UnityEngine
 			}
 			return list;
 		}
-		/// <summary>True if the game's code asking go for a component is a script on go itself: a script asks its own
-		/// object for the parts it was placed with (a NumberRenderer for its Label), while another script may ask an
-		/// object what kind it is.</summary>
-		static bool AskedByOwnScript(GameObject go)
+		/// <summary>True if the game's code asking go for a component is a script on go itself or the script whose field
+		/// go fills (or a clone of it): the object was made for that script, with the parts it asks for (a NumberRenderer's
+		/// Label, a star prefab's PackedSprite), while another script may ask an object what kind it is.</summary>
+		static bool AskedByItsScript(GameObject go)
 		{
 			foreach (System.Diagnostics.StackFrame frame in new System.Diagnostics.StackTrace().GetFrames())
 			{
 				Type t = frame.GetMethod()?.DeclaringType;
 				if (t == null || t.Assembly == typeof(Engine).Assembly) continue;
 				while (t.IsDefined(typeof(CompilerGeneratedAttribute), false) && t.DeclaringType != null) t = t.DeclaringType;	// coroutines, lambdas
-				return go.m_components.Any(c => !(c is Transform) && t.IsInstanceOfType(c));
+				return go.m_components.Any(c => !(c is Transform) && t.IsInstanceOfType(c)) || go.m_placeholderFor != null && t.IsAssignableFrom(go.m_placeholderFor);
 			}
 			return false;
 		}
@@ -533,6 +571,9 @@ namespace UnityEngine
 				if (ft == typeof(string)) f.SetValue(c, "");
 				else if (ft.IsArray && ft.GetArrayRank() == 1) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
 				else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(ft));
+				// nor a field of a [Serializable] class of the game's
+				else if (ft.IsClass && !ft.IsAbstract && !typeof(Object).IsAssignableFrom(ft) && ft.IsDefined(typeof(SerializableAttribute), false)
+					&& ft.GetConstructor(Type.EmptyTypes) != null) f.SetValue(c, Activator.CreateInstance(ft));
 			}
 		}
 
@@ -561,7 +602,7 @@ namespace UnityEngine
 		static GameObject CloneTree(GameObject src, Transform parent, Dictionary<Object, Object> map)
 		{
 			var go = new GameObject(src.name, false) { tag = src.tag, layer = src.layer };
-			go.m_activeSelf = src.m_activeSelf; go.m_placeholder = src.m_placeholder;
+			go.m_activeSelf = src.m_activeSelf; go.m_placeholder = src.m_placeholder; go.m_placeholderFor = src.m_placeholderFor;
 			map[src] = go; map[src.transform] = go.transform;
 			go.transform.localPosition = src.transform.localPosition;
 			go.transform.localRotation = src.transform.localRotation;

@@ -16,6 +16,7 @@ namespace UnityEngine
 		internal bool m_dontDestroy;
 		internal bool m_isAsset;
 		internal bool m_placeholder;	// a blank stand-in for a part of a scene or prefab (see Engine.PlaceholderComponent)
+		internal Type m_placeholderFor;	// the script whose field the placeholder fills
 		Transform m_transform;
 
 		public GameObject() : this("New Game Object") { }
@@ -84,8 +85,9 @@ namespace UnityEngine
 		}
 		public Component[] GetComponents(Type type) { return m_components.Where(c => !IsNull(c) && type.IsInstanceOfType(c)).ToArray(); }
 		public T[] GetComponents<T>() { return GetComponents(typeof(T)).Cast<T>().ToArray(); }
-		public Component GetComponentInChildren(Type type) { return GetComponentsInChildren(type, false).FirstOrDefault(); }
-		public Component GetComponentInChildren(Type type, bool includeInactive) { return GetComponentsInChildren(type, includeInactive).FirstOrDefault(); }
+		public Component GetComponentInChildren(Type type) { return GetComponentInChildren(type, false); }
+		// the object itself comes first: a placeholder gives what GetComponent gives
+		public Component GetComponentInChildren(Type type, bool includeInactive) { return GetComponentsInChildren(type, includeInactive).FirstOrDefault() ?? (m_placeholder && (includeInactive || activeInHierarchy) ? GetComponent(type) : null); }
 		public T GetComponentInChildren<T>() { return (T)(object)GetComponentInChildren(typeof(T)); }
 		public T GetComponentInChildren<T>(bool includeInactive) { return (T)(object)GetComponentInChildren(typeof(T), includeInactive); }
 		public Component[] GetComponentsInChildren(Type type) { return GetComponentsInChildren(type, false); }
@@ -142,7 +144,9 @@ namespace UnityEngine
 		public bool CompareTag(string t) { return tag == t; }
 
 		/// <summary>A blank placeholder stands for something drawn: asked for its renderer, it has one.</summary>
-		public Renderer renderer { get { return GetComponent<Renderer>() ?? (m_placeholder && !m_destroyed ? AddComponent<MeshRenderer>() : null); } }
+		public Renderer renderer { get { return GetComponent<Renderer>() ?? (m_placeholder && !m_destroyed ? PlaceholderRenderer() : null); } }
+		// a scene's or prefab's object drawn with art that is not here: its material shows a blank texture
+		Renderer PlaceholderRenderer() { var r = AddComponent<MeshRenderer>(); r.material.mainTexture = new Texture2D(); return r; }
 		public Collider collider { get { return GetComponent<Collider>(); } }
 		public Animation animation { get { return GetComponent<Animation>(); } }
 		public Camera camera { get { return GetComponent<Camera>(); } }
@@ -167,6 +171,9 @@ namespace UnityEngine
 				}
 				if (ok && (!name.StartsWith("/") || t.m_parent == null)) return go;
 			}
+			// the scene's root object stands for its object named after the root script ("Team Manager": TeamManager)
+			GameObject root = Engine.SceneRoot();
+			if (parts.Length == 1 && root != null && root.m_components.Any(c => c.GetType().Name == name.Replace(" ", ""))) return root;
 			return null;
 		}
 		public static GameObject FindGameObjectWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }

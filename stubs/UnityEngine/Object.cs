@@ -44,7 +44,8 @@ namespace UnityEngine
 		public static void DontDestroyOnLoad(Object target)
 		{
 			GameObject go = target as GameObject ?? (target as Component)?.gameObject;
-			if (!IsNull(go)) go.transform.root.gameObject.m_dontDestroy = true;
+			// as in Unity, only a root object (with its tree) is kept; a child goes with its root
+			if (!IsNull(go) && go.transform.parent == null) go.m_dontDestroy = true;
 		}
 
 		public static Object Instantiate(Object original) { return Engine.Instantiate(original, null, null); }

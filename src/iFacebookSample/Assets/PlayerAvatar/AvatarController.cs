@@ -292,7 +292,7 @@ namespace PlayerAvatar
         {
             if( avatar == null ) {
                 Debug.LogWarning( "AvatarController#GetAnimation nothing." ) ;
-                return null ;
+                return new Animation[0] ;
             }
             Animation[] _animes = this.gameObject.GetComponentsInChildren< Animation >() ;
             return _animes ;

@@ -18,7 +18,7 @@ public class CaptainBandControl : MonoBehaviour
 
     void Update()
     {
-        if (m_needToSyncAnimation)
+        if (m_needToSyncAnimation && m_avatarAnimation != null)
         {
             foreach (AnimationState state in m_avatarAnimation)
             {

@@ -1,0 +1,147 @@
+using System;
+using System.Linq;
+using System.Text.Json.Nodes;
+using UnityEngine;
+using Xunit;
+
+/// <summary>A match started from its mode's screen and played through its cut scenes, as the Player plays it.</summary>
+public class MatchTests : GameTest
+{
+	/// <summary>Adds to a scene as it loads what it had that no script refers to (the scene files are not in the
+	/// repository): the locker room's start button (a GameStartButton on a button that calls its StartTheGame) and the
+	/// name of its label prefab (LabelBase, which TeamManager looks for on the players); a cut scene's skip button
+	/// (SceneSkipButton on a button that calls its ButtonPushed), which moves the cut scene on where the scene's own
+	/// triggers (colliders on its paths) are missing.</summary>
+	static void AddSceneParts()
+	{
+		var manager = (TeamManager)UnityEngine.Object.FindObjectOfType(typeof(TeamManager));
+		if (manager != null && UnityEngine.Object.FindObjectOfType(typeof(GameStartButton)) == null)
+		{
+			manager.labelPrefab.name = "LabelBase";
+			var go = new GameObject("GameStartButton");
+			go.transform.parent = manager.transform;
+			var start = go.AddComponent<GameStartButton>();
+			start.label = new GameObject("label").AddComponent<Label>();
+			start.label.transform.parent = go.transform;
+			var button = go.AddComponent<UIButton>();
+			button.scriptWithMethodToInvoke = start;
+			button.methodToInvoke = "StartTheGame";
+		}
+		var cutScene = (CutScene)UnityEngine.Object.FindObjectOfType(typeof(CutScene));
+		if (cutScene != null && UnityEngine.Object.FindObjectOfType(typeof(SceneSkipButton)) == null)
+		{
+			var go = new GameObject("SkipButton");
+			go.transform.parent = cutScene.transform;
+			var button = go.AddComponent<UIButton>();
+			var skip = go.AddComponent<SceneSkipButton>();
+			skip.cutScene = cutScene;
+			button.scriptWithMethodToInvoke = skip;
+			button.methodToInvoke = "ButtonPushed";
+		}
+	}
+
+	/// <summary>The locker room of the match has loaded its teams (its loading screen is gone).</summary>
+	static bool LockerRoomReady()
+	{
+		var manager = (TeamManager)UnityEngine.Object.FindObjectOfType(typeof(TeamManager));
+		return manager != null && manager.loadingScreen == null && UnityEngine.Object.FindObjectOfType(typeof(GameStartButton)) != null;
+	}
+
+	/// <summary>Runs frames until done, adding each scene's parts as it loads; a cut scene is handed to onCutScene as it
+	/// loads, then skipped as soon as it may be, as a player who skips every scene does.</summary>
+	static void RunUntil(Func<bool> done, Action<CutScene> onCutScene = null)
+	{
+		CutScene seen = null;
+		for (int i = 0; i < 3000 && !done(); i++)
+		{
+			FrameRunner.Step();
+			AddSceneParts();
+			var cutScene = (CutScene)UnityEngine.Object.FindObjectOfType(typeof(CutScene));
+			if (cutScene == null || onCutScene == null) continue;
+			if (cutScene != seen) onCutScene(seen = cutScene);
+			if (!SceneSkipButton.pushed && !cutScene.canNotSkip) Tap(Program.PathOf(cutScene.transform) + "/SkipButton");
+		}
+	}
+
+	/// <summary>The request of the server's log line of that API, as JSON.</summary>
+	static JsonNode Request(int from, string api)
+	{
+		string line = Server.Log.Skip(from).Single(l => l.StartsWith(api + " "));
+		return JsonNode.Parse(line.Substring(api.Length + 1, line.IndexOf(" -> ") - api.Length - 1));
+	}
+
+	[Fact]
+	public void ALeagueMatchFromTheLeagueScreenPlaysThroughItsCutScenesAndSavesTheirScore()
+	{
+		StartAtTop();
+		GameStateManager.GotoScene(GameScene.League);
+		FrameRunner.RunFrames(30);
+		Assert.Equal("League", Application.loadedLevelName);
+		UnityEngine.Random.seed = 1;
+		int from = Server.Log.Count;
+
+		// the league screen's start button: the opponent's team, the match, the locker room
+		((LeagueManager)UnityEngine.Object.FindObjectOfType(typeof(LeagueManager))).GoToLockerRoom();
+		int goals = 0, against = 0;
+		Action<CutScene> countGoals = cutScene => { if (cutScene is Goal) { if (cutScene.team == cutScene.playerTeam) goals++; else against++; } };
+		var game = (TheGame)UnityEngine.Object.FindObjectOfType(typeof(TheGame));
+		for (int half = 0; half < 2; half++)
+		{
+			RunUntil(LockerRoomReady);
+			Assert.Equal("Team", Application.loadedLevelName);
+			Assert.Equal(half == 1, game.is2ndHalf);
+			Tap("Team/GameStartButton");
+			// the half's five attacks as cut scenes (and their goals, free kicks...), then the locker room or the end
+			RunUntil(() => Application.loadedLevelName != "Team");
+			RunUntil(() => Application.loadedLevelName == (half == 0 ? "Team" : "League"), countGoals);
+		}
+
+		Assert.Equal("League", Application.loadedLevelName);
+		Assert.True(GameResult.isGameFinished);
+		Assert.Equal(new[] { "begin_league_match_transaction", "start_league_match", "save_league_match" },
+			Apis(from).Where(a => a.Contains("league_match")));
+		JsonNode save = Request(from, "save_league_match");
+		Assert.True(goals + against > 0);	// (with this seed)
+		Assert.Equal(goals, GameResult.playerTeamScore);
+		Assert.Equal(against, GameResult.opposingTeamScore);
+		Assert.Equal(goals, (int)save["user_score"]);
+		Assert.Equal(against, (int)save["opponent_score"]);
+	}
+
+	[Fact]
+	public void ACupDeckOverTheCupsCostLimitIsRefusedAtTheStartButtonAndStartsWithinIt()
+	{
+		StartAtTop();
+		// a cup match as the cup screen makes it: the match, its opponent, the locker room
+		var game = new GameObject("TheGame").AddComponent<TheGame>();
+		game.matchType = TheGame.MatchType.RepresentationGame;
+		game.cup_schedule_id = 1;
+		OpposingTeamManager.InstantiateNPCTeam(NpcClubDataManager.Get(1), 1);
+		GameStateManager.LoadLevelAndEffect("Team");
+		RunUntil(LockerRoomReady);
+		var start = (GameStartButton)UnityEngine.Object.FindObjectOfType(typeof(GameStartButton));
+		start.deckLimit.Update();
+		int cost = start.deckLimit.nowCost;	// the rarities of the deck's eleven
+		Assert.True(cost > 0);
+
+		CupScheduleData cup = CupScheduleDataManager.Get(1);
+		var deckCost = typeof(CupScheduleData).GetField("deck_cost");
+		int limit = cup.deck_cost;
+		int from = Server.Log.Count;
+		try
+		{
+			deckCost.SetValue(cup, cost - 1);
+			Tap("Team/GameStartButton");
+			Assert.False(game.isStarting);
+			// a warning says why
+			Assert.Contains("[Label \"" + string.Format(TextDataManager.Change("C_DECK_LIMIT_MESSAGE_COST"), cost - 1) + "\"]", Program.Dump());
+
+			deckCost.SetValue(cup, cost);
+			Tap("Team/GameStartButton");
+			Assert.True(game.isStarting);
+			FrameRunner.RunFrames(5);
+			Assert.Equal(new[] { "begin_cup_match_transaction", "start_cup_match" }, Apis(from).Where(a => a.Contains("cup_match")));
+		}
+		finally { deckCost.SetValue(cup, limit); }
+	}
+}
