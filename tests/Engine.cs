@@ -18,8 +18,9 @@ public abstract class EngineTest
 	protected readonly string dir;
 	protected EngineTest()
 	{
-		dir = Path.Combine(Path.GetTempPath(), "bfb-tests", GetType().Name);
+		dir = Path.Combine(Path.GetTempPath(), "bfb-tests-" + System.Environment.ProcessId, GetType().Name);
 		if (Directory.Exists(dir)) Directory.Delete(dir, true);
+		Server.Reset();
 		Restart();
 	}
 	/// <summary>The app is started again on the same device: the engine anew, the saved data kept and read afresh

@@ -3,7 +3,8 @@
 // here what the scene had set on them (the names the scripts use are all there is to go by):
 // - a control (a component with a script reference and "methodToInvoke..." method names, as EZ GUI's controls and the
 //   game's own have) that a script refers to calls that script: its handler named like the control (buttonStart ->
-//   OnButtonClickStart, okButton -> OnButtonClickOkFor..., regionChoice -> OnChoicePanelNameRegion), else its only one;
+//   OnButtonClickStart, okButton -> OnButtonClickOkFor..., regionChoice -> OnChoicePanelNameRegion; handlers are named
+//   On..., on... or Click...), else a method of its own named like it (skipButton -> SkipAction), else its only one;
 // - a button handler of a placeholder script that none of its controls calls (a button of the scene that no field
 //   refers to, e.g. a window's "agree" button) gets a blank button of its own, named after the method;
 // - a script asked of a placeholder (see Engine.PlaceholderComponent) is given to it if it is named like the object's
@@ -81,6 +82,33 @@ internal static class SceneWiring
 			.Where(x => type.IsAssignableFrom(x) && !x.IsAbstract && !x.ContainsGenericParameters)
 			.Select(x => new { Type = x, Score = Words(x.Name).Count(place.Contains) })
 			.Where(x => x.Score > 0).OrderByDescending(x => x.Score).ToList();
+		return scored.Count == 1 || scored.Count > 1 && scored[0].Score > scored[1].Score ? scored[0].Type : null;
+	}
+	/// <summary>The script of the scene's object that a field of an abstract script type refers to: the subclass the
+	/// field is named after (mItemTabPanelItem: ItemTabPanelItem); else, of the subclasses that end as the field's owner
+	/// ends after its base (ItemTabPanelItem's: ...Item), the one named like the owner's place (in a present prefab:
+	/// PresentTabPanelChildItem), else the one of the owner's family (ItemTabPanelChildItem). Null: none fits.</summary>
+	internal static Type Concrete(Type type, string field, Component owner)
+	{
+		List<Type> subclasses = AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic)
+			.SelectMany(a => { try { return a.GetTypes(); } catch (ReflectionTypeLoadException e) { return e.Types.Where(x => x != null).ToArray(); } })
+			.Where(x => type.IsAssignableFrom(x) && !x.IsAbstract && !x.ContainsGenericParameters).ToList();
+		Type named = subclasses.Where(x => field.IndexOf(x.Name, StringComparison.OrdinalIgnoreCase) >= 0).OrderByDescending(x => x.Name.Length).FirstOrDefault();
+		if (named != null) return named;
+		var place = new HashSet<string>();
+		for (Transform t = owner.transform; t != null; t = t.parent) place.UnionWith(Words(t.name));
+		place.ExceptWith(s_commonWords);
+		place.ExceptWith(Words(type.Name));
+		string end = null, family = null;
+		for (Type t = owner.GetType(); t.BaseType != null && end == null; t = t.BaseType)
+			if (t.Name.Length > t.BaseType.Name.Length && t.Name.StartsWith(t.BaseType.Name, StringComparison.Ordinal))
+			{
+				end = t.Name.Substring(t.BaseType.Name.Length);
+				family = t.BaseType.Name;
+			}
+		var scored = subclasses.Where(x => end == null || x.Name.EndsWith(end, StringComparison.Ordinal))
+			.Select(x => new { Type = x, Score = 2 * Words(x.Name).Count(place.Contains) + (family != null && x.Name.StartsWith(family, StringComparison.Ordinal) ? 1 : 0) })
+			.OrderByDescending(x => x.Score).ToList();
 		return scored.Count == 1 || scored.Count > 1 && scored[0].Score > scored[1].Score ? scored[0].Type : null;
 	}
 	// words of object names that say nothing of what the object is

@@ -4,6 +4,7 @@
 using System;
 using UnityEngine;
 
+[RequireComponent(typeof(BoxCollider))]	// as EZ GUI's controls, it is touched through a collider
 public class UIButton : AutoSpriteBase, IUIObject
 {
 	public enum CONTROL_STATE

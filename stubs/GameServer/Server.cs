@@ -34,7 +34,7 @@ namespace GameServer
 		readonly Dictionary<string, int> masterVersions = new Dictionary<string, int>();
 		readonly Dictionary<string, string> masters = new Dictionary<string, string>();
 		JsonObject settings, apis, world, newUser;
-		string lastUser;
+		string dataDir, lastUser;
 		int nextUserId;
 
 		/// <summary>"http://127.0.0.1:PORT/"</summary>
@@ -50,7 +50,8 @@ namespace GameServer
 		public static Server Start()
 		{
 			var server = new Server();
-			server.Load(Path.Combine(Path.GetDirectoryName(typeof(Server).Assembly.Location), "data"));
+			server.dataDir = Path.Combine(Path.GetDirectoryName(typeof(Server).Assembly.Location), "data");
+			server.Load(server.dataDir);
 			for (int attempt = 0; ; attempt++) {
 				var probe = new TcpListener(IPAddress.Loopback, 0);
 				probe.Start();
@@ -82,6 +83,16 @@ namespace GameServer
 		{
 			lock (gate) {
 				if (code == 0) forced.Remove(api); else forced[api] = code;
+			}
+		}
+
+		/// <summary>Test hook: the state as the seed has it (users, sessions, world, no forced codes), as after Start.</summary>
+		public void Reset()
+		{
+			lock (gate) {
+				users.Clear(); uuids.Clear(); sessions.Clear(); forced.Clear(); masters.Clear(); masterVersions.Clear();
+				lastUser = null; nextUserId = 0;
+				Load(dataDir);
 			}
 		}
 

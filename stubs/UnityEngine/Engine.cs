@@ -403,6 +403,7 @@ namespace UnityEngine
 		/// <summary>A blank object standing for what a placeholder's field refers to (null: not an object type).</summary>
 		static object Placeholder(GameObject go, string name, Type ft, Component c, int depth, int prefabs)
 		{
+			if (ft.IsAbstract && typeof(MonoBehaviour).IsAssignableFrom(ft)) ft = SceneWiring.Concrete(ft, name, c) ?? ft;	// the scene's object had a subclass
 			if (!IsPlaceholderType(ft)) return null;
 			// a part of a scene (or a prefab made in it) that refers to a script of the kind that holds it, or of the
 			// scene's root script, means that one

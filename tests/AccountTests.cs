@@ -1,0 +1,123 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The title screen's account jobs: creating the club, taking a club over, the news and the options.</summary>
+public class AccountTests : GameTest
+{
+	/// <summary>What the screen shows of the object at path (its lines of the dump).</summary>
+	static string Shown(string path) { return string.Join("\n", Program.Dump().Split('\n').Where(l => l.StartsWith(path + " "))); }
+
+	const string DialogOk = "DialogManager(Clone)/prefabDialog(Clone)/buttonOk/prefab(Clone)";
+
+	/// <summary>Taps item i of a list as a finger does (list items share their prefab's name).</summary>
+	static void TapItem(string list, int i)
+	{
+		((UIListItem)GameObject.Find(list).GetComponent<UIScrollList>().GetItem(i)).Tap();
+		FrameRunner.RunFrames(3);
+	}
+
+	[Fact]
+	public void AtTheEndOfTheTutorialTheClubIsCreatedAndTheTutorialFinishes()
+	{
+		// the seed's provisional club "BFB" whose owner has played the tutorial up to creating the club
+		PlayerPrefs.SetString("UIID", "seed-user-1005");
+		StartGame();
+		Tap(DialogOk);
+		FrameRunner.RunFrames(5);
+		Tap(DialogOk);
+		FrameRunner.RunFrames(60);
+		Assert.Equal("CreateClub", Application.loadedLevelName);
+
+		Tap("CreateClub/areaChoice");
+		TapItem("CreateClub/areaChoice/list", 1);
+		Tap("CreateClub/townChoice");
+		TapItem("CreateClub/townChoice/list", 2);
+		Assert.Matches("\\[TextField \"[^\"]*横浜[^\"]*\"\\]", Shown("CreateClub/nameInputField"));	// a name made from the town
+		Assert.Equal("ok type CreateClub/nameInputField", Program.Act("CreateClub/nameInputField", "Type", new object[] { "Yokohama" }));
+		Tap("CreateClub/OnButtonClickPanelNameDecide");
+		Tap("CreateClub/OnButtonClickPanelUniformDecide");
+		Tap("CreateClub/OnButtonClickPanelEmblemDecide");
+		Assert.Contains("[Label \"Createclub Club Name Yokohama\"]", Program.Dump());
+		int from = Server.Log.Count;
+		Tap("CreateClub/OnButtonClickPanelConfirmDecide");
+		Tap("DialogManager(Clone)/prefabDialog(Clone)/buttonYes/prefab(Clone)");
+		FrameRunner.RunFrames(30);
+
+		string signUp = Server.Log.Skip(from).First(l => l.StartsWith("sign_up "));
+		Assert.Contains("\"club_name\":\"Yokohama\"", signUp);
+		Assert.Contains("\"hometown_id\":39", signUp);
+		Assert.Contains("\"uuid\":\"seed-user-1005\"", signUp);
+		Assert.Contains("\"tutorial\":-1", Server.Log.Skip(from).First(l => l.StartsWith("save_user ")));
+		FrameRunner.RunFrames(120);	// the finish picture plays, then waits for a touch
+		Tap("prefabImageScreenFinish(Clone)/maskHit");
+		FrameRunner.RunFrames(60);
+		Assert.Equal("Top", Application.loadedLevelName);
+		Assert.Contains("[Label \"Yokohama\"]", Shown("Top/clubNameView"));
+	}
+
+	[Fact]
+	public void ANewDeviceTakesOverAClubWithItsInvitationIdAndPassword()
+	{
+		// the first launch on the new device fetches the master data (the takeover button needs its settings), then
+		// stops at the terms of a new user
+		StartGame();
+		Assert.Contains("Login/loginUserPolicyWindow/OnButtonClickAgreement", Program.Dump());
+		Restart();
+		Application.LoadLevel("Initial");
+		FrameRunner.RunFrames(30);
+		Assert.NotNull(GameObject.Find("Login/objDeviceChangeButton"));
+		Tap("Login/OnButtonClickDeviceChange");
+		Tap("Login/regionChoice");
+		Tap("Login/regionChoice/list/itemPrefab(Clone)");
+		Tap("Login/okButton");
+		Assert.Equal("ok type Login/loginDeviceChangeView/inputField", Program.Act("Login/loginDeviceChangeView/inputField", "Type", new object[] { "INV1004" }));
+		Program.Act("Login/loginDeviceChangeView/inputField2", "Type", new object[] { "Takeover2024" });
+		int from = Server.Log.Count;
+		Tap("Login/loginDeviceChangeView/OnButtonClickOK");
+		FrameRunner.RunFrames(10);
+
+		string change = Server.Log.Skip(from).First(l => l.StartsWith("change_user_terminal "));
+		Assert.Contains("\"invitation_id\":\"INV1004\"", change);
+		Assert.Contains("\"password\":\"1a0f3e88a4b2d9db01786aea2e84b647225a24a873d2f509e5160f27b3412cba\"", change);	// with the game's salt
+		Assert.Contains("-> {\"result_code\":0", change);
+		Assert.Contains("[Label \"機種変更が完了しました。\\n", Program.Dump());
+		Tap("DialogManager(Clone)/prefabDialog(Clone)/buttonOkRed/prefab(Clone)");
+		FrameRunner.RunFrames(5);
+		Assert.Null(GameObject.Find("Login/loginDeviceChangeView"));
+
+		// this device now plays the club taken over
+		Tap("Login/buttonStart");
+		FrameRunner.RunFrames(90);
+		Assert.Equal("Top", Application.loadedLevelName);
+		Assert.Contains("[Label \"Sendai Stars\"]", Shown("Top/clubNameView"));
+	}
+
+	[Fact]
+	public void TheTitleScreenShowsTheNewsAndOpensTheOptions()
+	{
+		// a later launch: the game has been played on this device
+		StartAtTop();
+		Restart();
+		Application.LoadLevel("Initial");
+		FrameRunner.RunFrames(30);
+		Tap("Login/OnButtonClickNews");
+		var news = (NewsView)Object.FindObjectOfType(typeof(NewsView));
+		Assert.True(news.IsOpen());
+		Assert.Equal(Server.Url + "news", news.webView.url);
+		Assert.True(news.webView.visibility);
+		Tap("Login/newsView/OnClickBackButton");
+		Assert.False(news.IsOpen());
+		Assert.False(news.webView.visibility);
+
+		Tap("Login/OnButtonClickOption");
+		FrameRunner.RunFrames(30);
+		Assert.Equal("Option", Application.loadedLevelName);
+		Tap("Option/OnButtonClickServerInfo");
+		Assert.Contains("[Label \"中国大陆\"]", Shown("Option/serverInfoView/RegionLabel"));
+		Tap("Option/serverInfoView/OnClickCancelButton");
+		Tap("Option/OnButtonClickBack_Option");
+		FrameRunner.RunFrames(30);
+		Assert.Equal("Login", Application.loadedLevelName);
+	}
+}

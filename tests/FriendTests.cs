@@ -1,0 +1,229 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The friend screen (menu bar's Friends, Top's social button): lists, search, requests, profiles, greetings,
+/// invitations.</summary>
+public class FriendTests : GameTest
+{
+	/// <summary>At Top, then into the Friend scene, with what the scene held that no script field names: its
+	/// FD_FriendDataManager object, and the friend list's select call (ClickListPanel). The friend tutorial's first
+	/// dialog (shown until the server has the help flag) is answered.</summary>
+	FriendScene EnterFriends(bool fromTop = false)
+	{
+		StartAtTop();
+		if (fromTop) Tap("Top/buttonSocial");
+		else GameStateManager.GotoSceneFromMenuBar(GameScene.Friends, null);
+		Steps.RunUntilScene("Friend");
+		new GameObject("FD_FriendDataManager").AddComponent<FD_FriendDataManager>();
+		var scene = (FriendScene)Object.FindObjectOfType(typeof(FriendScene));
+		foreach (ScrollList list in new[] { scene.friendList, scene.searchList, scene.historyList })
+			list.methodToInvokeOnSelect = "ClickListPanel";
+		FrameRunner.RunFrames(10);
+		if (Steps.FindDialog("Friend Tutorial Search Friend") != null)
+		{
+			Steps.TapDialog("Friend Tutorial Search Friend");
+			FrameRunner.RunFrames(5);
+		}
+		return scene;
+	}
+
+	static FD_FriendPanel Panel(ScrollList list, string club, string button = null)
+	{
+		return list.GetComponentsInChildren<FD_FriendPanel>().First(p => p.labelName.Text == club
+			&& (button == null || p.GetComponentsInChildren<LabelButton>().Any(b => b.Text == button)));
+	}
+	static void TapButton(Component item, string text)
+	{
+		item.GetComponentsInChildren<LabelButton>().First(b => b.Text == text).Tap();
+		FrameRunner.RunFrames(5);
+	}
+
+	[Fact]
+	public void TheListShowsFriendsAndRequestsAndAFriendsProfileLetsTheFriendshipEnd()
+	{
+		int from = Server.Log.Count;
+		FriendScene scene = EnterFriends();
+		Assert.Contains("get_friendships", Apis(from));
+		Assert.Contains("get_activity", Apis(from));
+		Steps.TapCalling(scene, "ClickFriendTab");
+		FD_FriendPanel friend = Panel(scene.friendList, "Kawasaki Rovers");
+		Assert.Equal("Lv.6", friend.labelLevel.Text);
+		Assert.Contains(friend.GetComponentsInChildren<LabelButton>(), b => b.Text == "Friend Greeting");
+		FD_FriendPanel request = Panel(scene.friendList, "Sendai Stars");
+		Assert.Equal(new[] { "Friend Invited Accept", "Friend Invited Cancel" }, request.GetComponentsInChildren<LabelButton>().Select(b => b.Text));
+		Assert.Equal("30pt", scene.labelFriendPoint.Text);
+
+		// the friend's profile, from the list
+		((UIListItem)friend.GetComponent(typeof(UIListItem))).Tap();
+		FrameRunner.RunFrames(5);
+		var profile = (FD_UserDetailedInfoView)Object.FindObjectOfType(typeof(FD_UserDetailedInfoView));
+		Assert.Equal("Kawasaki Rovers", profile.nameView.Text);
+		Assert.True(profile.buttonFriendRemove.activeSelf);
+		Assert.False(profile.buttonFriendApply.activeSelf);
+
+		// ending the friendship: asked, then sent
+		from = Server.Log.Count;
+		Steps.TapCalling(profile, "OnClickFriendCancelButton");
+		Steps.TapDialog("Kawasaki Rovers", "buttonYes");
+		Assert.Contains("cancel_friendships {\"user_id\":1002}", Server.Log.Skip(from).First());
+		Steps.TapDialog("Kawasaki Rovers");
+		FrameRunner.RunFrames(10);
+		Assert.False(profile && profile.gameObject.activeInHierarchy);
+		Assert.Contains("get_friendships", Apis(from));
+	}
+
+	[Fact]
+	public void AClubFoundByNameIsAskedToBeAFriendAndTheRequestWithdrawn()
+	{
+		FriendScene scene = EnterFriends();
+		Steps.TapCalling(scene, "ClickSearchTab");
+		Steps.TapCalling(scene, "ClickSearchButtonName");
+		int from = Server.Log.Count;
+		Assert.StartsWith("ok", Program.Act("searchViewPrefab(Clone)/InputSearchField", "Type", new object[] { "Osaka" }));
+		Steps.TapCalling((FD_UserSearchView)Object.FindObjectOfType(typeof(FD_UserSearchView)), "ClickSearchButton_OK");
+		FrameRunner.RunFrames(5);
+		Assert.Contains("get_friend_candidates {\"type\":\"3\",\"value\":\"Osaka\"}", Server.Log.Skip(from).First());
+		var found = scene.searchList.GetComponentsInChildren<FD_SearchPanel>().Single();
+		Assert.Equal("Osaka Eleven", found.labelName.Text);
+
+		// the request, from the found club's button
+		from = Server.Log.Count;
+		found.buttonInviting.Tap();
+		FrameRunner.RunFrames(5);
+		Assert.StartsWith("propose_friendships {\"user_id\":1003}", Server.Log.Skip(from).First());
+		Steps.TapDialog("Osaka Eleven");
+		FrameRunner.RunFrames(5);
+		Assert.Empty(scene.searchList.GetComponentsInChildren<FD_SearchPanel>());
+
+		// the friend list has it as a request of ours, which is withdrawn
+		Steps.TapCalling(scene, "ClickFriendTab");
+		from = Server.Log.Count;
+		TapButton(Panel(scene.friendList, "Osaka Eleven"), "Friend Inviting Cancel");
+		Assert.StartsWith("withdraw_friendship_proposals {\"user_id\":1003}", Server.Log.Skip(from).First());
+		Steps.TapDialog("Osaka Eleven");
+
+		// a search by a club's invitation id
+		Steps.TapCalling(scene, "ClickSearchTab");
+		Steps.TapCalling(scene, "ClickSearchButtonInvaitation");
+		from = Server.Log.Count;
+		Assert.StartsWith("ok", Program.Act("inputInviteIDWindowPrefab(Clone)/inputField", "Type", new object[] { "INV1003" }));
+		Steps.TapCalling((FD_SearchInviteInputWindow)Object.FindObjectOfType(typeof(FD_SearchInviteInputWindow)), "OnClickOKButton");
+		Assert.StartsWith("get_friendships {\"filter_type\":\"1\",\"filter_value\":\"INV1003\"}", Server.Log.Skip(from).First());
+		Assert.NotEmpty(scene.searchList.GetComponentsInChildren<FD_SearchPanel>());
+	}
+
+	[Fact]
+	public void ARequestToUsIsAcceptedOrDeclinedFromTheList()
+	{
+		FriendScene scene = EnterFriends();
+		Steps.TapCalling(scene, "ClickFriendTab");
+		int from = Server.Log.Count;
+		TapButton(Panel(scene.friendList, "Sendai Stars", "Friend Invited Accept"), "Friend Invited Accept");
+		Assert.StartsWith("accept_friendship_proposals {\"user_id\":1004}", Server.Log.Skip(from).First());
+		Steps.TapDialog("Sendai Stars");
+		FrameRunner.RunFrames(5);
+		Assert.Equal("get_friendships", Apis(from).Last());
+		Assert.NotNull(Panel(scene.friendList, "Sendai Stars", "Friend Greeting"));
+
+		// (the stand-in server keeps the request too)
+		from = Server.Log.Count;
+		TapButton(Panel(scene.friendList, "Sendai Stars", "Friend Invited Cancel"), "Friend Invited Cancel");
+		Assert.StartsWith("decline_friendship_proposals {\"user_id\":1004}", Server.Log.Skip(from).First());
+		Steps.TapDialog("Sendai Stars");
+		FrameRunner.RunFrames(5);
+		Assert.Equal("get_friendships", Apis(from).Last());
+	}
+
+	[Fact]
+	public void AFriendIsGreetedWithAChosenOrTheQuickWordAndTheHistoryShowsAGreetingFromThem()
+	{
+		FriendScene scene = EnterFriends();
+		Steps.TapCalling(scene, "ClickFriendTab");
+		TapButton(Panel(scene.friendList, "Kawasaki Rovers"), "Friend Greeting");
+		var view = (FD_GreetingView)Object.FindObjectOfType(typeof(FD_GreetingView));
+		int from = Server.Log.Count;
+		Steps.TapCalling(view, "ClickButton_OK");
+		Assert.StartsWith("greeting {\"user_id\":1002,\"comment_id\":1}", Server.Log.Skip(from).First());
+		Steps.TapDialog("Friend Complete Greeting2 30 30");
+		FrameRunner.RunFrames(5);
+		Assert.False(view);
+
+		from = Server.Log.Count;
+		TapButton(Panel(scene.friendList, "Kawasaki Rovers"), "よろしく！");
+		Assert.StartsWith("greeting {\"user_id\":1002,\"comment_id\":1}", Server.Log.Skip(from).First());
+		Steps.TapDialog("Friend Complete Greeting2");
+
+		// the history: who greeted us, with what; their profile comes from the server
+		Steps.TapCalling(scene, "ClickHistoryTab");
+		var history = scene.historyList.GetComponentsInChildren<FD_HistoryPanel>().Single();
+		Assert.Equal("Kawasaki Rovers", history.labelName.Text);
+		Assert.Equal("がんばろう！", history.labelMessage.Text);
+		from = Server.Log.Count;
+		((UIListItem)history.GetComponent(typeof(UIListItem))).Tap();
+		FrameRunner.RunFrames(5);
+		Assert.StartsWith("get_user {\"user_id\":\"1002\"}", Server.Log.Skip(from).First());
+		Assert.Equal("Kawasaki Rovers", ((FD_UserDetailedInfoView)Object.FindObjectOfType(typeof(FD_UserDetailedInfoView))).nameView.Text);
+	}
+
+	[Fact]
+	public void TheSocialButtonShowsTheInvitationRewardsAndAnInvitersIdIsSent()
+	{
+		FriendScene scene = EnterFriends(fromTop: true);
+		Assert.Equal("Friend My Invite Id INV1001", scene.labelInviteID.Text);
+		Assert.Equal("ゴールドチケット", scene.invitePresents[0].labelName.Text);
+
+		Steps.TapCalling(scene, "OnButtonClickInputInviteID");
+		int from = Server.Log.Count;
+		Assert.StartsWith("ok", Program.Act("inputInviteIDWindowPrefab(Clone)/inputField", "Type", new object[] { "INV1003" }));
+		Steps.TapCalling((FD_InviteInputWindow)Object.FindObjectOfType(typeof(FD_InviteInputWindow)), "OnClickOKButton");
+		Assert.StartsWith("invite {\"invitation_id\":\"INV1003\"}", Server.Log.Skip(from).First());
+		Steps.TapDialog("Option Success Inviting");
+		Assert.False(GameObject.Find("inputInviteIDWindowPrefab(Clone)"));
+	}
+}
+
+/// <summary>What a finger does on the game's common parts (dialogs) and waiting for a scene.</summary>
+static class Steps
+{
+	public static void RunUntilScene(string name)
+	{
+		for (int i = 0; i < 300 && Application.loadedLevelName != name; i++) FrameRunner.Step();
+		Assert.Equal(name, Application.loadedLevelName);
+	}
+
+	/// <summary>Taps the control that calls the script's method: a button of its scene, or the blank one the stand-in
+	/// gives a handler that no control of the scene calls.</summary>
+	public static void TapCalling(MonoBehaviour script, string method)
+	{
+		UIButton button = script.GetComponentsInChildren<UIButton>().FirstOrDefault(b => Calls(b, "scriptWithMethodToInvoke", "methodToInvoke", script, method)
+			|| b is LabelButton && Calls(b, "originalScriptWithMethodToInvoke", "originalMethodToInvoke", script, method));	// a LabelButton hands its call on
+		Assert.True(button != null, "no control calls " + method);
+		button.Tap();
+		FrameRunner.RunFrames(5);
+	}
+	static bool Calls(UIButton button, string scriptField, string methodField, MonoBehaviour script, string method)
+	{
+		const System.Reflection.BindingFlags fields = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic;
+		System.Type type = scriptField.StartsWith("original") ? typeof(LabelButton) : typeof(UIButton);
+		return type.GetField(scriptField, fields).GetValue(button) as MonoBehaviour == script && (string)type.GetField(methodField, fields).GetValue(button) == method;
+	}
+
+	/// <summary>The open dialog whose message holds the text, or null.</summary>
+	public static SystemDialog FindDialog(string text)
+	{
+		return Object.FindObjectsOfType(typeof(SystemDialog)).Cast<SystemDialog>()
+			.FirstOrDefault(d => d.gameObject.activeInHierarchy && d.GetComponentsInChildren<Label>().Any(l => l.Text != null && l.Text.Contains(text)));
+	}
+
+	/// <summary>Taps a button (buttonOk, buttonYes, buttonNo...) of the open dialog whose message holds the text.</summary>
+	public static void TapDialog(string text, string button = "buttonOk")
+	{
+		FrameRunner.Step();	// what is shown is there a frame after it is made
+		SystemDialog dialog = FindDialog(text);
+		Assert.True(dialog != null, "no dialog saying " + text + "; open: " + string.Join(" | ", Object.FindObjectsOfType(typeof(SystemDialog)).Cast<SystemDialog>()));
+		var wrapper = (LabelButtonWrapper)typeof(SystemDialog).GetField(button).GetValue(dialog);
+		wrapper.Button.Tap();
+		FrameRunner.RunFrames(5);
+	}
+}

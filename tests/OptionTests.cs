@@ -1,0 +1,172 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The options screen, reached in the game from the status bar's button.</summary>
+public class OptionTests : GameTest
+{
+	/// <summary>What the screen shows of the object at path (its lines of the dump).</summary>
+	static string Shown(string path) { return string.Join("\n", Program.Dump().Split('\n').Where(l => l.StartsWith(path + " "))); }
+
+	const string Dialog = "DialogManager(Clone)/prefabDialog(Clone)/";
+
+	void StartAtOptions()
+	{
+		StartAtTop();
+		Tap("GameStateManager(Clone)/prefabStatusBar(Clone)/OnButtonClickChangeDivision");
+		FrameRunner.RunFrames(30);
+		Assert.Equal("Option", Application.loadedLevelName);
+	}
+
+	static OptionScene Options { get { return (OptionScene)Object.FindObjectOfType(typeof(OptionScene)); } }
+
+	/// <summary>Taps item i of a list as a finger does (list items share their prefab's name).</summary>
+	static void TapItem(ScrollList list, int i)
+	{
+		((UIListItem)list.GetItem(i)).Tap();
+		FrameRunner.RunFrames(3);
+	}
+
+	[Fact]
+	public void SoundAndFrameRateChoicesAreKeptOnTheDevice()
+	{
+		StartAtOptions();
+		Tap("Option/OnButtonClickSound");
+		Assert.Contains("[LabelButtonWrapper \"BGM: ON\"]", Shown("Option/optionView/buttonBGM"));
+		Tap("Option/optionView/buttonBGM/prefab(Clone)");
+		Tap("Option/optionView/pFrameButton");
+		Assert.Contains("[LabelButtonWrapper \"BGM: OFF\"]", Shown("Option/optionView/buttonBGM"));
+		Assert.Contains("[LabelButtonWrapper \"SE: ON\"]", Shown("Option/optionView/buttonSE"));
+		Assert.Contains("[Label \"Option 30fps\"]", Shown("Option/optionView/pFrameButton/view"));
+		Assert.Equal(30, Application.targetFrameRate);
+
+		Restart();	// the app started again on the same device
+		Assert.False(SaveDataManager.Data.soundBgmEnable);
+		Assert.True(SaveDataManager.Data.soundSeEnable);
+		Assert.Equal(30, SaveDataManager.Data.frame_rate);
+		Sound.EnableBgm = true;
+	}
+
+	[Fact]
+	public void HelpShowsTheTextOfTheChosenTopicAndTheCreditsTheirs()
+	{
+		StartAtOptions();
+		Tap("Option/OnButtonClickHelp");
+		string screen = Program.Dump();
+		Assert.Contains("[UIListItem \"あそびかた\"]", Shown("Option/helpView/HelpMenuList/itemPrefab(Clone)"));
+		Assert.Contains("[UIListItem \"チームについて\"]", Shown("Option/helpView/HelpMenuList/itemPrefab(Clone)"));
+		Assert.Contains("[Label \"クラブを育ててリーグ優勝を目指そう。\"]", screen);
+
+		ScrollList menu = Options.helpView.HelpMenuList;
+		menu.methodToInvokeOnSelect = "ClickMenuPanel";	// as the scene's help menu list was set
+		TapItem(menu, 1);
+		screen = Program.Dump();
+		Assert.DoesNotContain("[Label \"クラブを育ててリーグ優勝を目指そう。\"]", screen);
+		Assert.Contains("Option/helpView/HelpList/itemPrefab(Clone)/helpDataPrefab(Clone)/textPrefab(Clone)", screen);
+
+		Tap("Option/helpView/ClickCloseButton");
+		Tap("Option/OnButtonClickCredits");
+		screen = Program.Dump();
+		Assert.Contains("[Label \"Barcode Footballer\"]", screen);
+		Assert.Contains("[Label \"DataVer:1\"]", Shown("Option/creditView/labelMasterDataVersion"));
+	}
+
+	[Fact]
+	public void ASerialCodeOfARunningCampaignIsRedeemed()
+	{
+		StartAtOptions();
+		// the campaign list's item, as its prefab was made: a label saying the code can be used once
+		GameObject item = Options.serialView.choiceCampaign.list.GetComponent<ListGenerator>().itemPrefab;
+		new GameObject("ViewOnryOne", typeof(Label)).transform.parent = item.transform;
+		Tap("Option/OnButtonClickSerial");
+		Tap("Option/serialView/choiceCampaign");
+		TapItem(Options.serialView.choiceCampaign.list, 1);
+		Assert.Contains("[LabelButton \"シリアルキャンペーン\"]", Shown("Option/serialView/choiceCampaign"));
+		Program.Act("Option/serialView/inputField", "Type", new object[] { "BFB2024SPRING" });
+		int from = Server.Log.Count;
+		Tap("Option/serialView/OnButtonClickOK");
+		FrameRunner.RunFrames(10);
+
+		string serial = Server.Log.Skip(from).First(l => l.StartsWith("activate_serial "));
+		Assert.StartsWith("activate_serial {\"campaign_id\":\"2\",\"serial\":\"BFB2024SPRING\"}", serial);
+		Assert.Contains("[Label \"Campaign Success\\nCampaign Success Item Get スポーツドリンクx1\"]", Program.Dump());
+		Tap(Dialog + "buttonOk/prefab(Clone)");
+		Assert.Null(GameObject.Find("Option/serialView"));
+	}
+
+	[Fact]
+	public void AHometownSwitchIsRequested()
+	{
+		StartAtOptions();
+		Tap("Option/switchHometownButton");
+		Tap("Option/hometownWindow/areaChoice");
+		TapItem(Options.hometownWindow.areaChoice.list, 1);
+		Tap("Option/hometownWindow/townChoice");
+		TapItem(Options.hometownWindow.townChoice.list, 1);
+		Assert.Contains("[LabelButton \"川崎\"]", Shown("Option/hometownWindow/townChoice"));
+		int from = Server.Log.Count;
+		Tap("Option/hometownWindow/OnClickSubmitButton");
+		FrameRunner.RunFrames(10);
+
+		Assert.StartsWith("request_switch_hometown {\"hometown_id\":38}", Server.Log.Skip(from).First(l => l.StartsWith("request_switch_hometown ")));
+		Assert.Contains("Request Switch Hometown Success", Program.Dump());
+		Tap(Dialog + "buttonOk/prefab(Clone)");
+		Assert.Null(GameObject.Find("Option/hometownWindow"));
+	}
+
+	[Fact]
+	public void TheClubPhrasesAreChangedAndSaved()
+	{
+		StartAtOptions();
+		// the phrase window's choices open its phrase lists, as its prefab was made
+		TP_ChangeCommentView prefab = Options.changeCommentPrefab;
+		prefab.phraseChoice1.list = prefab.phraseList1;
+		prefab.phraseChoice2.list = prefab.phraseList2;
+		prefab.phraseChoice3.list = prefab.phraseList3;
+		Tap("Option/OnButtonClickClubPhraseChange");
+		Assert.Contains("[LabelButton \"熱く\"]", Shown("changeCommentPrefab(Clone)/phraseChoice1"));
+		Assert.Contains("[LabelButton \"クラブです\"]", Shown("changeCommentPrefab(Clone)/phraseChoice3"));
+		Tap("changeCommentPrefab(Clone)/phraseChoice1");
+		var view = (TP_ChangeCommentView)Object.FindObjectOfType(typeof(TP_ChangeCommentView));
+		TapItem(view.phraseList1, 1);
+		Assert.Contains("[LabelButton \"楽しく\"]", Shown("changeCommentPrefab(Clone)/phraseChoice1"));
+		int from = Server.Log.Count;
+		Tap("changeCommentPrefab(Clone)/OnClickButtonOK");
+		FrameRunner.RunFrames(10);
+
+		string save = Server.Log.Skip(from).First(l => l.StartsWith("save_user "));
+		Assert.Contains("\"club_phrases_id1\":2,\"club_phrases_id2\":16,\"club_phrases_id3\":31", save);
+		Assert.Equal(2, GameStateManager.UserData.Value.club_phrases_id1);
+		Assert.Null(GameObject.Find("changeCommentPrefab(Clone)"));
+	}
+
+	[Fact]
+	public void ATransferPasswordIsSavedForADeviceChange()
+	{
+		StartAtOptions();
+		Tap("Option/OnButtonClickDeviceChange");
+		Program.Act("Option/deviceChangeView/inputField", "Type", new object[] { "short" });
+		Tap("Option/deviceChangeView/OnButtonClickOK");
+		Assert.Contains("Password Length", Program.Dump());	// 8 to 16 letters
+		Tap(Dialog + "buttonOkRed/prefab(Clone)");
+		Program.Act("Option/deviceChangeView/inputField", "Type", new object[] { "Barcode2024" });
+		int from = Server.Log.Count;
+		Tap("Option/deviceChangeView/OnButtonClickOK");
+		FrameRunner.RunFrames(10);
+
+		Assert.StartsWith("save_user_password {\"password\":\"Barcode2024\"} -> {\"result_code\":0", Server.Log.Skip(from).First(l => l.StartsWith("save_user_password ")));
+		Assert.Contains("[Label \"Barcode2024\\nPassword Regist ", Program.Dump());
+		Tap(Dialog + "buttonOkRed/prefab(Clone)");
+		Assert.Null(GameObject.Find("Option/deviceChangeView"));
+	}
+
+	[Fact]
+	public void TheSupportAndSurveyPagesOpenWithTheInvitationId()
+	{
+		StartAtOptions();
+		Application.OpenedUrls.Clear();
+		Tap("Option/OnButtonClickSupport");
+		Tap("Option/OnButtonClickQuestionnaire");
+		Assert.Equal(new[] { "http://localhost/webview/support?invitation_id=INV1001", "http://localhost/webview/survey?invitation_id=INV1001" }, Application.OpenedUrls);
+	}
+}

@@ -1,0 +1,77 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The club's record (Top's team info): club details, league record and history, legend titles.</summary>
+public class StatsTests : GameTest
+{
+	StatsScene EnterStats()
+	{
+		StartAtTop();
+		Steps.TapCalling((TopScene)Object.FindObjectOfType(typeof(TopScene)), "OnClickTeamInfo");
+		Steps.RunUntilScene("Stats");
+		FrameRunner.RunFrames(10);
+		return (StatsScene)Object.FindObjectOfType(typeof(StatsScene));
+	}
+
+	[Fact]
+	public void TheClubAndItsLeagueRecordAreShownAndAnOpponentsProfileComesFromTheServer()
+	{
+		int from = Server.Log.Count;
+		StatsScene scene = EnterStats();
+		Assert.StartsWith("get_user_cup_helper_footballer {\"user_id\":\"1001\"}", Server.Log.Skip(from).Last(l => l.StartsWith("get_user_cup")));
+		Assert.Equal("小林", scene.pDispatchName.Text);	// the club's footballer sent to help friends in cups
+		Assert.Equal("Barcode FC", scene.clubNameView.Text);
+		Assert.Equal("：川崎", scene.hometownValue.Text);
+		Assert.Equal(new[] { "2", "1", "1" }, new[] { scene.leagueRecordView.valueWinCount.Text, scene.leagueRecordView.valueLoseCount.Text, scene.leagueRecordView.valueDrawCount.Text });
+
+		Steps.TapCalling(scene, "OnClickLeagueTab");
+		Assert.True(scene.pPanelManager.activeSelf);
+		var match = (ST_RecordHistoryPanel)Object.FindObjectOfType(typeof(ST_RecordHistoryPanel));
+		Assert.Equal("Kawasaki Rovers", match.valueOpponentTeam.Text);
+		Assert.Equal("2", match.valuePoint_My.Text);
+		from = Server.Log.Count;
+		((UIListItem)match.GetComponent(typeof(UIListItem))).Tap();
+		FrameRunner.RunFrames(5);
+		Assert.StartsWith("get_user {\"user_id\":\"1002\"}", Server.Log.Skip(from).First());
+		var profile = (FD_UserDetailedInfoView)Object.FindObjectOfType(typeof(FD_UserDetailedInfoView));
+		Assert.Equal("Kawasaki Rovers", profile.nameView.Text);
+		Steps.TapCalling(profile, "OnClickCloseButton");
+		Assert.False(profile.gameObject.activeInHierarchy);
+
+		Steps.TapCalling(scene, "OnClickSlotDetail");
+		Steps.TapDialog("Stat Slot Detail " + GameStateManager.OwnedFootballerData.Value.Count + " 40");
+		Steps.TapCalling(scene, "OnButtonClickEmblemChange");
+		Steps.RunUntilScene("Item");
+	}
+
+	[Fact]
+	public void ALegendTitleIsChosenAndBecomesTheClubsNickname()
+	{
+		StatsScene scene = EnterStats();
+		// what the scene held that no script field names: the title list's select call, and the check box of its
+		// items' prefab by the name the script looks it up with
+		ScrollList list = scene.m_legendHistory.historyList;
+		list.scriptWithMethodToInvoke = scene.m_legendHistory;
+		list.methodToInvokeOnSelect = "clickCheckBox";
+		var prefab = list.GetComponent<LegendTitleLIstGenerator>().itemPrefab;
+		prefab.GetComponent<CLegendTitleListItem>().m_checkBoxCtrl.name = "CheckBox";
+		Assert.Equal("ルーキー", scene.m_nickNameLabel.Text);
+
+		int from = Server.Log.Count;
+		Steps.TapCalling(scene, "OnClickLegendTitle");
+		Assert.Equal("get_user_nicknames", Apis(from).Single());
+		var titles = list.GetComponentsInChildren<CLegendTitleListItem>();
+		Assert.Equal(new[] { "ルーキー", "レジェンドハンター", "ストライカー" }, titles.Select(t => t.m_title.textId));
+		((UIListItem)titles[1].GetComponent(typeof(UIListItem))).Tap();
+		FrameRunner.RunFrames(2);
+		Assert.Equal(ECheckBoxState.DONE, titles[1].m_checkBoxCtrl.ECheckState);
+
+		from = Server.Log.Count;
+		Steps.TapCalling(scene, "OnClickLegendButtonOK");
+		Assert.Equal(new[] { "save_user_nicknames", "get_user" }, Apis(from));
+		Assert.StartsWith("save_user_nicknames {\"id\":1}", Server.Log.Skip(from).First());
+		Assert.Equal("レジェンドハンター", scene.m_nickNameLabel.Text);
+		Assert.False(scene.m_LegendSelectTitle.activeSelf);
+	}
+}

@@ -1,0 +1,125 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The top screen after login: its notices, shortcuts and web pages, and the status bar above every screen.</summary>
+public class TopTests : GameTest
+{
+	/// <summary>What the screen shows of the object at path (its lines of the dump).</summary>
+	static string Shown(string path) { return string.Join("\n", Program.Dump().Split('\n').Where(l => l.StartsWith(path + " "))); }
+
+	const string Dialog = "DialogManager(Clone)/prefabDialog(Clone)/";
+	const string StatusBar = "GameStateManager(Clone)/prefabStatusBar(Clone)/";
+
+	/// <summary>The login of the club played on this device, with the menu bar's entries in place before Top comes, as
+	/// its prefab (not in the repository) holds them: one a menu-bar scene, with a mask (the notices after login light
+	/// their entries).</summary>
+	void StartAtTopWithTheMenuBar(string uuid)
+	{
+		PlayerPrefs.SetString("UIID", uuid);
+		Application.LoadLevel("Initial");
+		FrameRunner.RunFrames(30);
+		var menu = (GameMenuBar)typeof(GameStateManager).GetField("objectMenuBar", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
+		for (int i = 0; i < 19; i++)
+		{
+			var item = new GameObject("TopMenuListItem" + (GameScene)i);
+			item.AddComponent<UIListItem>();
+			new GameObject("Mask").transform.parent = item.transform;
+			menu.menuList.AddItem(item);
+		}
+		Tap("Login/buttonStart");
+		FrameRunner.RunFrames(5);
+		Tap("Login/regionChoice");
+		FrameRunner.RunFrames(2);
+		Tap("Login/regionChoice/list/itemPrefab(Clone)");
+		FrameRunner.RunFrames(2);
+		Tap("Login/okButton");
+		FrameRunner.RunFrames(90);
+		Assert.Equal("Top", Application.loadedLevelName);
+	}
+
+	static string Message { get { return Program.Dump().Split('\n').FirstOrDefault(l => l.StartsWith(Dialog + "listMessage")) ?? ""; } }
+
+	[Fact]
+	public void AfterLoginTheLoginBonusAndTheCupNewsComeOneAfterAnother()
+	{
+		// the seed's club whose login brings 10 friend points and two sports drinks; the cup it plays in is on
+		StartAtTopWithTheMenuBar("seed-user-1003");
+		Assert.Contains("ログインボーナス！フレンドポイントを10pt獲得しました。", Message);
+		Tap(Dialog + "buttonOk/prefab(Clone)");
+		FrameRunner.RunFrames(10);
+		Assert.Contains("ログインボーナス！スポーツドリンクを2個獲得しました。", Message);
+		Tap(Dialog + "buttonOk/prefab(Clone)");
+		FrameRunner.RunFrames(10);
+		Assert.Contains("第1回 川崎カップが開催中です！", Message);
+		int from = Server.Log.Count;
+		Tap(Dialog + "buttonOk/prefab(Clone)");
+		FrameRunner.RunFrames(10);
+
+		Assert.Contains("\"notified_cup_schedule_id\":1", Server.Log.Skip(from).First(l => l.StartsWith("save_user ")));
+		Assert.Equal("", Message);
+	}
+
+	[Fact]
+	public void TheNewsTheRankingAndTheLoginBonusPagesOpenOverTheTopScreen()
+	{
+		StartAtTop();
+		var top = (TopScene)UnityEngine.Object.FindObjectOfType(typeof(TopScene));
+		foreach (var page in new[] { Tuple.Create("Top/OnClickNews", "top_news"), Tuple.Create("Top/OnClickRanking", "ranking"), Tuple.Create("Top/OnClickConfirm", "login_bonus") })
+		{
+			Tap(page.Item1);
+			FrameRunner.RunFrames(2);
+			Assert.True(top.newsView.IsOpen());
+			Assert.Equal("http://localhost/webview/" + page.Item2, top.newsView.webView.url);
+			Tap("Top/newsView/OnClickBackButton");
+			FrameRunner.RunFrames(2);
+			Assert.False(top.newsView.IsOpen());
+		}
+	}
+
+	[Theory]
+	[InlineData("Top/buttonGotoCup", "RepresentationGame")]
+	[InlineData("Top/OnClickNightCup", "NightRepresentationGame")]
+	[InlineData("Top/OnClickTeamInfo", "Stats")]
+	[InlineData("Top/OnButtonClickEmblemChange", "Item")]
+	[InlineData("Top/buttonSocial", "Friend")]
+	public void ATopShortcutLeadsToItsScreen(string button, string scene)
+	{
+		StartAtTop();
+		Tap(button);
+		FrameRunner.RunFrames(60);
+		Assert.Equal(scene, Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void TheStatusBarExplainsThePointsAndLeadsToBuyingBfbPoints()
+	{
+		StartAtTop();
+		foreach (var point in new[] { Tuple.Create("Training", "トレーニングポイント"), Tuple.Create("Match", "試合ポイント"), Tuple.Create("Legend", "レジェンドポイント") })
+		{
+			Tap(StatusBar + "OnButtonClickDescription" + point.Item1);
+			Assert.Contains("[Label \"" + point.Item2 + "は時間で回復します。\"]", Message);
+			Tap(Dialog + "buttonOk/prefab(Clone)");
+		}
+		Tap(StatusBar + "OnButtonClickMoneyAdd");
+		FrameRunner.RunFrames(60);
+		Assert.Equal("Shop", Application.loadedLevelName);
+		Assert.NotNull(GameObject.Find("Shop/m_uiPanelManager/BFBPointPanel"));	// straight to buying BFB points
+		Assert.Contains("[Label \"BFBポイント100\"]", Shown("Shop/m_labelName"));
+	}
+
+	[Fact]
+	public void TrainingPointsRecoverWithTime()
+	{
+		// the seed's club with 99 of 100 training points, the next one due in 2 seconds
+		PlayerPrefs.SetString("UIID", "seed-user-1003");
+		StartGame();
+		Assert.Contains("[Label \"99/\"]", Shown(StatusBar + "costTrainingValue"));
+		DateTime until = DateTime.Now.AddSeconds(5);
+		while (GameStateManager.UserData.Value.training_point < 100 && DateTime.Now < until) FrameRunner.RunFrames(5);
+		FrameRunner.RunFrames(1);
+		Assert.Contains("[Label \"100/\"]", Shown(StatusBar + "costTrainingValue"));
+		Assert.Equal(0, GameStateManager.UserData.Value.seconds_to_recover_training_point);
+	}
+}
