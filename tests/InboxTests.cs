@@ -65,8 +65,7 @@ public class InboxTests : GameTest
 		from = Server.Log.Count;
 		Steps.TapCalling(Line("山田"), "onClick_PlayerGift");
 		Assert.Contains("get_friendships", Apis(from));
-		var friend = Object.FindObjectsOfType(typeof(InBoxFriendListItem)).Cast<InBoxFriendListItem>().Single();
-		Assert.Contains(friend.GetComponentsInChildren<Label>(), l => l.Text == "Kawasaki Rovers");
+		var friend = Object.FindObjectsOfType(typeof(InBoxFriendListItem)).Cast<InBoxFriendListItem>().Single(i => i.GetComponentsInChildren<Label>().Any(l => l.Text == "Kawasaki Rovers"));
 		from = Server.Log.Count;
 		Steps.TapCalling(friend, "presentButtonFunction");
 		Steps.TapDialog("Present", "buttonYes");

@@ -37,5 +37,7 @@ public class SettingsTests : EngineTest
 		Assert.Equal("Top", GameScene.Top.GetLabel());
 		Assert.Equal("Option", GameScene.Config.GetLabel());
 		Assert.Null(GameScene.Kind.GetLabel());
+		foreach (GameScene scene in System.Enum.GetValues(typeof(GameScene)))
+			if (scene != GameScene.Kind) Assert.True(Engine.SceneScript(scene.GetLabel()) != null, scene + " names no scene");
 	}
 }

@@ -32,7 +32,7 @@ public enum GameScene
 	[Label("NightRepresentationGame")]	NightRepresentationGame,
 	[Label("LegendMissionScene")]		Legend,
 	[Label("LegendMissionFriendSelect")]	LegendFriendSelect,
-	[Label("SkillSlotMainGUIController")]	LegendSkillSlot,
+	[Label("SkillSlotCamera")]		LegendSkillSlot,
 	[Label("ItemGachaControl")]			ItemGacha,
 
 	Kind,								// 種類数（シーン無し）

@@ -1,5 +1,5 @@
 // Stand-in for EZ GUI's UIPanelManager: switches between the panels below it. Bringing a panel in makes it the
-// current panel and activates it; the panel it replaces is deactivated. MoveForward goes to the next panel by index,
+// current panel and activates it with its parts; the panel it replaces is deactivated. MoveForward goes to the next panel by index,
 // MoveBack to the panel shown before (or the previous one by index). Transitions happen at once.
 // The scenes' panels are not in the repo: a panel asked for by index or name that the manager doesn't hold is made
 // as a blank child panel, so that the screen can go on.
@@ -91,7 +91,7 @@ public class UIPanelManager : MonoBehaviour
 			m_current.gameObject.SetActive(false);
 		}
 		m_current = panel;
-		panel.gameObject.SetActive(true);
+		panel.gameObject.SetActiveRecursively(true);	// with its parts, as the scenes' panels deactivate all on dismiss
 	}
 
 	// このマネージャの下にあるパネル (index 順)

@@ -365,7 +365,7 @@ namespace UnityEngine
 				foreach (Component c in t.m_gameObject.m_components.ToList()) if (t.m_gameObject.activeInHierarchy) Wake(c);
 			return go;
 		}
-		const int PlaceholderDepth = 3;	// a scene script, its windows, their controls, the controls' parts (a label, a list)
+		const int PlaceholderDepth = 4;	// a scene script, its windows, their controls, the controls' parts (a label, a list)
 		const int PrefabDepth = 3;	// prefabs in prefabs
 		static void FillPlaceholders(GameObject go, int depth, Component owner, int prefabs = 0)
 		{
