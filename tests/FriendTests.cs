@@ -74,6 +74,37 @@ public class FriendTests : GameTest
 	}
 
 	[Fact]
+	public void AFootballerIsSentToAFriendAsAPresentFromTheirProfile()
+	{
+		FriendScene scene = EnterFriends();
+		new GameObject("GUI Camera Default").AddComponent<Camera>();	// the scene's camera, found by its name
+		Steps.TapCalling(scene, "ClickFriendTab");
+		((UIListItem)Panel(scene.friendList, "Kawasaki Rovers").GetComponent(typeof(UIListItem))).Tap();
+		FrameRunner.RunFrames(5);
+		int from = Server.Log.Count;
+		Steps.TapCalling((FD_UserDetailedInfoView)Object.FindObjectOfType(typeof(FD_UserDetailedInfoView)), "OnClickPresentButton");
+		Assert.StartsWith("get_gifts", Server.Log.Skip(from).First());
+		var present = (PresentScene)Object.FindObjectOfType(typeof(PresentScene));
+		// the send button of the prefab's part that the present screen attaches to the chosen footballer's page
+		var send = (PresentTabPanelChildCommon)present.mItemTabPanelPlayer.mItemTabPanelChildActivator;
+		var ok = new GameObject("buttonOk").AddComponent<LabelButton>();
+		ok.transform.parent = send.mAttachButton.transform;
+		ok.methodToInvoke = "onCLickOk";
+		send.mAttachButtonTo = send.mItemTabPanelChildDetail.gameObject;	// where it goes: the footballer's page
+		PresentPlayerListPanel row = present.mItemTabPanelPlayer.GetComponentsInChildren<PresentPlayerListPanel>()
+			.First(p => p.GetComponentsInChildren<Label>().Any(l => l.Text == "小林"));
+		Steps.TapCalling(row, "OnClickInfoButton");
+		from = Server.Log.Count;
+		Steps.TapCalling(send, "onCLickOk");
+		Steps.TapDialog("Present", "buttonYes");
+		string sent = Server.Log.Skip(from).First().Split(" -> ")[0];
+		Assert.StartsWith("send_gift {\"to_user_id\":1002,\"target_type\":\"pc_footballer\",\"target_id\":", sent);
+		Assert.Equal("小林", PcFootballerDataManager.Get(int.Parse(sent.Split(':').Last().TrimEnd('}'))).name);
+		Steps.TapDialog("Item Present Done 小林 Kawasaki Rovers");
+		Assert.True(present.mItemTabPanelPlayer.gameObject.activeInHierarchy);
+	}
+
+	[Fact]
 	public void AClubFoundByNameIsAskedToBeAFriendAndTheRequestWithdrawn()
 	{
 		FriendScene scene = EnterFriends();
@@ -221,7 +252,8 @@ static class Steps
 	{
 		FrameRunner.Step();	// what is shown is there a frame after it is made
 		SystemDialog dialog = FindDialog(text);
-		Assert.True(dialog != null, "no dialog saying " + text + "; open: " + string.Join(" | ", Object.FindObjectsOfType(typeof(SystemDialog)).Cast<SystemDialog>()));
+		Assert.True(dialog != null, "no dialog saying " + text + "; open: " + string.Join(" | ", Object.FindObjectsOfType(typeof(SystemDialog)).Cast<SystemDialog>()
+			.Select(d => string.Concat(d.GetComponentsInChildren<Label>().Select(l => l.Text)))));
 		var wrapper = (LabelButtonWrapper)typeof(SystemDialog).GetField(button).GetValue(dialog);
 		wrapper.Button.Tap();
 		FrameRunner.RunFrames(5);

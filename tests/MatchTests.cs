@@ -12,7 +12,7 @@ public class MatchTests : GameTest
 	/// name of its label prefab (LabelBase, which TeamManager looks for on the players); a cut scene's skip button
 	/// (SceneSkipButton on a button that calls its ButtonPushed), which moves the cut scene on where the scene's own
 	/// triggers (colliders on its paths) are missing.</summary>
-	static void AddSceneParts()
+	internal static void AddSceneParts()
 	{
 		var manager = (TeamManager)UnityEngine.Object.FindObjectOfType(typeof(TeamManager));
 		if (manager != null && UnityEngine.Object.FindObjectOfType(typeof(GameStartButton)) == null)
@@ -41,7 +41,7 @@ public class MatchTests : GameTest
 	}
 
 	/// <summary>The locker room of the match has loaded its teams (its loading screen is gone).</summary>
-	static bool LockerRoomReady()
+	internal static bool LockerRoomReady()
 	{
 		var manager = (TeamManager)UnityEngine.Object.FindObjectOfType(typeof(TeamManager));
 		return manager != null && manager.loadingScreen == null && UnityEngine.Object.FindObjectOfType(typeof(GameStartButton)) != null;
@@ -49,7 +49,7 @@ public class MatchTests : GameTest
 
 	/// <summary>Runs frames until done, adding each scene's parts as it loads; a cut scene is handed to onCutScene as it
 	/// loads, then skipped as soon as it may be, as a player who skips every scene does.</summary>
-	static void RunUntil(Func<bool> done, Action<CutScene> onCutScene = null)
+	internal static void RunUntil(Func<bool> done, Action<CutScene> onCutScene = null)
 	{
 		CutScene seen = null;
 		for (int i = 0; i < 3000 && !done(); i++)
@@ -143,5 +143,80 @@ public class MatchTests : GameTest
 			Assert.Equal(new[] { "begin_cup_match_transaction", "start_cup_match" }, Apis(from).Where(a => a.Contains("cup_match")));
 		}
 		finally { deckCost.SetValue(cup, limit); }
+	}
+
+	[Fact]
+	public void AFriendMatchStartsFromAFriendsMatchCardWithTheFriendsTeamAndIsPlayedAndSaved()
+	{
+		StartAtTop();
+		GameStateManager.GotoSceneFromMenuBar(GameScene.FriendMatchList);
+		for (int i = 0; i < 60 && Application.loadedLevelName != "FriendMatchList"; i++) FrameRunner.Step();
+		// what the scene and its prefabs held that no script sets: the friend data object, the match card's start
+		// button calling GoToLockerRoom
+		new GameObject("FD_FriendDataManager").AddComponent<FD_FriendDataManager>();
+		var scene = (FriendMatchScene)UnityEngine.Object.FindObjectOfType(typeof(FriendMatchScene));
+		scene.friendCompetiionViewPrefab.startButton.methodToInvoke = "GoToLockerRoom";
+		FrameRunner.RunFrames(10);
+
+		// the friend's match card, from the friend list
+		var friend = ((FM_FriendPanel[])UnityEngine.Object.FindObjectsOfType(typeof(FM_FriendPanel)))
+			.First(p => p.GetComponentsInChildren<Label>().Any(l => l.Text == "Kawasaki Rovers"));
+		friend.GetComponentsInChildren<LabelButton>().First(b => b.Text == "Friend Invited Competition").Tap();
+		FrameRunner.RunFrames(5);
+		var card = (FM_CompetitionView)UnityEngine.Object.FindObjectOfType(typeof(FM_CompetitionView));
+		Assert.Equal("Kawasaki Rovers", card.opponentNameLabel.Text);
+		int from = Server.Log.Count;
+		Tap("friendCompetiionViewPrefab(Clone)/startButton");
+		UnityEngine.Random.seed = 1;
+		RunUntil(LockerRoomReady);
+		Assert.Equal("Team", Application.loadedLevelName);
+		Assert.Equal(new[] { "get_user_team", "get_barcode_footballers" }, Apis(from));
+		Assert.Equal("1002", (string)Request(from, "get_user_team")["user_id"]);
+		var game = (TheGame)UnityEngine.Object.FindObjectOfType(typeof(TheGame));
+		Assert.Equal(TheGame.MatchType.FriendlyMatch, game.matchType);
+
+		for (int half = 0; half < 2; half++)
+		{
+			RunUntil(LockerRoomReady);
+			Tap("Team/GameStartButton");
+			RunUntil(() => Application.loadedLevelName != "Team");
+			RunUntil(() => Application.loadedLevelName == (half == 0 ? "Team" : "FriendMatchList"), c => { });
+		}
+		Assert.Equal("FriendMatchList", Application.loadedLevelName);
+		Assert.Equal(new[] { "begin_friend_match_transaction", "save_friend_match" },
+			Apis(from).Where(a => a.Contains("friend_match")));
+		JsonNode save = Request(from, "save_friend_match");
+		Assert.Equal(GameResult.playerTeamScore, (int)save["user_score"]);
+		Assert.Equal(GameResult.opposingTeamScore, (int)save["opponent_score"]);
+	}
+
+	[Fact]
+	public void TheCupScreenShowsTheCupThenTheNextOpponentAndItsStartButtonOpensTheLockerRoom()
+	{
+		StartAtTop();
+		int from = Server.Log.Count;
+		GameStateManager.GotoSceneFromMenuBar(GameScene.Cup);
+		FrameRunner.RunFrames(90);
+		Assert.Equal("RepresentationGame", Application.loadedLevelName);
+		Assert.Equal(new[] { "get_cup_info", "get_user_team", "get_cup_calculated_flags" }, Apis(from));
+		Assert.Contains("[Label \"カップ戦開催中\"]", Program.Dump());
+
+		// my page (rankings, helpers), then the match card with the opponent
+		Tap("RepresentationGame/NextButton");
+		FrameRunner.RunFrames(30);
+		Tap("RepresentationGame/NextButton");
+		FrameRunner.RunFrames(30);
+		Assert.Equal(new[] { "get_cup_rank_users", "get_cup_helpers", "get_cup_match_opponent" }, Apis(from).Skip(3));
+		string card = Program.Dump();
+		Assert.Contains("RepresentationGame/LabelCupName [MeshRenderer] [MeshFilter] [SystemFontRendererAutoBind] [Label \"第1回 川崎カップ\"]", card);
+		Assert.Contains("RepresentationGame/LabelOpponentCulbName [MeshRenderer] [MeshFilter] [SystemFontRendererAutoBind] [Label \"Osaka Eleven\"]", card);
+
+		Tap("RepresentationGame/OnClickMatchStart");
+		RunUntil(LockerRoomReady);
+		Assert.Equal("Team", Application.loadedLevelName);
+		var game = (TheGame)UnityEngine.Object.FindObjectOfType(typeof(TheGame));
+		Assert.Equal(TheGame.MatchType.RepresentationGame, game.matchType);
+		Assert.Equal(1, game.cup_schedule_id);
+		Assert.Equal(OpponentType.UserTeam, GameObject.Find("Opposing Team").GetComponent<Team>().userOrNPC);
 	}
 }

@@ -25,6 +25,8 @@ public class StatsTests : GameTest
 		Assert.Equal("：川崎", scene.hometownValue.Text);
 		Assert.Equal(new[] { "2", "1", "1" }, new[] { scene.leagueRecordView.valueWinCount.Text, scene.leagueRecordView.valueLoseCount.Text, scene.leagueRecordView.valueDrawCount.Text });
 
+		// the profile window's panel manager, as the scene set it (its script fills it only when it is empty)
+		scene.leagueRecordHistoryView.detailedInfoView.mPanelManager = scene.pPanelManager.GetComponent<UIPanelManager>();
 		Steps.TapCalling(scene, "OnClickLeagueTab");
 		Assert.True(scene.pPanelManager.activeSelf);
 		var match = (ST_RecordHistoryPanel)Object.FindObjectOfType(typeof(ST_RecordHistoryPanel));
@@ -38,11 +40,37 @@ public class StatsTests : GameTest
 		Assert.Equal("Kawasaki Rovers", profile.nameView.Text);
 		Steps.TapCalling(profile, "OnClickCloseButton");
 		Assert.False(profile.gameObject.activeInHierarchy);
+		Assert.True(scene.leagueRecordHistoryView.historyList.gameObject.activeInHierarchy);
 
 		Steps.TapCalling(scene, "OnClickSlotDetail");
 		Steps.TapDialog("Stat Slot Detail " + GameStateManager.OwnedFootballerData.Value.Count + " 40");
 		Steps.TapCalling(scene, "OnButtonClickEmblemChange");
 		Steps.RunUntilScene("Item");
+	}
+
+	[Fact]
+	public void ACupsRecordShowsThePastCupsPhasesAndItsRanking()
+	{
+		StartAtTop();
+		GameStateManager.GotoSceneFromMenuBar(GameScene.Cup, null);
+		Steps.RunUntilScene("RepresentationGame");
+		FrameRunner.RunFrames(30);
+		var scene = (RepresentationGameScene)Object.FindObjectOfType(typeof(RepresentationGameScene));
+		scene.ListGame.scriptWithMethodToInvoke = scene;	// the past cups list's select call, as the scene had it
+		scene.ListGame.methodToInvokeOnSelect = "OnClickMatchPanel";
+		int from = Server.Log.Count;
+		Steps.TapCalling(scene, "OnClickRecord");
+		Assert.Equal("get_user_cup_results", Apis(from).Single());
+		((UIListItem)scene.ListGame.GetComponentsInChildren<CupMatchPanel>().Single().GetComponent(typeof(UIListItem))).Tap();
+		FrameRunner.RunFrames(5);
+		CupGameStatePanel phase = scene.ListGameStatus.GetComponentsInChildren<CupGameStatePanel>().Single();
+		Assert.Equal("Cup Rank 1", phase.labelRank.Text);
+		Assert.Equal("Cup Record5 2 1 0", phase.labelRecord.Text);	// won 2, lost 1, drew 0
+
+		from = Server.Log.Count;
+		Steps.TapCalling(phase, "OnClickButton");
+		Assert.StartsWith("get_cup_rank_users {\"cup_schedule_id\":\"1\"}", Server.Log.Skip(from).First());
+		Assert.Equal(new[] { "Kawasaki Rovers", "Barcode FC", "Osaka Eleven" }, scene.ListRank.GetComponentsInChildren<CupRecordPanel>().Select(p => p.labelName.Text));
 	}
 
 	[Fact]

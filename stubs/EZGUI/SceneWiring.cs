@@ -85,9 +85,10 @@ internal static class SceneWiring
 		return scored.Count == 1 || scored.Count > 1 && scored[0].Score > scored[1].Score ? scored[0].Type : null;
 	}
 	/// <summary>The script of the scene's object that a field of an abstract script type refers to: the subclass the
-	/// field is named after (mItemTabPanelItem: ItemTabPanelItem); else, of the subclasses that end as the field's owner
-	/// ends after its base (ItemTabPanelItem's: ...Item), the one named like the owner's place (in a present prefab:
-	/// PresentTabPanelChildItem), else the one of the owner's family (ItemTabPanelChildItem). Null: none fits.</summary>
+	/// field is named after (mItemTabPanelItem: ItemTabPanelItem); else one whose own words (past those it shares with
+	/// the abstract type) hold the words its owner has past its base (ItemTabPanelItem's: ...Item, PresentTabPanelChildPlayer's:
+	/// ...Player...), best the one named like the owner's place (in a present prefab: PresentTabPanelChildItem), of the
+	/// owner's family (ItemTabPanelChildItem) and like the field (mItemTabPanelChildDetail: ...Detail). Null: none fits.</summary>
 	internal static Type Concrete(Type type, string field, Component owner)
 	{
 		List<Type> subclasses = AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic)
@@ -99,15 +100,20 @@ internal static class SceneWiring
 		for (Transform t = owner.transform; t != null; t = t.parent) place.UnionWith(Words(t.name));
 		place.ExceptWith(s_commonWords);
 		place.ExceptWith(Words(type.Name));
-		string end = null, family = null;
-		for (Type t = owner.GetType(); t.BaseType != null && end == null; t = t.BaseType)
-			if (t.Name.Length > t.BaseType.Name.Length && t.Name.StartsWith(t.BaseType.Name, StringComparison.Ordinal))
-			{
-				end = t.Name.Substring(t.BaseType.Name.Length);
-				family = t.BaseType.Name;
-			}
-		var scored = subclasses.Where(x => end == null || x.Name.EndsWith(end, StringComparison.Ordinal))
-			.Select(x => new { Type = x, Score = 2 * Words(x.Name).Count(place.Contains) + (family != null && x.Name.StartsWith(family, StringComparison.Ordinal) ? 1 : 0) })
+		HashSet<string> fieldWords = Words(field);
+		fieldWords.ExceptWith(Words(type.Name));
+		List<string> tail = null, family = null;	// the owner's own words past its base's, and the ones they share
+		for (Type t = owner.GetType(); t.BaseType != null && tail == null; t = t.BaseType)
+		{
+			List<string> own = WordList(t.Name);
+			int common = LeadingWordsInCommon(own, WordList(t.BaseType.Name));
+			if (common > 0 && common < own.Count) { tail = own.Skip(common).ToList(); family = own.Take(common).ToList(); }
+		}
+		List<string> typeWords = WordList(type.Name);
+		var scored = subclasses.Select(x => new { Type = x, Words = WordList(x.Name) })
+			.Where(x => tail == null || !tail.Except(x.Words.Skip(LeadingWordsInCommon(x.Words, typeWords))).Any())
+			.Select(x => new { x.Type, Score = 4 * x.Words.Distinct().Count(place.Contains)
+				+ 2 * (family != null && LeadingWordsInCommon(x.Words, family) == family.Count ? 1 : 0) + x.Words.Distinct().Count(fieldWords.Contains) })
 			.OrderByDescending(x => x.Score).ToList();
 		return scored.Count == 1 || scored.Count > 1 && scored[0].Score > scored[1].Score ? scored[0].Type : null;
 	}
@@ -167,6 +173,7 @@ internal static class SceneWiring
 			foreach (FieldInfo f in t.GetFields(Members)) yield return f;
 	}
 	static HashSet<string> Words(string name) { return new HashSet<string>(WordList(name)); }
+	static int LeadingWordsInCommon(List<string> a, List<string> b) { return Enumerable.Range(0, Math.Min(a.Count, b.Count)).TakeWhile(i => a[i] == b[i]).Count(); }
 	static List<string> WordList(string name)
 	{
 		return Regex.Matches(name ?? "", "[A-Z]+(?![a-z])|[A-Z]?[a-z]+|[0-9]+").Cast<Match>().Select(m => m.Value.ToLowerInvariant()).ToList();

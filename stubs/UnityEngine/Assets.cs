@@ -79,7 +79,8 @@ namespace UnityEngine
 		static bool LooksLikeArt(string path)
 		{
 			string p = path.ToLowerInvariant();
-			return new[] { "tex", "icon", "image", "img", "sprite", "emblem", "uniform", "face", "bg", "png", "jpg", "material", "se/", "bgm" }.Any(p.Contains);
+			return new[] { "tex", "icon", "image", "img", "sprite", "emblem", "uniform", "face", "bg", "png", "jpg", "material", "se/", "bgm" }.Any(p.Contains)
+				|| System.Text.RegularExpressions.Regex.IsMatch(path.Split('/').Last(), "^ui[A-Z]");	// the game's UI images: uiRepresentationGameRankMedalGold
 		}
 	}
 

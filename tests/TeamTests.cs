@@ -1,0 +1,139 @@
+using System;
+using System.Linq;
+using System.Text.Json.Nodes;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The Team scene outside a match (line-up and formation), reached from the menu bar, and the player list.</summary>
+public class TeamTests : GameTest
+{
+	static TeamManager Manager { get { return (TeamManager)UnityEngine.Object.FindObjectOfType(typeof(TeamManager)); } }
+
+	/// <summary>Adds to the Team scene as it loads what it had that no script refers to (the scene file is not in the
+	/// repository): the camera the drag-and-drop looks for by name ("GUI Camera"), the name of the label prefab
+	/// (LabelBase, which the bonus indicators are looked for by) and the return button (a ReturnButton on a button
+	/// that calls its OnClickReturnButton) and the scout / deck sign-up button (ScoutButton calling its ScoutOpponent).</summary>
+	static void AddSceneParts()
+	{
+		TeamManager manager = Manager;
+		if (manager == null || GameObject.Find("GUI Camera") != null) return;
+		new GameObject("GUI Camera").AddComponent<Camera>();
+		manager.labelPrefab.name = "LabelBase";
+		var go = new GameObject("ReturnButton");
+		go.transform.parent = manager.transform;
+		var back = go.AddComponent<ReturnButton>();
+		back.teamManager = manager;
+		var button = go.AddComponent<UIButton>();
+		button.scriptWithMethodToInvoke = back;
+		button.methodToInvoke = "OnClickReturnButton";
+		go = new GameObject("ScoutButton");
+		go.transform.parent = manager.transform;
+		var scout = go.AddComponent<ScoutButton>();
+		scout.teamManager = manager;
+		scout.ScountButtonLabel = new GameObject("label").AddComponent<Label>();
+		scout.ScountButtonLabel.transform.parent = go.transform;
+		button = go.AddComponent<UIButton>();
+		button.scriptWithMethodToInvoke = scout;
+		button.methodToInvoke = "ScoutOpponent";
+	}
+
+	/// <summary>The Team scene from the menu bar (or as the given tap opens it), its team loaded (its loading screen gone).</summary>
+	static TeamManager OpenTeam(string tap = null)
+	{
+		if (tap == null) GameStateManager.GotoSceneFromMenuBar(GameScene.Team);
+		else Tap(tap);
+		for (int i = 0; i < 1000 && !(Manager != null && Manager.loadingScreen == null); i++)
+		{
+			FrameRunner.Step();
+			AddSceneParts();
+		}
+		FrameRunner.RunFrames(5);
+		Assert.Equal("Team", Application.loadedLevelName);
+		Assert.True(Manager.loadingScreen == null);
+		return Manager;
+	}
+
+	const string Ok = "DialogManager(Clone)/prefabDialog(Clone)/buttonOk/prefab(Clone)";
+
+	[Fact]
+	public void AFormationPickedInTheTeamSceneIsSavedOnReturnAndTheGameGoesBack()
+	{
+		StartAtTop();
+		TeamManager manager = OpenTeam();
+		Assert.Contains("[Label \"中村\"]", Program.Dump());
+		// the first visit's help, once
+		Assert.Contains(TextDataManager.Change("C_TUTORIAL_TEAM_MESSAGE_FIRST_HELP"), Program.Dump());
+		int from = Server.Log.Count;
+		Tap(Ok);
+		FrameRunner.RunFrames(5);
+		Assert.Equal(new[] { "save_user" }, Apis(from));
+		Tap("Team/OnClickFormationTab");
+		var items = ((FormationListItem[])UnityEngine.Object.FindObjectsOfType(typeof(FormationListItem))).ToList();
+		Assert.True(items.Count > 1);
+		int before = GameStateManager.TeamData.Value.formation_id;
+		FormationListItem other = items.First(i => i.label.Text != FormationDataManager.Get(before).name);
+		other.button.Tap();
+		FrameRunner.RunFrames(2);
+		int after = manager.playerTeam.SelectedFormationID;
+		Assert.NotEqual(before, after);
+		Assert.Equal(other.label.Text, FormationDataManager.Get(after).name);
+		Assert.True(manager.isUpdated);
+
+		from = Server.Log.Count;
+		Tap("Team/ReturnButton");
+		FrameRunner.RunFrames(10);
+		string line = Server.Log.Skip(from).Single(l => l.StartsWith("save_user_team "));
+		JsonNode sent = JsonNode.Parse(line.Substring("save_user_team ".Length, line.IndexOf(" -> ") - "save_user_team ".Length));
+		Assert.Equal(after, (int)sent["formation_id"]);
+		Assert.Contains(TextDataManager.Change("C_TEAM_MESSAGE_CONFIRM_SAVED"), Program.Dump());
+		Tap(Ok);
+		FrameRunner.RunFrames(30);
+		Assert.Equal("Top", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void AFootballerOfThePlayerListIsSoldAfterAConfirmationAndTheTeamIsReadAgain()
+	{
+		StartAtTop();
+		int from = Server.Log.Count;
+		GameStateManager.GotoSceneFromMenuBar(GameScene.PlayerList);
+		FrameRunner.RunFrames(60);
+		Assert.Equal("PlayerList", Application.loadedLevelName);
+		Assert.Equal(new[] { "get_gifts" }, Apis(from));
+		// the first footballer of the list, its sale window, its price asked to be confirmed
+		Assert.Contains("PlayerList/playerList/itemPrefab(Clone)/nameLabel [MeshRenderer] [MeshFilter] [SystemFontRendererAutoBind] [Label \"井上\"]", Program.Dump());
+		Tap("PlayerList/playerList/itemPrefab(Clone)/OnClickSaleButton");
+		FrameRunner.RunFrames(5);
+		Assert.Contains("saleViewPrefab(Clone)/theName [PlayerNameLabel] [MeshRenderer] [MeshFilter] [SystemFontRendererAutoBind] [Label \"井上\"]", Program.Dump());
+		OwnedFootballerData sold = GameStateManager.OwnedFootballerData.Value.Values.Single(f => f.commonData.name == "井上");
+		Tap("saleViewPrefab(Clone)/OnClickSaleButton");
+		FrameRunner.RunFrames(5);
+		Assert.Contains(string.Format(TextDataManager.Change("C_PLAYERLIST_MESSAGE_CONFIRM_SELL_WITH_NAME"), sold.pcData.sell_price, "井上"), Program.Dump());
+		from = Server.Log.Count;
+		Tap("DialogManager(Clone)/prefabDialog(Clone)/buttonYes/prefab(Clone)");
+		FrameRunner.RunFrames(10);
+
+		Assert.Equal(new[] { "sell_item", "get_user_team" }, Apis(from));
+		Assert.StartsWith("sell_item {\"target_type\":\"pc_footballer\",\"target_id\":" + sold.footballer_id + "}", Server.Log[from]);
+		Assert.Contains(TextDataManager.Change("C_PLAYERLIST_MESSAGE_SUCESS_SELL"), Program.Dump());
+	}
+
+	[Fact]
+	public void TheCupDeckIsRegisteredFromTheTeamSceneOpenedByTheCupScreen()
+	{
+		StartAtTop();
+		GameStateManager.GotoSceneFromMenuBar(GameScene.Cup);
+		FrameRunner.RunFrames(90);
+		TeamManager manager = OpenTeam("RepresentationGame/TeamSignUpButton");
+		Assert.True(manager.teamSignUp);
+		Assert.Equal(TextDataManager.Change("C_CUP_DECK_SIGN_UP"), ((ScoutButton)UnityEngine.Object.FindObjectOfType(typeof(ScoutButton))).ScountButtonLabel.Text);
+
+		int from = Server.Log.Count;
+		Tap("Team/ScoutButton");
+		FrameRunner.RunFrames(10);
+		string line = Server.Log.Skip(from).Single(l => l.StartsWith("save_user_team "));
+		JsonNode sent = JsonNode.Parse(line.Substring("save_user_team ".Length, line.IndexOf(" -> ") - "save_user_team ".Length));
+		Assert.Equal(CupScheduleDataManager.Get(1).cup_number.ToString(), (string)sent["cup_number"]);
+		Assert.True(GameStateManager.IsCupDeckSignUp());
+	}
+}

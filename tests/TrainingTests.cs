@@ -1,0 +1,104 @@
+using System;
+using System.Linq;
+using System.Text.Json.Nodes;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The training screen: team (tactical) training, and self training with its mini game.</summary>
+public class TrainingTests : GameTest
+{
+	/// <summary>As soon as the training scene is there (before its Start), gives it the prefabs it had (they are not
+	/// in the repository): its menu list's item (TrainingTeamMenuListItem) and the result screen (GameResultScreen, its
+	/// close button calling HideIt).</summary>
+	static bool AddScenePrefabs()
+	{
+		var menu = (TrainingTeamMenuListGenerator)UnityEngine.Object.FindObjectOfType(typeof(TrainingTeamMenuListGenerator));
+		if (menu != null && menu.itemPrefab.name != "TrainingTeamMenuListItem")
+		{
+			menu.itemPrefab = (GameObject)Resources.Load("TrainingTeamMenuListItem");
+			var result = (GameObject)Resources.Load("GameResultScreen");
+			result.GetComponent<GameResultScreen>().closeButton.methodToInvoke = "HideIt";
+			TrainingScene.Instance.prefabResultScreen = result;
+		}
+		return false;
+	}
+
+	/// <summary>A menu-bar scene, run until it has loaded.</summary>
+	static void Goto(GameScene scene)
+	{
+		GameStateManager.GotoSceneFromMenuBar(scene);
+		for (int i = 0; i < 60; i++)
+		{
+			FrameRunner.Step();
+			AddScenePrefabs();
+		}
+	}
+
+	static string Shown(string path) { return Program.Dump().Split('\n').Single(l => l.StartsWith(path + " ")); }
+
+	[Fact]
+	public void ATeamTrainingSpendsTrainingPointsFillsTheMeterAndIsSavedOnLeaving()
+	{
+		StartAtTop();
+		Goto(GameScene.Training);
+		Assert.Equal("Training", Application.loadedLevelName);
+		Assert.Contains("[Label \"4-4-2の基本\"]", Shown("Training/teamLabelFormation"));
+		Assert.Contains("[Label \"0%\"]", Shown("Training/teamMeterProgress/prefabLabel(Clone)"));
+		int points = GameStateManager.UserData.Value.training_point;
+		UnityEngine.Random.seed = 1;
+
+		Tap("Training/teamButtonStartTraining");
+		FrameRunner.RunFrames(5);
+		Assert.Equal(points - TacticalTrainingDataManager.Get(1).training_point, GameStateManager.UserData.Value.training_point);
+		string meter = Shown("Training/teamMeterProgress/prefabLabel(Clone)");
+		Assert.DoesNotContain("[Label \"0%\"]", meter);
+
+		// the result is sent as the screen is left
+		int from = Server.Log.Count;
+		GameStateManager.GotoSceneFromMenuBar(GameScene.Top);
+		FrameRunner.RunFrames(30);
+		Assert.Equal("Top", Application.loadedLevelName);
+		Assert.Equal(new[] { "begin_tactical_training_transaction", "save_tactical_training_state" }, Apis(from));
+		string line = Server.Log[from + 1];
+		JsonNode sent = JsonNode.Parse(line.Substring(line.IndexOf(' ') + 1, line.IndexOf(" -> ") - line.IndexOf(' ') - 1));
+		Assert.Equal(1, (int)sent["tactical_training_id"]);
+		Assert.Contains("[Label \"" + (int)sent["supporter_cnt"] * 100 / TacticalTrainingDataManager.Get(1).target_point + "%\"]", meter);
+	}
+
+	[Fact]
+	public void ATrainingMatchIsPlayedAgainstTheTrainingsNpcClubSavedAndItsResultShown()
+	{
+		StartAtTop();
+		Goto(GameScene.Training);
+		int from = Server.Log.Count;
+		Tap("Training/teamButtonStartGame");
+		FrameRunner.RunFrames(5);
+		Assert.Contains(TextDataManager.Change("C_TRAINING_TEAM_MESSAGE_START_GAME"), Program.Dump());
+		Tap("DialogManager(Clone)/prefabDialog(Clone)/buttonOk/prefab(Clone)");
+		UnityEngine.Random.seed = 1;
+		MatchTests.RunUntil(MatchTests.LockerRoomReady);
+		var game = (TheGame)UnityEngine.Object.FindObjectOfType(typeof(TheGame));
+		Assert.Equal(TheGame.MatchType.TrainingMatch, game.matchType);
+		for (int half = 0; half < 2; half++)
+		{
+			MatchTests.RunUntil(MatchTests.LockerRoomReady);
+			Tap("Team/GameStartButton");
+			MatchTests.RunUntil(() => Application.loadedLevelName != "Team");
+			MatchTests.RunUntil(() => AddScenePrefabs() || Application.loadedLevelName == (half == 0 ? "Team" : "Training"), c => { });
+		}
+		FrameRunner.RunFrames(30);
+
+		Assert.Equal("Training", Application.loadedLevelName);
+		Assert.Equal(new[] { "begin_training_match_transaction", "start_training_match", "save_training_match" },
+			Apis(from).Where(a => a.Contains("training_match")));
+		// the result screen: both clubs and the score
+		string shown = Program.Dump();
+		Assert.Contains("GameResultScreen(Clone)/playerTeamName [MeshRenderer] [MeshFilter] [SystemFontRendererAutoBind] [Label \"Barcode FC\"]", shown);
+		Assert.Contains("GameResultScreen(Clone)/playerTeamScore [MeshRenderer] [MeshFilter] [SystemFontRendererAutoBind] [Label \"" + GameResult.playerTeamScore + "\"]", shown);
+		Assert.Contains("GameResultScreen(Clone)/opponentScore [MeshRenderer] [MeshFilter] [SystemFontRendererAutoBind] [Label \"" + GameResult.opposingTeamScore + "\"]", shown);
+		Tap("GameResultScreen(Clone)/closeButton");
+		FrameRunner.RunFrames(10);
+		Assert.DoesNotContain("GameResultScreen(Clone) ", Program.Dump());
+		Assert.Contains("[Label \"4-4-2の基本\"]", Shown("Training/teamLabelFormation"));
+	}
+}
