@@ -92,15 +92,15 @@ public class FriendTests : GameTest
 		ok.methodToInvoke = "onCLickOk";
 		send.mAttachButtonTo = send.mItemTabPanelChildDetail.gameObject;	// where it goes: the footballer's page
 		PresentPlayerListPanel row = present.mItemTabPanelPlayer.GetComponentsInChildren<PresentPlayerListPanel>()
-			.First(p => p.GetComponentsInChildren<Label>().Any(l => l.Text == "小林"));
+			.First(p => p.GetComponentsInChildren<Label>().Any(l => l.Text == "中島"));
 		Steps.TapCalling(row, "OnClickInfoButton");
 		from = Server.Log.Count;
 		Steps.TapCalling(send, "onCLickOk");
 		Steps.TapDialog("Present", "buttonYes");
 		string sent = Server.Log.Skip(from).First().Split(" -> ")[0];
 		Assert.StartsWith("send_gift {\"to_user_id\":1002,\"target_type\":\"pc_footballer\",\"target_id\":", sent);
-		Assert.Equal("小林", PcFootballerDataManager.Get(int.Parse(sent.Split(':').Last().TrimEnd('}'))).name);
-		Steps.TapDialog("Item Present Done 小林 Kawasaki Rovers");
+		Assert.Equal("中島", PcFootballerDataManager.Get(int.Parse(sent.Split(':').Last().TrimEnd('}'))).name);
+		Steps.TapDialog("Item Present Done 中島 Kawasaki Rovers");
 		Assert.True(present.mItemTabPanelPlayer.gameObject.activeInHierarchy);
 	}
 

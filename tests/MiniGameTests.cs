@@ -4,7 +4,8 @@ using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Self training: a footballer's mini game, started from the self-training screen, played out, its result saved.</summary>
+/// <summary>Self training: a footballer's mini game (lifting or shooting), started from the self-training screen, played out
+/// with no touch, its result saved.</summary>
 public class MiniGameTests : GameTest
 {
 	static JsonNode Request(string line) { return JsonNode.Parse(line.Substring(line.IndexOf(' ') + 1, line.IndexOf(" -> ") - line.IndexOf(' ') - 1)); }
@@ -38,5 +39,37 @@ public class MiniGameTests : GameTest
 		Assert.Equal(keeper, (long)save["user_footballer_id"]);
 		Assert.Equal(0, (int)save["experience"]);
 		Assert.Contains("SelfTraining/labelResultLiftTotal [MeshRenderer] [MeshFilter] [SystemFontRendererAutoBind] [Label \"0pt \"]", Program.Dump());
+	}
+
+	[Fact]
+	public void TheShootingGameOfSelfTrainingPlaysToItsEndAndItsResultIsSaved()
+	{
+		StartAtTop();
+		GameStateManager.GotoSceneFromMenuBar(GameScene.Training);
+		FrameRunner.RunFrames(60);
+		Tap("Training/OnButtonClickCommonSelfTraining");
+		FrameRunner.RunFrames(60);
+		int from = Server.Log.Count;
+		// shooting (the select button's first use), the player chosen, confirmed
+		Tap("SelfTraining/buttonSelect");
+		FrameRunner.RunFrames(5);
+		Tap("SelfTraining/OnClickSelectPlayer");
+		FrameRunner.RunFrames(5);
+		Tap("SelfTraining/OnClickConfirmTraining");
+		FrameRunner.RunFrames(30);
+		Assert.Equal("ShootingMiniGame", Application.loadedLevelName);
+		Assert.Equal(new[] { "begin_individual_training_transaction", "start_individual_training" }, Apis(from));
+		// the scene's digit images of its timer and score (0-9; the scene is not in the repository)
+		var game = (ShootingMinigameMain)UnityEngine.Object.FindObjectOfType(typeof(ShootingMinigameMain));
+		game.timeCountTexture = Enumerable.Range(0, 10).Select(i => new Texture2D()).ToArray();
+		game.scoreCountTexture = Enumerable.Range(0, 10).Select(i => new Texture2D()).ToArray();
+
+		for (int i = 0; i < 3000 && Application.loadedLevelName == "ShootingMiniGame"; i++) FrameRunner.Step();
+		FrameRunner.RunFrames(30);
+		Assert.Equal("SelfTraining", Application.loadedLevelName);
+		Assert.Equal("save_individual_training", Apis(from).Last());
+		JsonNode save = Request(Server.Log.Last(l => l.StartsWith("save_individual_training ")));
+		Assert.Equal(1, (int)save["training_type"]);
+		Assert.Equal(0, (int)save["experience"]);
 	}
 }

@@ -11,7 +11,7 @@ public class TeamTests : GameTest
 
 	/// <summary>Adds to the Team scene as it loads what it had that no script refers to (the scene file is not in the
 	/// repository): the camera the drag-and-drop looks for by name ("GUI Camera"), the name of the label prefab
-	/// (LabelBase, which the bonus indicators are looked for by) and the return button (a ReturnButton on a button
+	/// (LabelBase, which the bonus indicators are looked for by), the return button (a ReturnButton on a button
 	/// that calls its OnClickReturnButton) and the scout / deck sign-up button (ScoutButton calling its ScoutOpponent).</summary>
 	static void AddSceneParts()
 	{
