@@ -11,12 +11,29 @@ public abstract class GameTest : EngineTest
 		Assert.StartsWith("ok", result);
 	}
 
-	/// <summary>From the first scene to the login screen's start button, through the region and server picker of a first run.</summary>
-	protected void StartGame()
+	/// <summary>The menu bar's entries, as its prefab (not in the repository) holds them: one a menu-bar scene, each
+	/// with a mask (the gacha's named as the tutorial looks for it).</summary>
+	protected static GameMenuBar AddMenuBarEntries()
+	{
+		var menu = (GameMenuBar)typeof(GameStateManager).GetField("objectMenuBar", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
+		for (int i = 0; i < 19; i++)
+		{
+			var item = new GameObject(i == (int)GameScene.Gachapon ? "TopMenuListItemGacha" : "TopMenuListItem" + (GameScene)i);
+			item.AddComponent<UIListItem>();
+			new GameObject("Mask").transform.parent = item.transform;
+			menu.menuList.AddItem(item);
+		}
+		return menu;
+	}
+
+	/// <summary>From the first scene to the login screen's start button, through the region and server picker of a
+	/// first run (with the menu bar's entries in place before Top comes, if asked: the notices after login light them).</summary>
+	protected void StartGame(bool menuBar = false)
 	{
 		Application.LoadLevel("Initial");
 		FrameRunner.RunFrames(30);
 		Assert.Equal("Login", Application.loadedLevelName);
+		if (menuBar) AddMenuBarEntries();
 		Tap("Login/buttonStart");
 		FrameRunner.RunFrames(5);
 		Tap("Login/regionChoice");
@@ -27,14 +44,60 @@ public abstract class GameTest : EngineTest
 		FrameRunner.RunFrames(90);
 	}
 
-	/// <summary>The seed's existing user (Barcode FC) logged in, at the Top screen.</summary>
-	protected void StartAtTop()
+	/// <summary>A user of the seed (by default the existing user, Barcode FC) logged in, at the Top screen.</summary>
+	protected void StartAtTop(string uuid = "seed-user-1001", bool menuBar = false)
 	{
-		PlayerPrefs.SetString("UIID", "seed-user-1001");
-		StartGame();
+		PlayerPrefs.SetString("UIID", uuid);
+		StartGame(menuBar);
 		Assert.Equal("Top", Application.loadedLevelName);
 	}
 
 	/// <summary>The API names the server has been asked since the given line of its log.</summary>
 	protected static string[] Apis(int from) { return Server.Log.Skip(from).Select(l => l.Split(' ')[0]).ToArray(); }
+}
+
+/// <summary>What a finger does on the game's common parts (dialogs) and waiting for a scene.</summary>
+static class Steps
+{
+	public static void RunUntilScene(string name)
+	{
+		for (int i = 0; i < 300 && Application.loadedLevelName != name; i++) FrameRunner.Step();
+		Assert.Equal(name, Application.loadedLevelName);
+	}
+
+	/// <summary>Taps the control that calls the script's method: a button of its scene, or the blank one the stand-in
+	/// gives a handler that no control of the scene calls.</summary>
+	public static void TapCalling(MonoBehaviour script, string method)
+	{
+		UIButton button = script.GetComponentsInChildren<UIButton>().FirstOrDefault(b => Calls(b, "scriptWithMethodToInvoke", "methodToInvoke", script, method)
+			|| b is LabelButton && Calls(b, "originalScriptWithMethodToInvoke", "originalMethodToInvoke", script, method));	// a LabelButton hands its call on
+		Assert.True(button != null, "no control calls " + method);
+		button.Tap();
+		FrameRunner.RunFrames(5);
+	}
+	static bool Calls(UIButton button, string scriptField, string methodField, MonoBehaviour script, string method)
+	{
+		const System.Reflection.BindingFlags fields = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic;
+		System.Type type = scriptField.StartsWith("original") ? typeof(LabelButton) : typeof(UIButton);
+		return type.GetField(scriptField, fields).GetValue(button) as MonoBehaviour == script && (string)type.GetField(methodField, fields).GetValue(button) == method;
+	}
+
+	/// <summary>The open dialog whose message holds the text, or null.</summary>
+	public static SystemDialog FindDialog(string text)
+	{
+		return Object.FindObjectsOfType(typeof(SystemDialog)).Cast<SystemDialog>()
+			.FirstOrDefault(d => d.gameObject.activeInHierarchy && d.GetComponentsInChildren<Label>().Any(l => l.Text != null && l.Text.Contains(text)));
+	}
+
+	/// <summary>Taps a button (buttonOk, buttonYes, buttonNo...) of the open dialog whose message holds the text.</summary>
+	public static void TapDialog(string text, string button = "buttonOk")
+	{
+		FrameRunner.Step();	// what is shown is there a frame after it is made
+		SystemDialog dialog = FindDialog(text);
+		Assert.True(dialog != null, "no dialog saying " + text + "; open: " + string.Join(" | ", Object.FindObjectsOfType(typeof(SystemDialog)).Cast<SystemDialog>()
+			.Select(d => string.Concat(d.GetComponentsInChildren<Label>().Select(l => l.Text)))));
+		var wrapper = (LabelButtonWrapper)typeof(SystemDialog).GetField(button).GetValue(dialog);
+		wrapper.Button.Tap();
+		FrameRunner.RunFrames(5);
+	}
 }

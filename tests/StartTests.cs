@@ -51,15 +51,7 @@ public class StartTests : GameTest
 	public void AMenuBarEntryLoadsItsScene()
 	{
 		StartAtTop();
-		// the menu bar's entries, as its prefab (not in the repository) holds them: one a menu-bar scene, with a mask
-		var menu = (GameMenuBar)Object.FindObjectOfType(typeof(GameMenuBar));
-		for (int i = 0; i < 19; i++)
-		{
-			var item = new GameObject("TopMenuListItem" + (GameScene)i);
-			item.AddComponent<UIListItem>();
-			new GameObject("Mask").transform.parent = item.transform;
-			menu.menuList.AddItem(item);
-		}
+		GameMenuBar menu = AddMenuBarEntries();
 		FrameRunner.RunFrames(30);
 		Tap(Program.PathOf(menu.menuList.transform) + "/TopMenuListItemLeague");
 		FrameRunner.RunFrames(60);

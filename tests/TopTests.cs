@@ -12,40 +12,13 @@ public class TopTests : GameTest
 	const string Dialog = "DialogManager(Clone)/prefabDialog(Clone)/";
 	const string StatusBar = "GameStateManager(Clone)/prefabStatusBar(Clone)/";
 
-	/// <summary>The login of the club played on this device, with the menu bar's entries in place before Top comes, as
-	/// its prefab (not in the repository) holds them: one a menu-bar scene, with a mask (the notices after login light
-	/// their entries).</summary>
-	void StartAtTopWithTheMenuBar(string uuid)
-	{
-		PlayerPrefs.SetString("UIID", uuid);
-		Application.LoadLevel("Initial");
-		FrameRunner.RunFrames(30);
-		var menu = (GameMenuBar)typeof(GameStateManager).GetField("objectMenuBar", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
-		for (int i = 0; i < 19; i++)
-		{
-			var item = new GameObject("TopMenuListItem" + (GameScene)i);
-			item.AddComponent<UIListItem>();
-			new GameObject("Mask").transform.parent = item.transform;
-			menu.menuList.AddItem(item);
-		}
-		Tap("Login/buttonStart");
-		FrameRunner.RunFrames(5);
-		Tap("Login/regionChoice");
-		FrameRunner.RunFrames(2);
-		Tap("Login/regionChoice/list/itemPrefab(Clone)");
-		FrameRunner.RunFrames(2);
-		Tap("Login/okButton");
-		FrameRunner.RunFrames(90);
-		Assert.Equal("Top", Application.loadedLevelName);
-	}
-
 	static string Message { get { return Program.Dump().Split('\n').FirstOrDefault(l => l.StartsWith(Dialog + "listMessage")) ?? ""; } }
 
 	[Fact]
 	public void AfterLoginTheLoginBonusAndTheCupNewsComeOneAfterAnother()
 	{
 		// the seed's club whose login brings 10 friend points and two sports drinks; the cup it plays in is on
-		StartAtTopWithTheMenuBar("seed-user-1003");
+		StartAtTop("seed-user-1003", true);
 		Assert.Contains("ログインボーナス！フレンドポイントを10pt獲得しました。", Message);
 		Tap(Dialog + "buttonOk/prefab(Clone)");
 		FrameRunner.RunFrames(10);

@@ -19,15 +19,7 @@ public class TutorialTests : GameTest
 		Tap("Login/loginUserPolicyWindow/OnButtonClickAgreement");
 		FrameRunner.RunFrames(90);
 		Assert.Equal("Top", Application.loadedLevelName);
-		// the menu bar's entries, as its prefab (not in the repository) holds them; the tutorial points at the gacha's by its name
-		var menu = (GameMenuBar)typeof(GameStateManager).GetField("objectMenuBar", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
-		for (int i = 0; i < 19; i++)
-		{
-			var item = new GameObject(i == (int)GameScene.Gachapon ? "TopMenuListItemGacha" : "TopMenuListItem" + (GameScene)i);
-			item.AddComponent<UIListItem>();
-			new GameObject("Mask").transform.parent = item.transform;
-			menu.menuList.AddItem(item);
-		}
+		GameMenuBar menu = AddMenuBarEntries();
 		FrameRunner.RunFrames(30);
 
 		Assert.Contains("Tutorial Start Tutorial", Message);
