@@ -97,7 +97,18 @@ public class MatchTests : GameTest
 		}
 
 		Assert.Equal("League", Application.loadedLevelName);
-		Assert.True(GameResult.isGameFinished);
+		// the match's result screen, over the league screen until it is closed
+		var result = (GameResultScreen)UnityEngine.Object.FindObjectOfType(typeof(GameResultScreen));
+		Assert.Equal(goals.ToString(), result.playerTeamScore.text);
+		Assert.Equal(against.ToString(), result.opponentScore.text);
+		Assert.Equal(TextDataManager.Change("C_LEAGUE_LABEL_NEXTGAME"), result.closeButton.Text);
+		var league = (LeagueManager)UnityEngine.Object.FindObjectOfType(typeof(LeagueManager));
+		Assert.True(league.resultScreenIsOpen);
+		// its close button calls HideIt, as the result prefab (not in the repository) had it
+		result.closeButton.methodToInvoke = "HideIt";
+		Tap(Program.PathOf(result.closeButton.transform));
+		FrameRunner.RunFrames(10);
+		Assert.False(league.resultScreenIsOpen);
 		Assert.Equal(new[] { "begin_league_match_transaction", "start_league_match", "save_league_match" },
 			Apis(from).Where(a => a.Contains("league_match")));
 		JsonNode save = Request(from, "save_league_match");

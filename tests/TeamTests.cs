@@ -136,4 +136,76 @@ public class TeamTests : GameTest
 		Assert.Equal(CupScheduleDataManager.Get(1).cup_number.ToString(), (string)sent["cup_number"]);
 		Assert.True(GameStateManager.IsCupDeckSignUp());
 	}
+	[Fact]
+	public void AFootballersBonusPointsAreSpentInItsStatusSetupFromItsDetailWindowAndSaved()
+	{
+		StartAtTop();
+		GameStateManager.GotoSceneFromMenuBar(GameScene.Training);
+		FrameRunner.RunFrames(60);
+		Tap("Training/OnButtonClickCommonSelfTraining");
+		FrameRunner.RunFrames(60);
+		Assert.Equal("SelfTraining", Application.loadedLevelName);
+		// the detail window's prefab as the scene had it: its name (the scene finds its clone by it) and camera
+		var scene = (SelfTrainingScene)UnityEngine.Object.FindObjectOfType(typeof(SelfTrainingScene));
+		scene.m_PlayerInfoWndPrefub.name = "Player Information Window";
+		var camera = new GameObject("Player Camera");
+		camera.transform.parent = scene.m_PlayerInfoWndPrefub.transform;
+		new GameObject("Directional light").transform.parent = camera.transform;
+		// and its status setup's buttons (a control script gets no blank buttons of its own)
+		PlayerStatusSetup setupPrefab = scene.m_PlayerInfoWndPrefub.playerStatussSetupPrefab;
+		foreach (string method in new[] { "OnButtonClickKickUp", "OnButtonClickPlayerStatusSetupOk" })
+		{
+			var go = new GameObject(method);
+			go.transform.parent = setupPrefab.transform;
+			var button = go.AddComponent<UIButton>();
+			button.scriptWithMethodToInvoke = setupPrefab;
+			button.methodToInvoke = method;
+		}
+
+		// a footballer of the eleven with two bonus points: its detail window, its status setup
+		OwnedFootballerData player = GameStateManager.OwnedFootballerData.Value.Values.Single(f => f.commonData.name == "中村");
+		Assert.Equal(2, player.bonus_point);
+		((MemberListItem[])UnityEngine.Object.FindObjectsOfType(typeof(MemberListItem))).Single(i => i.nameLabel.Text == "中村").infoButtonB.Tap();
+		FrameRunner.RunFrames(5);
+		Assert.Contains("Player Information Window(Clone)/theName [PlayerNameLabel] [MeshRenderer] [MeshFilter] [SystemFontRendererAutoBind] [Label \"中村\"]", Program.Dump());
+		Steps.TapCalling((PlayerInformationWindow)UnityEngine.Object.FindObjectOfType(typeof(PlayerInformationWindow)), "OnClickStatusSetupButton");
+		var setup = (PlayerStatusSetup)UnityEngine.Object.FindObjectsOfType(typeof(PlayerStatusSetup)).Single(s => s.name == "playerStatussSetupPrefab(Clone)");
+		for (int i = 0; i < 3; i++) Tap("playerStatussSetupPrefab(Clone)/OnButtonClickKickUp");	// the third: no point left
+		Assert.Equal(TextDataManager.Change("C_SELFTRAINING_LABEL_PT") + " 0", setup.m_objEnablePtText2.Text);
+
+		int from = Server.Log.Count;
+		Tap("playerStatussSetupPrefab(Clone)/OnButtonClickPlayerStatusSetupOk");
+		FrameRunner.RunFrames(10);
+		Assert.Equal(new[] { "assign_bonus_points" }, Apis(from));
+		string line = Server.Log[from];
+		JsonNode sent = JsonNode.Parse(line.Substring("assign_bonus_points ".Length, line.IndexOf(" -> ") - "assign_bonus_points ".Length));
+		Assert.Equal(player.id, (long)sent["user_footballer_id"]);
+		Assert.Equal(2, (int)sent["kick"]);
+		Assert.Equal(0, (int)sent["speed"]);
+	}
+	[Fact]
+	public void ASubstituteMadeASuperSubByItsCoachButtonIsKeptForTheNextMatch()
+	{
+		StartAtTop();
+		TeamManager manager = OpenTeam();
+		Tap(Ok);
+		FrameRunner.RunFrames(5);
+		// a substitute's list item, with its coach button as the item's prefab had it (a button calling its
+		// CoachSystemButton's OnClickCoachSystemButton)
+		PlayerListItem sub = ((PlayerListItem[])UnityEngine.Object.FindObjectsOfType(typeof(PlayerListItem))).First(i => manager.playerTeam.IsSubFootballer(i.NumberInTheClub));
+		var go = new GameObject("CoachSystemButton");
+		go.transform.parent = sub.transform;
+		var coach = go.AddComponent<CoachSystemButton>();
+		coach.m_PlayerListItemObject = sub;
+		var button = go.AddComponent<UIButton>();
+		button.scriptWithMethodToInvoke = coach;
+		button.methodToInvoke = "OnClickCoachSystemButton";
+
+		Tap(Program.PathOf(go.transform));
+		Assert.True(manager.playerTeam.isSuperSubList(sub.NumberInTheClub));
+		Assert.Equal(sub.NumberInTheClub.ToString(), PlayerPrefs.GetString("SUPERSUBPLAYER_0"));
+		Tap(Program.PathOf(go.transform));
+		Assert.False(manager.playerTeam.isSuperSubList(sub.NumberInTheClub));
+		Assert.Equal("", PlayerPrefs.GetString("SUPERSUBPLAYER_0"));
+	}
 }

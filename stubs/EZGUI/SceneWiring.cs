@@ -117,6 +117,19 @@ internal static class SceneWiring
 			.OrderByDescending(x => x.Score).ToList();
 		return scored.Count == 1 || scored.Count > 1 && scored[0].Score > scored[1].Score ? scored[0].Type : null;
 	}
+	/// <summary>The game's script named after a prefab's field: the one with fewest words of those holding all the
+	/// field's (resultScreen: GameResultScreen). Null: none, or no one such.</summary>
+	internal static Type NamedAfter(string field)
+	{
+		HashSet<string> words = Words(field);
+		words.ExceptWith(s_commonWords);
+		if (words.Count == 0) return null;
+		var named = AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic && a != typeof(SceneWiring).Assembly && a != typeof(MonoBehaviour).Assembly)
+			.SelectMany(a => { try { return a.GetTypes(); } catch (ReflectionTypeLoadException e) { return e.Types.Where(x => x != null).ToArray(); } })
+			.Where(x => typeof(MonoBehaviour).IsAssignableFrom(x) && !x.IsAbstract && !x.ContainsGenericParameters && words.IsSubsetOf(Words(x.Name)))
+			.GroupBy(x => Words(x.Name).Count).OrderBy(g => g.Key).FirstOrDefault();
+		return named != null && named.Count() == 1 ? named.First() : null;
+	}
 	// words of object names that say nothing of what the object is
 	static readonly HashSet<string> s_commonWords = new HashSet<string> { "clone", "prefab", "obj", "object", "game", "manager", "scene", "ui" };
 

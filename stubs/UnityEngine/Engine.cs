@@ -388,7 +388,7 @@ namespace UnityEngine
 					for (int i = 0; i < array.Length; i++)
 						if (array.GetValue(i) == null) array.SetValue(Placeholder(go, f.Name + "[" + i + "]", ft.GetElementType(), c, depth, prefabs), i);
 				}
-				else if (f.GetValue(c) == null) f.SetValue(c, Placeholder(go, f.Name, ft, c, depth, prefabs));
+				else if (f.GetValue(c) == null) f.SetValue(c, Placeholder(go, f.Name, ft, c, depth, prefabs, Instantiated(c.GetType(), f)));
 			}
 			if (depth <= PlaceholderDepth) SceneWiring.AddHandlerControls(c);
 		}
@@ -400,8 +400,10 @@ namespace UnityEngine
 			return IsArt(ft) || ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft);
 		}
 		static bool IsArt(Type ft) { return s_art.Any(a => a.IsAssignableFrom(ft)); }
-		/// <summary>A blank object standing for what a placeholder's field refers to (null: not an object type).</summary>
-		static object Placeholder(GameObject go, string name, Type ft, Component c, int depth, int prefabs)
+		/// <summary>A blank object standing for what a placeholder's field refers to (null: not an object type). What its
+		/// script instantiates is a prefab; a GameObject one carries the game's script named after it (resultScreen:
+		/// GameResultScreen), as a prefab is made for its script.</summary>
+		static object Placeholder(GameObject go, string name, Type ft, Component c, int depth, int prefabs, bool instantiated = false)
 		{
 			if (ft.IsAbstract && typeof(MonoBehaviour).IsAssignableFrom(ft)) ft = SceneWiring.Concrete(ft, name, c) ?? ft;	// the scene's object had a subclass
 			if (!IsPlaceholderType(ft)) return null;
@@ -420,11 +422,12 @@ namespace UnityEngine
 				asset.name = name;
 				return asset;
 			}
-			bool prefab = name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0;
+			bool prefab = instantiated || name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0;
 			var child = new GameObject(name, go.m_isAsset || prefab) { m_placeholder = true, m_placeholderFor = c.GetType() };
 			if (!prefab) child.transform.SetParent(go.transform, false);	// a prefab's parts are in its tree; another prefab is not
 			Component comp = null;
 			if (ft != typeof(GameObject) && ft != typeof(Transform) && ft != typeof(Component)) comp = AddComponent(child, ft, false);
+			else if (instantiated && SceneWiring.NamedAfter(name) is Type script) AddComponent(child, script, false);
 			// a prefab is an asset of its own (referring to no scene object), filled from its top, a few prefabs deep
 			if (prefab) FillPlaceholders(child, prefabs < PrefabDepth ? 1 : depth + 1, null, prefabs + 1);
 			else FillPlaceholders(child, depth + 1, c, prefabs);
@@ -512,6 +515,30 @@ namespace UnityEngine
 					return true;
 			return false;
 		}
+		/// <summary>A field its script passes to Instantiate (in any of its methods: "Instantiate(resultScreen, pos, rot)").</summary>
+		static bool Instantiated(Type type, FieldInfo f)
+		{
+			if (!s_instantiated.TryGetValue(type, out HashSet<FieldInfo> set))
+			{
+				s_instantiated[type] = set = new HashSet<FieldInfo>();
+				for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(Component); t = t.BaseType)
+					foreach (Type x in new[] { t }.Concat(t.GetNestedTypes(BindingFlags.NonPublic)))	// with its coroutines and lambdas
+						foreach (MethodBase m in x.GetMethods(All | BindingFlags.Static | BindingFlags.DeclaredOnly))
+						{
+							List<(OpCode op, object arg)> code = ReadIL(m);
+							for (int i = 0; i < code.Count; i++)
+							{
+								if (code[i].op != OpCodes.Ldfld || !(code[i].arg is FieldInfo fi)) continue;
+								// the next call (past the position and rotation's values) is Instantiate
+								int j = i + 1;
+								while (j < code.Count && (code[j].op != OpCodes.Call && code[j].op != OpCodes.Callvirt || code[j].arg is MethodInfo v && v.DeclaringType.IsValueType)) j++;
+								if (j < code.Count && code[j].arg is MethodInfo call && call.Name == "Instantiate" && call.DeclaringType == typeof(Object)) set.Add(fi);
+							}
+						}
+			}
+			return set.Contains(f);
+		}
+		static readonly Dictionary<Type, HashSet<FieldInfo>> s_instantiated = new Dictionary<Type, HashSet<FieldInfo>>();
 		static readonly Dictionary<Type, HashSet<FieldInfo>> s_filledWhenEmpty = new Dictionary<Type, HashSet<FieldInfo>>();
 		static bool IsNullTest(List<(OpCode op, object arg)> code, int i)
 		{
