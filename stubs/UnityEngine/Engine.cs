@@ -474,18 +474,13 @@ namespace UnityEngine
 			if (!s_filledWhenEmpty.TryGetValue(type, out HashSet<FieldInfo> set))
 			{
 				var tested = new HashSet<FieldInfo>(); var stored = new HashSet<FieldInfo>();
-				for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(Component); t = t.BaseType)
-					foreach (Type x in new[] { t }.Concat(t.GetNestedTypes(BindingFlags.NonPublic)))	// with its coroutines and lambdas
-						foreach (MethodBase m in x.GetMethods(All | BindingFlags.Static | BindingFlags.DeclaredOnly))
-						{
-							List<(OpCode op, object arg)> code = ReadIL(m);
-							for (int i = 1; i + 1 < code.Count; i++)
-							{
-								if (!(code[i].arg is FieldInfo fi)) continue;
-								if (code[i].op == OpCodes.Ldfld && IsNullTest(code, i + 1)) tested.Add(fi);
-								if (code[i].op == OpCodes.Stfld && code[i - 1].op != OpCodes.Ldnull) stored.Add(fi);
-							}
-						}
+				foreach (List<(OpCode op, object arg)> code in ScriptCode(type))
+					for (int i = 1; i + 1 < code.Count; i++)
+					{
+						if (!(code[i].arg is FieldInfo fi)) continue;
+						if (code[i].op == OpCodes.Ldfld && IsNullTest(code, i + 1)) tested.Add(fi);
+						if (code[i].op == OpCodes.Stfld && code[i - 1].op != OpCodes.Ldnull) stored.Add(fi);
+					}
 				tested.IntersectWith(stored);
 				s_filledWhenEmpty[type] = set = tested;
 			}
@@ -521,23 +516,30 @@ namespace UnityEngine
 			if (!s_instantiated.TryGetValue(type, out HashSet<FieldInfo> set))
 			{
 				s_instantiated[type] = set = new HashSet<FieldInfo>();
-				for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(Component); t = t.BaseType)
-					foreach (Type x in new[] { t }.Concat(t.GetNestedTypes(BindingFlags.NonPublic)))	// with its coroutines and lambdas
-						foreach (MethodBase m in x.GetMethods(All | BindingFlags.Static | BindingFlags.DeclaredOnly))
-						{
-							List<(OpCode op, object arg)> code = ReadIL(m);
-							for (int i = 0; i < code.Count; i++)
-							{
-								if (code[i].op != OpCodes.Ldfld || !(code[i].arg is FieldInfo fi)) continue;
-								// the next call (past the position and rotation's values) is Instantiate
-								int j = i + 1;
-								while (j < code.Count && (code[j].op != OpCodes.Call && code[j].op != OpCodes.Callvirt || code[j].arg is MethodInfo v && v.DeclaringType.IsValueType)) j++;
-								if (j < code.Count && code[j].arg is MethodInfo call && call.Name == "Instantiate" && call.DeclaringType == typeof(Object)) set.Add(fi);
-							}
-						}
+				foreach (List<(OpCode op, object arg)> code in ScriptCode(type))
+					for (int i = 0; i < code.Count; i++)
+					{
+						if (code[i].op != OpCodes.Ldfld || !(code[i].arg is FieldInfo fi)) continue;
+						// the next call (past the position and rotation's values) is Instantiate
+						int j = i + 1;
+						while (j < code.Count && (code[j].op != OpCodes.Call && code[j].op != OpCodes.Callvirt || code[j].arg is MethodInfo v && v.DeclaringType.IsValueType)) j++;
+						if (j < code.Count && code[j].arg is MethodInfo call && call.Name == "Instantiate" && call.DeclaringType == typeof(Object)) set.Add(fi);
+					}
 			}
 			return set.Contains(f);
 		}
+		/// <summary>The code of every method of a script and of the game's scripts it derives from, with its coroutines
+		/// and lambdas; read once a type.</summary>
+		static List<List<(OpCode op, object arg)>> ScriptCode(Type type)
+		{
+			if (s_scriptCode.TryGetValue(type, out List<List<(OpCode op, object arg)>> code)) return code;
+			code = new List<List<(OpCode op, object arg)>>();
+			for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(Component); t = t.BaseType)
+				foreach (Type x in new[] { t }.Concat(t.GetNestedTypes(BindingFlags.NonPublic)))
+					foreach (MethodBase m in x.GetMethods(All | BindingFlags.Static | BindingFlags.DeclaredOnly)) code.Add(ReadIL(m));
+			return s_scriptCode[type] = code;
+		}
+		static readonly Dictionary<Type, List<List<(OpCode op, object arg)>>> s_scriptCode = new Dictionary<Type, List<List<(OpCode op, object arg)>>>();
 		static readonly Dictionary<Type, HashSet<FieldInfo>> s_instantiated = new Dictionary<Type, HashSet<FieldInfo>>();
 		static readonly Dictionary<Type, HashSet<FieldInfo>> s_filledWhenEmpty = new Dictionary<Type, HashSet<FieldInfo>>();
 		static bool IsNullTest(List<(OpCode op, object arg)> code, int i)
