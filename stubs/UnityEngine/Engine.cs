@@ -104,6 +104,11 @@ namespace UnityEngine
 			return c;
 		}
 
+		internal static void WakeTree(GameObject go)
+		{
+			foreach (Transform t in go.transform.SelfAndDescendants().ToList())
+				foreach (Component c in t.m_gameObject.m_components.ToList()) if (t.m_gameObject.activeInHierarchy) Wake(c);
+		}
 		internal static void Wake(Component c)
 		{
 			if (c.m_destroyed) return;
@@ -361,8 +366,7 @@ namespace UnityEngine
 				AddComponent(go, script, false);
 				FillPlaceholders(go, 1, null);
 			}
-			if (!asset) foreach (Transform t in go.transform.SelfAndDescendants().ToList())
-				foreach (Component c in t.m_gameObject.m_components.ToList()) if (t.m_gameObject.activeInHierarchy) Wake(c);
+			if (!asset) WakeTree(go);
 			return go;
 		}
 		const int PlaceholderDepth = 4;	// a scene script, its windows, their controls, the controls' parts (a label, a list)
@@ -373,7 +377,7 @@ namespace UnityEngine
 		}
 		/// <summary>Fills a placeholder script's serialized references as its scene would have: blank objects (to a
 		/// small depth), and the wiring of a control to the script that refers to it (see SceneWiring).</summary>
-		static void FillPlaceholders(Component c, int depth, Component owner, int prefabs = 0)
+		internal static void FillPlaceholders(Component c, int depth, Component owner, int prefabs = 0)
 		{
 			GameObject go = c.m_gameObject;
 			foreach (FieldInfo f in SerializedFields(c.GetType()))
@@ -390,6 +394,7 @@ namespace UnityEngine
 				}
 				else if (f.GetValue(c) == null) f.SetValue(c, Placeholder(go, f.Name, ft, c, depth, prefabs, Instantiated(c.GetType(), f)));
 			}
+			SceneContent.Add(c, depth, prefabs);
 			if (depth <= PlaceholderDepth) SceneWiring.AddHandlerControls(c);
 		}
 		static readonly Type[] s_art = { typeof(Texture), typeof(Material), typeof(Mesh), typeof(Shader), typeof(AudioClip), typeof(Motion) };
@@ -403,7 +408,7 @@ namespace UnityEngine
 		/// <summary>A blank object standing for what a placeholder's field refers to (null: not an object type). What its
 		/// script instantiates is a prefab; a GameObject one carries the game's script named after it (resultScreen:
 		/// GameResultScreen), as a prefab is made for its script.</summary>
-		static object Placeholder(GameObject go, string name, Type ft, Component c, int depth, int prefabs, bool instantiated = false)
+		internal static object Placeholder(GameObject go, string name, Type ft, Component c, int depth, int prefabs, bool instantiated = false)
 		{
 			if (ft.IsAbstract && typeof(MonoBehaviour).IsAssignableFrom(ft)) ft = SceneWiring.Concrete(ft, name, c) ?? ft;	// the scene's object had a subclass
 			if (!IsPlaceholderType(ft)) return null;
@@ -458,8 +463,7 @@ namespace UnityEngine
 			if (type == null) return null;
 			Component c = AddComponent(go, type, false);
 			FillPlaceholders(c, 1, null);
-			if (!go.m_isAsset) foreach (Transform t in go.transform.SelfAndDescendants().ToList())
-				foreach (Component r in t.m_gameObject.m_components.ToList()) if (t.m_gameObject.activeInHierarchy) Wake(r);
+			if (!go.m_isAsset) WakeTree(go);
 			return c;
 		}
 		// the game's classes a script derives from

@@ -1,0 +1,212 @@
+// Stand-in for the scenes and prefabs (not in the repository): what they held that no script's field names, where the
+// rules of Engine.cs and SceneWiring.cs (read from the scripts) do not reach it: objects a script finds by name or type,
+// buttons of scripts that nothing else calls, names a script looks parts up by, list entries, arrays sized as the
+// scripts index them. One line a script: "Script: op; op; ...", applied when a placeholder carrying the script (or a
+// subclass) is made, after its fields are filled:
+//   path = A, B>Method    the object at path (made if missing) carries A and B; a control B calls Method of the script
+//                         on that object or above it that has Method
+//   path.member = value   a field or property of the object at path (or of a component on it): "text", a number, true or false,
+//                         (x, y, z), [N] (N blank entries), or the object at a path (else the script of that name above)
+//   path += a, b          items named a, b added to the scroll list at path
+// A path goes from the script's object through field names (the objects they refer to) or child names; "/name" is an
+// object of the scene itself, "*" each item of a list, else each child. Blank placeholders only: no art, no layout beyond what a check needs.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+
+namespace UnityEngine
+{
+	internal static class SceneContent
+	{
+		static readonly string[] s_table = {
+			// the menu bar's entries (a scene each, in GameScene's order, named after the scene), each with its mask
+			"GameMenuBar: menuList += TopMenuListItemTop, TopMenuListItemTeam, TopMenuListItemPlayerList, TopMenuListItemTraining, TopMenuListItemLeague, "
+				+ "TopMenuListItemFriendMatchList, TopMenuListItemTutorial2, TopMenuListItemLegendMissionScene, TopMenuListItemRepresentationGame, "
+				+ "TopMenuListItemNightRepresentationGame, TopMenuListItemBarcode, TopMenuListItemGacha, TopMenuListItemShop, TopMenuListItemItem, "
+				+ "TopMenuListItemFriend, TopMenuListItemInBox, TopMenuListItemTrade, TopMenuListItemStats, TopMenuListItemOption; menuList/*/Mask = ",
+			"DialogManager: prefabMarkNetworkAccess.position = (0, 0, -35)",	// between the system mask and the dialogs
+			"LeagueManager: startButton = LabelButton>GoToLockerRoom",
+			"TeamManager: /GUI Camera = Camera; dAndD.enabled = false; labelPrefab.name = \"LabelBase\"; GameStartButton = GameStartButton, UIButton>StartTheGame; "
+				+ "ReturnButton = ReturnButton, UIButton>OnClickReturnButton; ReturnButton.startButton = GameStartButton; ScoutButton = ScoutButton, UIButton>ScoutOpponent",
+			"CutScene: SkipButton = SceneSkipButton, UIButton>ButtonPushed",
+			"GameResultScreen: closeButton = LabelButton>HideIt",
+		};
+
+		static Dictionary<string, string[]> s_ops;
+		static Dictionary<string, string[]> Ops
+		{
+			get
+			{
+				return s_ops ?? (s_ops = s_table.Select(l => l.Split(new[] { ':' }, 2))
+					.ToDictionary(p => p[0].Trim(), p => p[1].Split(';').Select(o => o.Trim()).Where(o => o.Length > 0).ToArray()));
+			}
+		}
+
+		/// <summary>Adds what the scene or prefab held to the placeholder script c (filled to depth, prefabs deep): the
+		/// objects and settings first, then the new scripts' own fields are filled as a placeholder's are.</summary>
+		internal static void Add(Component c, int depth, int prefabs)
+		{
+			var made = new List<Component>();
+			for (Type t = c.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+				if (Ops.TryGetValue(t.Name, out string[] ops))
+					foreach (string op in ops) Apply(c, op, depth, prefabs, made);
+			foreach (Component m in made) Engine.FillPlaceholders(m, depth + 1, c, prefabs);
+			foreach (GameObject root in made.Select(m => m.gameObject.transform.root.gameObject).Distinct())
+				if (root != c.transform.root.gameObject && !root.m_isAsset) Engine.WakeTree(root);	// an object of the scene itself
+		}
+
+		static void Apply(Component owner, string op, int depth, int prefabs, List<Component> made)
+		{
+			int i = op.IndexOf("+=", StringComparison.Ordinal);
+			if (i > 0)
+			{
+				foreach (GameObject list in Resolve(owner, op.Substring(0, i).Trim(), false))
+					foreach (string item in Split(op.Substring(i + 2)))
+					{
+						GameObject go = Make(list, item);
+						Engine.AddComponent(go, typeof(UIListItem), false);
+						((UIScrollList)list.GetComponent(typeof(UIScrollList))).AddItem(go);
+					}
+				return;
+			}
+			i = op.IndexOf('=');
+			string lhs = op.Substring(0, i).Trim(), rhs = op.Substring(i + 1).Trim();
+			int dot = lhs.LastIndexOf('.');
+			if (dot > lhs.LastIndexOf('/'))
+			{
+				foreach (GameObject go in Resolve(owner, lhs.Substring(0, dot), true)) Set(owner, go, lhs.Substring(dot + 1), rhs, depth, prefabs);
+				return;
+			}
+			foreach (GameObject go in Resolve(owner, lhs, true))
+				foreach (string spec in Split(rhs))
+				{
+					string[] parts = spec.Split('>');
+					Type type = TypeNamed(parts[0]);
+					Component c = go.FindComponent(type);
+					if (c == null) made.Add(c = Engine.AddComponent(go, type, false));
+					if (parts.Length < 2) continue;
+					c.GetType().GetField("methodToInvoke").SetValue(c, parts[1]);
+					c.GetType().GetField("scriptWithMethodToInvoke").SetValue(c, Above(go, owner, b => HasMethod(b.GetType(), parts[1])));
+				}
+		}
+
+		/// <summary>The objects at path from the owner's object (made where missing, if asked).</summary>
+		static List<GameObject> Resolve(Component owner, string path, bool make)
+		{
+			var at = new List<GameObject> { owner.gameObject };
+			if (path.StartsWith("/"))
+			{
+				string name = path.Substring(1).Split('/')[0];
+				path = path.Substring(1 + name.Length).TrimStart('/');
+				GameObject root = Engine.LiveObjects().FirstOrDefault(o => o.transform.m_parent == null && o.name == name);
+				if (root == null && (!make || owner.gameObject.m_isAsset)) return new List<GameObject>();
+				at = new List<GameObject> { root ?? new GameObject(name, false) { m_placeholder = true } };
+			}
+			foreach (string part in path.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries))
+			{
+				var next = new List<GameObject>();
+				foreach (GameObject go in at)
+				{
+					if (part == "*")
+					{
+						var list = (UIScrollList)go.FindComponent(typeof(UIScrollList));
+						next.AddRange(list != null ? Enumerable.Range(0, list.Count).Select(n => list.GetItem(n).gameObject) : go.transform.m_children.Select(t => t.gameObject));
+						continue;
+					}
+					GameObject found = FieldObject(go, part) ?? go.transform.m_children.Select(t => t.gameObject).FirstOrDefault(g => g.name == part);
+					if (found == null && make) found = Make(go, part);
+					if (found != null) next.Add(found);
+				}
+				at = next;
+			}
+			return at;
+		}
+		static GameObject Make(GameObject parent, string name)
+		{
+			var go = new GameObject(name, parent.m_isAsset) { m_placeholder = true };
+			go.transform.SetParent(parent.transform, false);
+			return go;
+		}
+		// the object a script of go refers to by the field of that name
+		static GameObject FieldObject(GameObject go, string name)
+		{
+			foreach (Component c in go.m_components)
+			{
+				FieldInfo f = Field(c.GetType(), name);
+				object v = f?.GetValue(c);
+				if (v is GameObject g) return g;
+				if (v is Component comp && !Object.IsNull(comp)) return comp.gameObject;
+			}
+			return null;
+		}
+
+		static void Set(Component owner, GameObject go, string member, string value, int depth, int prefabs)
+		{
+			foreach (object target in go.m_components.Cast<object>().Prepend(go))
+			{
+				FieldInfo f = target is Component c ? Field(c.GetType(), member) : null;
+				PropertyInfo p = f == null ? target.GetType().GetProperty(member) : null;
+				Type type = f?.FieldType ?? p?.PropertyType;
+				if (type == null || p != null && !p.CanWrite) continue;
+				object v = Value(owner, go, target, member, type, value, depth, prefabs);
+				if (f != null) f.SetValue(target, v); else p.SetValue(target, v);
+				return;
+			}
+			throw new MissingMemberException(go.name, member);
+		}
+		static object Value(Component owner, GameObject go, object target, string member, Type type, string value, int depth, int prefabs)
+		{
+			if (value.StartsWith("\"")) return value.Trim('"');
+			if (value == "true" || value == "false") return value == "true";
+			if (value.StartsWith("("))
+			{
+				float[] v = value.Trim('(', ')').Split(',').Select(x => float.Parse(x, CultureInfo.InvariantCulture)).ToArray();
+				return new Vector3(v[0], v[1], v[2]);
+			}
+			if (value.StartsWith("["))
+			{
+				var array = Array.CreateInstance(type.GetElementType(), int.Parse(value.Trim('[', ']')));
+				for (int i = 0; i < array.Length; i++)
+					array.SetValue(Engine.Placeholder(go, member + "[" + i + "]", type.GetElementType(), (Component)target, depth + 1, prefabs), i);
+				return array;
+			}
+			if (char.IsDigit(value[0]) || value[0] == '-') return Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
+			GameObject at = Resolve(owner, value, false).FirstOrDefault();
+			Component script = at == null ? Above(owner.gameObject, owner, b => b.GetType().Name == value) : null;
+			if (script != null) return script;
+			if (type == typeof(GameObject)) return at;
+			if (type == typeof(Transform)) return at.transform;
+			return at.GetComponent(type);
+		}
+
+		// the script on go, above it, or the owner, that the test holds for
+		static MonoBehaviour Above(GameObject go, Component owner, Func<MonoBehaviour, bool> test)
+		{
+			for (Transform t = go.transform; t != null; t = t.m_parent)
+				foreach (MonoBehaviour b in t.m_gameObject.m_components.OfType<MonoBehaviour>())
+					if (test(b)) return b;
+			return owner as MonoBehaviour;
+		}
+		static bool HasMethod(Type type, string name)
+		{
+			return type.GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).Any(m => m.Name == name && m.GetParameters().Length == 0);
+		}
+		static FieldInfo Field(Type type, string name)
+		{
+			for (Type t = type; t != null; t = t.BaseType)
+			{
+				FieldInfo f = t.GetField(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly);
+				if (f != null) return f;
+			}
+			return null;
+		}
+		static Type TypeNamed(string name)
+		{
+			return Engine.FindType(name, typeof(Component)) ?? Engine.FindType("UnityEngine." + name, typeof(Component))
+				?? throw new TypeLoadException("scene content: no script " + name);
+		}
+		static IEnumerable<string> Split(string list) { return list.Split(',').Select(s => s.Trim()).Where(s => s.Length > 0); }
+	}
+}
