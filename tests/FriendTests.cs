@@ -6,19 +6,15 @@ using Xunit;
 /// invitations.</summary>
 public class FriendTests : GameTest
 {
-	/// <summary>At Top, then into the Friend scene, with what the scene held that no script field names: its
-	/// FD_FriendDataManager object, and the friend list's select call (ClickListPanel). The friend tutorial's first
-	/// dialog (shown until the server has the help flag) is answered.</summary>
+	/// <summary>At Top, then into the Friend scene. The friend tutorial's first dialog (shown until the server has the
+	/// help flag) is answered.</summary>
 	FriendScene EnterFriends(bool fromTop = false)
 	{
 		StartAtTop();
 		if (fromTop) Tap("Top/buttonSocial");
 		else GameStateManager.GotoSceneFromMenuBar(GameScene.Friends, null);
 		Steps.RunUntilScene("Friend");
-		new GameObject("FD_FriendDataManager").AddComponent<FD_FriendDataManager>();
 		var scene = (FriendScene)Object.FindObjectOfType(typeof(FriendScene));
-		foreach (ScrollList list in new[] { scene.friendList, scene.searchList, scene.historyList })
-			list.methodToInvokeOnSelect = "ClickListPanel";
 		FrameRunner.RunFrames(10);
 		if (Steps.FindDialog("Friend Tutorial Search Friend") != null)
 		{
@@ -77,7 +73,6 @@ public class FriendTests : GameTest
 	public void AFootballerIsSentToAFriendAsAPresentFromTheirProfile()
 	{
 		FriendScene scene = EnterFriends();
-		new GameObject("GUI Camera Default").AddComponent<Camera>();	// the scene's camera, found by its name
 		Steps.TapCalling(scene, "ClickFriendTab");
 		((UIListItem)Panel(scene.friendList, "Kawasaki Rovers").GetComponent(typeof(UIListItem))).Tap();
 		FrameRunner.RunFrames(5);
@@ -85,12 +80,8 @@ public class FriendTests : GameTest
 		Steps.TapCalling((FD_UserDetailedInfoView)Object.FindObjectOfType(typeof(FD_UserDetailedInfoView)), "OnClickPresentButton");
 		Assert.StartsWith("get_gifts", Server.Log.Skip(from).First());
 		var present = (PresentScene)Object.FindObjectOfType(typeof(PresentScene));
-		// the send button of the prefab's part that the present screen attaches to the chosen footballer's page
+		// the send button that the present screen attaches to the chosen footballer's page
 		var send = (PresentTabPanelChildCommon)present.mItemTabPanelPlayer.mItemTabPanelChildActivator;
-		var ok = new GameObject("buttonOk").AddComponent<LabelButton>();
-		ok.transform.parent = send.mAttachButton.transform;
-		ok.methodToInvoke = "onCLickOk";
-		send.mAttachButtonTo = send.mItemTabPanelChildDetail.gameObject;	// where it goes: the footballer's page
 		PresentPlayerListPanel row = present.mItemTabPanelPlayer.GetComponentsInChildren<PresentPlayerListPanel>()
 			.First(p => p.GetComponentsInChildren<Label>().Any(l => l.Text == "中島"));
 		Steps.TapCalling(row, "OnClickInfoButton");

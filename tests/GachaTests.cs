@@ -5,31 +5,14 @@ using Xunit;
 /// <summary>The gacha screens (player gacha, candidates, history, item gacha), reached from the menu bar.</summary>
 public class GachaTests : GameTest
 {
-	/// <summary>At Top, then the menu bar's gacha entry, with what the Gacha scene held that no script field names:
-	/// the banner prefabs' buttons (calling the scene's script), the three description labels of each category
-	/// place, and a row of its own for each footballer parameter label.</summary>
+	/// <summary>At Top, then the menu bar's gacha entry.</summary>
 	GachaScene EnterGacha()
 	{
 		StartAtTop();
-		GameStateManager.GotoSceneFromMenuBar(GameScene.Gachapon, null);
-		while (Application.loadedLevelName != "Gacha") FrameRunner.Step();
-		var scene = (GachaScene)Object.FindObjectOfType(typeof(GachaScene));
-		var category = (GachaCategoryPanel)scene.GetComponent(typeof(GachaCategoryPanel));
-		foreach (GameObject banner in new[] { category.mBanner, category.mBanner_S })
-			banner.AddComponent<UIButton>().scriptWithMethodToInvoke = scene;
-		foreach (GameObject item in category.mCategoryItems)
-			foreach (string label in new[] { "Description", "Description2", "Description3" })
-				new GameObject(label).AddComponent<Label>().transform.parent = item.transform;
-		var rows = ((GachaCandidatePanel)scene.GetComponent(typeof(GachaCandidatePanel))).mPlayerParams
-			.Concat(((GachaResultPanel)scene.GetComponent(typeof(GachaResultPanel))).mPlayerParams);
-		foreach (Label param in rows)
-		{
-			var row = new GameObject(param.name + "Row");
-			row.transform.parent = param.transform.parent;
-			param.transform.parent = row.transform;
-		}
+		Tap("TopMenuListItemGacha");
+		Steps.RunUntilScene("Gacha");
 		FrameRunner.RunFrames(10);
-		return scene;
+		return (GachaScene)Object.FindObjectOfType(typeof(GachaScene));
 	}
 
 	static string Text(string path) { return ((Label)GameObject.Find(path).GetComponent(typeof(Label))).Text; }
@@ -99,34 +82,24 @@ public class GachaTests : GameTest
 	[Fact]
 	public void TheHistoryListsThePlayersAndItemsDrawn()
 	{
-		GachaScene scene = EnterGacha();
-		// the history list of the scene had a generator for each kind of history, and the switch between them
-		var history = (GachaListScene.GachaHistoryPanel)scene.GetComponent(typeof(GachaListScene.GachaHistoryPanel));
-		history.historyList.gameObject.AddComponent<GachaListScene.PlayerItem.GachaPlayerListGenerator>().itemPrefab = (GameObject)Resources.Load("Gacha/GachaPlayerListPanel");
-		history.historyList.gameObject.AddComponent<GachaListScene.GachaItem.GachaItemListGenerator>().itemPrefab = (GameObject)Resources.Load("Gacha/GachaItemListPanel");
-		var historySwitch = new GameObject("historySwitch").AddComponent<GachaHistorySwitch>();
-		historySwitch.m_GachaHistoryPanel = history;
-		historySwitch.m_SwitchButtonLabel = new GameObject("label").AddComponent<Label>();
-		var switchButton = new GameObject("switchButton").AddComponent<UIButton>();
-		switchButton.scriptWithMethodToInvoke = historySwitch;
-		switchButton.methodToInvoke = "onClick_HistorySwitch";
+		EnterGacha();
 
 		int from = Server.Log.Count;
 		Tap("Gacha/buttonHistory");
 		FrameRunner.RunFrames(10);
 		Assert.Equal(new[] { "get_gacha_footballer_histories" }, Apis(from));
-		const string player = "Gacha/historyList/GachaPlayerListPanel(Clone)/";
+		const string player = "Gacha/historyList/itemPrefab(Clone)/";
 		Assert.Equal(PcFootballerDataManager.Get(14).name, Text(player + "nameLabel"));
 		Assert.Equal("2024-03-30", Text(player + "lebelLabel"));
 		Assert.Equal("300 Gacha History Price Bfb Point", Text(player + "priceLabel"));
 		Assert.Equal("1", Text("Gacha/labelpage4"));
 
 		from = Server.Log.Count;
-		Tap("switchButton");
+		Tap("Gacha/historySwitch");
 		FrameRunner.RunFrames(10);
 		Assert.Equal(new[] { "get_item_gacha_history" }, Apis(from));
 		Assert.Null(GameObject.Find(player + "nameLabel"));
-		Assert.Equal(ItemDataManager.Get(121).name + " x 1", Text("Gacha/historyList/GachaItemListPanel(Clone)/m_ItemNameLabel"));
+		Assert.Equal(ItemDataManager.Get(121).name + " x 1", Text("Gacha/historyList/itemPrefab(Clone)/m_ItemNameLabel"));
 	}
 
 	[Fact]
@@ -137,9 +110,6 @@ public class GachaTests : GameTest
 		Tap("Gacha/mCategoryItems[3]/mBanner_S(Clone)");
 		FrameRunner.RunFrames(10);
 		Assert.Equal("ItemGachaControl", Application.loadedLevelName);
-		// the blue effect's sprite was its own object's in the scene (its growing starts the fade to the result)
-		var control = (ItemGachaControl)Object.FindObjectOfType(typeof(ItemGachaControl));
-		control.m_BlueEffectObj.m_animationObj = control.m_BlueEffectObj.gameObject.AddComponent<PackedSprite>();
 
 		int from = Server.Log.Count;
 		Tap("ItemGachaControl/m_ItemGachaLever/m_LeverButton");

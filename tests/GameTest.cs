@@ -11,29 +11,13 @@ public abstract class GameTest : EngineTest
 		Assert.StartsWith("ok", result);
 	}
 
-	/// <summary>The menu bar's entries, as its prefab (not in the repository) holds them: one a menu-bar scene, each
-	/// with a mask (the gacha's named as the tutorial looks for it).</summary>
-	protected static GameMenuBar AddMenuBarEntries()
-	{
-		var menu = (GameMenuBar)typeof(GameStateManager).GetField("objectMenuBar", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
-		for (int i = 0; i < 19; i++)
-		{
-			var item = new GameObject(i == (int)GameScene.Gachapon ? "TopMenuListItemGacha" : "TopMenuListItem" + (GameScene)i);
-			item.AddComponent<UIListItem>();
-			new GameObject("Mask").transform.parent = item.transform;
-			menu.menuList.AddItem(item);
-		}
-		return menu;
-	}
-
 	/// <summary>From the first scene to the login screen's start button, through the region and server picker of a
-	/// first run (with the menu bar's entries in place before Top comes, if asked: the notices after login light them).</summary>
-	protected void StartGame(bool menuBar = false)
+	/// first run.</summary>
+	protected void StartGame()
 	{
 		Application.LoadLevel("Initial");
 		FrameRunner.RunFrames(30);
 		Assert.Equal("Login", Application.loadedLevelName);
-		if (menuBar) AddMenuBarEntries();
 		Tap("Login/buttonStart");
 		FrameRunner.RunFrames(5);
 		Tap("Login/regionChoice");
@@ -45,10 +29,10 @@ public abstract class GameTest : EngineTest
 	}
 
 	/// <summary>A user of the seed (by default the existing user, Barcode FC) logged in, at the Top screen.</summary>
-	protected void StartAtTop(string uuid = "seed-user-1001", bool menuBar = false)
+	protected void StartAtTop(string uuid = "seed-user-1001")
 	{
 		PlayerPrefs.SetString("UIID", uuid);
-		StartGame(menuBar);
+		StartGame();
 		Assert.Equal("Top", Application.loadedLevelName);
 	}
 

@@ -53,8 +53,6 @@ public class InboxTests : GameTest
 	public void AFootballerIsSoldOrForwardedToAFriendAndTheHistoriesShowWhatCameAndWent()
 	{
 		EnterInbox();
-		// what the scene held that no script field names: its friend data object
-		new GameObject("FD_FriendDataManager").AddComponent<FD_FriendDataManager>();
 		int from = Server.Log.Count;
 		Steps.TapCalling(Line("山田"), "onClick_Sale");
 		Steps.TapDialog("山田", "buttonYes");

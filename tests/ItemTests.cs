@@ -5,22 +5,14 @@ using Xunit;
 /// <summary>The inventory (menu bar's Item): using and selling items, items used on a footballer, uniform and emblem.</summary>
 public class ItemTests : GameTest
 {
-	/// <summary>At Top, then the menu bar's inventory, with what its tab panels held that no script field names: the
-	/// select button under the cover flow (calling the panel's onSelectedItem).</summary>
+	/// <summary>At Top, then the menu bar's inventory.</summary>
 	ItemScene EnterInventory()
 	{
 		StartAtTop();
-		GameStateManager.GotoSceneFromMenuBar(GameScene.Inventory, null);
+		Tap("TopMenuListItemItem");
 		Steps.RunUntilScene("Item");
-		var scene = (ItemScene)Object.FindObjectOfType(typeof(ItemScene));
-		foreach (ItemTabPanel panel in new[] { scene.mItemTabPanelItem, scene.mItemTabPanelAvatar, scene.mItemTabPanelEmblem })
-		{
-			var select = panel.mSelectButton.AddComponent<UIButton>();
-			select.scriptWithMethodToInvoke = panel;
-			select.methodToInvoke = "onSelectedItem";
-		}
 		FrameRunner.RunFrames(10);
-		return scene;
+		return (ItemScene)Object.FindObjectOfType(typeof(ItemScene));
 	}
 
 	/// <summary>The cover flow turned (a swipe) to the item, then its select button tapped.</summary>
@@ -78,9 +70,6 @@ public class ItemTests : GameTest
 		Steps.RunUntilScene("Item");
 		var scene = (ItemScene)Object.FindObjectOfType(typeof(ItemScene));
 		ItemTabPanel emblems = scene.mItemTabPanelEmblem;
-		var select = emblems.mSelectButton.AddComponent<UIButton>();	// the select button under the cover flow, as the scene had
-		select.scriptWithMethodToInvoke = emblems;
-		select.methodToInvoke = "onSelectedItem";
 		FrameRunner.RunFrames(10);
 		Assert.True(emblems.gameObject.activeInHierarchy);
 		Choose(emblems, "エンブレム：スター");
@@ -97,19 +86,9 @@ public class ItemTests : GameTest
 	public void AUniformPartIsTriedOnTheAvatarAndWorn()
 	{
 		ItemScene scene = EnterInventory();
-		var tab = new GameObject("tabAvatar").AddComponent<UIButton>();	// the scene's tab button
-		tab.transform.parent = scene.mTabButtons.transform;
-		tab.scriptWithMethodToInvoke = scene;
-		tab.methodToInvoke = "onSelectedTabAvatar";
-		tab.Tap();
+		Tap("Item/mTabButtons/tabAvatar");
 		FrameRunner.RunFrames(5);
 		var avatars = (ItemTabPanelAvatar)scene.mItemTabPanelAvatar;
-		string[] parts = { "onSelectedPartShirt", "onSelectedPartTrousers", "onSelectedPartSocks", "onSelectedPartShoes", "onSelectedPartGlove" };
-		for (int i = 0; i < parts.Length; i++)	// the part tabs, as the scene wired them
-		{
-			avatars.mPartButtons[i].scriptWithMethodToInvoke = avatars;
-			avatars.mPartButtons[i].methodToInvoke = parts[i];
-		}
 		Steps.TapCalling(avatars, "onSelectedPartTrousers");
 		Choose(avatars, "ホームパンツ");
 		var detail = (ItemTabPanelChildAvatarDetail)Object.FindObjectOfType(typeof(ItemTabPanelChildAvatarDetail));

@@ -7,39 +7,6 @@ using Xunit;
 /// <summary>A match started from its mode's screen and played through its cut scenes, as the Player plays it.</summary>
 public class MatchTests : GameTest
 {
-	/// <summary>Adds to a scene as it loads what it had that no script refers to (the scene files are not in the
-	/// repository): the locker room's start button (a GameStartButton on a button that calls its StartTheGame) and the
-	/// name of its label prefab (LabelBase, which TeamManager looks for on the players); a cut scene's skip button
-	/// (SceneSkipButton on a button that calls its ButtonPushed), which moves the cut scene on where the scene's own
-	/// triggers (colliders on its paths) are missing.</summary>
-	internal static void AddSceneParts()
-	{
-		var manager = (TeamManager)UnityEngine.Object.FindObjectOfType(typeof(TeamManager));
-		if (manager != null && UnityEngine.Object.FindObjectOfType(typeof(GameStartButton)) == null)
-		{
-			manager.labelPrefab.name = "LabelBase";
-			var go = new GameObject("GameStartButton");
-			go.transform.parent = manager.transform;
-			var start = go.AddComponent<GameStartButton>();
-			start.label = new GameObject("label").AddComponent<Label>();
-			start.label.transform.parent = go.transform;
-			var button = go.AddComponent<UIButton>();
-			button.scriptWithMethodToInvoke = start;
-			button.methodToInvoke = "StartTheGame";
-		}
-		var cutScene = (CutScene)UnityEngine.Object.FindObjectOfType(typeof(CutScene));
-		if (cutScene != null && UnityEngine.Object.FindObjectOfType(typeof(SceneSkipButton)) == null)
-		{
-			var go = new GameObject("SkipButton");
-			go.transform.parent = cutScene.transform;
-			var button = go.AddComponent<UIButton>();
-			var skip = go.AddComponent<SceneSkipButton>();
-			skip.cutScene = cutScene;
-			button.scriptWithMethodToInvoke = skip;
-			button.methodToInvoke = "ButtonPushed";
-		}
-	}
-
 	/// <summary>The locker room of the match has loaded its teams (its loading screen is gone).</summary>
 	internal static bool LockerRoomReady()
 	{
@@ -47,15 +14,14 @@ public class MatchTests : GameTest
 		return manager != null && manager.loadingScreen == null && UnityEngine.Object.FindObjectOfType(typeof(GameStartButton)) != null;
 	}
 
-	/// <summary>Runs frames until done, adding each scene's parts as it loads; a cut scene is handed to onCutScene as it
-	/// loads, then skipped as soon as it may be, as a player who skips every scene does.</summary>
+	/// <summary>Runs frames until done; a cut scene is handed to onCutScene as it loads, then skipped as soon as it may
+	/// be, as a player who skips every scene does.</summary>
 	internal static void RunUntil(Func<bool> done, Action<CutScene> onCutScene = null)
 	{
 		CutScene seen = null;
 		for (int i = 0; i < 3000 && !done(); i++)
 		{
 			FrameRunner.Step();
-			AddSceneParts();
 			var cutScene = (CutScene)UnityEngine.Object.FindObjectOfType(typeof(CutScene));
 			if (cutScene == null || onCutScene == null) continue;
 			if (cutScene != seen) onCutScene(seen = cutScene);
@@ -74,14 +40,14 @@ public class MatchTests : GameTest
 	public void ALeagueMatchFromTheLeagueScreenPlaysThroughItsCutScenesAndSavesTheirScore()
 	{
 		StartAtTop();
-		GameStateManager.GotoScene(GameScene.League);
+		Tap("TopMenuListItemLeague");
 		FrameRunner.RunFrames(30);
 		Assert.Equal("League", Application.loadedLevelName);
 		UnityEngine.Random.seed = 1;
 		int from = Server.Log.Count;
 
 		// the league screen's start button: the opponent's team, the match, the locker room
-		((LeagueManager)UnityEngine.Object.FindObjectOfType(typeof(LeagueManager))).GoToLockerRoom();
+		Tap("League/startButton");
 		int goals = 0, against = 0;
 		Action<CutScene> countGoals = cutScene => { if (cutScene is Goal) { if (cutScene.team == cutScene.playerTeam) goals++; else against++; } };
 		var game = (TheGame)UnityEngine.Object.FindObjectOfType(typeof(TheGame));
@@ -104,8 +70,6 @@ public class MatchTests : GameTest
 		Assert.Equal(TextDataManager.Change("C_LEAGUE_LABEL_NEXTGAME"), result.closeButton.Text);
 		var league = (LeagueManager)UnityEngine.Object.FindObjectOfType(typeof(LeagueManager));
 		Assert.True(league.resultScreenIsOpen);
-		// its close button calls HideIt, as the result prefab (not in the repository) had it
-		result.closeButton.methodToInvoke = "HideIt";
 		Tap(Program.PathOf(result.closeButton.transform));
 		FrameRunner.RunFrames(10);
 		Assert.False(league.resultScreenIsOpen);
@@ -162,11 +126,6 @@ public class MatchTests : GameTest
 		StartAtTop();
 		GameStateManager.GotoSceneFromMenuBar(GameScene.FriendMatchList);
 		for (int i = 0; i < 60 && Application.loadedLevelName != "FriendMatchList"; i++) FrameRunner.Step();
-		// what the scene and its prefabs held that no script sets: the friend data object, the match card's start
-		// button calling GoToLockerRoom
-		new GameObject("FD_FriendDataManager").AddComponent<FD_FriendDataManager>();
-		var scene = (FriendMatchScene)UnityEngine.Object.FindObjectOfType(typeof(FriendMatchScene));
-		scene.friendCompetiionViewPrefab.startButton.methodToInvoke = "GoToLockerRoom";
 		FrameRunner.RunFrames(10);
 
 		// the friend's match card, from the friend list

@@ -59,10 +59,6 @@ public class MiniGameTests : GameTest
 		FrameRunner.RunFrames(30);
 		Assert.Equal("ShootingMiniGame", Application.loadedLevelName);
 		Assert.Equal(new[] { "begin_individual_training_transaction", "start_individual_training" }, Apis(from));
-		// the scene's digit images of its timer and score (0-9; the scene is not in the repository)
-		var game = (ShootingMinigameMain)UnityEngine.Object.FindObjectOfType(typeof(ShootingMinigameMain));
-		game.timeCountTexture = Enumerable.Range(0, 10).Select(i => new Texture2D()).ToArray();
-		game.scoreCountTexture = Enumerable.Range(0, 10).Select(i => new Texture2D()).ToArray();
 
 		for (int i = 0; i < 3000 && Application.loadedLevelName == "ShootingMiniGame"; i++) FrameRunner.Step();
 		FrameRunner.RunFrames(30);

@@ -57,9 +57,7 @@ public class OptionTests : GameTest
 		Assert.Contains("[UIListItem \"チームについて\"]", Shown("Option/helpView/HelpMenuList/itemPrefab(Clone)"));
 		Assert.Contains("[Label \"クラブを育ててリーグ優勝を目指そう。\"]", screen);
 
-		ScrollList menu = Options.helpView.HelpMenuList;
-		menu.methodToInvokeOnSelect = "ClickMenuPanel";	// as the scene's help menu list was set
-		TapItem(menu, 1);
+		TapItem(Options.helpView.HelpMenuList, 1);
 		screen = Program.Dump();
 		Assert.DoesNotContain("[Label \"クラブを育ててリーグ優勝を目指そう。\"]", screen);
 		Assert.Contains("Option/helpView/HelpList/itemPrefab(Clone)/helpDataPrefab(Clone)/textPrefab(Clone)", screen);
@@ -75,9 +73,6 @@ public class OptionTests : GameTest
 	public void ASerialCodeOfARunningCampaignIsRedeemed()
 	{
 		StartAtOptions();
-		// the campaign list's item, as its prefab was made: a label saying the code can be used once
-		GameObject item = Options.serialView.choiceCampaign.list.GetComponent<ListGenerator>().itemPrefab;
-		new GameObject("ViewOnryOne", typeof(Label)).transform.parent = item.transform;
 		Tap("Option/OnButtonClickSerial");
 		Tap("Option/serialView/choiceCampaign");
 		TapItem(Options.serialView.choiceCampaign.list, 1);
@@ -118,11 +113,6 @@ public class OptionTests : GameTest
 	public void TheClubPhrasesAreChangedAndSaved()
 	{
 		StartAtOptions();
-		// the phrase window's choices open its phrase lists, as its prefab was made
-		TP_ChangeCommentView prefab = Options.changeCommentPrefab;
-		prefab.phraseChoice1.list = prefab.phraseList1;
-		prefab.phraseChoice2.list = prefab.phraseList2;
-		prefab.phraseChoice3.list = prefab.phraseList3;
 		Tap("Option/OnButtonClickClubPhraseChange");
 		Assert.Contains("[LabelButton \"熱く\"]", Shown("changeCommentPrefab(Clone)/phraseChoice1"));
 		Assert.Contains("[LabelButton \"クラブです\"]", Shown("changeCommentPrefab(Clone)/phraseChoice3"));

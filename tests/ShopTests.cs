@@ -43,9 +43,6 @@ public class ShopTests : GameTest
 		Assert.Equal("Shop", Application.loadedLevelName);
 		Assert.Contains("[UIPanel]", Program.Dump().Split('\n').Single(l => l.StartsWith("Shop/m_uiPanelManager/BFBPointPanel")));
 		Assert.Equal(IapShopItemDataManager.MakeList(IapShopItemData.Target.Android)[0].name, Text("Shop/m_labelName"));
-		// the game's purchase listener, an object of its scenes
-		var listener = new GameObject("BFBGoogleIABEventListener");
-		listener.AddComponent<BFBGoogleIABEventListener>();
 		Tap("Shop/OnClickBuy");
 		FrameRunner.RunFrames(10);
 		Tap("Shop/OnClickBuyOk");
@@ -57,8 +54,6 @@ public class ShopTests : GameTest
 		Assert.Equal("Shop Text Buy Failure", Text("Shop/m_labelResult"));
 		Assert.Equal(100, GameStateManager.UserData.Value.Money);
 		Assert.Null(SaveDataManager.Data.shop_signature);
-		Object.Destroy(listener);	// off Google Play's events again
-		FrameRunner.Step();
 	}
 
 	[Fact]

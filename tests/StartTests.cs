@@ -51,9 +51,7 @@ public class StartTests : GameTest
 	public void AMenuBarEntryLoadsItsScene()
 	{
 		StartAtTop();
-		GameMenuBar menu = AddMenuBarEntries();
-		FrameRunner.RunFrames(30);
-		Tap(Program.PathOf(menu.menuList.transform) + "/TopMenuListItemLeague");
+		Tap("TopMenuListItemLeague");
 		FrameRunner.RunFrames(60);
 		Assert.Equal("League", Application.loadedLevelName);
 	}

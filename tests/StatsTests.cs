@@ -25,8 +25,6 @@ public class StatsTests : GameTest
 		Assert.Equal("：川崎", scene.hometownValue.Text);
 		Assert.Equal(new[] { "2", "1", "1" }, new[] { scene.leagueRecordView.valueWinCount.Text, scene.leagueRecordView.valueLoseCount.Text, scene.leagueRecordView.valueDrawCount.Text });
 
-		// the profile window's panel manager, as the scene set it (its script fills it only when it is empty)
-		scene.leagueRecordHistoryView.detailedInfoView.mPanelManager = scene.pPanelManager.GetComponent<UIPanelManager>();
 		Steps.TapCalling(scene, "OnClickLeagueTab");
 		Assert.True(scene.pPanelManager.activeSelf);
 		var match = (ST_RecordHistoryPanel)Object.FindObjectOfType(typeof(ST_RecordHistoryPanel));
@@ -56,8 +54,6 @@ public class StatsTests : GameTest
 		Steps.RunUntilScene("RepresentationGame");
 		FrameRunner.RunFrames(30);
 		var scene = (RepresentationGameScene)Object.FindObjectOfType(typeof(RepresentationGameScene));
-		scene.ListGame.scriptWithMethodToInvoke = scene;	// the past cups list's select call, as the scene had it
-		scene.ListGame.methodToInvokeOnSelect = "OnClickMatchPanel";
 		int from = Server.Log.Count;
 		Steps.TapCalling(scene, "OnClickRecord");
 		Assert.Equal("get_user_cup_results", Apis(from).Single());
@@ -77,13 +73,7 @@ public class StatsTests : GameTest
 	public void ALegendTitleIsChosenAndBecomesTheClubsNickname()
 	{
 		StatsScene scene = EnterStats();
-		// what the scene held that no script field names: the title list's select call, and the check box of its
-		// items' prefab by the name the script looks it up with
 		ScrollList list = scene.m_legendHistory.historyList;
-		list.scriptWithMethodToInvoke = scene.m_legendHistory;
-		list.methodToInvokeOnSelect = "clickCheckBox";
-		var prefab = list.GetComponent<LegendTitleLIstGenerator>().itemPrefab;
-		prefab.GetComponent<CLegendTitleListItem>().m_checkBoxCtrl.name = "CheckBox";
 		Assert.Equal("ルーキー", scene.m_nickNameLabel.Text);
 
 		int from = Server.Log.Count;

@@ -9,44 +9,12 @@ public class TeamTests : GameTest
 {
 	static TeamManager Manager { get { return (TeamManager)UnityEngine.Object.FindObjectOfType(typeof(TeamManager)); } }
 
-	/// <summary>Adds to the Team scene as it loads what it had that no script refers to (the scene file is not in the
-	/// repository): the camera the drag-and-drop looks for by name ("GUI Camera"), the name of the label prefab
-	/// (LabelBase, which the bonus indicators are looked for by), the return button (a ReturnButton on a button
-	/// that calls its OnClickReturnButton) and the scout / deck sign-up button (ScoutButton calling its ScoutOpponent).</summary>
-	static void AddSceneParts()
-	{
-		TeamManager manager = Manager;
-		if (manager == null || GameObject.Find("GUI Camera") != null) return;
-		new GameObject("GUI Camera").AddComponent<Camera>();
-		manager.labelPrefab.name = "LabelBase";
-		var go = new GameObject("ReturnButton");
-		go.transform.parent = manager.transform;
-		var back = go.AddComponent<ReturnButton>();
-		back.teamManager = manager;
-		var button = go.AddComponent<UIButton>();
-		button.scriptWithMethodToInvoke = back;
-		button.methodToInvoke = "OnClickReturnButton";
-		go = new GameObject("ScoutButton");
-		go.transform.parent = manager.transform;
-		var scout = go.AddComponent<ScoutButton>();
-		scout.teamManager = manager;
-		scout.ScountButtonLabel = new GameObject("label").AddComponent<Label>();
-		scout.ScountButtonLabel.transform.parent = go.transform;
-		button = go.AddComponent<UIButton>();
-		button.scriptWithMethodToInvoke = scout;
-		button.methodToInvoke = "ScoutOpponent";
-	}
-
 	/// <summary>The Team scene from the menu bar (or as the given tap opens it), its team loaded (its loading screen gone).</summary>
 	static TeamManager OpenTeam(string tap = null)
 	{
 		if (tap == null) GameStateManager.GotoSceneFromMenuBar(GameScene.Team);
 		else Tap(tap);
-		for (int i = 0; i < 1000 && !(Manager != null && Manager.loadingScreen == null); i++)
-		{
-			FrameRunner.Step();
-			AddSceneParts();
-		}
+		for (int i = 0; i < 1000 && !(Manager != null && Manager.loadingScreen == null); i++) FrameRunner.Step();
 		FrameRunner.RunFrames(5);
 		Assert.Equal("Team", Application.loadedLevelName);
 		Assert.True(Manager.loadingScreen == null);
@@ -145,23 +113,6 @@ public class TeamTests : GameTest
 		Tap("Training/OnButtonClickCommonSelfTraining");
 		FrameRunner.RunFrames(60);
 		Assert.Equal("SelfTraining", Application.loadedLevelName);
-		// the detail window's prefab as the scene had it: its name (the scene finds its clone by it) and camera
-		var scene = (SelfTrainingScene)UnityEngine.Object.FindObjectOfType(typeof(SelfTrainingScene));
-		scene.m_PlayerInfoWndPrefub.name = "Player Information Window";
-		var camera = new GameObject("Player Camera");
-		camera.transform.parent = scene.m_PlayerInfoWndPrefub.transform;
-		new GameObject("Directional light").transform.parent = camera.transform;
-		// and its status setup's buttons (a control script gets no blank buttons of its own)
-		PlayerStatusSetup setupPrefab = scene.m_PlayerInfoWndPrefub.playerStatussSetupPrefab;
-		foreach (string method in new[] { "OnButtonClickKickUp", "OnButtonClickPlayerStatusSetupOk" })
-		{
-			var go = new GameObject(method);
-			go.transform.parent = setupPrefab.transform;
-			var button = go.AddComponent<UIButton>();
-			button.scriptWithMethodToInvoke = setupPrefab;
-			button.methodToInvoke = method;
-		}
-
 		// a footballer of the eleven with two bonus points: its detail window, its status setup
 		OwnedFootballerData player = GameStateManager.OwnedFootballerData.Value.Values.Single(f => f.commonData.name == "中村");
 		Assert.Equal(2, player.bonus_point);
@@ -190,21 +141,12 @@ public class TeamTests : GameTest
 		TeamManager manager = OpenTeam();
 		Tap(Ok);
 		FrameRunner.RunFrames(5);
-		// a substitute's list item, with its coach button as the item's prefab had it (a button calling its
-		// CoachSystemButton's OnClickCoachSystemButton)
+		// a substitute's list item, with its coach button
 		PlayerListItem sub = ((PlayerListItem[])UnityEngine.Object.FindObjectsOfType(typeof(PlayerListItem))).First(i => manager.playerTeam.IsSubFootballer(i.NumberInTheClub));
-		var go = new GameObject("CoachSystemButton");
-		go.transform.parent = sub.transform;
-		var coach = go.AddComponent<CoachSystemButton>();
-		coach.m_PlayerListItemObject = sub;
-		var button = go.AddComponent<UIButton>();
-		button.scriptWithMethodToInvoke = coach;
-		button.methodToInvoke = "OnClickCoachSystemButton";
-
-		Tap(Program.PathOf(go.transform));
+		Steps.TapCalling(sub, "OnClickCoachSystemButton");
 		Assert.True(manager.playerTeam.isSuperSubList(sub.NumberInTheClub));
 		Assert.Equal(sub.NumberInTheClub.ToString(), PlayerPrefs.GetString("SUPERSUBPLAYER_0"));
-		Tap(Program.PathOf(go.transform));
+		Steps.TapCalling(sub, "OnClickCoachSystemButton");
 		Assert.False(manager.playerTeam.isSuperSubList(sub.NumberInTheClub));
 		Assert.Equal("", PlayerPrefs.GetString("SUPERSUBPLAYER_0"));
 	}

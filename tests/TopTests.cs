@@ -18,7 +18,7 @@ public class TopTests : GameTest
 	public void AfterLoginTheLoginBonusAndTheCupNewsComeOneAfterAnother()
 	{
 		// the seed's club whose login brings 10 friend points and two sports drinks; the cup it plays in is on
-		StartAtTop("seed-user-1003", true);
+		StartAtTop("seed-user-1003");
 		Assert.Contains("ログインボーナス！フレンドポイントを10pt獲得しました。", Message);
 		Tap(Dialog + "buttonOk/prefab(Clone)");
 		FrameRunner.RunFrames(10);

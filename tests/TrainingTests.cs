@@ -7,31 +7,11 @@ using Xunit;
 /// <summary>The training screen: team (tactical) training, and self training with its mini game.</summary>
 public class TrainingTests : GameTest
 {
-	/// <summary>As soon as the training scene is there (before its Start), gives it the prefabs it had (they are not
-	/// in the repository): its menu list's item (TrainingTeamMenuListItem) and the result screen (GameResultScreen, its
-	/// close button calling HideIt).</summary>
-	static bool AddScenePrefabs()
-	{
-		var menu = (TrainingTeamMenuListGenerator)UnityEngine.Object.FindObjectOfType(typeof(TrainingTeamMenuListGenerator));
-		if (menu != null && menu.itemPrefab.name != "TrainingTeamMenuListItem")
-		{
-			menu.itemPrefab = (GameObject)Resources.Load("TrainingTeamMenuListItem");
-			var result = (GameObject)Resources.Load("GameResultScreen");
-			result.GetComponent<GameResultScreen>().closeButton.methodToInvoke = "HideIt";
-			TrainingScene.Instance.prefabResultScreen = result;
-		}
-		return false;
-	}
-
 	/// <summary>A menu-bar scene, run until it has loaded.</summary>
 	static void Goto(GameScene scene)
 	{
 		GameStateManager.GotoSceneFromMenuBar(scene);
-		for (int i = 0; i < 60; i++)
-		{
-			FrameRunner.Step();
-			AddScenePrefabs();
-		}
+		FrameRunner.RunFrames(60);
 	}
 
 	static string Shown(string path) { return Program.Dump().Split('\n').Single(l => l.StartsWith(path + " ")); }
@@ -84,7 +64,7 @@ public class TrainingTests : GameTest
 			MatchTests.RunUntil(MatchTests.LockerRoomReady);
 			Tap("Team/GameStartButton");
 			MatchTests.RunUntil(() => Application.loadedLevelName != "Team");
-			MatchTests.RunUntil(() => AddScenePrefabs() || Application.loadedLevelName == (half == 0 ? "Team" : "Training"), c => { });
+			MatchTests.RunUntil(() => Application.loadedLevelName == (half == 0 ? "Team" : "Training"), c => { });
 		}
 		FrameRunner.RunFrames(30);
 
@@ -93,12 +73,12 @@ public class TrainingTests : GameTest
 			Apis(from).Where(a => a.Contains("training_match")));
 		// the result screen: both clubs and the score
 		string shown = Program.Dump();
-		Assert.Contains("GameResultScreen(Clone)/playerTeamName [MeshRenderer] [MeshFilter] [SystemFontRendererAutoBind] [Label \"Barcode FC\"]", shown);
-		Assert.Contains("GameResultScreen(Clone)/playerTeamScore [MeshRenderer] [MeshFilter] [SystemFontRendererAutoBind] [Label \"" + GameResult.playerTeamScore + "\"]", shown);
-		Assert.Contains("GameResultScreen(Clone)/opponentScore [MeshRenderer] [MeshFilter] [SystemFontRendererAutoBind] [Label \"" + GameResult.opposingTeamScore + "\"]", shown);
-		Tap("GameResultScreen(Clone)/closeButton");
+		Assert.Contains("prefabResultScreen(Clone)/playerTeamName [MeshRenderer] [MeshFilter] [SystemFontRendererAutoBind] [Label \"Barcode FC\"]", shown);
+		Assert.Contains("prefabResultScreen(Clone)/playerTeamScore [MeshRenderer] [MeshFilter] [SystemFontRendererAutoBind] [Label \"" + GameResult.playerTeamScore + "\"]", shown);
+		Assert.Contains("prefabResultScreen(Clone)/opponentScore [MeshRenderer] [MeshFilter] [SystemFontRendererAutoBind] [Label \"" + GameResult.opposingTeamScore + "\"]", shown);
+		Tap("prefabResultScreen(Clone)/closeButton");
 		FrameRunner.RunFrames(10);
-		Assert.DoesNotContain("GameResultScreen(Clone) ", Program.Dump());
+		Assert.DoesNotContain("prefabResultScreen(Clone) ", Program.Dump());
 		Assert.Contains("[Label \"4-4-2の基本\"]", Shown("Training/teamLabelFormation"));
 	}
 }

@@ -19,7 +19,6 @@ public class TutorialTests : GameTest
 		Tap("Login/loginUserPolicyWindow/OnButtonClickAgreement");
 		FrameRunner.RunFrames(90);
 		Assert.Equal("Top", Application.loadedLevelName);
-		GameMenuBar menu = AddMenuBarEntries();
 		FrameRunner.RunFrames(30);
 
 		Assert.Contains("Tutorial Start Tutorial", Message);
@@ -31,7 +30,7 @@ public class TutorialTests : GameTest
 		Tap(DialogOk);
 		FrameRunner.RunFrames(10);
 		Assert.Contains("prefabPushIcon(Clone)", Program.Dump());	// the gacha's entry is pointed at
-		Tap(Program.PathOf(menu.menuList.transform) + "/TopMenuListItemGacha");
+		Tap("TopMenuListItemGacha");
 		FrameRunner.RunFrames(60);
 		Assert.Equal("Gacha", Application.loadedLevelName);
 	}
@@ -39,14 +38,6 @@ public class TutorialTests : GameTest
 	[Fact]
 	public void TheMissionBoardOpensAfterLoginAndLeadsToAMissionsScreen()
 	{
-		// the board's nine mission panels, as its prefab (not in the repository) holds them (index 1 to 9)
-		var prefab = (GameObject)Resources.Load(Tutorial2Scene.PREFAB_PATH);
-		prefab.GetComponent<Tutorial2Scene>().objectPanel = Enumerable.Range(0, 10).Select(i =>
-		{
-			var panel = new GameObject("objectPanel" + i);
-			panel.transform.parent = prefab.transform;
-			return panel;
-		}).ToArray();
 		// the seed's club whose owner has not started the missions
 		PlayerPrefs.SetString("UIID", "seed-user-1002");
 		StartGame();

@@ -49,11 +49,12 @@ internal static class SceneWiring
 	}
 
 	/// <summary>Gives a placeholder script a button for each of its button handlers that none of its controls calls (EZ GUI
-	/// calls a handler whatever its visibility; a list's select handler, guessed from names, is no button's).</summary>
+	/// calls a handler whatever its visibility; a list's select handler, guessed from names, is no button's). A control of
+	/// EZ GUI's kind has none; a script of the game's own that calls back another (PlayerStatusSetup) has its buttons.</summary>
 	internal static void AddHandlerControls(Component script)
 	{
 		Type type = script.GetType();
-		if (!(script is MonoBehaviour) || type.Assembly == typeof(SceneWiring).Assembly || IsControl(type)) return;
+		if (!(script is MonoBehaviour) || type.Assembly == typeof(SceneWiring).Assembly || IsControl(type) && type.BaseType != typeof(MonoBehaviour)) return;
 		var called = new HashSet<string>();
 		foreach (Component c in script.gameObject.GetComponentsInChildren(typeof(MonoBehaviour), true))
 			if (c != null && IsControl(c.GetType()) && !IsList(c.GetType()) && Fields(c.GetType()).Any(f => f.FieldType == typeof(MonoBehaviour) && f.GetValue(c) == (object)script))

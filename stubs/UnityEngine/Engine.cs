@@ -41,6 +41,8 @@ namespace UnityEngine
 
 		internal static void Reset()
 		{
+			// as when the app quits: what is enabled is disabled first (a script lets go of the events it took)
+			foreach (GameObject go in s_objects.ToList()) foreach (Component c in go.m_components.ToList()) Sleep(c);
 			foreach (GameObject go in s_objects)
 			{
 				go.m_destroyed = true;

@@ -3,11 +3,13 @@
 // buttons of scripts that nothing else calls, names a script looks parts up by, list entries, arrays sized as the
 // scripts index them. One line a script: "Script: op; op; ...", applied when a placeholder carrying the script (or a
 // subclass) is made, after its fields are filled:
-//   path = A, B>Method    the object at path (made if missing) carries A and B; a control B calls Method of the script
-//                         on that object or above it that has Method
-//   path.member = value   a field or property of the object at path (or of a component on it): "text", a number, true or false,
+//   path = A, B>Method    the object at path (made if missing) carries A and B; a control B calls Method (a list: on a
+//                         selection) of the script on that object or above it that has Method
+//   path.member = value   a field or property of the object at path (or of a component on it; ".member": of the
+//                         script's object): "text", a number, true or false,
 //                         (x, y, z), [N] (N blank entries), or the object at a path (else the script of that name above)
 //   path += a, b          items named a, b added to the scroll list at path
+//   path ^= Suffix        each object at path is put in an object of its own, named after it + Suffix, in its place
 // A path goes from the script's object through field names (the objects they refer to) or child names; "/name" is an
 // object of the scene itself, "*" each item of a list, else each child. Blank placeholders only: no art, no layout beyond what a check needs.
 using System;
@@ -32,6 +34,38 @@ namespace UnityEngine
 				+ "ReturnButton = ReturnButton, UIButton>OnClickReturnButton; ReturnButton.startButton = GameStartButton; ScoutButton = ScoutButton, UIButton>ScoutOpponent",
 			"CutScene: SkipButton = SceneSkipButton, UIButton>ButtonPushed",
 			"GameResultScreen: closeButton = LabelButton>HideIt",
+			"TrainingScene: prefabResultScreen = GameResultScreen",
+			"TrainingTeamMenuListGenerator: itemPrefab = TrainingTeamMenuListItem",
+			"SelfTrainingScene: m_PlayerInfoWndPrefub.name = \"Player Information Window\"; m_PlayerInfoWndPrefub/Player Camera/Directional light = ",
+			"ShootingMinigameMain: .timeCountTexture = [10]; .scoreCountTexture = [10]",	// the digits 0-9
+			"FriendMatchScene: /FD_FriendDataManager = FD_FriendDataManager",
+			"FM_CompetitionView: startButton = LabelButton>GoToLockerRoom",
+			"FriendScene: /FD_FriendDataManager = FD_FriendDataManager; /GUI Camera Default = Camera; friendList = ScrollList>ClickListPanel; "
+				+ "searchList = ScrollList>ClickListPanel; historyList = ScrollList>ClickListPanel",
+			"PresentTabPanelChildCommon: mAttachButton/buttonOk = LabelButton>onCLickOk; .mAttachButtonTo = mItemTabPanelChildDetail",
+			"InBoxScene: /FD_FriendDataManager = FD_FriendDataManager",
+			"GachaCategoryPanel: mBanner = UIButton; mBanner.scriptWithMethodToInvoke = GachaScene; mBanner_S = UIButton; mBanner_S.scriptWithMethodToInvoke = GachaScene; "
+				+ "mCategoryItems/Description = Label; mCategoryItems/Description2 = Label; mCategoryItems/Description3 = Label",
+			"GachaCandidatePanel: mPlayerParams ^= Row",
+			"GachaResultPanel: mPlayerParams ^= Row",
+			"GachaHistoryPanel: historyList = GachaListScene.PlayerItem.GachaPlayerListGenerator, GachaListScene.GachaItem.GachaItemListGenerator; "
+				+ "historySwitch = GachaHistorySwitch, UIButton>onClick_HistorySwitch",
+			"ItemGachaControl: m_BlueEffectObj = PackedSprite; m_BlueEffectObj.m_animationObj = m_BlueEffectObj",
+			"ItemScene: mTabButtons/tabItem = UIButton>onSelectedTabItem; mTabButtons/tabAvatar = UIButton>onSelectedTabAvatar; mTabButtons/tabEmblem = UIButton>onSelectedTabEmblem",
+			"ItemTabPanel: mSelectButton = UIButton>onSelectedItem",
+			"ItemTabPanelAvatar: mPartButtons[0] = UIButton>onSelectedPartShirt; mPartButtons[1] = UIButton>onSelectedPartTrousers; mPartButtons[2] = UIButton>onSelectedPartSocks; "
+				+ "mPartButtons[3] = UIButton>onSelectedPartShoes; mPartButtons[4] = UIButton>onSelectedPartGlove",
+			"OP_HelpView: HelpMenuList = ScrollList>ClickMenuPanel",
+			"CreateCampaignListGenerator: itemPrefab/ViewOnryOne = Label",
+			"TP_ChangeCommentView: phraseChoice1.list = phraseList1; phraseChoice2.list = phraseList2; phraseChoice3.list = phraseList3",
+			"ShopScene: /BFBGoogleIABEventListener = BFBGoogleIABEventListener",
+			"StatsScene: leagueRecordHistoryView/detailedInfoView.mPanelManager = pPanelManager",
+			"CLegendTitleHistory: historyList = ScrollList>clickCheckBox",
+			"CLegendTitleListItem: m_checkBoxCtrl.name = \"CheckBox\"",
+			"RepresentationGameScene: ListGame = ScrollList>OnClickMatchPanel",
+			"Tutorial2Scene: .objectPanel = [10]",	// the mission panels 1 to 9
+			"Login_UserPolicyScrollViewWindow: UserPolicyScrollView = UIScrollList",
+			"LegendMissionScene: pLock_Advent/LockMessage = ",
 		};
 
 		static Dictionary<string, string[]> s_ops;
@@ -59,7 +93,17 @@ namespace UnityEngine
 
 		static void Apply(Component owner, string op, int depth, int prefabs, List<Component> made)
 		{
-			int i = op.IndexOf("+=", StringComparison.Ordinal);
+			int i = op.IndexOf("^=", StringComparison.Ordinal);
+			if (i > 0)
+			{
+				foreach (GameObject go in Resolve(owner, op.Substring(0, i).Trim(), false))
+				{
+					GameObject holder = Make(go.transform.parent.gameObject, go.name + op.Substring(i + 2).Trim());
+					go.transform.SetParent(holder.transform, false);
+				}
+				return;
+			}
+			i = op.IndexOf("+=", StringComparison.Ordinal);
 			if (i > 0)
 			{
 				foreach (GameObject list in Resolve(owner, op.Substring(0, i).Trim(), false))
@@ -87,7 +131,7 @@ namespace UnityEngine
 					Component c = go.FindComponent(type);
 					if (c == null) made.Add(c = Engine.AddComponent(go, type, false));
 					if (parts.Length < 2) continue;
-					c.GetType().GetField("methodToInvoke").SetValue(c, parts[1]);
+					c.GetType().GetFields().First(f => f.Name.StartsWith("methodToInvoke", StringComparison.Ordinal)).SetValue(c, parts[1]);
 					c.GetType().GetField("scriptWithMethodToInvoke").SetValue(c, Above(go, owner, b => HasMethod(b.GetType(), parts[1])));
 				}
 		}
@@ -115,9 +159,10 @@ namespace UnityEngine
 						next.AddRange(list != null ? Enumerable.Range(0, list.Count).Select(n => list.GetItem(n).gameObject) : go.transform.m_children.Select(t => t.gameObject));
 						continue;
 					}
-					GameObject found = FieldObject(go, part) ?? go.transform.m_children.Select(t => t.gameObject).FirstOrDefault(g => g.name == part);
-					if (found == null && make) found = Make(go, part);
-					if (found != null) next.Add(found);
+					List<GameObject> found = FieldObjects(go, part);
+					GameObject child = go.transform.m_children.Select(t => t.gameObject).FirstOrDefault(g => g.name == part);
+					if (found.Count == 0 && (child != null || make)) found.Add(child ?? Make(go, part));
+					next.AddRange(found);
 				}
 				at = next;
 			}
@@ -129,17 +174,17 @@ namespace UnityEngine
 			go.transform.SetParent(parent.transform, false);
 			return go;
 		}
-		// the object a script of go refers to by the field of that name
-		static GameObject FieldObject(GameObject go, string name)
+		// the objects a script of go refers to by the field of that name (each of an array)
+		static List<GameObject> FieldObjects(GameObject go, string name)
 		{
 			foreach (Component c in go.m_components)
 			{
-				FieldInfo f = Field(c.GetType(), name);
-				object v = f?.GetValue(c);
-				if (v is GameObject g) return g;
-				if (v is Component comp && !Object.IsNull(comp)) return comp.gameObject;
+				object v = Field(c.GetType(), name)?.GetValue(c);
+				var found = (v as Array ?? new[] { v }).OfType<Object>().Where(o => !Object.IsNull(o))
+					.Select(o => o as GameObject ?? (o as Component)?.gameObject).Where(g => g != null).ToList();
+				if (found.Count > 0) return found;
 			}
-			return null;
+			return new List<GameObject>();
 		}
 
 		static void Set(Component owner, GameObject go, string member, string value, int depth, int prefabs)
