@@ -87,13 +87,17 @@ public class MatchTests : GameTest
 	public void ACupDeckOverTheCupsCostLimitIsRefusedAtTheStartButtonAndStartsWithinIt()
 	{
 		StartAtTop();
-		// a cup match as the cup screen makes it: the match, its opponent, the locker room
-		var game = new GameObject("TheGame").AddComponent<TheGame>();
-		game.matchType = TheGame.MatchType.RepresentationGame;
-		game.cup_schedule_id = 1;
-		OpposingTeamManager.InstantiateNPCTeam(NpcClubDataManager.Get(1), 1);
-		GameStateManager.LoadLevelAndEffect("Team");
+		// the cup's match card, its start button: the locker room
+		Tap("TopMenuListItemRepresentationGame");
+		FrameRunner.RunFrames(90);
+		for (int i = 0; i < 2; i++)
+		{
+			Tap("RepresentationGame/NextButton");
+			FrameRunner.RunFrames(30);
+		}
+		Tap("RepresentationGame/OnClickMatchStart");
 		RunUntil(LockerRoomReady);
+		var game = (TheGame)UnityEngine.Object.FindObjectOfType(typeof(TheGame));
 		var start = (GameStartButton)UnityEngine.Object.FindObjectOfType(typeof(GameStartButton));
 		start.deckLimit.Update();
 		int cost = start.deckLimit.nowCost;	// the rarities of the deck's eleven

@@ -20,11 +20,15 @@ public class StartTests : GameTest
 	}
 
 	[Fact]
-	public void ANewUserAgreesToTheTermsAndGetsAProvisionalClub()
+	public void ANewUserReadsAndAgreesToTheTermsAndGetsAProvisionalClub()
 	{
 		int from = Server.Log.Count;
 		StartGame();
 		Assert.Equal("Login", Application.loadedLevelName);
+		Assert.DoesNotContain("第1条", Program.Dump());
+		Tap("Login/loginUserPolicyWindow/OnButtonClickUserPolicy");
+		Assert.Contains("UserPolicyListItem(Clone)/text [MeshRenderer] [MeshFilter] [SystemFontRendererAutoBind] [Label \"第1条 ", Program.Dump());
+		Tap("Login/loginUserPolicyScrollViewWindow/OnButtonClickClose");
 		Tap("Login/loginUserPolicyWindow/OnButtonClickAgreement");
 		FrameRunner.RunFrames(90);
 		Assert.Equal("Top", Application.loadedLevelName);

@@ -52,6 +52,7 @@ namespace UnityEngine
 			if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
 			{
 				GameObject go = Engine.CreateWithPlaceholders(name, script, true);
+				if (script == null) SceneContent.Add(go.transform, 1, 0, path);
 				return type == typeof(GameObject) ? (Object)go : go.GetComponent(type) ?? go.AddComponent(type);
 			}
 			if (type.IsAbstract) type = typeof(Texture2D);

@@ -2,7 +2,7 @@
 // rules of Engine.cs and SceneWiring.cs (read from the scripts) do not reach it: objects a script finds by name or type,
 // buttons of scripts that nothing else calls, names a script looks parts up by, list entries, arrays sized as the
 // scripts index them. One line a script: "Script: op; op; ...", applied when a placeholder carrying the script (or a
-// subclass) is made, after its fields are filled:
+// subclass) is made, after its fields are filled (a prefab without a script: by its path under Resources):
 //   path = A, B>Method    the object at path (made if missing) carries A and B; a control B calls Method (a list: on a
 //                         selection) of the script on that object or above it that has Method
 //   path.member = value   a field or property of the object at path (or of a component on it; ".member": of the
@@ -65,6 +65,7 @@ namespace UnityEngine
 			"RepresentationGameScene: ListGame = ScrollList>OnClickMatchPanel",
 			"Tutorial2Scene: .objectPanel = [10]",	// the mission panels 1 to 9
 			"Login_UserPolicyScrollViewWindow: UserPolicyScrollView = UIScrollList",
+			"Login/UserPolicyListItem: text = Label",	// a prefab without a script, by its path under Resources
 			"LegendMissionScene: pLock_Advent/LockMessage = ",
 		};
 
@@ -80,11 +81,11 @@ namespace UnityEngine
 
 		/// <summary>Adds what the scene or prefab held to the placeholder script c (filled to depth, prefabs deep): the
 		/// objects and settings first, then the new scripts' own fields are filled as a placeholder's are.</summary>
-		internal static void Add(Component c, int depth, int prefabs)
+		internal static void Add(Component c, int depth, int prefabs, string path = null)
 		{
 			var made = new List<Component>();
 			for (Type t = c.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
-				if (Ops.TryGetValue(t.Name, out string[] ops))
+				if (Ops.TryGetValue(path ?? t.Name, out string[] ops))
 					foreach (string op in ops) Apply(c, op, depth, prefabs, made);
 			foreach (Component m in made) Engine.FillPlaceholders(m, depth + 1, c, prefabs);
 			foreach (GameObject root in made.Select(m => m.gameObject.transform.root.gameObject).Distinct())
