@@ -33,6 +33,20 @@ public class StartTests : GameTest
 	}
 
 	[Fact]
+	public void ADeviceInAZoneOfARegionLogsInOnItsServerWithNoPicker()
+	{
+		AndroidDevice.TimeZoneId = "Asia/Taipei";
+		PlayerPrefs.SetString("UIID", "seed-user-1001");
+		PlayerPrefs.SetInt("FIRST_LOGIN", 1);	// the game presets the region and skips the picker only when this is set
+		Application.LoadLevel("Initial");
+		FrameRunner.RunFrames(30);
+		Tap("Login/buttonStart");
+		FrameRunner.RunFrames(90);
+		Assert.Equal("Top", Application.loadedLevelName);
+		Assert.Equal("TW", Settings.Instance.Current.LOCALE);
+	}
+
+	[Fact]
 	public void DuringMaintenanceTheGameSaysSoAndStaysAtLogin()
 	{
 		Server.ForceResultCode("get_application_status", 100);

@@ -47,7 +47,7 @@ namespace UnityEngine
 				foreach (Component c in go.m_components) c.m_destroyed = true;
 			}
 			s_objects.Clear(); s_toDestroy.Clear(); s_pendingScene = null; s_pendingOp = null; s_pendingIO.Clear();
-			Time.Reset(); s_loadedLevel = ""; Resources.Reset();
+			Time.Reset(); s_loadedLevel = ""; Resources.Reset(); AndroidDevice.TimeZoneId = null;
 		}
 		internal static void Register(GameObject go) { s_objects.Add(go); }
 		internal static IEnumerable<GameObject> LiveObjects() { return s_objects.Where(o => !o.m_destroyed).ToList(); }
