@@ -56,7 +56,7 @@ public class LegendScheduleData : DataBase.DataBasis
 	public readonly int pc_footballer_id_keeper;
 	[NonSerialized]public  UniformAvatarInfomation 	field_uniform;
 	[NonSerialized]public  UniformAvatarInfomation 	keeper_uniform;
-	public enum ManagerFlg { MANAGER = 0, PLAYER = 1 }	// manager_flg：提督か選手か
+	public enum ManagerFlg { PLAYER = 0, MANAGER = 1 }	// manager_flg：選手か提督か
 	
 	private		LegendScheduleData(){}
 
