@@ -71,4 +71,26 @@ public class StartTests : GameTest
 		FrameRunner.RunFrames(60);
 		Assert.Equal("League", Application.loadedLevelName);
 	}
+
+	[Fact]
+	public void TheNightCupAndTheLegendMissionRunningAtTheServersTimeOpenFromTheMenuBar()
+	{
+		StartAtTop();
+		GameMenuBar menu = AddMenuBarEntries();
+		FrameRunner.RunFrames(30);
+		int from = Server.Log.Count;
+		Tap(Program.PathOf(menu.menuList.transform) + "/TopMenuListItemNightCup");
+		FrameRunner.RunFrames(60);
+		Assert.Equal("NightRepresentationGame", Application.loadedLevelName);
+		Assert.Equal(new[] { "get_night_cup_info", "get_night_cup_calculated_flags" }, Apis(from));
+		Assert.Contains("第1回 ナイトカップ", Program.Dump().Split('\n').Single(l => l.StartsWith("NightRepresentationGame/LabelBar ")));
+		Tap("NightRepresentationGame/BackButton");
+		Steps.RunUntilScene("Top");
+		FrameRunner.RunFrames(30);
+		from = Server.Log.Count;
+		Tap(Program.PathOf(menu.menuList.transform) + "/TopMenuListItemLegendMission");
+		FrameRunner.RunFrames(60);
+		Assert.Equal("LegendMissionScene", Application.loadedLevelName);
+		Assert.Equal("get_legend_info", Apis(from).First());
+	}
 }

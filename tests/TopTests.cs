@@ -15,14 +15,17 @@ public class TopTests : GameTest
 	static string Message { get { return Program.Dump().Split('\n').FirstOrDefault(l => l.StartsWith(Dialog + "listMessage")) ?? ""; } }
 
 	[Fact]
-	public void AfterLoginTheLoginBonusAndTheCupNewsComeOneAfterAnother()
+	public void AfterLoginTheLoginBonusTheNightCupAndTheCupNewsComeOneAfterAnother()
 	{
-		// the seed's club whose login brings 10 friend points and two sports drinks; the cup it plays in is on
+		// the seed's club whose login brings 10 friend points and two sports drinks; the night cup and the cup it plays in are on
 		StartAtTop("seed-user-1003", true);
 		Assert.Contains("ログインボーナス！フレンドポイントを10pt獲得しました。", Message);
 		Tap(Dialog + "buttonOk/prefab(Clone)");
 		FrameRunner.RunFrames(10);
 		Assert.Contains("ログインボーナス！スポーツドリンクを2個獲得しました。", Message);
+		Tap(Dialog + "buttonOk/prefab(Clone)");
+		FrameRunner.RunFrames(10);
+		Assert.Contains("第1回 ナイトカップが開催中です！", Message);
 		Tap(Dialog + "buttonOk/prefab(Clone)");
 		FrameRunner.RunFrames(10);
 		Assert.Contains("第1回 川崎カップが開催中です！", Message);
