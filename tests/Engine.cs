@@ -28,6 +28,7 @@ public abstract class EngineTest
 	protected void Restart()
 	{
 		FrameRunner.Setup(dir);
+		AndroidDevice.TimeZoneId = "UTC";	// a device in a zone of no region, whatever this machine's
 		typeof(SaveDataManager).GetField("instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
 	}
 }

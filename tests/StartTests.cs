@@ -37,6 +37,19 @@ public class StartTests : GameTest
 	}
 
 	[Fact]
+	public void ADeviceInAZoneOfARegionLogsInOnItsServerWithNoPicker()
+	{
+		AndroidDevice.TimeZoneId = "Asia/Taipei";
+		PlayerPrefs.SetString("UIID", "seed-user-1001");
+		Application.LoadLevel("Initial");
+		FrameRunner.RunFrames(30);
+		Tap("Login/buttonStart");
+		FrameRunner.RunFrames(90);
+		Assert.Equal("Top", Application.loadedLevelName);
+		Assert.Equal("TW", Settings.Instance.Current.LOCALE);
+	}
+
+	[Fact]
 	public void DuringMaintenanceTheGameSaysSoAndStaysAtLogin()
 	{
 		Server.ForceResultCode("get_application_status", 100);
@@ -52,11 +65,22 @@ public class StartTests : GameTest
 	}
 
 	[Fact]
-	public void AMenuBarEntryLoadsItsScene()
+	public void TheNightCupAndTheLegendMissionRunningAtTheServersTimeOpenFromTheMenuBar()
 	{
 		StartAtTop();
-		Tap("TopMenuListItemLeague");
+		int from = Server.Log.Count;
+		Tap("TopMenuListItemNightRepresentationGame");
 		FrameRunner.RunFrames(60);
-		Assert.Equal("League", Application.loadedLevelName);
+		Assert.Equal("NightRepresentationGame", Application.loadedLevelName);
+		Assert.Equal(new[] { "get_night_cup_info", "get_night_cup_calculated_flags" }, Apis(from));
+		Assert.Contains("第1回 ナイトカップ", Program.Dump().Split('\n').Single(l => l.StartsWith("NightRepresentationGame/LabelBar ")));
+		Tap("NightRepresentationGame/BackButton");
+		Steps.RunUntilScene("Top");
+		FrameRunner.RunFrames(30);
+		from = Server.Log.Count;
+		Tap("TopMenuListItemLegendMissionScene");
+		FrameRunner.RunFrames(60);
+		Assert.Equal("LegendMissionScene", Application.loadedLevelName);
+		Assert.Equal("get_legend_info", Apis(from).First());
 	}
 }

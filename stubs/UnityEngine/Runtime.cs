@@ -106,7 +106,9 @@ namespace UnityEngine
 		internal static void Reload()
 		{
 			s_values = new Dictionary<string, string>();
-			if (!File.Exists(FilePath)) return;
+			// no saved prefs: the app's first start after it is installed, which the phone's side marks (FIRST_LOGIN, that
+			// the login screen reads and clears)
+			if (!File.Exists(FilePath)) { s_values["FIRST_LOGIN"] = "1"; return; }
 			foreach (string line in File.ReadAllLines(FilePath))
 			{
 				int i = line.IndexOf('\t');
