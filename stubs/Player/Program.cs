@@ -3,6 +3,10 @@
 // line for what a person does on the phone:
 //   click PATH        tap the button at PATH (a GameObject name or path, as GameObject.Find takes it)
 //   type PATH TEXT    enter TEXT into the text field at PATH
+//   press PATH        put a finger down on the object at PATH, where it is drawn (see UnityEngine.Finger)
+//   move PATH         move the finger onto the object at PATH (a drag); move DX DY: by a screen offset (a swipe)
+//   release           lift the finger
+//   touch PATH        press and release on the object at PATH
 //   frames N          run N frames
 //   dump              the active objects with their texts and button states (the renderer's stand-in)
 //   quit
@@ -39,7 +43,8 @@ public static class Program
 					case "dump": Console.Write(Dump()); break;
 					case "click": Console.WriteLine(Act(words.Length > 1 ? words[1] : "", "Tap", new object[0])); break;
 					case "type": Console.WriteLine(Act(words.Length > 1 ? words[1] : "", "Type", new object[] { words.Length > 2 ? words[2] : "" })); break;
-					default: Console.WriteLine("commands: click PATH, type PATH TEXT, frames N, dump, quit"); break;
+					case "press": case "move": case "release": case "touch": Console.WriteLine(Gesture(words[0], line.Trim().Substring(words[0].Length).Trim())); break;
+					default: Console.WriteLine("commands: click PATH, type PATH TEXT, press PATH, move PATH, move DX DY, release, touch PATH, frames N, dump, quit"); break;
 				}
 			}
 		}
@@ -62,6 +67,29 @@ public static class Program
 			return done;
 		}
 		return "nothing to " + action.ToLowerInvariant() + " on " + path;
+	}
+
+	/// <summary>The finger: down on an object (press, touch), onto an object or by a screen offset (move), lifted
+	/// (release, and touch after a frame); a frame runs after each change, in which the game sees it.</summary>
+	public static string Gesture(string verb, string target)
+	{
+		Vector2 at = Finger.position;
+		string[] offset = target.Split(' ');
+		var number = System.Globalization.CultureInfo.InvariantCulture;
+		if (verb == "move" && offset.Length == 2 && float.TryParse(offset[0], number, out float dx) && float.TryParse(offset[1], number, out float dy)) at += new Vector2(dx, dy);
+		else if (verb != "release")
+		{
+			GameObject go = GameObject.Find(target);
+			if (go == null) return "no active object " + target;
+			Vector2? point = Finger.ScreenPointOf(go);
+			if (point == null) return target + " is not on the screen";
+			at = point.Value;
+			target = PathOf(go.transform);
+		}
+		if (verb == "move") Finger.Move(at); else if (verb == "release") Finger.Release(); else Finger.Press(at);
+		FrameRunner.Step();
+		if (verb == "touch") { Finger.Release(); FrameRunner.Step(); }
+		return "ok " + verb + (verb == "release" ? "" : " " + target) + " at " + at;
 	}
 
 	public static string Dump()

@@ -23,6 +23,7 @@ namespace UnityEngine
 			Application.persistentDataPath = persistentDataPath;
 			System.IO.Directory.CreateDirectory(persistentDataPath);
 			PlayerPrefs.Reload();
+			Finger.Reset();
 		}
 		public static void Step() { Engine.Frame(); }
 		public static void RunFrames(int n) { for (int i = 0; i < n; i++) Engine.Frame(); }
@@ -38,6 +39,7 @@ namespace UnityEngine
 		static string s_pendingScene; static bool s_pendingAdditive; static AsyncOperation s_pendingOp;
 		internal static readonly List<Func<bool>> s_pendingIO = new List<Func<bool>>();
 		internal static string s_loadedLevel = "";
+		static float s_fixedTime;
 
 		internal static void Reset()
 		{
@@ -47,7 +49,7 @@ namespace UnityEngine
 				foreach (Component c in go.m_components) c.m_destroyed = true;
 			}
 			s_objects.Clear(); s_toDestroy.Clear(); s_pendingScene = null; s_pendingOp = null; s_pendingIO.Clear();
-			Time.Reset(); s_loadedLevel = ""; Resources.Reset();
+			Time.Reset(); s_fixedTime = 0f; s_loadedLevel = ""; Resources.Reset();
 		}
 		internal static void Register(GameObject go) { s_objects.Add(go); }
 		internal static IEnumerable<GameObject> LiveObjects() { return s_objects.Where(o => !o.m_destroyed).ToList(); }
@@ -58,6 +60,8 @@ namespace UnityEngine
 			WaitForIO();
 			Time.Advance(FrameRunner.FrameTime);
 			foreach (MonoBehaviour b in Behaviours()) if (!b.m_started && b.isActiveAndEnabled) { b.m_started = true; InvokeByName(b, "Start", null, true); }	// Start may be a coroutine
+			for (; s_fixedTime + Time.fixedDeltaTime <= Time.time + 1e-5f; s_fixedTime += Time.fixedDeltaTime)	// the physics steps the frame's time holds
+				foreach (MonoBehaviour b in Behaviours()) if (b.m_started && b.isActiveAndEnabled) Call(b, "FixedUpdate");
 			foreach (MonoBehaviour b in Behaviours()) if (b.m_started && b.isActiveAndEnabled) Call(b, "Update");
 			foreach (MonoBehaviour b in Behaviours()) RunInvokes(b);
 			foreach (MonoBehaviour b in Behaviours()) StepRoutines(b, false);

@@ -154,38 +154,84 @@ namespace UnityEngine
 			get { return new Rect(rect.x * Screen.width, rect.y * Screen.height, rect.width * Screen.width, rect.height * Screen.height); }
 			set { rect = new Rect(value.x / Screen.width, value.y / Screen.height, value.width / Screen.width, value.height / Screen.height); }
 		}
-		float UnitsPerPixel { get { return orthographicSize * 2f / pixelRect.height; } }
+		// The view: orthographic (orthographicSize world units over half the pixel height) or perspective (fieldOfView
+		// over the pixel height), from the camera's position along its forward; a screen point's z is the distance
+		// along the forward, as Unity has it. WorldToScreenPoint, ScreenToWorldPoint and ScreenPointToRay agree.
+		float UnitsPerPixel(float depth) { return (orthographic ? orthographicSize : depth * Mathf.Tan(fieldOfView * Mathf.Deg2Rad / 2f)) * 2f / pixelRect.height; }
 		public Vector3 ScreenToWorldPoint(Vector3 p)
 		{
-			Rect r = pixelRect;
-			Vector3 local = new Vector3((p.x - r.center.x) * UnitsPerPixel, (p.y - r.center.y) * UnitsPerPixel, p.z);
-			return transform.position + transform.rotation * local;
+			Rect r = pixelRect; float u = UnitsPerPixel(p.z);
+			return transform.position + transform.rotation * new Vector3((p.x - r.center.x) * u, (p.y - r.center.y) * u, p.z);
 		}
 		public Vector3 WorldToScreenPoint(Vector3 p)
 		{
 			Rect r = pixelRect;
 			Vector3 local = Quaternion.Inverse(transform.rotation) * (p - transform.position);
-			return new Vector3(local.x / UnitsPerPixel + r.center.x, local.y / UnitsPerPixel + r.center.y, local.z);
+			float u = UnitsPerPixel(local.z);
+			return new Vector3(local.x / u + r.center.x, local.y / u + r.center.y, local.z);
 		}
-		public Ray ScreenPointToRay(Vector3 p) { return new Ray(ScreenToWorldPoint(new Vector3(p.x, p.y, 0f)), transform.forward); }
+		/// <summary>From the near plane through the screen point.</summary>
+		public Ray ScreenPointToRay(Vector3 p)
+		{
+			Vector3 origin = ScreenToWorldPoint(new Vector3(p.x, p.y, nearClipPlane));
+			return new Ray(origin, orthographic ? transform.forward : origin - transform.position);
+		}
 	}
 	public class Light : Behaviour { public Color color { get; set; } = Color.white; public float intensity { get; set; } = 1f; }
 
+	/// <summary>A collider is its box in its object's space (a sphere's: the cube around it); rays hit it (Physics).</summary>
 	public class Collider : Component
 	{
 		public bool enabled { get; set; } = true;
 		public bool isTrigger { get; set; }
-		public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
+		internal virtual Vector3 LocalCenter { get { return Vector3.zero; } }
+		internal virtual Vector3 LocalSize { get { return Vector3.one; } }
+		public Bounds bounds
+		{
+			get
+			{
+				Vector3 lo = Vector3.one * float.MaxValue, hi = -lo;
+				for (int i = 0; i < 8; i++)
+				{
+					Vector3 c = transform.TransformPoint(LocalCenter + Vector3.Scale(LocalSize * 0.5f, new Vector3((i & 1) * 2 - 1, (i & 2) - 1, (i & 4) / 2 - 1)));
+					lo = new Vector3(Math.Min(lo.x, c.x), Math.Min(lo.y, c.y), Math.Min(lo.z, c.z));
+					hi = new Vector3(Math.Max(hi.x, c.x), Math.Max(hi.y, c.y), Math.Max(hi.z, c.z));
+				}
+				return new Bounds((lo + hi) * 0.5f, hi - lo);
+			}
+		}
+		/// <summary>Where the ray enters the box (its distance), if it does within the distance; a ray that starts inside
+		/// does not hit it, as in Unity.</summary>
+		internal bool Raycast(Ray ray, float maxDistance, out float distance)
+		{
+			distance = 0f;
+			Vector3 o = transform.InverseTransformPoint(ray.origin) - LocalCenter, d = transform.InverseTransformPoint(ray.origin + ray.direction) - LocalCenter - o;
+			float near = 0f, far = maxDistance;
+			for (int i = 0; i < 3; i++)
+			{
+				float half = Math.Abs(LocalSize[i]) * 0.5f;
+				if (Math.Abs(d[i]) < 1e-9f) { if (Math.Abs(o[i]) > half) return false; continue; }
+				float t1 = (-half - o[i]) / d[i], t2 = (half - o[i]) / d[i];
+				near = Math.Max(near, Math.Min(t1, t2)); far = Math.Min(far, Math.Max(t1, t2));
+				if (near > far) return false;
+			}
+			distance = near;
+			return near > 0f;
+		}
 	}
 	public class BoxCollider : Collider
 	{
 		public Vector3 center { get; set; }
 		public Vector3 size { get; set; } = Vector3.one;
+		internal override Vector3 LocalCenter { get { return center; } }
+		internal override Vector3 LocalSize { get { return size; } }
 	}
 	public class SphereCollider : Collider
 	{
 		public Vector3 center { get; set; }
 		public float radius { get; set; } = 0.5f;
+		internal override Vector3 LocalCenter { get { return center; } }
+		internal override Vector3 LocalSize { get { return Vector3.one * (radius * 2f); } }
 	}
 	public class Rigidbody : Component
 	{
@@ -193,13 +239,30 @@ namespace UnityEngine
 		public bool useGravity { get; set; } = true;
 		public Vector3 velocity { get; set; }
 	}
-	/// <summary>Nothing is hit: touches come through the Player's click command, not through rays.</summary>
+	/// <summary>Rays against the colliders of the active objects: the nearest one whose layer is in the mask is hit
+	/// (triggers too, as Unity's default has it).</summary>
 	public static class Physics
 	{
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance, int layerMask) { hitInfo = new RaycastHit(); return false; }
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance) { hitInfo = new RaycastHit(); return false; }
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo) { hitInfo = new RaycastHit(); return false; }
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance) { hitInfo = new RaycastHit(); return false; }
+		const int DefaultRaycastLayers = ~(1 << 2);	// all but "Ignore Raycast"
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance, int layerMask)
+		{
+			hitInfo = new RaycastHit();
+			float best = float.MaxValue;
+			foreach (GameObject go in Engine.LiveObjects())
+			{
+				if (!go.activeInHierarchy || (layerMask & 1 << go.layer) == 0) continue;
+				foreach (Collider c in go.GetComponents(typeof(Collider)))
+					if (c.enabled && c.Raycast(ray, Math.Min(distance, best), out float d) && d < best)
+					{
+						best = d;
+						hitInfo = new RaycastHit { collider = c, distance = d, point = ray.GetPoint(d) };
+					}
+			}
+			return hitInfo.collider != null;
+		}
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance) { return Raycast(ray, out hitInfo, distance, DefaultRaycastLayers); }
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Raycast(ray, out hitInfo, float.PositiveInfinity, DefaultRaycastLayers); }
+		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance) { return Raycast(new Ray(origin, direction), out hitInfo, distance, DefaultRaycastLayers); }
 	}
 
 	public enum WrapMode { Once = 1, Loop = 2, PingPong = 4, Default = 0, ClampForever = 8 }

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine: Time (driven by the frame runner), Application (scene loading, paths), Screen,
-// SystemInfo, Input (no touches), PlayerPrefs (kept in a file), Debug, yield instructions and the attributes.
+// SystemInfo, Input (the Player's finger), PlayerPrefs (kept in a file), Debug, yield instructions and the attributes.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -81,22 +81,58 @@ namespace UnityEngine
 	}
 	public enum KeyCode { None = 0, Backspace = 8, Escape = 27, Space = 32, A = 97, D = 100, K = 107, S = 115, U = 117 }
 
-	/// <summary>No finger touches the stand-in's screen: taps come through the Player's click command.</summary>
+	/// <summary>The stand-in's touch screen: one finger, which the Player puts down, moves and lifts between frames
+	/// (Finger). The game sees it as the mouse's left button ("Fire1") and as one touch; a press or a lift is seen during
+	/// the frame that follows it only, as in Unity.</summary>
 	public static class Input
 	{
-		public static int touchCount { get { return 0; } }
-		public static Touch GetTouch(int index) { throw new ArgumentOutOfRangeException(nameof(index)); }
-		public static Vector3 mousePosition { get { return Vector3.zero; } }
-		public static bool GetMouseButton(int b) { return false; }
-		public static bool GetMouseButtonDown(int b) { return false; }
-		public static bool GetMouseButtonUp(int b) { return false; }
-		public static bool GetButton(string n) { return false; }
+		static bool Now(int frame) { return frame == Time.frameCount; }
+		public static int touchCount { get { return Finger.s_down || Now(Finger.s_upFrame) ? 1 : 0; } }
+		public static Touch GetTouch(int index)
+		{
+			if (index >= touchCount) throw new ArgumentOutOfRangeException(nameof(index));
+			TouchPhase phase = Now(Finger.s_downFrame) ? TouchPhase.Began : Now(Finger.s_upFrame) ? TouchPhase.Ended : Now(Finger.s_movedFrame) ? TouchPhase.Moved : TouchPhase.Stationary;
+			return new Touch { phase = phase, position = Finger.s_position, fingerId = 0 };
+		}
+		public static Vector3 mousePosition { get { return Finger.s_position; } }
+		public static bool GetMouseButton(int b) { return b == 0 && Finger.s_down; }
+		public static bool GetMouseButtonDown(int b) { return b == 0 && Finger.s_down && Now(Finger.s_downFrame); }
+		public static bool GetMouseButtonUp(int b) { return b == 0 && !Finger.s_down && Now(Finger.s_upFrame); }
+		public static bool GetButton(string n) { return n == "Fire1" && Finger.s_down; }
 		public static bool GetKey(KeyCode k) { return false; }
 		public static bool GetKeyDown(KeyCode k) { return false; }
 		public static bool GetKeyUp(KeyCode k) { return false; }
 		public static bool GetKey(string k) { return false; }
 		public static bool GetKeyDown(string k) { return false; }
 		public static bool GetKeyUp(string k) { return false; }
+	}
+
+	/// <summary>What the Player's finger does on the screen: it goes down at a screen point, moves and is lifted; Input
+	/// tells the game during the next frame. An object is touched where it is drawn: the screen point of its collider's
+	/// (else its renderer's, else its own) centre, through the camera that draws its layer (the one drawn last), if it is
+	/// on the screen.</summary>
+	public static class Finger
+	{
+		internal static bool s_down;
+		internal static Vector2 s_position;
+		internal static int s_downFrame = -1, s_movedFrame = -1, s_upFrame = -1;
+		public static Vector2 position { get { return s_position; } }
+		public static void Press(Vector2 p) { s_down = true; s_position = p; s_downFrame = Time.frameCount + 1; }
+		public static void Move(Vector2 p) { s_position = p; s_movedFrame = Time.frameCount + 1; }
+		public static void Release() { s_down = false; s_upFrame = Time.frameCount + 1; }
+		internal static void Reset() { s_down = false; s_position = Vector2.zero; s_downFrame = s_movedFrame = s_upFrame = -1; }
+
+		/// <summary>The screen point where the object is drawn, or null if no camera shows it.</summary>
+		public static Vector2? ScreenPointOf(GameObject go)
+		{
+			Collider c = (Collider)go.FindComponent(typeof(Collider));
+			Renderer r = (Renderer)go.FindComponent(typeof(Renderer));
+			Vector3 p = c != null ? c.bounds.center : r != null ? r.bounds.center : go.transform.position;
+			Camera camera = Camera.allCameras.Where(k => k.enabled && (k.cullingMask & 1 << go.layer) != 0).OrderByDescending(k => k.depth).FirstOrDefault();
+			if (camera == null) return null;
+			Vector3 s = camera.WorldToScreenPoint(p);
+			return (camera.orthographic || s.z > 0f) && camera.pixelRect.Contains(s) ? (Vector2?)s : null;	// a perspective shows what is in front
+		}
 	}
 
 	public static class PlayerPrefs
