@@ -18,7 +18,7 @@ public class AccountTests : GameTest
 	}
 
 	[Fact]
-	public void AtTheEndOfTheTutorialTheClubIsCreatedAndTheTutorialFinishes()
+	public void AtTheEndOfTheTutorialTheClubIsCreatedInTheUniformSwipedToAndTheTutorialFinishes()
 	{
 		// the seed's provisional club "BFB" whose owner has played the tutorial up to creating the club
 		PlayerPrefs.SetString("UIID", "seed-user-1005");
@@ -36,6 +36,15 @@ public class AccountTests : GameTest
 		Assert.Matches("\\[TextField \"[^\"]*横浜[^\"]*\"\\]", Shown("CreateClub/nameInputField"));	// a name made from the town
 		Assert.Equal("ok type CreateClub/nameInputField", Program.Act("CreateClub/nameInputField", "Type", new object[] { "Yokohama" }));
 		Tap("CreateClub/OnButtonClickPanelNameDecide");
+		// the uniforms, swiped from the first to the next (the list's camera as the scene had it: orthographic, a unit a
+		// pixel as CameraUtility sizes it, drawn last)
+		Camera camera = ((CC_UniformViewList)Object.FindObjectOfType(typeof(CC_UniformViewList))).mCamera;
+		camera.orthographic = true;
+		camera.orthographicSize = 320;
+		camera.depth = 1;
+		Assert.StartsWith("ok press CreateClub/uniformviewList/objArea", Program.Gesture("press", "CreateClub/uniformviewList/objArea"));
+		Assert.StartsWith("ok move", Program.Gesture("move", "-250 0"));
+		Assert.StartsWith("ok release", Program.Gesture("release", ""));
 		Tap("CreateClub/OnButtonClickPanelUniformDecide");
 		Tap("CreateClub/OnButtonClickPanelEmblemDecide");
 		Assert.Contains("[Label \"Createclub Club Name Yokohama\"]", Program.Dump());
@@ -47,6 +56,7 @@ public class AccountTests : GameTest
 		string signUp = Server.Log.Skip(from).First(l => l.StartsWith("sign_up "));
 		Assert.Contains("\"club_name\":\"Yokohama\"", signUp);
 		Assert.Contains("\"hometown_id\":39", signUp);
+		Assert.Contains("\"field_uniform_items\":{\"shirt_item_id\":11,\"pants_item_id\":12,\"socks_item_id\":13", signUp);
 		Assert.Contains("\"uuid\":\"seed-user-1005\"", signUp);
 		Assert.Contains("\"tutorial\":-1", Server.Log.Skip(from).First(l => l.StartsWith("save_user ")));
 		FrameRunner.RunFrames(120);	// the finish picture plays, then waits for a touch

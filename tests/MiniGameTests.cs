@@ -4,14 +4,16 @@ using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Self training: a footballer's mini game (lifting or shooting), started from the self-training screen, played out
-/// with no touch, its result saved.</summary>
+/// <summary>Self training: a footballer's mini game (lifting or shooting), started from the self-training screen, played
+/// with a finger on the ball, its result saved.</summary>
 public class MiniGameTests : GameTest
 {
 	static JsonNode Request(string line) { return JsonNode.Parse(line.Substring(line.IndexOf(' ') + 1, line.IndexOf(" -> ") - line.IndexOf(' ') - 1)); }
 
+	const string Ball = "m_objBallPrefub(Clone)";
+
 	[Fact]
-	public void TheLiftingGameOfSelfTrainingPlaysToItsEndAndItsResultIsSavedAndShown()
+	public void TheLiftingGameScoresWhenTheBallIsTouchedAndItsResultIsSavedAndShown()
 	{
 		StartAtTop();
 		GameStateManager.GotoSceneFromMenuBar(GameScene.Training);
@@ -29,7 +31,10 @@ public class MiniGameTests : GameTest
 		Assert.Equal("MiniGame", Application.loadedLevelName);
 		Assert.Equal(new[] { "begin_individual_training_transaction", "start_individual_training" }, Apis(from));
 
-		// nobody touches the ball: it falls, the game ends with no score and goes back with its result
+		// the ball is touched once as it comes down to the foot (a point); then it is let fall, the game ends and goes back
+		// with its result
+		for (int i = 0; i < 300 && !(GameObject.Find(Ball) is GameObject ball && ball.transform.position.y < -120); i++) FrameRunner.Step();
+		Assert.StartsWith("ok touch " + Ball, Program.Gesture("touch", Ball));
 		for (int i = 0; i < 3000 && Application.loadedLevelName == "MiniGame"; i++) FrameRunner.Step();
 		FrameRunner.RunFrames(30);
 		Assert.Equal("SelfTraining", Application.loadedLevelName);
@@ -37,12 +42,12 @@ public class MiniGameTests : GameTest
 		JsonNode save = Request(Server.Log.Last(l => l.StartsWith("save_individual_training ")));
 		long keeper = GameStateManager.OwnedFootballerData.Value.Values.Single(f => f.commonData.name == "石田").id;
 		Assert.Equal(keeper, (long)save["user_footballer_id"]);
-		Assert.Equal(0, (int)save["experience"]);
-		Assert.Contains("SelfTraining/labelResultLiftTotal [MeshRenderer] [MeshFilter] [SystemFontRendererAutoBind] [Label \"0pt \"]", Program.Dump());
+		Assert.True((int)save["experience"] > 0);
+		Assert.Contains("SelfTraining/labelResultLiftTotal [MeshRenderer] [MeshFilter] [SystemFontRendererAutoBind] [Label \"1pt \"]", Program.Dump());
 	}
 
 	[Fact]
-	public void TheShootingGameOfSelfTrainingPlaysToItsEndAndItsResultIsSaved()
+	public void TheShootingGameShootsTheBallTouchedInFrontOfTheTargetAndItsResultIsSaved()
 	{
 		StartAtTop();
 		GameStateManager.GotoSceneFromMenuBar(GameScene.Training);
@@ -64,12 +69,19 @@ public class MiniGameTests : GameTest
 		game.timeCountTexture = Enumerable.Range(0, 10).Select(i => new Texture2D()).ToArray();
 		game.scoreCountTexture = Enumerable.Range(0, 10).Select(i => new Texture2D()).ToArray();
 
+		// the ball is touched as it passes in front of the target: it is shot
+		Vector2? Shown(GameObject go) { return go == null ? null : Finger.ScreenPointOf(go); }
+		for (int i = 0; i < 600 && !(Shown(GameObject.Find(Ball)) is Vector2 b && Shown(game.m_objTarget) is Vector2 t && (b - t).magnitude < 20); i++) FrameRunner.Step();
+		Assert.StartsWith("ok touch " + Ball, Program.Gesture("touch", Ball));
+		FrameRunner.RunFrames(3);
+		Assert.True(GameObject.Find(Ball).transform.position.z > 750);	// on its way to the goal
+
 		for (int i = 0; i < 3000 && Application.loadedLevelName == "ShootingMiniGame"; i++) FrameRunner.Step();
 		FrameRunner.RunFrames(30);
 		Assert.Equal("SelfTraining", Application.loadedLevelName);
 		Assert.Equal("save_individual_training", Apis(from).Last());
 		JsonNode save = Request(Server.Log.Last(l => l.StartsWith("save_individual_training ")));
 		Assert.Equal(1, (int)save["training_type"]);
-		Assert.Equal(0, (int)save["experience"]);
+		Assert.True((int)save["experience"] > 0);
 	}
 }

@@ -10,14 +10,25 @@ public class TeamTests : GameTest
 	static TeamManager Manager { get { return (TeamManager)UnityEngine.Object.FindObjectOfType(typeof(TeamManager)); } }
 
 	/// <summary>Adds to the Team scene as it loads what it had that no script refers to (the scene file is not in the
-	/// repository): the camera the drag-and-drop looks for by name ("GUI Camera"), the name of the label prefab
-	/// (LabelBase, which the bonus indicators are looked for by), the return button (a ReturnButton on a button
-	/// that calls its OnClickReturnButton) and the scout / deck sign-up button (ScoutButton calling its ScoutOpponent).</summary>
+	/// repository): the camera the drag-and-drop looks for by name ("GUI Camera") and the drag-and-drop's set-up, the
+	/// name of the label prefab (LabelBase, which the bonus indicators are looked for by), the return button (a
+	/// ReturnButton on a button that calls its OnClickReturnButton) and the scout / deck sign-up button (ScoutButton
+	/// calling its ScoutOpponent).</summary>
 	static void AddSceneParts()
 	{
 		TeamManager manager = Manager;
 		if (manager == null || GameObject.Find("GUI Camera") != null) return;
-		new GameObject("GUI Camera").AddComponent<Camera>();
+		// the GUI camera: orthographic, a pixel a unit (as CameraUtility sizes the scene's orthographic cameras), drawn last;
+		// the drag-and-drop, off in the scene until the team is there, looks for the footballers' layers
+		Camera gui = new GameObject("GUI Camera").AddComponent<Camera>();
+		gui.orthographic = true;
+		gui.orthographicSize = 320;
+		gui.depth = 1;
+		manager.dAndD.enabled = false;
+		manager.dAndD.mask = 1 << LayerMask.NameToLayer("Field Player") | 1 << LayerMask.NameToLayer("Goal Keeper");
+		manager.dAndD.list = manager.startingLinups.list;
+		manager.dAndD.reserveList = manager.reserveMemberList.list;
+		manager.dAndD.formationlist = manager.formaitionList.list;
 		manager.labelPrefab.name = "LabelBase";
 		var go = new GameObject("ReturnButton");
 		go.transform.parent = manager.transform;
@@ -207,5 +218,35 @@ public class TeamTests : GameTest
 		Tap(Program.PathOf(go.transform));
 		Assert.False(manager.playerTeam.isSuperSubList(sub.NumberInTheClub));
 		Assert.Equal("", PlayerPrefs.GetString("SUPERSUBPLAYER_0"));
+	}
+
+	[Fact]
+	public void AStartingFootballerDraggedOntoASubstituteSwapsWithItAfterAConfirmationAndIsSaved()
+	{
+		StartAtTop();
+		TeamManager manager = OpenTeam();
+		Tap(Ok);
+		FrameRunner.RunFrames(60);
+		// the list labels find the scene's drag-and-drop as they wake: the blank ones made for their field are not in the scene
+		foreach (PlayerDragAndDrop blank in UnityEngine.Object.FindObjectsOfType(typeof(PlayerDragAndDrop)).Cast<PlayerDragAndDrop>().Where(d => d != manager.dAndD)) UnityEngine.Object.Destroy(blank.gameObject);
+		FrameRunner.Step();
+		// the tenth of the eleven, dragged onto the first of the bench
+		Team team = manager.playerTeam;
+		GameObject starter = team.fieldPlayers[9], sub = team.subPlayers[0];
+		long starterId = starter.GetComponent<Player>().NumberInTheClub, subId = sub.GetComponent<Player>().NumberInTheClub;
+		Assert.StartsWith("ok press " + starter.name, Program.Gesture("press", starter.name));
+		Assert.StartsWith("ok move " + sub.name, Program.Gesture("move", sub.name));
+		Assert.StartsWith("ok release", Program.Gesture("release", ""));
+		Tap("memberChangeWindowPrefab(Clone)/OnClickOKButton");
+		FrameRunner.RunFrames(10);
+		Assert.Same(sub, team.fieldPlayers[9]);
+
+		int from = Server.Log.Count;
+		Tap("Team/ReturnButton");
+		FrameRunner.RunFrames(10);
+		string line = Server.Log.Skip(from).Single(l => l.StartsWith("save_user_team "));
+		JsonNode sent = JsonNode.Parse(line.Substring("save_user_team ".Length, line.IndexOf(" -> ") - "save_user_team ".Length));
+		Assert.Equal(subId, (long)sent["user_footballer_id10"]);
+		Assert.Equal(starterId, (long)sent["user_footballer_id_bench1"]);
 	}
 }
