@@ -34,6 +34,8 @@ public abstract class GameTest : EngineTest
 		PlayerPrefs.SetString("UIID", uuid);
 		StartGame();
 		Assert.Equal("Top", Application.loadedLevelName);
+		// the night cup the club plays in is on: the game says so at every login
+		if (Steps.FindDialog("ナイトカップが開催中") != null) Steps.TapDialog("ナイトカップが開催中");
 	}
 
 	/// <summary>The API names the server has been asked since the given line of its log.</summary>

@@ -150,4 +150,31 @@ public class TeamTests : GameTest
 		Assert.False(manager.playerTeam.isSuperSubList(sub.NumberInTheClub));
 		Assert.Equal("", PlayerPrefs.GetString("SUPERSUBPLAYER_0"));
 	}
+
+	[Fact]
+	public void AStartingFootballerDraggedOntoASubstituteSwapsWithItAfterAConfirmationAndIsSaved()
+	{
+		StartAtTop();
+		TeamManager manager = OpenTeam();
+		Tap(Ok);
+		FrameRunner.RunFrames(60);
+		// the tenth of the eleven, dragged onto the first of the bench
+		Team team = manager.playerTeam;
+		GameObject starter = team.fieldPlayers[9], sub = team.subPlayers[0];
+		long starterId = starter.GetComponent<Player>().NumberInTheClub, subId = sub.GetComponent<Player>().NumberInTheClub;
+		Assert.StartsWith("ok press " + starter.name, Program.Gesture("press", starter.name));
+		Assert.StartsWith("ok move " + sub.name, Program.Gesture("move", sub.name));
+		Assert.StartsWith("ok release", Program.Gesture("release", ""));
+		Tap("memberChangeWindowPrefab(Clone)/OnClickOKButton");
+		FrameRunner.RunFrames(10);
+		Assert.Same(sub, team.fieldPlayers[9]);
+
+		int from = Server.Log.Count;
+		Tap("Team/ReturnButton");
+		FrameRunner.RunFrames(10);
+		string line = Server.Log.Skip(from).Single(l => l.StartsWith("save_user_team "));
+		JsonNode sent = JsonNode.Parse(line.Substring("save_user_team ".Length, line.IndexOf(" -> ") - "save_user_team ".Length));
+		Assert.Equal(subId, (long)sent["user_footballer_id10"]);
+		Assert.Equal(starterId, (long)sent["user_footballer_id_bench1"]);
+	}
 }

@@ -6,8 +6,9 @@
 //   path = A, B>Method    the object at path (made if missing) carries A and B; a control B calls Method (a list: on a
 //                         selection) of the script on that object or above it that has Method
 //   path.member = value   a field or property of the object at path (or of a component on it; ".member": of the
-//                         script's object): "text", a number, true or false,
-//                         (x, y, z), [N] (N blank entries), or the object at a path (else the script of that name above)
+//                         script's object): "text", a number, true, false, null, <layer, ...> (a layer mask),
+//                         (x, y, z), [N] (N blank entries), or the object at a path (else the script of that name above);
+//                         a blank made for the field is replaced
 //   path += a, b          items named a, b added to the scroll list at path
 //   path ^= Suffix        each object at path is put in an object of its own, named after it + Suffix, in its place
 // A path goes from the script's object through field names (the objects they refer to) or child names; "/name" is an
@@ -30,10 +31,16 @@ namespace UnityEngine
 				+ "TopMenuListItemFriend, TopMenuListItemInBox, TopMenuListItemTrade, TopMenuListItemStats, TopMenuListItemOption; menuList/*/Mask = ",
 			"DialogManager: prefabMarkNetworkAccess.position = (0, 0, -35)",	// between the system mask and the dialogs
 			"LeagueManager: startButton = LabelButton>GoToLockerRoom",
-			"TeamManager: /GUI Camera = Camera; dAndD.enabled = false; labelPrefab.name = \"LabelBase\"; GameStartButton = GameStartButton, UIButton>StartTheGame; "
+			// the GUI camera: orthographic, a unit a pixel (as CameraUtility sizes the scenes' orthographic cameras), drawn last;
+			// the drag-and-drop, off until the team is there, on the scene's lists and the footballers' layers
+			"TeamManager: /GUI Camera = Camera; /GUI Camera.orthographic = true; /GUI Camera.orthographicSize = 320; /GUI Camera.depth = 1; "
+				+ "dAndD.enabled = false; dAndD.mask = <Field Player, Goal Keeper>; dAndD.list = startingLinups/list; dAndD.reserveList = reserveMemberList/list; "
+				+ "dAndD.formationlist = formaitionList/list; labelPrefab.name = \"LabelBase\"; GameStartButton = GameStartButton, UIButton>StartTheGame; "
 				+ "ReturnButton = ReturnButton, UIButton>OnClickReturnButton; ReturnButton.startButton = GameStartButton; ScoutButton = ScoutButton, UIButton>ScoutOpponent",
+			"PlayerPositionLabel: .dAndD = null",	// it finds the scene's as it wakes
 			"CutScene: SkipButton = SceneSkipButton, UIButton>ButtonPushed",
 			"GameResultScreen: closeButton = LabelButton>HideIt",
+			"CC_UniformViewList: mCamera.orthographic = true; mCamera.depth = 1",
 			"TrainingScene: prefabResultScreen = GameResultScreen",
 			"TrainingTeamMenuListGenerator: itemPrefab = TrainingTeamMenuListItem",
 			"SelfTrainingScene: m_PlayerInfoWndPrefub.name = \"Player Information Window\"; m_PlayerInfoWndPrefub/Player Camera/Directional light = ",
@@ -197,6 +204,9 @@ namespace UnityEngine
 				Type type = f?.FieldType ?? p?.PropertyType;
 				if (type == null || p != null && !p.CanWrite) continue;
 				object v = Value(owner, go, target, member, type, value, depth, prefabs);
+				// the blank made for the field goes: the scene's object stands there
+				if (f?.GetValue(target) is Object old && !Object.IsNull(old) && (old as GameObject ?? (old as Component)?.gameObject) is GameObject blank
+					&& blank.m_placeholder && blank.name == member && blank.transform.parent == go.transform) Engine.DestroyNow(blank);
 				if (f != null) f.SetValue(target, v); else p.SetValue(target, v);
 				return;
 			}
@@ -206,6 +216,9 @@ namespace UnityEngine
 		{
 			if (value.StartsWith("\"")) return value.Trim('"');
 			if (value == "true" || value == "false") return value == "true";
+			if (value == "null") return null;
+			if (value.StartsWith("<"))
+				return new LayerMask { value = value.Trim('<', '>').Split(',').Sum(l => 1 << LayerMask.NameToLayer(l.Trim())) };
 			if (value.StartsWith("("))
 			{
 				float[] v = value.Trim('(', ')').Split(',').Select(x => float.Parse(x, CultureInfo.InvariantCulture)).ToArray();
