@@ -9,6 +9,7 @@
 //   touch PATH        press and release on the object at PATH
 //   frames N          run N frames
 //   dump              the active objects with their texts and button states (the renderer's stand-in)
+//   log               what the game sent the server since the last log (the server's log: API, request -> answer)
 //   quit
 using System;
 using System.IO;
@@ -32,6 +33,7 @@ public static class Program
 			Application.LoadLevel("Initial");
 			FrameRunner.RunFrames(1);
 			string line;
+			int logged = 0;
 			while ((line = Console.ReadLine()) != null)
 			{
 				string[] words = line.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
@@ -41,10 +43,11 @@ public static class Program
 					case "quit": return 0;
 					case "frames": FrameRunner.RunFrames(words.Length > 1 ? int.Parse(words[1]) : 1); break;
 					case "dump": Console.Write(Dump()); break;
+					case "log": foreach (string l in server.Log.Skip(logged)) { Console.WriteLine(l); logged++; } break;
 					case "click": Console.WriteLine(Act(words.Length > 1 ? words[1] : "", "Tap", new object[0])); break;
 					case "type": Console.WriteLine(Act(words.Length > 1 ? words[1] : "", "Type", new object[] { words.Length > 2 ? words[2] : "" })); break;
 					case "press": case "move": case "release": case "touch": Console.WriteLine(Gesture(words[0], line.Trim().Substring(words[0].Length).Trim())); break;
-					default: Console.WriteLine("commands: click PATH, type PATH TEXT, press PATH, move PATH, move DX DY, release, touch PATH, frames N, dump, quit"); break;
+					default: Console.WriteLine("commands: click PATH, type PATH TEXT, press PATH, move PATH, move DX DY, release, touch PATH, frames N, dump, log, quit"); break;
 				}
 			}
 		}
