@@ -204,9 +204,10 @@ namespace UnityEngine
 				Type type = f?.FieldType ?? p?.PropertyType;
 				if (type == null || p != null && !p.CanWrite) continue;
 				object v = Value(owner, go, target, member, type, value, depth, prefabs);
-				// the blank made for the field goes: the scene's object stands there
-				if (f?.GetValue(target) is Object old && !Object.IsNull(old) && (old as GameObject ?? (old as Component)?.gameObject) is GameObject blank
-					&& blank.m_placeholder && blank.name == member && blank.transform.parent == go.transform) Engine.DestroyNow(blank);
+				// the blanks made for the field (or its entries) go: the scene's objects stand there
+				foreach (Object old in (f?.GetValue(target) as Array ?? new[] { f?.GetValue(target) }).OfType<Object>())
+					if (!Object.IsNull(old) && (old as GameObject ?? (old as Component)?.gameObject) is GameObject blank && blank.m_placeholder
+						&& (blank.name == member || blank.name.StartsWith(member + "[")) && blank.transform.parent == go.transform) Engine.DestroyNow(blank);
 				if (f != null) f.SetValue(target, v); else p.SetValue(target, v);
 				return;
 			}
