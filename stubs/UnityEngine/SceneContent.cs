@@ -73,7 +73,15 @@ namespace UnityEngine
 			"Tutorial2Scene: .objectPanel = [10]",	// the mission panels 1 to 9
 			"Login_UserPolicyScrollViewWindow: UserPolicyScrollView = UIScrollList",
 			"Login/UserPolicyListItem: text = Label",	// a prefab without a script, by its path under Resources
-			"LegendMissionScene: pLock_Advent/LockMessage = ",
+			// legend mission
+			"LegendMissionScene: pLock_Advent/LockMessage = ; .pStamp = [5]; .pStampBox = [5]; .pStampBoxOff = [5]; pLegendMatch/startButton = LabelButton>GoToLockerRoom",	// the progress bar's five stamps, the match card's start
+			"CLegendAppearanceScene: DestroyObj = UIButton>DestroyObj",	// the intro's tap area: it closes when its effect is over
+			"SkillSlotCamera: .m_slotPanelList = [5]; m_slotPanelList[0]/SkillSlotPanel0 = Label; m_slotPanelList[1]/SkillSlotPanel1 = Label; m_slotPanelList[2]/SkillSlotPanel2 = Label; "
+				+ "m_slotPanelList[3]/SkillSlotPanel3 = Label; m_slotPanelList[4]/SkillSlotPanel4 = Label",	// the slot's five panels, each with its skill's name
+			"LegendMissionFriendSelectScene: /FD_FriendDataManager = FD_FriendDataManager; pMissionTab = MeshRenderer; pFriendTab = MeshRenderer; "
+				+ "pDispatchTab = MeshRenderer, UIButton>ClickDispatchTab; .pTabMat = [6]; radioTabManual = UIButton>onClickManual; FriendSelectDeciButton = LabelButton>onClickPlayerDeci; "
+				+ "RentalDeciButton = LabelButton>onClickPlayerDeci; DispatchDeciButton = LabelButton>onClickDisPatchPlayerDeci",	// the tabs drawn on and off, the manual choice of helpers, the decisions
+			"CupPlayerListPanel: ButtonBlue = LabelButton>onClickSelect; ButtonRed = LabelButton>onClickDisPatch",	// a footballer dispatched or not
 		};
 
 		static Dictionary<string, string[]> s_ops;
