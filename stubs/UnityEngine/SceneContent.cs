@@ -1,7 +1,7 @@
 // Stand-in for the scenes and prefabs (not in the repository): what they held that no script's field names, where the
 // rules of Engine.cs and SceneWiring.cs (read from the scripts) do not reach it: objects a script finds by name or type,
 // buttons of scripts that nothing else calls, names a script looks parts up by, list entries, arrays sized as the
-// scripts index them. One line a script: "Script: op; op; ...", applied when a placeholder carrying the script (or a
+// scripts index them. A line a script: "Script: op; op; ...", applied when a placeholder carrying the script (or a
 // subclass) is made, after its fields are filled (a prefab without a script: by its path under Resources):
 //   path = A, B>Method    the object at path (made if missing) carries A and B; a control B calls Method (a list: on a
 //                         selection) of the script on that object or above it that has Method
@@ -89,8 +89,8 @@ namespace UnityEngine
 		{
 			get
 			{
-				return s_ops ?? (s_ops = s_table.Select(l => l.Split(new[] { ':' }, 2))
-					.ToDictionary(p => p[0].Trim(), p => p[1].Split(';').Select(o => o.Trim()).Where(o => o.Length > 0).ToArray()));
+				return s_ops ?? (s_ops = s_table.Select(l => l.Split(new[] { ':' }, 2)).GroupBy(p => p[0].Trim())
+					.ToDictionary(g => g.Key, g => g.SelectMany(p => p[1].Split(';')).Select(o => o.Trim()).Where(o => o.Length > 0).ToArray()));
 			}
 		}
 
