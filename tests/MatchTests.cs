@@ -29,8 +29,21 @@ public class MatchTests : GameTest
 		}
 	}
 
+	/// <summary>Both halves, each from the locker room's start button through its cut scenes, until the match is back at
+	/// its mode's scene.</summary>
+	static void PlayBothHalves(string backTo)
+	{
+		for (int half = 0; half < 2; half++)
+		{
+			RunUntil(LockerRoomReady);
+			Tap("Team/GameStartButton");
+			RunUntil(() => Application.loadedLevelName != "Team");
+			RunUntil(() => Application.loadedLevelName == (half == 0 ? "Team" : backTo), c => { });
+		}
+	}
+
 	/// <summary>The request of the server's log line of that API, as JSON.</summary>
-	static JsonNode Request(int from, string api)
+	internal static JsonNode Request(int from, string api)
 	{
 		string line = Server.Log.Skip(from).Single(l => l.StartsWith(api + " "));
 		return JsonNode.Parse(line.Substring(api.Length + 1, line.IndexOf(" -> ") - api.Length - 1));
@@ -125,6 +138,46 @@ public class MatchTests : GameTest
 	}
 
 	[Fact]
+	public void ANightCupMatchFromTheNightCupsMatchCardIsPlayedSavedAndItsResultShownBackOnTheNightCupScreen()
+	{
+		StartAtTop();
+		Tap("Top/OnClickNightCup");
+		Steps.RunUntilScene("NightRepresentationGame");
+		FrameRunner.RunFrames(60);
+		// my page (the night cup's ranking), then the match card with the opponent
+		for (int i = 0; i < 2; i++)
+		{
+			Tap("NightRepresentationGame/NextButton");
+			FrameRunner.RunFrames(30);
+		}
+		var scene = (NightRepresentationGameScene)UnityEngine.Object.FindObjectOfType(typeof(NightRepresentationGameScene));
+		Assert.Equal("Osaka Eleven", scene.LabelOpponentCulbName.Text);
+		UnityEngine.Random.seed = 1;
+		int from = Server.Log.Count;
+		Tap("NightRepresentationGame/OnClickMatchStart");
+		var game = (TheGame)UnityEngine.Object.FindObjectOfType(typeof(TheGame));
+		Assert.Equal(TheGame.MatchType.NightRepresentationGame, game.matchType);
+		PlayBothHalves("NightRepresentationGame");
+		// (the game has no message for start_night_cup_match: the match starts on its transaction, as a friend match does)
+		Assert.Equal(new[] { "begin_night_cup_match_transaction", "save_night_cup_match" }, Apis(from).Where(a => a.Contains("night_cup_match")));
+		JsonNode save = Request(from, "save_night_cup_match");
+		Assert.Equal(GameResult.playerTeamScore, (int)save["user_score"]);
+		Assert.Equal(GameResult.opposingTeamScore, (int)save["opponent_score"]);
+
+		// the result over the night cup screen; closed, the screen asks for the night cup's state again
+		var result = (GameResultScreen)UnityEngine.Object.FindObjectOfType(typeof(GameResultScreen));
+		Assert.Equal("Osaka Eleven", result.opponentName.Text);
+		Assert.Equal(GameResult.playerTeamScore.ToString(), result.playerTeamScore.text);
+		Assert.Equal(GameResult.opposingTeamScore.ToString(), result.opponentScore.text);
+		from = Server.Log.Count;
+		Tap(Program.PathOf(result.closeButton.transform));
+		FrameRunner.RunFrames(10);
+		Assert.False(result);
+		Assert.Equal("get_night_cup_info", Apis(from).First());
+		Assert.Equal("NightRepresentationGame", Application.loadedLevelName);
+	}
+
+	[Fact]
 	public void AFriendMatchStartsFromAFriendsMatchCardWithTheFriendsTeamAndIsPlayedAndSaved()
 	{
 		StartAtTop();
@@ -149,13 +202,7 @@ public class MatchTests : GameTest
 		var game = (TheGame)UnityEngine.Object.FindObjectOfType(typeof(TheGame));
 		Assert.Equal(TheGame.MatchType.FriendlyMatch, game.matchType);
 
-		for (int half = 0; half < 2; half++)
-		{
-			RunUntil(LockerRoomReady);
-			Tap("Team/GameStartButton");
-			RunUntil(() => Application.loadedLevelName != "Team");
-			RunUntil(() => Application.loadedLevelName == (half == 0 ? "Team" : "FriendMatchList"), c => { });
-		}
+		PlayBothHalves("FriendMatchList");
 		Assert.Equal("FriendMatchList", Application.loadedLevelName);
 		Assert.Equal(new[] { "begin_friend_match_transaction", "save_friend_match" },
 			Apis(from).Where(a => a.Contains("friend_match")));

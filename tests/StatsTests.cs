@@ -47,16 +47,32 @@ public class StatsTests : GameTest
 	}
 
 	[Fact]
-	public void ACupsRecordShowsThePastCupsPhasesAndItsRanking()
+	public void TheCupScreenOpensItsNewsAndShowsThePastCupsByYearTheirPhasesAndRankingsWhereAClubIsInvited()
 	{
 		StartAtTop();
 		GameStateManager.GotoSceneFromMenuBar(GameScene.Cup, null);
 		Steps.RunUntilScene("RepresentationGame");
 		FrameRunner.RunFrames(30);
 		var scene = (RepresentationGameScene)Object.FindObjectOfType(typeof(RepresentationGameScene));
+		// the update history, the cup's schedule and its awards, each in the web view until it is closed
+		foreach (var (news, url) in new[] { ("OnClickHistory", "/update_history$"), ("OnClickSchedule", "/cup_news_schedules/1\\?offset="), ("OnClickAward", "/cup_news_awards/1\\?offset=") })
+		{
+			Steps.TapCalling(scene, news);
+			Assert.True(scene.newsView.IsOpen());
+			Assert.Matches(url, scene.newsView.webView.url);
+			Steps.TapCalling(scene.newsView, "OnClickBackButton");
+			Assert.False(scene.newsView.IsOpen());
+		}
+
 		int from = Server.Log.Count;
 		Steps.TapCalling(scene, "OnClickRecord");
 		Assert.Equal("get_user_cup_results", Apis(from).Single());
+		// a tab a year, the latest first: this year's cup, then last year's; no third
+		Assert.Equal(new[] { "2024", "2023" }, new[] { scene.TabButtons[0].Text, scene.TabButtons[1].Text });
+		Assert.False(scene.TabButtons[2].gameObject.activeSelf);
+		Tap("RepresentationGame/TabButtons[1]");
+		Assert.Contains("2023", scene.ListGame.GetComponentsInChildren<CupMatchPanel>().Single().labelStartTime.Text);
+		Tap("RepresentationGame/TabButtons[0]");
 		((UIListItem)scene.ListGame.GetComponentsInChildren<CupMatchPanel>().Single().GetComponent(typeof(UIListItem))).Tap();
 		FrameRunner.RunFrames(5);
 		CupGameStatePanel phase = scene.ListGameStatus.GetComponentsInChildren<CupGameStatePanel>().Single();
@@ -66,7 +82,13 @@ public class StatsTests : GameTest
 		from = Server.Log.Count;
 		Steps.TapCalling(phase, "OnClickButton");
 		Assert.StartsWith("get_cup_rank_users {\"cup_schedule_id\":\"1\"}", Server.Log.Skip(from).First());
-		Assert.Equal(new[] { "Kawasaki Rovers", "Barcode FC", "Osaka Eleven" }, scene.ListRank.GetComponentsInChildren<CupRecordPanel>().Select(p => p.labelName.Text));
+		CupRecordPanel[] ranking = scene.ListRank.GetComponentsInChildren<CupRecordPanel>();
+		Assert.Equal(new[] { "Kawasaki Rovers", "Barcode FC", "Osaka Eleven" }, ranking.Select(p => p.labelName.Text));
+		// a club of the ranking that is not a friend yet is invited from its row
+		from = Server.Log.Count;
+		Steps.TapCalling(ranking[2], "OnClickButton");
+		Assert.StartsWith("propose_friendships {\"user_id\":1003}", Server.Log.Skip(from).Single(l => l.StartsWith("propose")));
+		Steps.TapDialog("Osaka Eleven");
 	}
 
 	[Fact]

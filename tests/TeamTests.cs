@@ -105,6 +105,48 @@ public class TeamTests : GameTest
 		Assert.True(GameStateManager.IsCupDeckSignUp());
 	}
 	[Fact]
+	public void TheCupScreensHelperFriendAndTheClubsDispatchedFootballerAreChosenAndSaved()
+	{
+		StartAtTop();
+		Tap("TopMenuListItemRepresentationGame");
+		FrameRunner.RunFrames(90);
+		// the friends whose footballers help in cup matches: Kawasaki Rovers chosen, its helper shown, the choice saved
+		Tap("RepresentationGame/ClickFriendSelectTab");
+		Steps.RunUntilScene("RepresentationFriendSelect");
+		FrameRunner.RunFrames(30);
+		var friend = (CupFriendPanel)UnityEngine.Object.FindObjectOfType(typeof(CupFriendPanel));
+		Assert.Equal("Kawasaki Rovers", friend.labelName.Text);
+		Tap(Program.PathOf(friend.button2.transform));
+		int from = Server.Log.Count;
+		Tap("RepresentationFriendSelect/FriendSelectDeciButton");
+		FrameRunner.RunFrames(10);
+		Assert.Equal("1002", (string)MatchTests.Request(from, "get_user_cup_helper_footballer")["user_id"]);
+		Assert.Equal("小林", ((CupFriendPlayerPanel)UnityEngine.Object.FindObjectOfType(typeof(CupFriendPlayerPanel))).labelPlayerName.Text);
+		Tap("RepresentationFriendSelect/RentalDeciButton");
+		Steps.TapDialog(TextDataManager.Change("C_CUP_FRIEND_SELECT_FOOTBALLER_CONFIRM_POPUP"), "buttonYes");
+		Steps.TapDialog(TextDataManager.Change("C_CUP_FRIEND_SELECT_SAVE_POPUP"));
+		JsonNode setting = MatchTests.Request(from, "save_user_cup_helper_setting");
+		Assert.Equal(new[] { 1, 1002, 0 }, new[] { (int)setting["manual_mode"], (int)setting["cup_helper_user_id_1"], (int)setting["cup_helper_user_id_2"] });
+
+		// back at the cup screen, the club's own footballer sent to help its friends: 小林 until 井上 is chosen
+		Tap("RepresentationFriendSelect/ClickTopTab");
+		Steps.RunUntilScene("RepresentationGame");
+		FrameRunner.RunFrames(30);
+		Tap("RepresentationGame/ClickDispatchTab");
+		Steps.RunUntilScene("RepresentationFriendSelect");
+		FrameRunner.RunFrames(30);
+		var scene = (RepresentationFriendSelectScene)UnityEngine.Object.FindObjectOfType(typeof(RepresentationFriendSelectScene));
+		Assert.Equal(string.Format(TextDataManager.Change("C_CUP_DISPATCH_SELECT_FOOTBALLER"), "小林"), scene.dispatchTitleLabel.Text);
+		CupPlayerListPanel chosen = scene.playerList.GetComponentsInChildren<CupPlayerListPanel>().First();
+		Assert.Equal("井上", chosen.nameLabel.Text);
+		Steps.TapCalling(chosen, "onClickSelect");
+		from = Server.Log.Count;
+		Tap("RepresentationFriendSelect/DispatchDeciButton");
+		Steps.TapDialog(string.Format(TextDataManager.Change("C_CUP_DISPATCH_SELECT_POPUP"), "井上"), "buttonYes");
+		Steps.TapDialog(TextDataManager.Change("C_CUP_DISPATCH_SAVE_POPUP"));
+		Assert.Equal(chosen.data.id, (long)MatchTests.Request(from, "save_user_cup_helper_footballer")["cup_helper_user_footballer_id"]);
+	}
+	[Fact]
 	public void AFootballersBonusPointsAreSpentInItsStatusSetupFromItsDetailWindowAndSaved()
 	{
 		StartAtTop();

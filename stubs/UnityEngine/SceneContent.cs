@@ -74,6 +74,11 @@ namespace UnityEngine
 			"Login_UserPolicyScrollViewWindow: UserPolicyScrollView = UIScrollList",
 			"Login/UserPolicyListItem: text = Label",	// a prefab without a script, by its path under Resources
 			"LegendMissionScene: pLock_Advent/LockMessage = ",
+			// cup and night cup
+			"RepresentationGameScene: /FD_FriendDataManager = FD_FriendDataManager; "
+				+ "TabButtons[0] = LabelButton>OnClickTab1; TabButtons[1] = LabelButton>OnClickTab2; TabButtons[2] = LabelButton>OnClickTab3",
+			"RepresentationFriendSelectScene: /FD_FriendDataManager = FD_FriendDataManager; FriendSelectDeciButton = LabelButton>onClickPlayerDeci; "
+				+ "RentalDeciButton = LabelButton>onClickPlayerDeci; DispatchDeciButton = LabelButton>onClickDisPatchPlayerDeci",
 		};
 
 		static Dictionary<string, string[]> s_ops;
@@ -81,8 +86,8 @@ namespace UnityEngine
 		{
 			get
 			{
-				return s_ops ?? (s_ops = s_table.Select(l => l.Split(new[] { ':' }, 2))
-					.ToDictionary(p => p[0].Trim(), p => p[1].Split(';').Select(o => o.Trim()).Where(o => o.Length > 0).ToArray()));
+				return s_ops ?? (s_ops = s_table.Select(l => l.Split(new[] { ':' }, 2)).GroupBy(p => p[0].Trim())	// a script's later lines add to it
+					.ToDictionary(g => g.Key, g => g.SelectMany(p => p[1].Split(';')).Select(o => o.Trim()).Where(o => o.Length > 0).ToArray()));
 			}
 		}
 
