@@ -82,6 +82,11 @@ namespace UnityEngine
 				+ "pDispatchTab = MeshRenderer, UIButton>ClickDispatchTab; .pTabMat = [6]; radioTabManual = UIButton>onClickManual; FriendSelectDeciButton = LabelButton>onClickPlayerDeci; "
 				+ "RentalDeciButton = LabelButton>onClickPlayerDeci; DispatchDeciButton = LabelButton>onClickDisPatchPlayerDeci",	// the tabs drawn on and off, the manual choice of helpers, the decisions
 			"CupPlayerListPanel: ButtonBlue = LabelButton>onClickSelect; ButtonRed = LabelButton>onClickDisPatch",	// a footballer dispatched or not
+			// cup and night cup
+			"RepresentationGameScene: /FD_FriendDataManager = FD_FriendDataManager; "
+				+ "TabButtons[0] = LabelButton>OnClickTab1; TabButtons[1] = LabelButton>OnClickTab2; TabButtons[2] = LabelButton>OnClickTab3",
+			"RepresentationFriendSelectScene: /FD_FriendDataManager = FD_FriendDataManager; FriendSelectDeciButton = LabelButton>onClickPlayerDeci; "
+				+ "RentalDeciButton = LabelButton>onClickPlayerDeci; DispatchDeciButton = LabelButton>onClickDisPatchPlayerDeci",
 		};
 
 		static Dictionary<string, string[]> s_ops;
