@@ -193,4 +193,54 @@ public class MatchTests : GameTest
 		Assert.Equal(1, game.cup_schedule_id);
 		Assert.Equal(OpponentType.UserTeam, GameObject.Find("Opposing Team").GetComponent<Team>().userOrNPC);
 	}
+
+	[Fact]
+	public void ASportsDrinkFromTheCupScreensItemButtonRestoresTheSpentMatchPointsAndTheMatchStarts()
+	{
+		// the seed's club whose match points are spent, with two sports drinks; its login's notices
+		StartAtTop("seed-user-1003");
+		foreach (string notice in new[] { "フレンドポイント", "スポーツドリンク", "ナイトカップが開催中", "川崎カップが開催中" }) Steps.TapDialog(notice);
+		Tap("Top/buttonGotoCup");
+		FrameRunner.RunFrames(90);
+		for (int i = 0; i < 2; i++)
+		{
+			Tap("RepresentationGame/NextButton");
+			FrameRunner.RunFrames(30);
+		}
+		var cup = (RepresentationGameScene)UnityEngine.Object.FindObjectOfType(typeof(RepresentationGameScene));
+		Assert.Equal("0000", cup.labelCurrentGameCost.Text);
+		Assert.True(cup.labelCantPlayMatch.gameObject.activeInHierarchy);
+		Tap("RepresentationGame/OnClickMatchStart");
+		Steps.TapDialog(TextDataManager.Change("C_COST_MESSAGE_LACK_MATCH_POINT"), "buttonOkRed");
+
+		// the item button: the inventory at the sports drink, used; its "to the match" button back to the cup
+		Tap("RepresentationGame/ItemButton");
+		Steps.TapDialog(TextDataManager.Change("C_CUP_MESSAGE_CONFIRM_USE_ITEM"), "buttonYes");
+		Steps.RunUntilScene("Item");
+		FrameRunner.RunFrames(10);
+		var detail = (ItemTabPanelChildItemDetail)UnityEngine.Object.FindObjectOfType(typeof(ItemTabPanelChildItemDetail));
+		Assert.Equal("スポーツドリンク", detail.mItemName.Text);
+		int from = Server.Log.Count;
+		Steps.TapCalling(detail, "onCLickOk");
+		Assert.StartsWith("use_item {\"item_id\":121}", Server.Log[from]);
+		Steps.TapDialog("Item Used Ok スポーツドリンク");
+		Assert.Equal(5, GameStateManager.UserData.Value.match_point);
+		Tap("Item/mItemTabPanelItem/mItemTabPanelChildActivator/mItemTabPanelChildItemResult/mButtonPlay");
+		Steps.RunUntilScene("RepresentationGame");
+		FrameRunner.RunFrames(60);
+		for (int i = 0; i < 2; i++)
+		{
+			Tap("RepresentationGame/NextButton");
+			FrameRunner.RunFrames(30);
+		}
+		cup = (RepresentationGameScene)UnityEngine.Object.FindObjectOfType(typeof(RepresentationGameScene));
+		Assert.Equal("0005", cup.labelCurrentGameCost.Text);
+
+		from = Server.Log.Count;
+		Tap("RepresentationGame/OnClickMatchStart");
+		RunUntil(LockerRoomReady);
+		Tap("Team/GameStartButton");
+		FrameRunner.RunFrames(5);
+		Assert.Equal(new[] { "begin_cup_match_transaction", "start_cup_match" }, Apis(from).Where(a => a.Contains("cup_match")));
+	}
 }
