@@ -195,6 +195,40 @@ public class MatchTests : GameTest
 	}
 
 	[Fact]
+	public void TheKeepersCoachButtonTakesOffTheCaptainsBandForTheMatchOnlyAndAtHalfTimeGivesItBack()
+	{
+		StartAtTop();
+		Tap("TopMenuListItemLeague");
+		FrameRunner.RunFrames(30);
+		int from = Server.Log.Count;
+		Tap("League/startButton");
+		RunUntil(LockerRoomReady);
+		FrameRunner.RunFrames(30);
+		var game = (TheGame)UnityEngine.Object.FindObjectOfType(typeof(TheGame));
+		Team team = ((TeamManager)UnityEngine.Object.FindObjectOfType(typeof(TeamManager))).playerTeam;
+		long keeper = team.goalKeeper.GetComponent<Player>().NumberInTheClub;
+		long? star = team.starPlayerID;
+		Assert.Equal(keeper, team.captainPlayerID);
+		// before the kick-off: the band comes off the keeper for this match; the club's team keeps its captain
+		Tap(TeamTests.KeepersCoachButton);
+		Assert.Null(team.captainPlayerID);
+		Assert.Equal(keeper, GameStateManager.TeamData.Value.captain_user_footballer_id);
+
+		Tap("Team/GameStartButton");
+		RunUntil(() => Application.loadedLevelName != "Team");
+		RunUntil(LockerRoomReady, c => { });
+		FrameRunner.RunFrames(30);
+		Assert.True(game.is2ndHalf);
+		Assert.Null(GameObject.Find("OwnCaptainBand"));
+		// at half time the button hands out the band alone: back on the keeper, the star as it was
+		Tap(TeamTests.KeepersCoachButton);
+		Assert.Equal(keeper, team.captainPlayerID);
+		Assert.Equal(star, team.starPlayerID);
+		Assert.Equal("石田/OwnCaptainBand", Program.PathOf(GameObject.Find("OwnCaptainBand").transform));
+		Assert.DoesNotContain("save_user_team", Apis(from));
+	}
+
+	[Fact]
 	public void ASportsDrinkFromTheCupScreensItemButtonRestoresTheSpentMatchPointsAndTheMatchStarts()
 	{
 		// the seed's club whose match points are spent, with two sports drinks; its login's notices

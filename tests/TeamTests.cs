@@ -22,6 +22,8 @@ public class TeamTests : GameTest
 	}
 
 	const string Ok = "DialogManager(Clone)/prefabDialog(Clone)/buttonOk/prefab(Clone)";
+	/// <summary>The coach button of the line-up list's first footballer: the keeper.</summary>
+	internal const string KeepersCoachButton = "Team/startingLinups/list/listItem(Clone)/OnClickCoachSystemButton";
 
 	[Fact]
 	public void AFormationPickedInTheTeamSceneIsSavedOnReturnAndTheGameGoesBack()
@@ -149,6 +151,40 @@ public class TeamTests : GameTest
 		Steps.TapCalling(sub, "OnClickCoachSystemButton");
 		Assert.False(manager.playerTeam.isSuperSubList(sub.NumberInTheClub));
 		Assert.Equal("", PlayerPrefs.GetString("SUPERSUBPLAYER_0"));
+	}
+
+	[Fact]
+	public void TheKeepersCoachButtonTakesOffItsCaptainsBandAndTheTeamIsSavedWithoutACaptain()
+	{
+		StartAtTop();
+		Team team = OpenTeam().playerTeam;
+		Tap(Ok);
+		FrameRunner.RunFrames(5);
+		// the seed's captain is the keeper, the band on its arm
+		long keeper = team.goalKeeper.GetComponent<Player>().NumberInTheClub;
+		long? star = team.starPlayerID;
+		Assert.Equal(keeper, team.captainPlayerID);
+		Assert.Equal("石田/OwnCaptainBand", Program.PathOf(GameObject.Find("OwnCaptainBand").transform));
+		Tap(KeepersCoachButton);
+		Assert.Null(team.captainPlayerID);
+		Assert.Null(GameObject.Find("OwnCaptainBand"));
+
+		int from = Server.Log.Count;
+		Tap("Team/ReturnButton");
+		FrameRunner.RunFrames(10);
+		string line = Server.Log.Skip(from).Single(l => l.StartsWith("save_user_team "));
+		JsonNode sent = JsonNode.Parse(line.Substring("save_user_team ".Length, line.IndexOf(" -> ") - "save_user_team ".Length));
+		Assert.Null(sent["captain_user_footballer_id"]);	// left out
+		Assert.Equal(star, (long)sent["star_player_user_footballer_id"]);
+
+		// the next launch reads the team back without a captain
+		Restart();
+		Application.LoadLevel("Initial");
+		FrameRunner.RunFrames(30);
+		Tap("Login/buttonStart");
+		FrameRunner.RunFrames(120);
+		Assert.Equal("Top", Application.loadedLevelName);
+		Assert.Null(GameStateManager.TeamData.Value.captain_user_footballer_id);
 	}
 
 	[Fact]

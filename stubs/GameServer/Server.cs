@@ -454,7 +454,7 @@ namespace GameServer
 		}
 
 		/// <summary>Stores a value at "root.key.key..." (the first of "path|path..." whose keys are all there): an
-		/// object is merged into the object that is there; "key+" appends to the list there.</summary>
+		/// object is merged into the object that is there; "key+" appends to the list there; "key!" replaces it.</summary>
 		void Put(string paths, JsonNode value, Context context)
 		{
 			value = Escape(value);
@@ -481,6 +481,8 @@ namespace GameServer
 				last = last.TrimEnd('+');
 				if (!(node[last] is JsonArray list)) node[last] = list = new JsonArray();
 				list.Add(value);
+			} else if (last.EndsWith("!")) {
+				node[last.TrimEnd('!')] = value;
 			} else if (node[last] is JsonObject old && value is JsonObject fields) {
 				foreach (var pair in fields) old[pair.Key] = pair.Value?.DeepClone();
 			} else {
