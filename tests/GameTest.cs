@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
 
@@ -36,6 +37,13 @@ public abstract class GameTest : EngineTest
 		Assert.Equal("Top", Application.loadedLevelName);
 		// the night cup the club plays in is on: the game says so at every login
 		if (Steps.FindDialog("ナイトカップが開催中") != null) Steps.TapDialog("ナイトカップが開催中");
+	}
+
+	/// <summary>The request of the server's log line of that API, as JSON.</summary>
+	protected static JsonNode Request(int from, string api)
+	{
+		string line = Server.Log.Skip(from).Single(l => l.StartsWith(api + " "));
+		return JsonNode.Parse(line.Substring(api.Length + 1, line.IndexOf(" -> ") - api.Length - 1));
 	}
 
 	/// <summary>The API names the server has been asked since the given line of its log.</summary>

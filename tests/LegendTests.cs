@@ -10,13 +10,6 @@ public class LegendTests : GameTest
 	/// <summary>What the screen shows of the object at path (its lines of the dump).</summary>
 	static string Shown(string path) { return string.Join("\n", Program.Dump().Split('\n').Where(l => l.StartsWith(path + " "))); }
 
-	/// <summary>The request of the server's log line of that API, as JSON.</summary>
-	static JsonNode Request(int from, string api)
-	{
-		string line = Server.Log.Skip(from).Single(l => l.StartsWith(api + " "));
-		return JsonNode.Parse(line.Substring(api.Length + 1, line.IndexOf(" -> ") - api.Length - 1));
-	}
-
 	static LegendMissionScene EnterLegend()
 	{
 		Tap("TopMenuListItemLegendMissionScene");

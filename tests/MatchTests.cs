@@ -42,13 +42,6 @@ public class MatchTests : GameTest
 		}
 	}
 
-	/// <summary>The request of the server's log line of that API, as JSON.</summary>
-	internal static JsonNode Request(int from, string api)
-	{
-		string line = Server.Log.Skip(from).Single(l => l.StartsWith(api + " "));
-		return JsonNode.Parse(line.Substring(api.Length + 1, line.IndexOf(" -> ") - api.Length - 1));
-	}
-
 	[Fact]
 	public void ALeagueMatchFromTheLeagueScreenPlaysThroughItsCutScenesAndSavesTheirScore()
 	{

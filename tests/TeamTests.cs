@@ -52,8 +52,7 @@ public class TeamTests : GameTest
 		from = Server.Log.Count;
 		Tap("Team/ReturnButton");
 		FrameRunner.RunFrames(10);
-		string line = Server.Log.Skip(from).Single(l => l.StartsWith("save_user_team "));
-		JsonNode sent = JsonNode.Parse(line.Substring("save_user_team ".Length, line.IndexOf(" -> ") - "save_user_team ".Length));
+		JsonNode sent = Request(from, "save_user_team");
 		Assert.Equal(after, (int)sent["formation_id"]);
 		Assert.Contains(TextDataManager.Change("C_TEAM_MESSAGE_CONFIRM_SAVED"), Program.Dump());
 		Tap(Ok);
@@ -101,8 +100,7 @@ public class TeamTests : GameTest
 		int from = Server.Log.Count;
 		Tap("Team/ScoutButton");
 		FrameRunner.RunFrames(10);
-		string line = Server.Log.Skip(from).Single(l => l.StartsWith("save_user_team "));
-		JsonNode sent = JsonNode.Parse(line.Substring("save_user_team ".Length, line.IndexOf(" -> ") - "save_user_team ".Length));
+		JsonNode sent = Request(from, "save_user_team");
 		Assert.Equal(CupScheduleDataManager.Get(1).cup_number.ToString(), (string)sent["cup_number"]);
 		Assert.True(GameStateManager.IsCupDeckSignUp());
 	}
@@ -122,12 +120,12 @@ public class TeamTests : GameTest
 		int from = Server.Log.Count;
 		Tap("RepresentationFriendSelect/FriendSelectDeciButton");
 		FrameRunner.RunFrames(10);
-		Assert.Equal("1002", (string)MatchTests.Request(from, "get_user_cup_helper_footballer")["user_id"]);
+		Assert.Equal("1002", (string)Request(from, "get_user_cup_helper_footballer")["user_id"]);
 		Assert.Equal("小林", ((CupFriendPlayerPanel)UnityEngine.Object.FindObjectOfType(typeof(CupFriendPlayerPanel))).labelPlayerName.Text);
 		Tap("RepresentationFriendSelect/RentalDeciButton");
 		Steps.TapDialog(TextDataManager.Change("C_CUP_FRIEND_SELECT_FOOTBALLER_CONFIRM_POPUP"), "buttonYes");
 		Steps.TapDialog(TextDataManager.Change("C_CUP_FRIEND_SELECT_SAVE_POPUP"));
-		JsonNode setting = MatchTests.Request(from, "save_user_cup_helper_setting");
+		JsonNode setting = Request(from, "save_user_cup_helper_setting");
 		Assert.Equal(new[] { 1, 1002, 0 }, new[] { (int)setting["manual_mode"], (int)setting["cup_helper_user_id_1"], (int)setting["cup_helper_user_id_2"] });
 
 		// back at the cup screen, the club's own footballer sent to help its friends: 小林 until 井上 is chosen
@@ -146,7 +144,7 @@ public class TeamTests : GameTest
 		Tap("RepresentationFriendSelect/DispatchDeciButton");
 		Steps.TapDialog(string.Format(TextDataManager.Change("C_CUP_DISPATCH_SELECT_POPUP"), "井上"), "buttonYes");
 		Steps.TapDialog(TextDataManager.Change("C_CUP_DISPATCH_SAVE_POPUP"));
-		Assert.Equal(chosen.data.id, (long)MatchTests.Request(from, "save_user_cup_helper_footballer")["cup_helper_user_footballer_id"]);
+		Assert.Equal(chosen.data.id, (long)Request(from, "save_user_cup_helper_footballer")["cup_helper_user_footballer_id"]);
 	}
 	[Fact]
 	public void AFootballersBonusPointsAreSpentInItsStatusSetupFromItsDetailWindowAndSaved()
@@ -172,8 +170,7 @@ public class TeamTests : GameTest
 		Tap("playerStatussSetupPrefab(Clone)/OnButtonClickPlayerStatusSetupOk");
 		FrameRunner.RunFrames(10);
 		Assert.Equal(new[] { "assign_bonus_points" }, Apis(from));
-		string line = Server.Log[from];
-		JsonNode sent = JsonNode.Parse(line.Substring("assign_bonus_points ".Length, line.IndexOf(" -> ") - "assign_bonus_points ".Length));
+		JsonNode sent = Request(from, "assign_bonus_points");
 		Assert.Equal(player.id, (long)sent["user_footballer_id"]);
 		Assert.Equal(2, (int)sent["kick"]);
 		Assert.Equal(0, (int)sent["speed"]);
@@ -214,8 +211,7 @@ public class TeamTests : GameTest
 		int from = Server.Log.Count;
 		Tap("Team/ReturnButton");
 		FrameRunner.RunFrames(10);
-		string line = Server.Log.Skip(from).Single(l => l.StartsWith("save_user_team "));
-		JsonNode sent = JsonNode.Parse(line.Substring("save_user_team ".Length, line.IndexOf(" -> ") - "save_user_team ".Length));
+		JsonNode sent = Request(from, "save_user_team");
 		Assert.Null(sent["captain_user_footballer_id"]);	// left out
 		Assert.Equal(star, (long)sent["star_player_user_footballer_id"]);
 
@@ -250,8 +246,7 @@ public class TeamTests : GameTest
 		int from = Server.Log.Count;
 		Tap("Team/ReturnButton");
 		FrameRunner.RunFrames(10);
-		string line = Server.Log.Skip(from).Single(l => l.StartsWith("save_user_team "));
-		JsonNode sent = JsonNode.Parse(line.Substring("save_user_team ".Length, line.IndexOf(" -> ") - "save_user_team ".Length));
+		JsonNode sent = Request(from, "save_user_team");
 		Assert.Equal(subId, (long)sent["user_footballer_id10"]);
 		Assert.Equal(starterId, (long)sent["user_footballer_id_bench1"]);
 	}

@@ -180,7 +180,7 @@ internal static class SceneWiring
 	}
 	static bool IsControl(Type type) { return Fields(type).Any(IsMethodName); }
 	static bool IsList(Type type) { return type.Name.EndsWith("List", StringComparison.Ordinal); }
-	static bool IsMethodName(FieldInfo f) { return f.FieldType == typeof(string) && f.Name.StartsWith("methodToInvoke", StringComparison.Ordinal); }
+	internal static bool IsMethodName(FieldInfo f) { return f.FieldType == typeof(string) && f.Name.StartsWith("methodToInvoke", StringComparison.Ordinal); }
 	static IEnumerable<FieldInfo> Fields(Type type)
 	{
 		for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)

@@ -104,8 +104,11 @@ namespace UnityEngine
 		internal static void Add(Component c, int depth, int prefabs, string path = null)
 		{
 			var made = new List<Component>();
-			for (Type t = c.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
-				if (Ops.TryGetValue(path ?? t.Name, out string[] ops))
+			var keys = new List<string>();	// the prefab's path, else the script's name and its bases'
+			if (path != null) keys.Add(path);
+			else for (Type t = c.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType) keys.Add(t.Name);
+			foreach (string key in keys)
+				if (Ops.TryGetValue(key, out string[] ops))
 					foreach (string op in ops) Apply(c, op, depth, prefabs, made);
 			foreach (Component m in made) Engine.FillPlaceholders(m, depth + 1, c, prefabs);
 			foreach (GameObject root in made.Select(m => m.gameObject.transform.root.gameObject).Distinct())
@@ -152,7 +155,7 @@ namespace UnityEngine
 					Component c = go.FindComponent(type);
 					if (c == null) made.Add(c = Engine.AddComponent(go, type, false));
 					if (parts.Length < 2) continue;
-					c.GetType().GetFields().First(f => f.Name.StartsWith("methodToInvoke", StringComparison.Ordinal)).SetValue(c, parts[1]);
+					c.GetType().GetFields().First(SceneWiring.IsMethodName).SetValue(c, parts[1]);
 					c.GetType().GetField("scriptWithMethodToInvoke").SetValue(c, Above(go, owner, b => HasMethod(b.GetType(), parts[1])));
 				}
 		}
