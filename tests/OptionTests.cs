@@ -6,7 +6,7 @@ using Xunit;
 public class OptionTests : GameTest
 {
 	/// <summary>What the screen shows of the object at path (its lines of the dump).</summary>
-	static string Shown(string path) { return string.Join("\n", Program.Dump().Split('\n').Where(l => l.StartsWith(path + " "))); }
+	static string Shown(string path) { return string.Join("\n", Program.Dump().Split('\n').Where(l => System.Text.RegularExpressions.Regex.IsMatch(l, "^" + System.Text.RegularExpressions.Regex.Escape(path) + "(#\\d+)? "))); }
 
 	const string Dialog = "DialogManager(Clone)/prefabDialog(Clone)/";
 
@@ -60,7 +60,7 @@ public class OptionTests : GameTest
 		TapItem(Options.helpView.HelpMenuList, 1);
 		screen = Program.Dump();
 		Assert.DoesNotContain("[Label \"クラブを育ててリーグ優勝を目指そう。\"]", screen);
-		Assert.Contains("Option/helpView/HelpList/itemPrefab(Clone)/helpDataPrefab(Clone)/textPrefab(Clone)", screen);
+		Assert.Matches(@"Option/helpView/HelpList/itemPrefab\(Clone\)(#\d+)?/helpDataPrefab\(Clone\)(#\d+)?/textPrefab\(Clone\)", screen);
 
 		Tap("Option/helpView/ClickCloseButton");
 		Tap("Option/OnButtonClickCredits");

@@ -27,7 +27,7 @@ public class StartTests : GameTest
 		Assert.Equal("Login", Application.loadedLevelName);
 		Assert.DoesNotContain("第1条", Program.Dump());
 		Tap("Login/loginUserPolicyWindow/OnButtonClickUserPolicy");
-		Assert.Contains("UserPolicyListItem(Clone)/text [MeshRenderer] [MeshFilter] [SystemFontRendererAutoBind] [Label \"第1条 ", Program.Dump());
+		Assert.Contains("UserPolicyListItem(Clone)#1/text [MeshRenderer] [MeshFilter] [SystemFontRendererAutoBind] [Label \"第1条 ", Program.Dump());
 		Tap("Login/loginUserPolicyScrollViewWindow/OnButtonClickClose");
 		Tap("Login/loginUserPolicyWindow/OnButtonClickAgreement");
 		FrameRunner.RunFrames(90);

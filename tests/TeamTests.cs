@@ -70,7 +70,7 @@ public class TeamTests : GameTest
 		Assert.Equal("PlayerList", Application.loadedLevelName);
 		Assert.Equal(new[] { "get_gifts" }, Apis(from));
 		// the first footballer of the list, its sale window, its price asked to be confirmed
-		Assert.Contains("PlayerList/playerList/itemPrefab(Clone)/nameLabel [MeshRenderer] [MeshFilter] [SystemFontRendererAutoBind] [Label \"井上\"]", Program.Dump());
+		Assert.Contains("PlayerList/playerList/itemPrefab(Clone)#1/nameLabel [MeshRenderer] [MeshFilter] [SystemFontRendererAutoBind] [Label \"井上\"]", Program.Dump());
 		Tap("PlayerList/playerList/itemPrefab(Clone)/OnClickSaleButton");
 		FrameRunner.RunFrames(5);
 		Assert.Contains("saleViewPrefab(Clone)/theName [PlayerNameLabel] [MeshRenderer] [MeshFilter] [SystemFontRendererAutoBind] [Label \"井上\"]", Program.Dump());

@@ -1,7 +1,8 @@
 // The start, standing in for Unity's player on the phone: starts the game-server stand-in on this machine, points the
 // game's settings at it (GAME_SERVER_URL), loads the first scene ("Initial") and runs frames. It reads one command a
 // line for what a person does on the phone:
-//   click PATH        tap the button at PATH (a GameObject name or path, as GameObject.Find takes it)
+//   click PATH        tap the button at PATH (a GameObject name or path, as GameObject.Find takes it; NAME#N in a
+//                     path: the N-th of the objects of that name under one parent, as dump lists them)
 //   type PATH TEXT    enter TEXT into the text field at PATH
 //   press PATH        put a finger down on the object at PATH, where it is drawn (see UnityEngine.Finger)
 //   move PATH         move the finger onto the object at PATH (a drag); move DX DY: by a screen offset (a swipe)
@@ -47,7 +48,7 @@ public static class Program
 					case "click": Console.WriteLine(Act(words.Length > 1 ? words[1] : "", "Tap", new object[0])); break;
 					case "type": Console.WriteLine(Act(words.Length > 1 ? words[1] : "", "Type", new object[] { words.Length > 2 ? words[2] : "" })); break;
 					case "press": case "move": case "release": case "touch": Console.WriteLine(Gesture(words[0], line.Trim().Substring(words[0].Length).Trim())); break;
-					default: Console.WriteLine("commands: click PATH, type PATH TEXT, press PATH, move PATH, move DX DY, release, touch PATH, frames N, dump, log, quit"); break;
+					default: Console.WriteLine("commands (PATH: names from dump, NAME#N the N-th of a name): click PATH, type PATH TEXT, press PATH, move PATH, move DX DY, release, touch PATH, frames N, dump, log, quit"); break;
 				}
 			}
 		}
@@ -58,7 +59,7 @@ public static class Program
 	/// <summary>Finds the object and the control on it that answers to a finger (Tap) or a keyboard (Type).</summary>
 	public static string Act(string path, string action, object[] args)
 	{
-		GameObject go = GameObject.Find(path);
+		GameObject go = Find(path);
 		if (go == null) return "no active object " + path;
 		foreach (Component c in go.GetComponents(typeof(Component)))
 		{
@@ -82,7 +83,7 @@ public static class Program
 		if (verb == "move" && offset.Length == 2 && float.TryParse(offset[0], number, out float dx) && float.TryParse(offset[1], number, out float dy)) at += new Vector2(dx, dy);
 		else if (verb != "release")
 		{
-			GameObject go = GameObject.Find(target);
+			GameObject go = Find(target);
 			if (go == null) return "no active object " + target;
 			Vector2? point = Finger.ScreenPointOf(go);
 			if (point == null) return target + " is not on the screen";
@@ -122,5 +123,26 @@ public static class Program
 		return sb.ToString();
 	}
 
-	public static string PathOf(Transform t) { return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name; }
+	/// <summary>The active object at path, as GameObject.Find takes it; a name of the path may be NAME#N, the N-th
+	/// (from 1) of the active objects of that name under one parent, as dump lists them.</summary>
+	public static GameObject Find(string path)
+	{
+		if (!path.Contains('#')) return GameObject.Find(path);
+		string[] want = path.Trim('/').Split('/');
+		return FrameRunner.AllObjects.Where(g => g.activeInHierarchy).FirstOrDefault(g =>
+		{
+			string[] have = PathOf(g.transform).Split('/');
+			return have.Length >= want.Length && (!path.StartsWith("/") || have.Length == want.Length)
+				&& want.Select((w, i) => have[have.Length - want.Length + i] is string h && (h == w || h == w + "#1")).All(b => b);
+		});
+	}
+
+	/// <summary>The object's path as dump lists it: a name shared by active objects under one parent gets #N.</summary>
+	public static string PathOf(Transform t)
+	{
+		var same = (t.parent == null ? FrameRunner.AllObjects.Where(g => g.transform.parent == null) : t.parent.Cast<Transform>().Select(c => c.gameObject))
+			.Where(g => g.activeInHierarchy && g.name == t.name).ToList();
+		string name = same.Count > 1 && same.Contains(t.gameObject) ? t.name + "#" + (same.IndexOf(t.gameObject) + 1) : t.name;
+		return t.parent == null ? name : PathOf(t.parent) + "/" + name;
+	}
 }

@@ -149,6 +149,10 @@ public class Player : MonoBehaviour
 		{
 			r.enabled = _show;
 		}
+		foreach (Collider c in GetComponentsInChildren<Collider>())
+		{
+			c.enabled = _show;
+		}
 		PlayerAvatar.AvatarController avatar = GetComponentInChildren<PlayerAvatar.AvatarController>();
 		if (avatar != null)
 		{
