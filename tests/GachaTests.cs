@@ -52,6 +52,8 @@ public class GachaTests : GameTest
 		FrameRunner.RunFrames(30);
 		Assert.Equal(drawn, Text("Gacha/mPlayerNames[1]"));
 		Assert.Contains("[Label \"Gacha Level Up\"]", Program.Dump());
+		// its parameters, each its own: kick, heading, speed, toughness, stamina, finish, assist, control, defense, strategy
+		Assert.Equal(new[] { "36", "37", "38", "39", "45", "40", "41", "42", "43", "44" }, Object.FindObjectOfType<GachaResultPanel>().mPlayerParams.Take(10).Select(l => l.Text));
 	}
 
 	[Fact]

@@ -80,13 +80,16 @@ public class StatsTests : GameTest
 		Assert.Equal("Cup Record5 2 1 0", phase.labelRecord.Text);	// won 2, lost 1, drew 0
 
 		from = Server.Log.Count;
-		Steps.TapCalling(phase, "OnClickButton");
+		Tap("RepresentationGame/ListGameStatus/itemPrefab(Clone)/buttonPrefab(Clone)");	// the phase's button
+		FrameRunner.RunFrames(5);
 		Assert.StartsWith("get_cup_rank_users {\"cup_schedule_id\":\"1\"}", Server.Log.Skip(from).First());
 		CupRecordPanel[] ranking = scene.ListRank.GetComponentsInChildren<CupRecordPanel>();
 		Assert.Equal(new[] { "Kawasaki Rovers", "Barcode FC", "Osaka Eleven" }, ranking.Select(p => p.labelName.Text));
-		// a club of the ranking that is not a friend yet is invited from its row
+		// a club of the ranking that is not a friend yet is invited from its row; a friend's row has no button
+		Assert.Null(Program.Find("RepresentationGame/ListRank/itemPrefab(Clone)#1/buttonPrefab(Clone)"));
 		from = Server.Log.Count;
-		Steps.TapCalling(ranking[2], "OnClickButton");
+		Tap("RepresentationGame/ListRank/itemPrefab(Clone)#3/buttonPrefab(Clone)");
+		FrameRunner.RunFrames(5);
 		Assert.StartsWith("propose_friendships {\"user_id\":1003}", Server.Log.Skip(from).Single(l => l.StartsWith("propose")));
 		Steps.TapDialog("Osaka Eleven");
 	}

@@ -59,6 +59,10 @@ internal static class SceneWiring
 		foreach (Component c in script.gameObject.GetComponentsInChildren(typeof(MonoBehaviour), true))
 			if (c != null && IsControl(c.GetType()) && !IsList(c.GetType()) && Fields(c.GetType()).Any(f => f.FieldType == typeof(MonoBehaviour) && f.GetValue(c) == (object)script))
 				foreach (FieldInfo f in Fields(c.GetType()).Where(IsMethodName)) called.Add((string)f.GetValue(c));
+		// nor one that a control prefab of the script calls, or that the script sets on a control it makes
+		foreach (Component p in Fields(type).Select(f => f.GetValue(script)).OfType<Component>().Where(p => p.gameObject.m_isAsset && IsControl(p.GetType())))
+			foreach (FieldInfo f in Fields(p.GetType()).Where(IsMethodName)) called.Add((string)f.GetValue(p));
+		called.UnionWith(Engine.StoredStrings(type).Where(p => IsMethodName(p.field)).Select(p => p.value));
 		foreach (MethodInfo m in Handlers(type).Where(m => IsButtonHandler(m.Name) && !called.Contains(m.Name)))
 		{
 			var go = new GameObject(m.Name, script.gameObject.m_isAsset) { m_placeholder = true };

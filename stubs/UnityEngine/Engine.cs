@@ -538,6 +538,13 @@ namespace UnityEngine
 			}
 			return set.Contains(f);
 		}
+		/// <summary>The strings a script's code stores in fields, with the field (a handler it sets on a control it makes:
+		/// methodToInvoke = "OnClickButton").</summary>
+		internal static IEnumerable<(FieldInfo field, string value)> StoredStrings(Type type)
+		{
+			return ScriptCode(type).SelectMany(code => code.Zip(code.Skip(1), (a, b) => (field: b.op == OpCodes.Stfld ? b.arg as FieldInfo : null, value: a.arg as string)))
+				.Where(p => p.field != null && p.value != null);
+		}
 		/// <summary>The code of every method of a script and of the game's scripts it derives from, with its coroutines
 		/// and lambdas; read once a type.</summary>
 		static List<List<(OpCode op, object arg)>> ScriptCode(Type type)
@@ -575,6 +582,7 @@ namespace UnityEngine
 				object arg = null;
 				if (op.OperandType == OperandType.InlineField || op.OperandType == OperandType.InlineMethod)
 					try { arg = m.Module.ResolveMember(BitConverter.ToInt32(il, p)); } catch (Exception) { }
+				else if (op.OperandType == OperandType.InlineString) arg = m.Module.ResolveString(BitConverter.ToInt32(il, p));
 				list.Add((op, arg));
 				p += size;
 			}

@@ -55,6 +55,7 @@ namespace UnityEngine
 				+ "mCategoryItems/Description = Label; mCategoryItems/Description2 = Label; mCategoryItems/Description3 = Label",
 			"GachaCandidatePanel: mPlayerParams ^= Row",
 			"GachaResultPanel: mPlayerParams ^= Row",
+			"ScreenFadeInOut: .cutScene = null",	// it finds the scene's as it wakes (a player-get show has none)
 			"GachaHistoryPanel: historyList = GachaListScene.PlayerItem.GachaPlayerListGenerator, GachaListScene.GachaItem.GachaItemListGenerator; "
 				+ "historySwitch = GachaHistorySwitch, UIButton>onClick_HistorySwitch",
 			"ItemGachaControl: m_BlueEffectObj = PackedSprite; m_BlueEffectObj.m_animationObj = m_BlueEffectObj",
@@ -85,6 +86,8 @@ namespace UnityEngine
 			// cup and night cup
 			"RepresentationGameScene: /FD_FriendDataManager = FD_FriendDataManager; "
 				+ "TabButtons[0] = LabelButton>OnClickTab1; TabButtons[1] = LabelButton>OnClickTab2; TabButtons[2] = LabelButton>OnClickTab3",
+			"NightRepresentationGameScene: /FD_FriendDataManager = FD_FriendDataManager",
+			"CupGameStatePanel: buttonPrefab.methodToInvoke = \"OnClickButton\"",	// the phase's button opens its ranking
 			"RepresentationFriendSelectScene: /FD_FriendDataManager = FD_FriendDataManager; FriendSelectDeciButton = LabelButton>onClickPlayerDeci; "
 				+ "RentalDeciButton = LabelButton>onClickPlayerDeci; DispatchDeciButton = LabelButton>onClickDisPatchPlayerDeci",
 		};
@@ -183,7 +186,7 @@ namespace UnityEngine
 						next.AddRange(list != null ? Enumerable.Range(0, list.Count).Select(n => list.GetItem(n).gameObject) : go.transform.m_children.Select(t => t.gameObject));
 						continue;
 					}
-					List<GameObject> found = FieldObjects(go, part);
+					List<GameObject> found = FieldObjects(go, part, owner);
 					GameObject child = go.transform.m_children.Select(t => t.gameObject).FirstOrDefault(g => g.name == part);
 					if (found.Count == 0 && (child != null || make)) found.Add(child ?? Make(go, part));
 					next.AddRange(found);
@@ -198,10 +201,10 @@ namespace UnityEngine
 			go.transform.SetParent(parent.transform, false);
 			return go;
 		}
-		// the objects a script of go refers to by the field of that name (each of an array)
-		static List<GameObject> FieldObjects(GameObject go, string name)
+		// the objects a script of go refers to by the field of that name (each of an array), the owner's first
+		static List<GameObject> FieldObjects(GameObject go, string name, Component owner)
 		{
-			foreach (Component c in go.m_components)
+			foreach (Component c in go.m_components.OrderBy(c => c != owner))
 			{
 				object v = Field(c.GetType(), name)?.GetValue(c);
 				var found = (v as Array ?? new[] { v }).OfType<Object>().Where(o => !Object.IsNull(o))
