@@ -147,7 +147,7 @@ public class TeamTests : GameTest
 		Assert.Equal(chosen.data.id, (long)Request(from, "save_user_cup_helper_footballer")["cup_helper_user_footballer_id"]);
 	}
 	[Fact]
-	public void AFootballersBonusPointsAreSpentInItsStatusSetupFromItsDetailWindowAndSaved()
+	public void AFootballersBonusPointsAreSpentInItsStatusSetupFromItsDetailWindowAndSavedOrCancelled()
 	{
 		StartAtTop();
 		GameStateManager.GotoSceneFromMenuBar(GameScene.Training);
@@ -155,25 +155,32 @@ public class TeamTests : GameTest
 		Tap("Training/OnButtonClickCommonSelfTraining");
 		FrameRunner.RunFrames(60);
 		Assert.Equal("SelfTraining", Application.loadedLevelName);
-		// a footballer of the eleven with two bonus points: its detail window, its status setup
+		// a footballer of the eleven with two bonus points: its detail window shows each parameter (kick 23, heading 24)
 		OwnedFootballerData player = GameStateManager.OwnedFootballerData.Value.Values.Single(f => f.commonData.name == "中村");
 		Assert.Equal(2, player.bonus_point);
-		((MemberListItem[])UnityEngine.Object.FindObjectsOfType(typeof(MemberListItem))).Single(i => i.nameLabel.Text == "中村").infoButtonB.Tap();
-		FrameRunner.RunFrames(5);
-		Assert.Contains("Player Information Window(Clone)/theName [PlayerNameLabel] [MeshRenderer] [MeshFilter] [SystemFontRendererAutoBind] [Label \"中村\"]", Program.Dump());
-		Steps.TapCalling((PlayerInformationWindow)UnityEngine.Object.FindObjectOfType(typeof(PlayerInformationWindow)), "OnClickStatusSetupButton");
-		var setup = (PlayerStatusSetup)UnityEngine.Object.FindObjectsOfType(typeof(PlayerStatusSetup)).Single(s => s.name == "playerStatussSetupPrefab(Clone)");
-		for (int i = 0; i < 3; i++) Tap("playerStatussSetupPrefab(Clone)/OnButtonClickKickUp");	// the third: no point left
-		Assert.Equal(TextDataManager.Change("C_SELFTRAINING_LABEL_PT") + " 0", setup.m_objEnablePtText2.Text);
-
+		Tap("SelfTraining/startingMemberList/list/listItem(Clone)#2/infoButtonB");
+		var window = (PlayerInformationWindow)UnityEngine.Object.FindObjectOfType(typeof(PlayerInformationWindow));
+		Assert.Equal(new[] { "中村", "23", "24" }, new Component[] { window.theName, window.FieldPlayerParameters[0], window.FieldPlayerParameters[2] }.Select(l => l.GetComponent<Label>().Text));
+		const string Setup = "playerStatussSetupPrefab(Clone)";
+		// points given and cancelled: the setup closes, nothing is sent
 		int from = Server.Log.Count;
-		Tap("playerStatussSetupPrefab(Clone)/OnButtonClickPlayerStatusSetupOk");
+		Tap("allocateButton");
+		Tap(Setup + "/OnButtonClickSpeedUp");
+		Tap(Setup + "/OnButtonClickPlayerStatusSetupCancel");
+		Assert.Null(GameObject.Find(Setup));
+		Assert.True(window.gameObject.activeInHierarchy);
+		Assert.DoesNotContain("assign_bonus_points", Apis(from));
+
+		// given again: no more than the two points, sent on OK, and the setup closes
+		Tap("allocateButton");
+		for (int i = 0; i < 3; i++) Tap(Setup + "/OnButtonClickKickUp");	// the third: no point left
+		Tap(Setup + "/OnButtonClickPlayerStatusSetupOk");
 		FrameRunner.RunFrames(10);
-		Assert.Equal(new[] { "assign_bonus_points" }, Apis(from));
 		JsonNode sent = Request(from, "assign_bonus_points");
 		Assert.Equal(player.id, (long)sent["user_footballer_id"]);
 		Assert.Equal(2, (int)sent["kick"]);
 		Assert.Equal(0, (int)sent["speed"]);
+		Assert.Null(GameObject.Find(Setup));
 	}
 	[Fact]
 	public void ASubstituteMadeASuperSubByItsCoachButtonIsKeptForTheNextMatch()

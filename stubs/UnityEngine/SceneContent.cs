@@ -7,8 +7,9 @@
 //                         selection) of the script on that object or above it that has Method
 //   path.member = value   a field or property of the object at path (or of a component on it; ".member": of the
 //                         script's object): "text", a number, true, false, null, <layer, ...> (a layer mask),
-//                         (x, y, z), [N] (N blank entries), or the object at a path (else the script of that name above);
-//                         a blank made for the field is replaced
+//                         (x, y, z), [N] (N blank entries), an enum's value, or the object at a path (else the script of
+//                         that name above); a blank made for the field is replaced; a list a, b, ...: the n-th value to
+//                         the n-th object at path (an array's entries)
 //   path += a, b          items named a, b added to the scroll list at path
 //   path ^= Suffix        each object at path is put in an object of its own, named after it + Suffix, in its place
 // A path goes from the script's object through field names (the objects they refer to) or child names; "/name" is an
@@ -44,6 +45,17 @@ namespace UnityEngine
 			"TrainingScene: prefabResultScreen = GameResultScreen",
 			"TrainingTeamMenuListGenerator: itemPrefab = TrainingTeamMenuListItem",
 			"SelfTrainingScene: m_PlayerInfoWndPrefub.name = \"Player Information Window\"; m_PlayerInfoWndPrefub/Player Camera/Directional light = ",
+			// the footballer's detail: each parameter's renderer and title shows its own entry; the status setup from its allocate
+			// button, the helper's club from its affiliation button (both gone where the window removes them); its close button
+			"PlayerInformationWindow: allocateButton = UIButton>OnClickStatusSetupButton; affiliationButton = UIButton>OnClickAffiliationButton; "
+				+ "CloseTheWindow = UIButton>CloseTheWindow; "
+				+ ".FieldPlayerParameters = [19]; FieldPlayerParameters.index = Kick, KickBonus, Header, HeaderBonus, Speed, SpeedBonus, Toughness, ToughnessBonus, "
+				+ "Stamina, StaminaBonus, Agilty, AgilityBonus, Assist, AssistBonus, Control, ControlBonus, Defense, DefenseBonus, Tactics; .GoalKeeperParameters = [10]; "
+				+ "GoalKeeperParameters.index = Jump, Toughness, Saving, Stamina, Defense, GK_JumpBonus, GK_ToughnessBonus, GK_SavingBonus, GK_StaminaBonus, GK_DefenseBonus; "
+				+ "parametersLevel.index = Level; exp.index = Exp; allocatablePt.index = AllocatablePt; labelsR.index = ParameterR; labelsGK.index = ParameterGK; "
+				+ "labelsLevel.index = Level; labelsEXP.index = Exp; labelsLvMax.index = LevelMax",
+			"PlayerStatusSetup: .methodToInvokeOnOk = \"OnPlayerStatusSetupEnd\"; .methodToInvokeOnCancel = \"OnPlayerStatusSetupEnd\"; "
+				+ ".m_objFieldPlayerValue = [10]; .m_objFieldPlayerBonusValue = [10]; .m_objGoalKeeperValue = [5]; .m_objGoalKeeperBonusValue = [5]",	// kick to command; the keeper's five
 			"ShootingMinigameMain: .timeCountTexture = [10]; .scoreCountTexture = [10]",	// the digits 0-9
 			"FriendMatchScene: /FD_FriendDataManager = FD_FriendDataManager",
 			"FM_CompetitionView: startButton = LabelButton>GoToLockerRoom",
@@ -144,7 +156,9 @@ namespace UnityEngine
 			int dot = lhs.LastIndexOf('.');
 			if (dot > lhs.LastIndexOf('/'))
 			{
-				foreach (GameObject go in Resolve(owner, lhs.Substring(0, dot), true)) Set(owner, go, lhs.Substring(dot + 1), rhs, depth, prefabs);
+				List<GameObject> gos = Resolve(owner, lhs.Substring(0, dot), true);
+				string[] each = rhs.StartsWith("(") || rhs.StartsWith("<") ? new[] { rhs } : Split(rhs).ToArray();
+				for (int n = 0; n < gos.Count; n++) Set(owner, gos[n], lhs.Substring(dot + 1), each[Math.Min(n, each.Length - 1)], depth, prefabs);
 				return;
 			}
 			foreach (GameObject go in Resolve(owner, lhs, true))
@@ -248,6 +262,7 @@ namespace UnityEngine
 					array.SetValue(Engine.Placeholder(go, member + "[" + i + "]", type.GetElementType(), (Component)target, depth + 1, prefabs), i);
 				return array;
 			}
+			if (type.IsEnum) return Enum.Parse(type, value);
 			if (char.IsDigit(value[0]) || value[0] == '-') return Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
 			GameObject at = Resolve(owner, value, false).FirstOrDefault();
 			Component script = at == null ? Above(owner.gameObject, owner, b => b.GetType().Name == value) : null;
