@@ -93,6 +93,14 @@ public class FriendTests : GameTest
 		Assert.Equal("中島", PcFootballerDataManager.Get(int.Parse(sent.Split(':').Last().TrimEnd('}'))).name);
 		Steps.TapDialog("Item Present Done 中島 Kawasaki Rovers");
 		Assert.True(present.mItemTabPanelPlayer.gameObject.activeInHierarchy);
+
+		// an emblem, from its tab
+		const string Emblems = "Friend/panelManager/mPresentPrefab(Clone)/mItemTabPanelEmblem";
+		Tap("Friend/panelManager/mPresentPrefab(Clone)/mTabButtons/tabEmblem");
+		Tap(Emblems + "/mSelectButton");
+		from = Server.Log.Count;
+		Tap(Emblems + "/mItemTabPanelChildActivator/mItemTabPanelChildDetail/mAttachButton/buttonOk");
+		Assert.Equal("{\"to_user_id\":1002,\"target_type\":\"item\",\"target_id\":302}", Request(from, "send_gift").ToJsonString());
 	}
 
 	[Fact]

@@ -61,6 +61,8 @@ namespace UnityEngine
 			"FM_CompetitionView: startButton = LabelButton>GoToLockerRoom",
 			"FriendScene: /FD_FriendDataManager = FD_FriendDataManager; /GUI Camera Default = Camera; friendList = ScrollList>ClickListPanel; "
 				+ "searchList = ScrollList>ClickListPanel; historyList = ScrollList>ClickListPanel",
+			"PresentScene: mTabButtons/tabPlayer = UIButton>onSelectedTabPlayer; mTabButtons/tabItem = UIButton>onSelectedTabItem; "
+				+ "mTabButtons/tabAvatar = UIButton>onSelectedTabAvatar; mTabButtons/tabEmblem = UIButton>onSelectedTabEmblem",
 			"PresentTabPanelChildCommon: mAttachButton/buttonOk = LabelButton>onCLickOk; .mAttachButtonTo = mItemTabPanelChildDetail",
 			"InBoxScene: /FD_FriendDataManager = FD_FriendDataManager",
 			"GachaCategoryPanel: mBanner = UIButton; mBanner.scriptWithMethodToInvoke = GachaScene; mBanner_S = UIButton; mBanner_S.scriptWithMethodToInvoke = GachaScene; "
