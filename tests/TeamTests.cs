@@ -183,6 +183,18 @@ public class TeamTests : GameTest
 		Assert.Null(GameObject.Find(Setup));
 	}
 	[Fact]
+	public void TheHelpButtonGivesTheTeamHelpAgainOnRequest()
+	{
+		StartAtTop();
+		OpenTeam();
+		string help = TextDataManager.Change("C_TUTORIAL_TEAM_MESSAGE_FIRST_HELP");
+		Steps.TapDialog(help);	// the first visit's, which is saved as seen
+		int from = Server.Log.Count;
+		Tap("Team/scoreBoard/helpButton");
+		Steps.TapDialog(help);
+		Assert.DoesNotContain("save_user", Apis(from));
+	}
+	[Fact]
 	public void ASubstituteMadeASuperSubByItsCoachButtonIsKeptForTheNextMatch()
 	{
 		StartAtTop();

@@ -39,6 +39,7 @@ namespace UnityEngine
 				+ "dAndD.formationlist = formaitionList/list; labelPrefab.name = \"LabelBase\"; GameStartButton = GameStartButton, UIButton>StartTheGame; "
 				+ "ReturnButton = ReturnButton, UIButton>OnClickReturnButton; ReturnButton.startButton = GameStartButton; ScoutButton = ScoutButton, UIButton>ScoutOpponent",
 			"PlayerPositionLabel: .dAndD = null",	// it finds the scene's as it wakes
+			"ScoreBoard: helpButton = TeamHelpButton, UIButton>buttonPushed",	// the team help
 			"CutScene: SkipButton = SceneSkipButton, UIButton>ButtonPushed",
 			"GameResultScreen: closeButton = LabelButton>HideIt",
 			"CC_UniformViewList: mCamera.orthographic = true; mCamera.depth = 1",
