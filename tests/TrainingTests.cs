@@ -50,7 +50,17 @@ public class TrainingTests : GameTest
 	{
 		StartAtTop();
 		Goto(GameScene.Training);
+		// trained to 100 %: saved at once, the meter kept, and the match button shown
+		UnityEngine.Random.seed = 1;
 		int from = Server.Log.Count;
+		for (int i = 0; i < 10 && !GameObject.Find("Training/teamButtonStartGame").collider.enabled; i++)
+		{
+			Tap("Training/teamButtonStartTraining");
+			FrameRunner.RunFrames(10);
+		}
+		Assert.Contains("save_tactical_training_state", Apis(from));
+		Assert.Contains("[Label \"99%\"]", Shown("Training/teamMeterProgress/prefabLabel(Clone)"));
+		from = Server.Log.Count;
 		Tap("Training/teamButtonStartGame");
 		FrameRunner.RunFrames(5);
 		Assert.Contains(TextDataManager.Change("C_TRAINING_TEAM_MESSAGE_START_GAME"), Program.Dump());

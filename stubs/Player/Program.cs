@@ -2,7 +2,8 @@
 // game's settings at it (GAME_SERVER_URL), loads the first scene ("Initial") and runs frames. It reads one command a
 // line for what a person does on the phone:
 //   click PATH        tap the button at PATH (a GameObject name or path, as GameObject.Find takes it; NAME#N in a
-//                     path: the N-th of the objects of that name under one parent, as dump lists them)
+//                     path: the N-th of the objects of that name under one parent, as dump lists them); not one
+//                     whose collider is off (hidden from the finger)
 //   type PATH TEXT    enter TEXT into the text field at PATH
 //   press PATH        put a finger down on the object at PATH, where it is drawn (see UnityEngine.Finger)
 //   move PATH         move the finger onto the object at PATH (a drag); move DX DY: by a screen offset (a swipe)
@@ -61,6 +62,7 @@ public static class Program
 	{
 		GameObject go = Find(path);
 		if (go == null) return "no active object " + path;
+		if (action == "Tap" && go.GetComponents(typeof(Collider)).FirstOrDefault() is Collider k && !k.enabled) return PathOf(go.transform) + " can't be tapped: its collider is off";
 		foreach (Component c in go.GetComponents(typeof(Component)))
 		{
 			MethodInfo m = c.GetType().GetMethod(action, args.Select(a => a.GetType()).ToArray());
