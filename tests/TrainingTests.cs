@@ -45,6 +45,37 @@ public class TrainingTests : GameTest
 		Assert.Contains("[Label \"" + (int)sent["supporter_cnt"] * 100 / TacticalTrainingDataManager.Get(1).target_point + "%\"]", meter);
 	}
 
+	/// <summary>A finger on the training list's shown entry, swiped by the offset and lifted.</summary>
+	static void Swipe(string entry, string by)
+	{
+		Assert.StartsWith("ok press", Program.Gesture("press", "Training/teamListMenu/itemPrefab(Clone)#" + entry));
+		Assert.StartsWith("ok move", Program.Gesture("move", by));
+		Assert.StartsWith("ok release", Program.Gesture("release", ""));
+		FrameRunner.RunFrames(10);
+	}
+
+	[Fact]
+	public void TheSecondTrainingIsSwipedToTrainedAndSavedAsTheListSnapsBackAndItsMeterIsKept()
+	{
+		StartAtTop();
+		Goto(GameScene.Training);
+		Swipe("1", "-100 0");	// too short: the list snaps back to the training shown
+		Assert.Contains("[Label \"4-4-2の基本\"]", Shown("Training/teamLabelFormation"));
+		Swipe("1", "-200 0");
+		Assert.Contains("[Label \"4-3-3の基本\"]", Shown("Training/teamLabelFormation"));
+		UnityEngine.Random.seed = 1;
+		Tap("Training/teamButtonStartTraining");
+		FrameRunner.RunFrames(5);
+
+		int from = Server.Log.Count;
+		Swipe("2", "200 0");
+		Assert.Contains("[Label \"4-4-2の基本\"]", Shown("Training/teamLabelFormation"));
+		JsonNode sent = Request(from, "save_tactical_training_state");
+		Assert.Equal(2, (int)sent["tactical_training_id"]);
+		Swipe("1", "-200 0");
+		Assert.Contains("[Label \"" + (int)sent["supporter_cnt"] + "%\"]", Shown("Training/teamMeterProgress/prefabLabel(Clone)"));
+	}
+
 	[Fact]
 	public void ATrainingMatchIsPlayedAgainstTheTrainingsNpcClubSavedAndItsResultShown()
 	{

@@ -2,7 +2,10 @@
 // its items (as children of the list), adds, inserts, removes and counts them, keeps the selected item (a tap on an
 // item selects it and calls the method named methodToInvokeOnSelect on scriptWithMethodToInvoke), keeps the scroll
 // position and the item it snapped to (the snapped delegates are called when it scrolls to an item). Scrolling and
-// snapping happen at once; nothing is drawn.
+// snapping happen at once; nothing is drawn. Items that have a width (the scene's) are laid out side by side, the
+// scroll position's item at the list's place; a finger that goes down on an item, where the list's renderCamera
+// shows it, drags the list (while touchScroll is on), and when it is lifted a snapping list (snap) comes to rest on
+// the item nearest its place.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -13,12 +16,15 @@ public class UIScrollList : MonoBehaviour
 	public Camera renderCamera;
 	public MonoBehaviour scriptWithMethodToInvoke;
 	public string methodToInvokeOnSelect = string.Empty;
+	public bool snap;
 
 	readonly List<IUIListObject> m_items = new List<IUIListObject>();
 	IUIListObject m_selected;
 	IUIListObject m_snapped;
 	float m_scrollPos;
 	Action<IUIListObject> m_snappedDelegates;
+	Vector3? m_finger;	// where the finger dragging the list was
+	bool m_dragged;
 
 	public int Count
 	{
@@ -57,7 +63,7 @@ public class UIScrollList : MonoBehaviour
 	public float ScrollPosition
 	{
 		get { return m_scrollPos; }
-		set { m_scrollPos = Mathf.Clamp01(value); }
+		set { m_scrollPos = Mathf.Clamp01(value); Layout(); }
 	}
 
 	public void ScrollListTo(float pos)
@@ -189,5 +195,51 @@ public class UIScrollList : MonoBehaviour
 	{
 		for (int i = 0; i < m_items.Count; i++)
 			m_items[i].Index = i;
+		Layout();
+	}
+
+	// 項目は同じプレハブから作られ、先頭の項目の幅で横に並ぶ (幅の無い項目は並べない)
+	float ItemWidth
+	{
+		get { AutoSpriteBase first = m_items.Count > 0 ? m_items[0] as AutoSpriteBase : null; return first != null ? first.width : 0f; }
+	}
+
+	void Layout()
+	{
+		if (ItemWidth <= 0f)
+			return;
+		for (int i = 0; i < m_items.Count; i++)
+		{
+			Transform t = m_items[i].transform;
+			t.localPosition = new Vector3((i - m_scrollPos * (m_items.Count - 1)) * ItemWidth, 0f, 0f);
+		}
+	}
+
+	// 指: 項目の上で押して動かすとその分スクロールし、離すとスナップする
+	void Update()
+	{
+		if (Input.GetMouseButtonDown(0))
+		{
+			RaycastHit hit;
+			bool onList = renderCamera != null && Physics.Raycast(renderCamera.ScreenPointToRay(Input.mousePosition), out hit) && hit.collider.transform.IsChildOf(transform);
+			m_finger = onList ? (Vector3?)Input.mousePosition : null;
+			m_dragged = false;
+			return;
+		}
+		if (m_finger == null)
+			return;
+		float length = ItemWidth * (m_items.Count - 1);
+		float moved = (renderCamera.ScreenToWorldPoint(Input.mousePosition) - renderCamera.ScreenToWorldPoint(m_finger.Value)).x;
+		if (touchScroll && length > 0f && moved != 0f)
+		{
+			ScrollPosition -= moved / length;
+			m_dragged = true;
+		}
+		m_finger = Input.mousePosition;
+		if (Input.GetMouseButton(0))
+			return;
+		m_finger = null;
+		if (snap && m_dragged)
+			ScrollToItem(Mathf.RoundToInt(m_scrollPos * (m_items.Count - 1)), 0f);
 	}
 }

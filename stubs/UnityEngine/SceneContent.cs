@@ -43,6 +43,9 @@ namespace UnityEngine
 			"CC_UniformViewList: mCamera.orthographic = true; mCamera.depth = 1",
 			"TrainingScene: prefabResultScreen = GameResultScreen",
 			"TrainingTeamMenuListGenerator: itemPrefab = TrainingTeamMenuListItem",
+			// the trainings side by side below the formation, swiped one at a time; the list's camera draws the screen
+			"TrainingTeamMenuListGenerator: itemPrefab.width = 240; .snap = true; .position = (0, -200, 0); "
+				+ "renderCamera.orthographic = true; renderCamera.depth = 1; renderCamera.position = (0, 0, -100)",
 			"SelfTrainingScene: m_PlayerInfoWndPrefub.name = \"Player Information Window\"; m_PlayerInfoWndPrefub/Player Camera/Directional light = ",
 			"ShootingMinigameMain: .timeCountTexture = [10]; .scoreCountTexture = [10]",	// the digits 0-9
 			"FriendMatchScene: /FD_FriendDataManager = FD_FriendDataManager",
