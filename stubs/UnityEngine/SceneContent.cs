@@ -45,6 +45,9 @@ namespace UnityEngine
 			"CC_UniformViewList: mCamera.orthographic = true; mCamera.depth = 1",
 			"TrainingScene: prefabResultScreen = GameResultScreen",
 			"TrainingTeamMenuListGenerator: itemPrefab = TrainingTeamMenuListItem",
+			// the trainings side by side below the formation, swiped one at a time; the list's camera draws the screen
+			"TrainingTeamMenuListGenerator: itemPrefab.width = 240; .snap = true; .position = (0, -200, 0); "
+				+ "renderCamera.orthographic = true; renderCamera.depth = 1; renderCamera.position = (0, 0, -100)",
 			"SelfTrainingScene: m_PlayerInfoWndPrefub.name = \"Player Information Window\"; m_PlayerInfoWndPrefub/Player Camera/Directional light = ",
 			// the footballer's detail: each parameter's renderer and title shows its own entry; the status setup from its allocate
 			// button, the helper's club from its affiliation button (both gone where the window removes them); its close button
