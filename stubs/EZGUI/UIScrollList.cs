@@ -198,7 +198,7 @@ public class UIScrollList : MonoBehaviour
 		Layout();
 	}
 
-	// 項目は同じプレハブから作られ、先頭の項目の幅で横に並ぶ (幅の無い項目は並べない)
+	// the items, made from one prefab, side by side at the first one's width (items with no width are not laid out)
 	float ItemWidth
 	{
 		get { AutoSpriteBase first = m_items.Count > 0 ? m_items[0] as AutoSpriteBase : null; return first != null ? first.width : 0f; }
@@ -215,7 +215,7 @@ public class UIScrollList : MonoBehaviour
 		}
 	}
 
-	// 指: 項目の上で押して動かすとその分スクロールし、離すとスナップする
+	// the finger: pressed on an item and moved, it scrolls the list by as much; lifted, the list snaps
 	void Update()
 	{
 		if (Input.GetMouseButtonDown(0))
