@@ -350,7 +350,7 @@ public class CoverFlowList : MonoBehaviour
 				
 				if (m_Renderer.bounds.Contains(vPos)) {
 					m_bTouch = true;
-					m_vTouch = Input.mousePosition;
+					m_vTouch = m_vLastTouch = Input.mousePosition;	// 移動量は前回のタッチ位置でなくここから
 					m_fLastOffset = m_fOffset;
 					
 					m_nTouchCount = 0;

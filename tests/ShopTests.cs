@@ -33,6 +33,45 @@ public class ShopTests : GameTest
 	}
 
 	[Fact]
+	public void TwoOfAnItemAreBoughtWithGamePointsFromTheCountListAndTooManyAreRefused()
+	{
+		StartAtTop();
+		int have = GameStateManager.HaveItemStack(122);
+		GameStateManager.GotoSceneFromMenuBar(GameScene.Shop, null);
+		FrameRunner.RunFrames(30);
+		// the carousel's second item, a swipe away, is sold for game points only, as its payment choice shows
+		Assert.StartsWith("ok", Program.Gesture("press", "Shop/m_ItemCoverFlowList/m_objArea"));
+		Assert.StartsWith("ok", Program.Gesture("move", "-60 0"));
+		Assert.StartsWith("ok", Program.Gesture("release", ""));
+		FrameRunner.RunFrames(30);
+		Assert.Equal("エナジーバー", Text("Shop/m_labelName"));
+		Assert.Equal(TextDataManager.Change("C_SHOP_TEXT_MONEY"), Text("Shop/m_PayTypeSelect/m_Number"));
+		// three cost more game points than the club has
+		BuyCount(3);
+		Steps.TapDialog(TextDataManager.Change("C_SHOP_TEXT_NOT_ENOUGH_MONEY"), "buttonOkRed");
+		Tap("Shop/OnClickBuyCancel");
+		FrameRunner.RunFrames(10);
+
+		int from = Server.Log.Count;
+		BuyCount(2);
+		FrameRunner.RunFrames(20);
+		Assert.Contains("{\"shop_item_id\":3,\"count\":2,\"payment_method\":2}", Server.Log.Skip(from).Single(l => l.StartsWith("purchase_shop_item ")));
+		Assert.Equal(have + 2, GameStateManager.HaveItemStack(122));
+	}
+	/// <summary>The count chosen from the count list (its N-th entry), then bought after the confirmation.</summary>
+	static void BuyCount(int n)
+	{
+		Assert.StartsWith("ok", Program.Gesture("touch", "Shop/m_NumSelect/background/button/m_objButton"));
+		FrameRunner.RunFrames(2);
+		Tap("Shop/m_NumSelect/m_List/m_ListItemPrefab(Clone)#" + n);
+		Tap("Shop/OnClickBuy");
+		FrameRunner.RunFrames(10);
+		Assert.Contains("Shop Buy Count" + n, Text("Shop/m_labelConfInfo2"));
+		Tap("Shop/OnClickBuyOk");
+		FrameRunner.RunFrames(10);
+	}
+
+	[Fact]
 	public void BuyingBfbPointsFromTheStatusBarFailsAsBillingIsUnpaid()
 	{
 		StartAtTop();

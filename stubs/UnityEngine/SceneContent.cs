@@ -6,7 +6,7 @@
 //   path = A, B>Method    the object at path (made if missing) carries A and B; a control B calls Method (a list: on a
 //                         selection) of the script on that object or above it that has Method
 //   path.member = value   a field or property of the object at path (or of a component on it; ".member": of the
-//                         script's object): "text", a number, true, false, null, <layer, ...> (a layer mask),
+//                         script's object): "text" ("a", "b": texts), a number, true, false, null, <layer, ...> (a layer mask),
 //                         (x, y, z), [N] (N blank entries), or the object at a path (else the script of that name above);
 //                         a blank made for the field is replaced
 //   path += a, b          items named a, b added to the scroll list at path
@@ -65,7 +65,14 @@ namespace UnityEngine
 			"OP_HelpView: HelpMenuList = ScrollList>ClickMenuPanel",
 			"CreateCampaignListGenerator: itemPrefab/ViewOnryOne = Label",
 			"TP_ChangeCommentView: phraseChoice1.list = phraseList1; phraseChoice2.list = phraseList2; phraseChoice3.list = phraseList3",
-			"ShopScene: /BFBGoogleIABEventListener = BFBGoogleIABEventListener",
+			// the shop's camera, the carousels' too; the count and payment choices below the carousels: the count 1 to 10, the
+			// payment by BFB points, game points or invitation points (ShopScene: count = Index + 1, payment = Index + 1)
+			"ShopScene: /BFBGoogleIABEventListener = BFBGoogleIABEventListener; /Main Camera = Camera; /Main Camera.tag = \"MainCamera\"; /Main Camera.orthographic = true; "
+				+ "/Main Camera.depth = 1; m_ItemCoverFlowList.m_Camera = /Main Camera; m_AvaterCoverFlowList.m_Camera = /Main Camera; m_EmblemCoverFlowList.m_Camera = /Main Camera; "
+				+ "m_BFBItemCoverFlowList.m_Camera = /Main Camera; m_BFBPointCoverFlowList.m_Camera = /Main Camera; "
+				+ "m_NumSelect.m_strList = \"1\", \"2\", \"3\", \"4\", \"5\", \"6\", \"7\", \"8\", \"9\", \"10\"; m_NumSelect.position = (0, -200, 0); "
+				+ "m_PayTypeSelect.m_strList = \"C_SHOP_TEXT_BFBPOINT\", \"C_SHOP_TEXT_MONEY\", \"C_SHOP_TEXT_INVITATIONPOINT\"; m_PayTypeSelect.m_bUseTextId = true; m_PayTypeSelect.position = (0, -260, 0)",
+			"NumSelector: background/button = SimpleButton>OnClickNumSelect; background = MeshRenderer; m_List = ScrollListForPrefab>OnNumSelect",
 			"StatsScene: leagueRecordHistoryView/detailedInfoView.mPanelManager = pPanelManager",
 			"CLegendTitleHistory: historyList = ScrollList>clickCheckBox",
 			"CLegendTitleListItem: m_checkBoxCtrl.name = \"CheckBox\"",
@@ -231,6 +238,7 @@ namespace UnityEngine
 		}
 		static object Value(Component owner, GameObject go, object target, string member, Type type, string value, int depth, int prefabs)
 		{
+			if (type == typeof(string[])) return Split(value).Select(t => t.Trim('"')).ToArray();
 			if (value.StartsWith("\"")) return value.Trim('"');
 			if (value == "true" || value == "false") return value == "true";
 			if (value == "null") return null;
