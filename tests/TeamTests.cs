@@ -38,15 +38,16 @@ public class TeamTests : GameTest
 		FrameRunner.RunFrames(5);
 		Assert.Equal(new[] { "save_user" }, Apis(from));
 		Tap("Team/OnClickFormationTab");
-		var items = ((FormationListItem[])UnityEngine.Object.FindObjectsOfType(typeof(FormationListItem))).ToList();
-		Assert.True(items.Count > 1);
-		int before = GameStateManager.TeamData.Value.formation_id;
-		FormationListItem other = items.First(i => i.label.Text != FormationDataManager.Get(before).name);
-		other.button.Tap();
+		// the formation list: the one in use (4-4-2) changes nothing, the second entry (4-3-3) is taken
+		const string Formations = "Team/formaitionList/list/listItem(Clone)";
+		Assert.Contains(Formations + "#2/label [MeshRenderer] [MeshFilter] [SystemFontRendererAutoBind] [Label \"4-3-3\"]", Program.Dump());
+		Tap(Formations + "#1/button");
+		Assert.Equal("4-4-2", FormationDataManager.Get(manager.playerTeam.SelectedFormationID).name);
+		Assert.False(manager.isUpdated);
+		Tap(Formations + "#2/button");
 		FrameRunner.RunFrames(2);
 		int after = manager.playerTeam.SelectedFormationID;
-		Assert.NotEqual(before, after);
-		Assert.Equal(other.label.Text, FormationDataManager.Get(after).name);
+		Assert.Equal("4-3-3", FormationDataManager.Get(after).name);
 		Assert.True(manager.isUpdated);
 
 		from = Server.Log.Count;
@@ -182,13 +183,16 @@ public class TeamTests : GameTest
 		TeamManager manager = OpenTeam();
 		Tap(Ok);
 		FrameRunner.RunFrames(5);
-		// a substitute's list item, with its coach button
-		PlayerListItem sub = ((PlayerListItem[])UnityEngine.Object.FindObjectsOfType(typeof(PlayerListItem))).First(i => manager.playerTeam.IsSubFootballer(i.NumberInTheClub));
-		Steps.TapCalling(sub, "OnClickCoachSystemButton");
-		Assert.True(manager.playerTeam.isSuperSubList(sub.NumberInTheClub));
-		Assert.Equal(sub.NumberInTheClub.ToString(), PlayerPrefs.GetString("SUPERSUBPLAYER_0"));
-		Steps.TapCalling(sub, "OnClickCoachSystemButton");
-		Assert.False(manager.playerTeam.isSuperSubList(sub.NumberInTheClub));
+		// the line-up list's twelfth entry, the first substitute (吉田), and its coach button
+		const string Sub = "Team/startingLinups/list/listItem(Clone)#12";
+		long sub = Program.Find(Sub).GetComponent<PlayerListItem>().NumberInTheClub;
+		Assert.Contains(Sub + "/nameLabel [PlayerNameLabel] [MeshRenderer] [MeshFilter] [SystemFontRendererAutoBind] [Label \"吉田\"]", Program.Dump());
+		Assert.True(manager.playerTeam.IsSubFootballer(sub));
+		Tap(Sub + "/OnClickCoachSystemButton");
+		Assert.True(manager.playerTeam.isSuperSubList(sub));
+		Assert.Equal(sub.ToString(), PlayerPrefs.GetString("SUPERSUBPLAYER_0"));
+		Tap(Sub + "/OnClickCoachSystemButton");
+		Assert.False(manager.playerTeam.isSuperSubList(sub));
 		Assert.Equal("", PlayerPrefs.GetString("SUPERSUBPLAYER_0"));
 	}
 
@@ -249,5 +253,34 @@ public class TeamTests : GameTest
 		JsonNode sent = Request(from, "save_user_team");
 		Assert.Equal(subId, (long)sent["user_footballer_id10"]);
 		Assert.Equal(starterId, (long)sent["user_footballer_id_bench1"]);
+	}
+
+	[Fact]
+	public void AfterTheOpponentIsScoutedADragInTheLockerRoomSwapsOwnFootballersOnly()
+	{
+		StartAtTop();
+		Tap("TopMenuListItemLeague");
+		FrameRunner.RunFrames(30);
+		Tap("League/startButton");
+		MatchTests.RunUntil(MatchTests.LockerRoomReady);
+		FrameRunner.RunFrames(60);	// the eleven walked to their places
+		// the opponent scouted and hidden again, then 加藤 of the eleven dragged onto 吉田 of the bench
+		Tap("Team/ScoutButton");
+		FrameRunner.RunFrames(30);
+		Tap("Team/ScoutButton");
+		FrameRunner.RunFrames(30);
+		Team team = Manager.playerTeam;
+		GameObject kato = GameObject.Find("加藤"), yoshida = GameObject.Find("吉田");
+		Assert.StartsWith("ok press 加藤", Program.Gesture("press", "加藤"));
+		Assert.StartsWith("ok move 吉田", Program.Gesture("move", "吉田"));
+		Assert.StartsWith("ok release", Program.Gesture("release", ""));
+		string window = Program.Dump();
+		Assert.Contains("memberChangeWindowPrefab(Clone)/name_A [PlayerNameLabel] [MeshRenderer] [MeshFilter] [SystemFontRendererAutoBind] [Label \"吉田\"]", window);
+		Assert.Contains("memberChangeWindowPrefab(Clone)/name_B [PlayerNameLabel] [MeshRenderer] [MeshFilter] [SystemFontRendererAutoBind] [Label \"加藤\"]", window);
+		Tap("memberChangeWindowPrefab(Clone)/OnClickOKButton");
+		FrameRunner.RunFrames(10);
+		Assert.Contains(yoshida, team.fieldPlayers);
+		Assert.Contains(kato, team.subPlayers);
+		Assert.All(team.subPlayers.Where(p => p != null), p => Assert.Same(team, p.GetComponent<Player>().hisTeam));
 	}
 }
