@@ -178,10 +178,10 @@ public class MatchTests : GameTest
 		for (int i = 0; i < 60 && Application.loadedLevelName != "FriendMatchList"; i++) FrameRunner.Step();
 		FrameRunner.RunFrames(10);
 
-		// the friend's match card, from the friend list
-		var friend = ((FM_FriendPanel[])UnityEngine.Object.FindObjectsOfType(typeof(FM_FriendPanel)))
-			.First(p => p.GetComponentsInChildren<Label>().Any(l => l.Text == "Kawasaki Rovers"));
-		friend.GetComponentsInChildren<LabelButton>().First(b => b.Text == "Friend Invited Competition").Tap();
+		// the match card of the friend list's second entry, Kawasaki Rovers
+		const string Second = "FriendMatchList/friendList/itemPrefab(Clone)#2";
+		Assert.Contains(Second + "/labelName [MeshRenderer] [MeshFilter] [SystemFontRendererAutoBind] [Label \"Kawasaki Rovers\"]", Program.Dump());
+		Tap(Second + "/buttonBluePrefab(Clone)");
 		FrameRunner.RunFrames(5);
 		var card = (FM_CompetitionView)UnityEngine.Object.FindObjectOfType(typeof(FM_CompetitionView));
 		Assert.Equal("Kawasaki Rovers", card.opponentNameLabel.Text);
