@@ -10,15 +10,8 @@ public class AccountTests : GameTest
 
 	const string DialogOk = "DialogManager(Clone)/prefabDialog(Clone)/buttonOk/prefab(Clone)";
 
-	/// <summary>Taps item i of a list as a finger does (list items share their prefab's name).</summary>
-	static void TapItem(string list, int i)
-	{
-		((UIListItem)GameObject.Find(list).GetComponent<UIScrollList>().GetItem(i)).Tap();
-		FrameRunner.RunFrames(3);
-	}
-
 	[Fact]
-	public void AtTheEndOfTheTutorialTheClubIsCreatedInTheUniformSwipedToAndTheTutorialFinishes()
+	public void AtTheEndOfTheTutorialTheClubIsCreatedInTheTownChosenAndTheUniformAndEmblemSwipedToAndTheTutorialFinishes()
 	{
 		// the seed's provisional club "BFB" whose owner has played the tutorial up to creating the club
 		PlayerPrefs.SetString("UIID", "seed-user-1005");
@@ -30,9 +23,12 @@ public class AccountTests : GameTest
 		Assert.Equal("CreateClub", Application.loadedLevelName);
 
 		Tap("CreateClub/areaChoice");
-		TapItem("CreateClub/areaChoice/list", 1);
+		Tap("CreateClub/areaChoice/list/itemPrefab(Clone)#2");	// the first entry asks to select one
 		Tap("CreateClub/townChoice");
-		TapItem("CreateClub/townChoice/list", 2);
+		Tap("CreateClub/OnButtonClickPanelNameDecide");	// no town yet: no name made from it either
+		Assert.Contains("[Label \"Createclub Error Nothing Clubname\"]", Program.Dump());
+		Tap("DialogManager(Clone)/prefabDialog(Clone)/buttonOkRed/prefab(Clone)");
+		Tap("CreateClub/townChoice/list/itemPrefab(Clone)#3");
 		Assert.Matches("\\[TextField \"[^\"]*横浜[^\"]*\"\\]", Shown("CreateClub/nameInputField"));	// a name made from the town
 		Assert.Equal("ok type CreateClub/nameInputField", Program.Act("CreateClub/nameInputField", "Type", new object[] { "Yokohama" }));
 		Tap("CreateClub/OnButtonClickPanelNameDecide");
@@ -41,6 +37,11 @@ public class AccountTests : GameTest
 		Assert.StartsWith("ok move", Program.Gesture("move", "-250 0"));
 		Assert.StartsWith("ok release", Program.Gesture("release", ""));
 		Tap("CreateClub/OnButtonClickPanelUniformDecide");
+		FrameRunner.RunFrames(2);
+		// the emblems, likewise: the second
+		Assert.StartsWith("ok press", Program.Gesture("press", "CreateClub/emblemCoverFlowList/m_objArea"));
+		Assert.StartsWith("ok move", Program.Gesture("move", "-250 0"));
+		Assert.StartsWith("ok release", Program.Gesture("release", ""));
 		Tap("CreateClub/OnButtonClickPanelEmblemDecide");
 		Assert.Contains("[Label \"Createclub Club Name Yokohama\"]", Program.Dump());
 		int from = Server.Log.Count;
@@ -50,7 +51,7 @@ public class AccountTests : GameTest
 
 		string signUp = Server.Log.Skip(from).First(l => l.StartsWith("sign_up "));
 		Assert.Contains("\"club_name\":\"Yokohama\"", signUp);
-		Assert.Contains("\"hometown_id\":39", signUp);
+		Assert.Contains("\"emblem_id\":2,\"hometown_id\":39", signUp);
 		Assert.Contains("\"field_uniform_items\":{\"shirt_item_id\":11,\"pants_item_id\":12,\"socks_item_id\":13", signUp);
 		Assert.Contains("\"uuid\":\"seed-user-1005\"", signUp);
 		Assert.Contains("\"tutorial\":-1", Server.Log.Skip(from).First(l => l.StartsWith("save_user ")));
