@@ -18,15 +18,6 @@ public class OptionTests : GameTest
 		Assert.Equal("Option", Application.loadedLevelName);
 	}
 
-	static OptionScene Options { get { return (OptionScene)Object.FindObjectOfType(typeof(OptionScene)); } }
-
-	/// <summary>Taps item i of a list as a finger does (list items share their prefab's name).</summary>
-	static void TapItem(ScrollList list, int i)
-	{
-		((UIListItem)list.GetItem(i)).Tap();
-		FrameRunner.RunFrames(3);
-	}
-
 	[Fact]
 	public void SoundAndFrameRateChoicesAreKeptOnTheDevice()
 	{
@@ -57,9 +48,10 @@ public class OptionTests : GameTest
 		Assert.Contains("[UIListItem \"チームについて\"]", Shown("Option/helpView/HelpMenuList/itemPrefab(Clone)"));
 		Assert.Contains("[Label \"クラブを育ててリーグ優勝を目指そう。\"]", screen);
 
-		TapItem(Options.helpView.HelpMenuList, 1);
+		Tap("Option/helpView/HelpMenuList/itemPrefab(Clone)#2");
 		screen = Program.Dump();
 		Assert.DoesNotContain("[Label \"クラブを育ててリーグ優勝を目指そう。\"]", screen);
+		Assert.Contains("[Label \"選手を並べてフォーメーションを決めよう。\"]", screen);
 		Assert.Matches(@"Option/helpView/HelpList/itemPrefab\(Clone\)(#\d+)?/helpDataPrefab\(Clone\)(#\d+)?/textPrefab\(Clone\)", screen);
 
 		Tap("Option/helpView/ClickCloseButton");
@@ -75,16 +67,16 @@ public class OptionTests : GameTest
 		StartAtOptions();
 		Tap("Option/OnButtonClickSerial");
 		Tap("Option/serialView/choiceCampaign");
-		TapItem(Options.serialView.choiceCampaign.list, 1);
-		Assert.Contains("[LabelButton \"シリアルキャンペーン\"]", Shown("Option/serialView/choiceCampaign"));
-		Program.Act("Option/serialView/inputField", "Type", new object[] { "BFB2024SPRING" });
+		Tap("Option/serialView/choiceCampaign/list/itemPrefab(Clone)#3");
+		Assert.Contains("[LabelButton \"エナジーバーキャンペーン\"]", Shown("Option/serialView/choiceCampaign"));
+		Program.Act("Option/serialView/inputField", "Type", new object[] { "ENERGY2024" });
 		int from = Server.Log.Count;
 		Tap("Option/serialView/OnButtonClickOK");
 		FrameRunner.RunFrames(10);
 
 		string serial = Server.Log.Skip(from).First(l => l.StartsWith("activate_serial "));
-		Assert.StartsWith("activate_serial {\"campaign_id\":\"2\",\"serial\":\"BFB2024SPRING\"}", serial);
-		Assert.Contains("[Label \"Campaign Success\\nCampaign Success Item Get スポーツドリンクx1\"]", Program.Dump());
+		Assert.StartsWith("activate_serial {\"campaign_id\":\"3\",\"serial\":\"ENERGY2024\"}", serial);
+		Assert.Contains("[Label \"Campaign Success\\nCampaign Success Item Get エナジーバーx2\"]", Program.Dump());
 		Tap(Dialog + "buttonOk/prefab(Clone)");
 		Assert.Null(GameObject.Find("Option/serialView"));
 	}
@@ -95,15 +87,15 @@ public class OptionTests : GameTest
 		StartAtOptions();
 		Tap("Option/switchHometownButton");
 		Tap("Option/hometownWindow/areaChoice");
-		TapItem(Options.hometownWindow.areaChoice.list, 1);
+		Tap("Option/hometownWindow/areaChoice/list/itemPrefab(Clone)#2");
 		Tap("Option/hometownWindow/townChoice");
-		TapItem(Options.hometownWindow.townChoice.list, 1);
-		Assert.Contains("[LabelButton \"川崎\"]", Shown("Option/hometownWindow/townChoice"));
+		Tap("Option/hometownWindow/townChoice/list/itemPrefab(Clone)#3");
+		Assert.Contains("[LabelButton \"横浜\"]", Shown("Option/hometownWindow/townChoice"));
 		int from = Server.Log.Count;
 		Tap("Option/hometownWindow/OnClickSubmitButton");
 		FrameRunner.RunFrames(10);
 
-		Assert.StartsWith("request_switch_hometown {\"hometown_id\":38}", Server.Log.Skip(from).First(l => l.StartsWith("request_switch_hometown ")));
+		Assert.StartsWith("request_switch_hometown {\"hometown_id\":39}", Server.Log.Skip(from).First(l => l.StartsWith("request_switch_hometown ")));
 		Assert.Contains("Request Switch Hometown Success", Program.Dump());
 		Tap(Dialog + "buttonOk/prefab(Clone)");
 		Assert.Null(GameObject.Find("Option/hometownWindow"));
@@ -117,8 +109,7 @@ public class OptionTests : GameTest
 		Assert.Contains("[LabelButton \"熱く\"]", Shown("changeCommentPrefab(Clone)/phraseChoice1"));
 		Assert.Contains("[LabelButton \"クラブです\"]", Shown("changeCommentPrefab(Clone)/phraseChoice3"));
 		Tap("changeCommentPrefab(Clone)/phraseChoice1");
-		var view = (TP_ChangeCommentView)Object.FindObjectOfType(typeof(TP_ChangeCommentView));
-		TapItem(view.phraseList1, 1);
+		Tap("changeCommentPrefab(Clone)/phraseList1/itemPrefab(Clone)#2");
 		Assert.Contains("[LabelButton \"楽しく\"]", Shown("changeCommentPrefab(Clone)/phraseChoice1"));
 		int from = Server.Log.Count;
 		Tap("changeCommentPrefab(Clone)/OnClickButtonOK");
