@@ -103,15 +103,15 @@ public class StatsTests : GameTest
 		Assert.Equal("get_user_nicknames", Apis(from).Single());
 		var titles = list.GetComponentsInChildren<CLegendTitleListItem>();
 		Assert.Equal(new[] { "ルーキー", "レジェンドハンター", "ストライカー" }, titles.Select(t => t.m_title.textId));
-		((UIListItem)titles[1].GetComponent(typeof(UIListItem))).Tap();
-		FrameRunner.RunFrames(2);
-		Assert.Equal(ECheckBoxState.DONE, titles[1].m_checkBoxCtrl.ECheckState);
+		Assert.Equal(new[] { ECheckBoxState.DONE, ECheckBoxState.CHECK, ECheckBoxState.CHECK }, titles.Select(t => t.m_checkBoxCtrl.ECheckState));	// the club's
+		Tap("Stats/m_legendHistory/historyList/itemPrefab(Clone)#3");
+		Assert.Equal(new[] { ECheckBoxState.CHECK, ECheckBoxState.CHECK, ECheckBoxState.DONE }, titles.Select(t => t.m_checkBoxCtrl.ECheckState));
 
 		from = Server.Log.Count;
 		Steps.TapCalling(scene, "OnClickLegendButtonOK");
 		Assert.Equal(new[] { "save_user_nicknames", "get_user" }, Apis(from));
-		Assert.StartsWith("save_user_nicknames {\"id\":1}", Server.Log.Skip(from).First());
-		Assert.Equal("レジェンドハンター", scene.m_nickNameLabel.Text);
+		Assert.StartsWith("save_user_nicknames {\"id\":2}", Server.Log.Skip(from).First());
+		Assert.Equal("ストライカー", scene.m_nickNameLabel.Text);
 		Assert.False(scene.m_LegendSelectTitle.activeSelf);
 	}
 }

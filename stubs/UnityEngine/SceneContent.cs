@@ -6,7 +6,7 @@
 //   path = A, B>Method    the object at path (made if missing) carries A and B; a control B calls Method (a list: on a
 //                         selection) of the script on that object or above it that has Method
 //   path.member = value   a field or property of the object at path (or of a component on it; ".member": of the
-//                         script's object): "text", a number, true, false, null, <layer, ...> (a layer mask),
+//                         script's object): "text", a number, an enum value by name, true, false, null, <layer, ...> (a layer mask),
 //                         (x, y, z), [N] (N blank entries), or the object at a path (else the script of that name above);
 //                         a blank made for the field is replaced
 //   path += a, b          items named a, b added to the scroll list at path
@@ -68,7 +68,7 @@ namespace UnityEngine
 			"ShopScene: /BFBGoogleIABEventListener = BFBGoogleIABEventListener",
 			"StatsScene: leagueRecordHistoryView/detailedInfoView.mPanelManager = pPanelManager",
 			"CLegendTitleHistory: historyList = ScrollList>clickCheckBox",
-			"CLegendTitleListItem: m_checkBoxCtrl.name = \"CheckBox\"",
+			"CLegendTitleListItem: m_checkBoxCtrl.name = \"CheckBox\"; m_checkBoxCtrl.m_eCheckState = CHECK",	// a title's box is unchecked until it is the chosen one
 			"RepresentationGameScene: ListGame = ScrollList>OnClickMatchPanel",
 			"Tutorial2Scene: .objectPanel = [10]",	// the mission panels 1 to 9
 			"Login_UserPolicyScrollViewWindow: UserPolicyScrollView = UIScrollList",
@@ -248,6 +248,7 @@ namespace UnityEngine
 					array.SetValue(Engine.Placeholder(go, member + "[" + i + "]", type.GetElementType(), (Component)target, depth + 1, prefabs), i);
 				return array;
 			}
+			if (type.IsEnum) return Enum.Parse(type, value);
 			if (char.IsDigit(value[0]) || value[0] == '-') return Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
 			GameObject at = Resolve(owner, value, false).FirstOrDefault();
 			Component script = at == null ? Above(owner.gameObject, owner, b => b.GetType().Name == value) : null;
