@@ -50,8 +50,8 @@ public class FriendTests : GameTest
 		Assert.Equal(new[] { "Friend Invited Accept", "Friend Invited Cancel" }, request.GetComponentsInChildren<LabelButton>().Select(b => b.Text));
 		Assert.Equal("30pt", scene.labelFriendPoint.Text);
 
-		// the friend's profile, from the list
-		((UIListItem)friend.GetComponent(typeof(UIListItem))).Tap();
+		// the friend's profile, from the list (the second entry: the first is the request)
+		Tap("Friend/friendList/itemPrefab(Clone)#2");
 		FrameRunner.RunFrames(5);
 		var profile = (FD_UserDetailedInfoView)Object.FindObjectOfType(typeof(FD_UserDetailedInfoView));
 		Assert.Equal("Kawasaki Rovers", profile.nameView.Text);
@@ -74,7 +74,7 @@ public class FriendTests : GameTest
 	{
 		FriendScene scene = EnterFriends();
 		Steps.TapCalling(scene, "ClickFriendTab");
-		((UIListItem)Panel(scene.friendList, "Kawasaki Rovers").GetComponent(typeof(UIListItem))).Tap();
+		Tap("Friend/friendList/itemPrefab(Clone)#2");
 		FrameRunner.RunFrames(5);
 		int from = Server.Log.Count;
 		Steps.TapCalling((FD_UserDetailedInfoView)Object.FindObjectOfType(typeof(FD_UserDetailedInfoView)), "OnClickPresentButton");
@@ -162,17 +162,21 @@ public class FriendTests : GameTest
 	{
 		FriendScene scene = EnterFriends();
 		Steps.TapCalling(scene, "ClickFriendTab");
-		TapButton(Panel(scene.friendList, "Kawasaki Rovers"), "Friend Greeting");
+		Tap("Friend/friendList/itemPrefab(Clone)#2/buttonBluePrefab(Clone)#1");	// Friend Greeting
+		FrameRunner.RunFrames(5);
 		var view = (FD_GreetingView)Object.FindObjectOfType(typeof(FD_GreetingView));
+		Tap("greetingViewPrefab(Clone)/greetingChoice");
+		Tap("greetingViewPrefab(Clone)/greetingChoice/list/itemPrefab(Clone)#2");
 		int from = Server.Log.Count;
-		Steps.TapCalling(view, "ClickButton_OK");
-		Assert.StartsWith("greeting {\"user_id\":1002,\"comment_id\":1}", Server.Log.Skip(from).First());
+		Tap("greetingViewPrefab(Clone)/ClickButton_OK");
+		Assert.StartsWith("greeting {\"user_id\":1002,\"comment_id\":2}", Server.Log.Skip(from).First());
 		Steps.TapDialog("Friend Complete Greeting2 30 30");
 		FrameRunner.RunFrames(5);
 		Assert.False(view);
 
 		from = Server.Log.Count;
-		TapButton(Panel(scene.friendList, "Kawasaki Rovers"), "よろしく！");
+		Tap("Friend/friendList/itemPrefab(Clone)#2/buttonBluePrefab(Clone)#2");	// the quick word, よろしく！
+		FrameRunner.RunFrames(5);
 		Assert.StartsWith("greeting {\"user_id\":1002,\"comment_id\":1}", Server.Log.Skip(from).First());
 		Steps.TapDialog("Friend Complete Greeting2");
 
@@ -182,7 +186,7 @@ public class FriendTests : GameTest
 		Assert.Equal("Kawasaki Rovers", history.labelName.Text);
 		Assert.Equal("がんばろう！", history.labelMessage.Text);
 		from = Server.Log.Count;
-		((UIListItem)history.GetComponent(typeof(UIListItem))).Tap();
+		Tap("Friend/historyList/itemPrefab(Clone)");
 		FrameRunner.RunFrames(5);
 		Assert.StartsWith("get_user {\"user_id\":\"1002\"}", Server.Log.Skip(from).First());
 		Assert.Equal("Kawasaki Rovers", ((FD_UserDetailedInfoView)Object.FindObjectOfType(typeof(FD_UserDetailedInfoView))).nameView.Text);
