@@ -94,7 +94,7 @@ namespace UnityEngine
 			"NumSelector: background/button = SimpleButton>OnClickNumSelect; background = MeshRenderer; m_List = ScrollListForPrefab>OnNumSelect",
 			"StatsScene: leagueRecordHistoryView/detailedInfoView.mPanelManager = pPanelManager",
 			"CLegendTitleHistory: historyList = ScrollList>clickCheckBox",
-			"CLegendTitleListItem: m_checkBoxCtrl.name = \"CheckBox\"",
+			"CLegendTitleListItem: m_checkBoxCtrl.name = \"CheckBox\"; m_checkBoxCtrl.m_eCheckState = CHECK",	// a title's box is unchecked until it is the chosen one
 			"RepresentationGameScene: ListGame = ScrollList>OnClickMatchPanel",
 			"Tutorial2Scene: .objectPanel = [10]",	// the mission panels 1 to 9
 			"Login_UserPolicyScrollViewWindow: UserPolicyScrollView = UIScrollList",
