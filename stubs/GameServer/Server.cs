@@ -253,6 +253,9 @@ namespace GameServer
 
 			// the user a request names with "user_id", else the user of the session
 			context.Target = Find(request["user_id"]?.ToString()) ?? context.User;
+			if (spec["keep"] is JsonArray keep) {
+				foreach (var field in keep) body.Remove((string)field);
+			}
 			if (spec["store"] is JsonObject store) {
 				foreach (var pair in store) {
 					var value = Eval(pair.Value, context, null, 0);
