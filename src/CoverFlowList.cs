@@ -351,6 +351,7 @@ public class CoverFlowList : MonoBehaviour
 				if (m_Renderer.bounds.Contains(vPos)) {
 					m_bTouch = true;
 					m_vTouch = Input.mousePosition;
+					m_vLastTouch = m_vTouch;	// 移動量はタッチ開始位置から
 					m_fLastOffset = m_fOffset;
 					
 					m_nTouchCount = 0;

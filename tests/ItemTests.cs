@@ -15,17 +15,25 @@ public class ItemTests : GameTest
 		return (ItemScene)Object.FindObjectOfType(typeof(ItemScene));
 	}
 
-	/// <summary>The cover flow turned (a swipe) to the item, then its select button tapped.</summary>
+	/// <summary>Where the panel's carousel takes the finger; amid it, the chosen item is drawn.</summary>
+	static string Area(ItemTabPanel panel) { return "Item/" + panel.name + "/CoverFlow/m_objArea"; }
+
+	/// <summary>The finger on the panel's carousel: one item on (a slow swipe to the left).</summary>
+	static void Swipe(ItemTabPanel panel)
+	{
+		Assert.StartsWith("ok press", Program.Gesture("press", Area(panel)));
+		Program.Gesture("move", "-50 0");
+		FrameRunner.RunFrames(12);
+		Program.Gesture("release", "");
+		FrameRunner.RunFrames(30);
+	}
+
+	/// <summary>The carousel swiped on to the item, then the item touched where it is drawn, amid the carousel.</summary>
 	static void Choose(ItemTabPanel panel, string item)
 	{
-		var flow = panel.GetComponent<CoverFlowList>();
-		for (int i = 0; i < flow.Length && panel.mItemName.Text != item; i++)
-		{
-			flow.SelectIndex = i;
-			FrameRunner.Step();
-		}
+		for (int i = 0; i < 5 && panel.mItemName.Text != item; i++) Swipe(panel);
 		Assert.Equal(item, panel.mItemName.Text);
-		((UIButton)panel.mSelectButton.GetComponent(typeof(UIButton))).Tap();
+		Assert.StartsWith("ok touch", Program.Gesture("touch", Area(panel)));
 		FrameRunner.RunFrames(5);
 	}
 
@@ -59,7 +67,9 @@ public class ItemTests : GameTest
 		Assert.Equal(5050, GameStateManager.UserData.Value.game_point);
 		var sold = (ItemTabPanelChildItemSaleResult)Object.FindObjectOfType(typeof(ItemTabPanelChildItemSaleResult));
 		Steps.TapCalling(sold, "onCLickSaleExit");
-		Assert.DoesNotContain("エナジーバー", Enumerable.Range(0, items.GetComponent<CoverFlowList>().Length).Select(i => { items.GetComponent<CoverFlowList>().SelectIndex = i; FrameRunner.Step(); return items.mItemName.Text; }));
+		Assert.Equal("スポーツドリンク", items.mItemName.Text);	// the one before it, and the level-up stone after it
+		Swipe(items);
+		Assert.Equal("レベルアップストーン", items.mItemName.Text);
 	}
 
 	[Fact]
@@ -88,15 +98,16 @@ public class ItemTests : GameTest
 		ItemScene scene = EnterInventory();
 		Tap("Item/mTabButtons/tabAvatar");
 		FrameRunner.RunFrames(5);
-		var avatars = (ItemTabPanelAvatar)scene.mItemTabPanelAvatar;
-		Steps.TapCalling(avatars, "onSelectedPartTrousers");
-		Choose(avatars, "ホームパンツ");
+		Choose(scene.mItemTabPanelAvatar, "アウェイシャツ");	// the shirts: the home shirt worn, the away shirt not
 		var detail = (ItemTabPanelChildAvatarDetail)Object.FindObjectOfType(typeof(ItemTabPanelChildAvatarDetail));
-		Assert.Equal("ホームパンツ", detail.mItemName.Text);
-		FrameRunner.RunFrames(5);
+		Assert.Equal("アウェイシャツ", detail.mItemName.Text);
 		int from = Server.Log.Count;
 		Steps.TapCalling(detail, "onCLickOk");
-		Assert.Contains("\"pants_item_id\":2,", Server.Log.Skip(from).Single(l => l.StartsWith("save_user ")).Split(" -> ")[0]);
+		Assert.Equal(11, (int)Request(from, "save_user")["field_uniform_items"]["shirt_item_id"]);
+		// the game saves a copy of the user without its BFB points and terms agreement: the server keeps its own
+		string kept = Server.Log.Skip(from).Single(l => l.StartsWith("save_user ")).Split(" -> ")[1];
+		Assert.Contains("\"money_android\":100,", kept);
+		Assert.Contains("\"use_agreement\":1,", kept);
 	}
 
 	[Fact]
@@ -106,10 +117,10 @@ public class ItemTests : GameTest
 		Choose(scene.mItemTabPanelItem, "レベルアップストーン");
 		Steps.TapCalling((ItemTabPanelChildItemDetail)Object.FindObjectOfType(typeof(ItemTabPanelChildItemDetail)), "onCLickOk");
 		var window = (SelectPlayerWindow)Object.FindObjectOfType(typeof(SelectPlayerWindow));
-		SelectPlayerPanel first = window.playerList.GetComponentsInChildren<SelectPlayerPanel>().First();
-		string name = first.labelName.Text;
+		const string second = "prefabSelectWindow(Clone)/playerList/itemPrefab(Clone)#2";
+		string name = Program.Find(second + "/labelName").GetComponent<Label>().Text;
 		long id = GameStateManager.OwnedFootballerData.Value.Values.Single(f => f.commonData.name == name).id;
-		Steps.TapCalling(first, "ClickSelectButton");
+		Tap(second + "/buttonSelect");
 		int from = Server.Log.Count;
 		Steps.TapDialog("Selectplayer Confirm Level Up", "buttonYes");
 		Assert.StartsWith("use_item_footballer_level_up {\"user_footballer_id\":" + id + "}", Server.Log.Skip(from).First());

@@ -58,8 +58,10 @@ namespace UnityEngine
 			"GachaHistoryPanel: historyList = GachaListScene.PlayerItem.GachaPlayerListGenerator, GachaListScene.GachaItem.GachaItemListGenerator; "
 				+ "historySwitch = GachaHistorySwitch, UIButton>onClick_HistorySwitch",
 			"ItemGachaControl: m_BlueEffectObj = PackedSprite; m_BlueEffectObj.m_animationObj = m_BlueEffectObj",
-			"ItemScene: mTabButtons/tabItem = UIButton>onSelectedTabItem; mTabButtons/tabAvatar = UIButton>onSelectedTabAvatar; mTabButtons/tabEmblem = UIButton>onSelectedTabEmblem",
-			"ItemTabPanel: mSelectButton = UIButton>onSelectedItem",
+			"ItemScene: mTabButtons/tabItem = UIButton>onSelectedTabItem; mTabButtons/tabAvatar = UIButton>onSelectedTabAvatar; mTabButtons/tabEmblem = UIButton>onSelectedTabEmblem; "
+				+ "mUiCamera.orthographic = true; mUiCamera.depth = 1",	// the carousels' camera (ItemTabPanel hands it on), sized by CameraUtility
+			"ItemTabPanel: mSelectButton = UIButton>onSelectedItem; CoverFlow = CoverFlowList>onSelectedItem; CoverFlow/m_objArea = MeshRenderer; "
+				+ "CoverFlow.m_objArea = CoverFlow/m_objArea; CoverFlow/m_objArea.localScale = (350, 50, 1)",	// the carousel, its area as wide as the items it shows (3 on each side, 50 apart); a touch on the chosen item opens it
 			"ItemTabPanelAvatar: mPartButtons[0] = UIButton>onSelectedPartShirt; mPartButtons[1] = UIButton>onSelectedPartTrousers; mPartButtons[2] = UIButton>onSelectedPartSocks; "
 				+ "mPartButtons[3] = UIButton>onSelectedPartShoes; mPartButtons[4] = UIButton>onSelectedPartGlove",
 			"OP_HelpView: HelpMenuList = ScrollList>ClickMenuPanel",
