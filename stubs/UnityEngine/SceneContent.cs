@@ -91,6 +91,9 @@ namespace UnityEngine
 			"ShopScene: /BFBGoogleIABEventListener = BFBGoogleIABEventListener; /Main Camera = Camera; /Main Camera.tag = \"MainCamera\"; /Main Camera.orthographic = true; "
 				+ "/Main Camera.depth = 1; m_ItemCoverFlowList.m_Camera = /Main Camera; m_AvaterCoverFlowList.m_Camera = /Main Camera; m_EmblemCoverFlowList.m_Camera = /Main Camera; "
 				+ "m_BFBItemCoverFlowList.m_Camera = /Main Camera; m_BFBPointCoverFlowList.m_Camera = /Main Camera; "
+				+ "m_ItemCoverFlowList.methodToInvokeOnSelect = \"OnSelectItem\"; m_AvaterCoverFlowList.methodToInvokeOnSelect = \"OnSelectItem\"; "	// a touch on the item amid
+				+ "m_EmblemCoverFlowList.methodToInvokeOnSelect = \"OnSelectItem\"; m_BFBItemCoverFlowList.methodToInvokeOnSelect = \"OnSelectItem\"; "	// a carousel chooses it
+				+ "m_BFBPointCoverFlowList.methodToInvokeOnSelect = \"OnSelectItem\"; "
 				+ "m_NumSelect.m_strList = \"1\", \"2\", \"3\", \"4\", \"5\", \"6\", \"7\", \"8\", \"9\", \"10\"; m_NumSelect.position = (0, -200, 0); "
 				+ "m_PayTypeSelect.m_strList = \"C_SHOP_TEXT_BFBPOINT\", \"C_SHOP_TEXT_MONEY\", \"C_SHOP_TEXT_INVITATIONPOINT\"; m_PayTypeSelect.m_bUseTextId = true; m_PayTypeSelect.position = (0, -260, 0)",
 			"NumSelector: background/button = SimpleButton>OnClickNumSelect; background = MeshRenderer; m_List = ScrollListForPrefab>OnNumSelect",
