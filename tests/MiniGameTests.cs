@@ -13,7 +13,7 @@ public class MiniGameTests : GameTest
 	const string Ball = "m_objBallPrefub(Clone)";
 
 	[Fact]
-	public void TheLiftingGameScoresWhenTheBallIsTouchedAndItsResultIsSavedAndShown()
+	public void TheLiftingGameScoresEachTimeTheBallIsTouchedAndItsResultIsSavedAndShown()
 	{
 		StartAtTop();
 		GameStateManager.GotoSceneFromMenuBar(GameScene.Training);
@@ -31,10 +31,14 @@ public class MiniGameTests : GameTest
 		Assert.Equal("MiniGame", Application.loadedLevelName);
 		Assert.Equal(new[] { "begin_individual_training_transaction", "start_individual_training" }, Apis(from));
 
-		// the ball is touched once as it comes down to the foot (a point); then it is let fall, the game ends and goes back
-		// with its result
-		for (int i = 0; i < 300 && !(GameObject.Find(Ball) is GameObject ball && ball.transform.position.y < -120); i++) FrameRunner.Step();
-		Assert.StartsWith("ok touch " + Ball, Program.Gesture("touch", Ball));
+		// the ball is touched five times as it comes down to the foot (a point each, the score's digits past 4); then it is
+		// let fall, the game ends and goes back with its result
+		for (int n = 0; n < 5; n++)
+		{
+			for (int i = 0; i < 300 && GameObject.Find(Ball) is GameObject ball && ball.transform.position.y < -120; i++) FrameRunner.Step();	// up
+			for (int i = 0; i < 300 && !(GameObject.Find(Ball) is GameObject ball && ball.transform.position.y < -120); i++) FrameRunner.Step();	// down
+			Assert.StartsWith("ok touch " + Ball, Program.Gesture("touch", Ball));
+		}
 		for (int i = 0; i < 3000 && Application.loadedLevelName == "MiniGame"; i++) FrameRunner.Step();
 		FrameRunner.RunFrames(30);
 		Assert.Equal("SelfTraining", Application.loadedLevelName);
@@ -43,7 +47,7 @@ public class MiniGameTests : GameTest
 		long keeper = GameStateManager.OwnedFootballerData.Value.Values.Single(f => f.commonData.name == "石田").id;
 		Assert.Equal(keeper, (long)save["user_footballer_id"]);
 		Assert.True((int)save["experience"] > 0);
-		Assert.Contains("SelfTraining/labelResultLiftTotal [MeshRenderer] [MeshFilter] [SystemFontRendererAutoBind] [Label \"1pt \"]", Program.Dump());
+		Assert.Contains("SelfTraining/labelResultLiftTotal [MeshRenderer] [MeshFilter] [SystemFontRendererAutoBind] [Label \"5pt \"]", Program.Dump());
 	}
 
 	[Fact]

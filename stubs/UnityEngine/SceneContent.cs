@@ -45,6 +45,7 @@ namespace UnityEngine
 			"TrainingTeamMenuListGenerator: itemPrefab = TrainingTeamMenuListItem",
 			"SelfTrainingScene: m_PlayerInfoWndPrefub.name = \"Player Information Window\"; m_PlayerInfoWndPrefub/Player Camera/Directional light = ",
 			"ShootingMinigameMain: .timeCountTexture = [10]; .scoreCountTexture = [10]",	// the digits 0-9
+			"MinigameMain: .timeCountTexture = [10]; .scoreCountTexture = [10]",	// the digits 0-9 (lifting)
 			"FriendMatchScene: /FD_FriendDataManager = FD_FriendDataManager",
 			"FM_CompetitionView: startButton = LabelButton>GoToLockerRoom",
 			"FriendScene: /FD_FriendDataManager = FD_FriendDataManager; /GUI Camera Default = Camera; friendList = ScrollList>ClickListPanel; "
