@@ -121,7 +121,7 @@ public class LegendTests : GameTest
 	}
 
 	[Fact]
-	public void TheSkillSlotOfAClearedMissionAsksTheServerWhichOfTheCirclesSkillsItGives()
+	public void TheSkillSlotOfAClearedMissionIsPulledStopsOnTheSkillTheServerDrewAndGoesBackToTheLegendWithItsNickname()
 	{
 		// the seed's club that has cleared the mission, its slot not drawn yet; the login's bonus and cup notices closed
 		StartAtTop("seed-user-1003");
@@ -136,6 +136,21 @@ public class LegendTests : GameTest
 		// the slot's panels show the circle's three skills round
 		Assert.Equal(new[] { "スーパーシュート", "高速ドリブル", "鉄壁ディフェンス", "スーパーシュート", "高速ドリブル" },
 			Enumerable.Range(0, 5).Select(i => GameObject.Find("SkillSlotCamera/m_slotPanelList[" + i + "]/SkillSlotPanel" + i).GetComponent<Label>().Text));
+
+		// the lever pulled down: the roulette turns and stops with the drawn skill (the first) in the window's middle
+		Assert.StartsWith("ok press", Program.Gesture("press", "SkillSlotCamera/SlotGUI/Lever/m_LeverButton"));
+		Assert.StartsWith("ok move", Program.Gesture("move", "0 -100"));
+		Assert.StartsWith("ok release", Program.Gesture("release", ""));
+		FrameRunner.RunFrames(150);
+		var slot = (SkillSlotCamera)Object.FindObjectOfType(typeof(SkillSlotCamera));
+		SlotPanel middle = slot.m_slotPanelList.Single(p => p.ScrrenPosY == slot.m_slotCamera.pixelRect.center.y);
+		Assert.Equal("スーパーシュート", middle.GetComponentInChildren<Label>().Text);
+		// a tap on the screen: the nickname won, then back to the legend's screen
+		Tap("SkillSlotCamera/SlotGUI/m_screenMask");
+		FrameRunner.RunFrames(5);
+		Assert.Contains("[Label \"二つ名「ストライカー」を手に入れました！\"]", Shown("LegendDialog(Clone)/m_mainTextLabel"));
+		Tap("LegendDialog(Clone)/m_buttonOk");
+		Steps.RunUntilScene("LegendMissionScene");
 	}
 
 	[Fact]

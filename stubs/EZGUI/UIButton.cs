@@ -1,6 +1,7 @@
 // Stand-in for EZ GUI's UIButton: a button with its text, its control state and what a tap does. Tap() is what a
 // finger does (the Player's "click"): unless the control is switched off, it calls the value-changed delegate, then
-// the method named methodToInvoke on scriptWithMethodToInvoke. Nothing is drawn.
+// the method named methodToInvoke on scriptWithMethodToInvoke. A control its scene set to answer a drag instead (a
+// lever) does that when the finger, put down on it (where the camera that draws it shows it), moves. Nothing is drawn.
 using System;
 using UnityEngine;
 
@@ -17,6 +18,7 @@ public class UIButton : AutoSpriteBase, IUIObject
 
 	public MonoBehaviour scriptWithMethodToInvoke;
 	public string methodToInvoke = string.Empty;
+	public bool invokeOnDrag;
 
 	protected CONTROL_STATE m_ctrlState;
 	bool m_controlIsEnabled = true;
@@ -53,10 +55,35 @@ public class UIButton : AutoSpriteBase, IUIObject
 
 	public virtual void Tap()
 	{
+		if (!invokeOnDrag)
+			InvokeMethod();
+	}
+
+	void InvokeMethod()
+	{
 		if (!m_controlIsEnabled || !enabled || !gameObject.activeInHierarchy)
 			return;
 		if (m_changeDelegate != null)
 			m_changeDelegate(this);
 		EZInvoke.Call(scriptWithMethodToInvoke, methodToInvoke);
+	}
+
+	bool m_pressed;
+	void LateUpdate()
+	{
+		if (!invokeOnDrag)
+			return;
+		if (Input.GetMouseButtonDown(0))
+		{
+			Camera camera = Finger.CameraOf(gameObject);
+			m_pressed = camera != null && Physics.Raycast(camera.ScreenPointToRay(Input.mousePosition), out RaycastHit hit) && hit.collider.gameObject == gameObject;
+		}
+		else if (m_pressed && Input.touchCount > 0 && Input.GetTouch(0).phase == TouchPhase.Moved)
+		{
+			m_pressed = false;
+			InvokeMethod();
+		}
+		else if (!Input.GetMouseButton(0))
+			m_pressed = false;
 	}
 }

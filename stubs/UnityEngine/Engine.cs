@@ -611,10 +611,14 @@ namespace UnityEngine
 				if (ft == typeof(string)) f.SetValue(c, "");
 				else if (ft.IsArray && ft.GetArrayRank() == 1) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
 				else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(ft));
-				// nor a field of a [Serializable] class of the game's
-				else if (ft.IsClass && !ft.IsAbstract && !typeof(Object).IsAssignableFrom(ft) && ft.IsDefined(typeof(SerializableAttribute), false)
-					&& ft.GetConstructor(Type.EmptyTypes) != null) f.SetValue(c, Activator.CreateInstance(ft));
+				else f.SetValue(c, SerializedValue(ft));
 			}
+		}
+		/// <summary>Nor a field (or an array's entry) of a [Serializable] class of the game's: a new one, else null.</summary>
+		internal static object SerializedValue(Type ft)
+		{
+			return ft.IsClass && !ft.IsAbstract && !typeof(Object).IsAssignableFrom(ft) && ft.IsDefined(typeof(SerializableAttribute), false)
+				&& ft.GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(ft) : null;
 		}
 
 		// ---- Instantiate ----

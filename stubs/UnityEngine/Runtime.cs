@@ -128,10 +128,15 @@ namespace UnityEngine
 			Collider c = (Collider)go.FindComponent(typeof(Collider));
 			Renderer r = (Renderer)go.FindComponent(typeof(Renderer));
 			Vector3 p = c != null ? c.bounds.center : r != null ? r.bounds.center : go.transform.position;
-			Camera camera = Camera.allCameras.Where(k => k.enabled && (k.cullingMask & 1 << go.layer) != 0).OrderByDescending(k => k.depth).FirstOrDefault();
+			Camera camera = CameraOf(go);
 			if (camera == null) return null;
 			Vector3 s = camera.WorldToScreenPoint(p);
 			return (camera.orthographic || s.z > 0f) && camera.pixelRect.Contains(s) ? (Vector2?)s : null;	// a perspective shows what is in front
+		}
+		/// <summary>The camera that draws the object: of those that draw its layer, the one drawn last.</summary>
+		internal static Camera CameraOf(GameObject go)
+		{
+			return Camera.allCameras.Where(k => k.enabled && (k.cullingMask & 1 << go.layer) != 0).OrderByDescending(k => k.depth).FirstOrDefault();
 		}
 	}
 

@@ -7,7 +7,7 @@
 //                         selection) of the script on that object or above it that has Method
 //   path.member = value   a field or property of the object at path (or of a component on it; ".member": of the
 //                         script's object): "text", a number, true, false, null, <layer, ...> (a layer mask),
-//                         (x, y, z), [N] (N blank entries), or the object at a path (else the script of that name above);
+//                         (x, y, z) or (x, y), [N] (N blank entries), or the object at a path (else the script of that name above);
 //                         a blank made for the field is replaced
 //   path += a, b          items named a, b added to the scroll list at path
 //   path ^= Suffix        each object at path is put in an object of its own, named after it + Suffix, in its place
@@ -78,7 +78,14 @@ namespace UnityEngine
 			"LegendMissionScene: pLock_Advent/LockMessage = ; .pStamp = [5]; .pStampBox = [5]; .pStampBoxOff = [5]; pLegendMatch/startButton = LabelButton>GoToLockerRoom",	// the progress bar's five stamps, the match card's start
 			"CLegendAppearanceScene: DestroyObj = UIButton>DestroyObj",	// the intro's tap area: it closes when its effect is over
 			"SkillSlotCamera: .m_slotPanelList = [5]; m_slotPanelList[0]/SkillSlotPanel0 = Label; m_slotPanelList[1]/SkillSlotPanel1 = Label; m_slotPanelList[2]/SkillSlotPanel2 = Label; "
-				+ "m_slotPanelList[3]/SkillSlotPanel3 = Label; m_slotPanelList[4]/SkillSlotPanel4 = Label",	// the slot's five panels, each with its skill's name
+				+ "m_slotPanelList[3]/SkillSlotPanel3 = Label; m_slotPanelList[4]/SkillSlotPanel4 = Label; m_slotPanelList.m_slotCamera = m_slotCamera; "
+				+ "m_slotCamera = GuiCameraClipController; m_slotCamera.area = (400, 165); SlotGUI = CMainSlotGUI; SlotGUI/Lever = CLever",	// the slot's five panels in its window, each with its skill's name; the machine
+			// the machine's four blue effects, the big one's sprite on it (it fades when that has grown); the fade ends (and the result shows)
+			// after the roulette stops; its screen mask, tapped then, goes back to the legend
+			"CMainSlotGUI: .m_cResultSlotGUI = /SkillSlotCamera/m_resultSlot; .m_fBlueEffectGroup = [4]; m_cBlueEffectObj = PackedSprite; "
+				+ "m_cBlueEffectObj.m_animationObj = m_cBlueEffectObj; m_fade.m_fadeSpeed = 4; "
+				+ "m_screenMask = ChangeScene, LabelButton>OnButtonClick; m_screenMask.ResultGUI = /SkillSlotCamera/m_resultSlot",
+			"CLever: m_guiCamera.orthographic = true; m_guiCamera.position = (0, 0, -100); m_LeverButton.invokeOnDrag = true",	// the GUI's camera, before it; the lever is pulled
 			"LegendMissionFriendSelectScene: /FD_FriendDataManager = FD_FriendDataManager; pMissionTab = MeshRenderer; pFriendTab = MeshRenderer; "
 				+ "pDispatchTab = MeshRenderer, UIButton>ClickDispatchTab; .pTabMat = [6]; radioTabManual = UIButton>onClickManual; FriendSelectDeciButton = LabelButton>onClickPlayerDeci; "
 				+ "RentalDeciButton = LabelButton>onClickPlayerDeci; DispatchDeciButton = LabelButton>onClickDisPatchPlayerDeci",	// the tabs drawn on and off, the manual choice of helpers, the decisions
@@ -240,13 +247,14 @@ namespace UnityEngine
 			if (value.StartsWith("("))
 			{
 				float[] v = value.Trim('(', ')').Split(',').Select(x => float.Parse(x, CultureInfo.InvariantCulture)).ToArray();
-				return new Vector3(v[0], v[1], v[2]);
+				return type == typeof(Vector2) ? (object)new Vector2(v[0], v[1]) : new Vector3(v[0], v[1], v[2]);
 			}
 			if (value.StartsWith("["))
 			{
 				var array = Array.CreateInstance(type.GetElementType(), int.Parse(value.Trim('[', ']')));
 				for (int i = 0; i < array.Length; i++)
-					array.SetValue(Engine.Placeholder(go, member + "[" + i + "]", type.GetElementType(), (Component)target, depth + 1, prefabs), i);
+					array.SetValue(Engine.Placeholder(go, member + "[" + i + "]", type.GetElementType(), (Component)target, depth + 1, prefabs)
+						?? Engine.SerializedValue(type.GetElementType()), i);
 				return array;
 			}
 			if (char.IsDigit(value[0]) || value[0] == '-') return Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
