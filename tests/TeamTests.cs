@@ -104,6 +104,34 @@ public class TeamTests : GameTest
 		Assert.Equal(CupScheduleDataManager.Get(1).cup_number.ToString(), (string)sent["cup_number"]);
 		Assert.True(GameStateManager.IsCupDeckSignUp());
 	}
+	/// <summary>The names on the reserve list, in its order.</summary>
+	static string[] Reserves()
+	{
+		return System.Text.RegularExpressions.Regex.Matches(Program.Dump(), "^Team/reserveMemberList/list/listItem\\(Clone\\)(#\\d+)?/nameLabel .*\\[Label \"(.+)\"\\]$",
+			System.Text.RegularExpressions.RegexOptions.Multiline).Select(m => m.Groups[2].Value).ToArray();
+	}
+
+	[Fact]
+	public void TheReserveListIsPagedSortedAndFilteredByItsHeadingsButtons()
+	{
+		// the seed's club with twenty-one reserves, twenty a page; the login's bonus and cup notices closed
+		StartAtTop("seed-user-1003");
+		for (int i = 0; i < 4; i++) Steps.TapDialog("");
+		OpenTeam();
+		Tap("Team/OnClickReserveMemberTab");
+		FrameRunner.RunFrames(30);
+		Assert.Equal(20, Reserves().Length);
+		const string Heading = "Team/reserveMemberList/list/reserveLabel(Clone)/";
+		foreach (string button in new[] { "NextReservePage", "NextReservePage", "PrevReservePage", "SortReserveMemberList", "FilterReserveMemberList" })
+		{
+			Tap(Heading + button);
+			FrameRunner.RunFrames(30);
+			if (button == "NextReservePage") Assert.Equal(new[] { "石田" }, Reserves());	// the second page, the last: it stays
+		}
+		// back on the first page, the rarest last, then the forwards only
+		Assert.Equal(new[] { "吉田", "松本", "小林", "加藤" }, Reserves());
+	}
+
 	[Fact]
 	public void TheCupScreensHelperFriendAndTheClubsDispatchedFootballerAreChosenAndSaved()
 	{

@@ -38,6 +38,9 @@ namespace UnityEngine
 				+ "dAndD.formationlist = formaitionList/list; labelPrefab.name = \"LabelBase\"; GameStartButton = GameStartButton, UIButton>StartTheGame; "
 				+ "ReturnButton = ReturnButton, UIButton>OnClickReturnButton; ReturnButton.startButton = GameStartButton; ScoutButton = ScoutButton, UIButton>ScoutOpponent",
 			"PlayerPositionLabel: .dAndD = null",	// it finds the scene's as it wakes
+			// the reserve list's heading: its page, sort and filter buttons (AddReservesLabel points them at the scene's TeamManager)
+			"SelectReserveMemberEX: reserveLabel/PrevReservePage = UIButton>PrevReservePage; reserveLabel/NextReservePage = UIButton>NextReservePage; "
+				+ "reserveLabel/SortReserveMemberList = UIButton>SortReserveMemberList; reserveLabel/FilterReserveMemberList = UIButton>FilterReserveMemberList",
 			"CutScene: SkipButton = SceneSkipButton, UIButton>ButtonPushed",
 			"GameResultScreen: closeButton = LabelButton>HideIt",
 			"CC_UniformViewList: mCamera.orthographic = true; mCamera.depth = 1",
