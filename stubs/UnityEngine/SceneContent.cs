@@ -7,9 +7,9 @@
 //                         selection) of the script on that object or above it that has Method
 //   path.member = value   a field or property of the object at path (or of a component on it; ".member": of the
 //                         script's object): "text" ("a", "b": texts), a number, true, false, null, <layer, ...> (a layer
-//                         mask), (x, y, z), [N] (N blank entries), an enum's value, or the object at a path (else the script
-//                         of that name above); a blank made for the field is replaced; a list a, b, ... at a path of several
-//                         objects: the n-th value to the n-th object (an array's entries)
+//                         mask), (x, y, z) or (x, y), [N] (N blank entries), an enum's value, or the object at a path (else
+//                         the script of that name above); a blank made for the field is replaced; a list a, b, ... at a
+//                         path of several objects: the n-th value to the n-th object (an array's entries)
 //   path += a, b          items named a, b added to the scroll list at path
 //   path ^= Suffix        each object at path is put in an object of its own, named after it + Suffix, in its place
 // A path goes from the script's object through field names (the objects they refer to) or child names; "/name" is an
@@ -40,6 +40,9 @@ namespace UnityEngine
 				+ "ReturnButton = ReturnButton, UIButton>OnClickReturnButton; ReturnButton.startButton = GameStartButton; ScoutButton = ScoutButton, UIButton>ScoutOpponent",
 			"PlayerPositionLabel: .dAndD = null",	// it finds the scene's as it wakes
 			"ScoreBoard: helpButton = TeamHelpButton, UIButton>buttonPushed",	// the team help
+			// the reserve list's heading: its page, sort and filter buttons (AddReservesLabel points them at the scene's TeamManager)
+			"SelectReserveMemberEX: reserveLabel/PrevReservePage = UIButton>PrevReservePage; reserveLabel/NextReservePage = UIButton>NextReservePage; "
+				+ "reserveLabel/SortReserveMemberList = UIButton>SortReserveMemberList; reserveLabel/FilterReserveMemberList = UIButton>FilterReserveMemberList",
 			"CutScene: SkipButton = SceneSkipButton, UIButton>ButtonPushed",
 			"GameResultScreen: closeButton = LabelButton>HideIt",
 			"CC_UniformViewList: mCamera.orthographic = true; mCamera.depth = 1",
@@ -61,6 +64,7 @@ namespace UnityEngine
 			"PlayerStatusSetup: .methodToInvokeOnOk = \"OnPlayerStatusSetupEnd\"; .methodToInvokeOnCancel = \"OnPlayerStatusSetupEnd\"; "
 				+ ".m_objFieldPlayerValue = [10]; .m_objFieldPlayerBonusValue = [10]; .m_objGoalKeeperValue = [5]; .m_objGoalKeeperBonusValue = [5]",	// kick to command; the keeper's five
 			"ShootingMinigameMain: .timeCountTexture = [10]; .scoreCountTexture = [10]",	// the digits 0-9
+			"MinigameMain: .timeCountTexture = [10]; .scoreCountTexture = [10]",	// the digits 0-9 (lifting)
 			"FriendMatchScene: /FD_FriendDataManager = FD_FriendDataManager",
 			"FM_CompetitionView: startButton = LabelButton>GoToLockerRoom",
 			"FriendScene: /FD_FriendDataManager = FD_FriendDataManager; /GUI Camera Default = Camera; friendList = ScrollList>ClickListPanel; "
@@ -108,7 +112,14 @@ namespace UnityEngine
 			"LegendMissionScene: pLock_Advent/LockMessage = ; .pStamp = [5]; .pStampBox = [5]; .pStampBoxOff = [5]; pLegendMatch/startButton = LabelButton>GoToLockerRoom",	// the progress bar's five stamps, the match card's start
 			"CLegendAppearanceScene: DestroyObj = UIButton>DestroyObj",	// the intro's tap area: it closes when its effect is over
 			"SkillSlotCamera: .m_slotPanelList = [5]; m_slotPanelList[0]/SkillSlotPanel0 = Label; m_slotPanelList[1]/SkillSlotPanel1 = Label; m_slotPanelList[2]/SkillSlotPanel2 = Label; "
-				+ "m_slotPanelList[3]/SkillSlotPanel3 = Label; m_slotPanelList[4]/SkillSlotPanel4 = Label",	// the slot's five panels, each with its skill's name
+				+ "m_slotPanelList[3]/SkillSlotPanel3 = Label; m_slotPanelList[4]/SkillSlotPanel4 = Label; m_slotPanelList.m_slotCamera = m_slotCamera; "
+				+ "m_slotCamera = GuiCameraClipController; m_slotCamera.area = (400, 165); SlotGUI = CMainSlotGUI; SlotGUI/Lever = CLever",	// the slot's five panels in its window, each with its skill's name; the machine
+			// the machine's four blue effects, the big one's sprite on it (it fades when that has grown); the fade ends (and the result shows)
+			// after the roulette stops; its screen mask, tapped then, goes back to the legend
+			"CMainSlotGUI: .m_cResultSlotGUI = /SkillSlotCamera/m_resultSlot; .m_fBlueEffectGroup = [4]; m_cBlueEffectObj = PackedSprite; "
+				+ "m_cBlueEffectObj.m_animationObj = m_cBlueEffectObj; m_fade.m_fadeSpeed = 4; "
+				+ "m_screenMask = ChangeScene, LabelButton>OnButtonClick; m_screenMask.ResultGUI = /SkillSlotCamera/m_resultSlot",
+			"CLever: m_guiCamera.orthographic = true; m_guiCamera.position = (0, 0, -100); m_LeverButton.invokeOnDrag = true",	// the GUI's camera, before it; the lever is pulled
 			"LegendMissionFriendSelectScene: /FD_FriendDataManager = FD_FriendDataManager; pMissionTab = MeshRenderer; pFriendTab = MeshRenderer; "
 				+ "pDispatchTab = MeshRenderer, UIButton>ClickDispatchTab; .pTabMat = [6]; radioTabManual = UIButton>onClickManual; FriendSelectDeciButton = LabelButton>onClickPlayerDeci; "
 				+ "RentalDeciButton = LabelButton>onClickPlayerDeci; DispatchDeciButton = LabelButton>onClickDisPatchPlayerDeci",	// the tabs drawn on and off, the manual choice of helpers, the decisions
@@ -275,13 +286,14 @@ namespace UnityEngine
 			if (value.StartsWith("("))
 			{
 				float[] v = value.Trim('(', ')').Split(',').Select(x => float.Parse(x, CultureInfo.InvariantCulture)).ToArray();
-				return new Vector3(v[0], v[1], v[2]);
+				return type == typeof(Vector2) ? (object)new Vector2(v[0], v[1]) : new Vector3(v[0], v[1], v[2]);
 			}
 			if (value.StartsWith("["))
 			{
 				var array = Array.CreateInstance(type.GetElementType(), int.Parse(value.Trim('[', ']')));
 				for (int i = 0; i < array.Length; i++)
-					array.SetValue(Engine.Placeholder(go, member + "[" + i + "]", type.GetElementType(), (Component)target, depth + 1, prefabs), i);
+					array.SetValue(Engine.Placeholder(go, member + "[" + i + "]", type.GetElementType(), (Component)target, depth + 1, prefabs)
+						?? Engine.SerializedValue(type.GetElementType()), i);
 				return array;
 			}
 			if (type.IsEnum) return Enum.Parse(type, value);
