@@ -454,7 +454,8 @@ namespace GameServer
 		}
 
 		/// <summary>Stores a value at "root.key.key..." (the first of "path|path..." whose keys are all there): an
-		/// object is merged into the object that is there; "key+" appends to the list there; "key!" replaces it.</summary>
+		/// object is merged into the object that is there; "key+" appends to the list there (a number: adds to the
+		/// number there); "key!" replaces it.</summary>
 		void Put(string paths, JsonNode value, Context context)
 		{
 			value = Escape(value);
@@ -477,7 +478,10 @@ namespace GameServer
 				node = next;
 			}
 			string last = keys[keys.Count - 1];
-			if (last.EndsWith("+")) {
+			if (last.EndsWith("+") && value.GetValueKind() == JsonValueKind.Number) {
+				last = last.TrimEnd('+');
+				node[last] = ((decimal?)node[last] ?? 0) + (decimal)value;
+			} else if (last.EndsWith("+")) {
 				last = last.TrimEnd('+');
 				if (!(node[last] is JsonArray list)) node[last] = list = new JsonArray();
 				list.Add(value);

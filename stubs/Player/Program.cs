@@ -45,7 +45,7 @@ public static class Program
 					case "frames": FrameRunner.RunFrames(words.Length > 1 ? int.Parse(words[1]) : 1); break;
 					case "dump": Console.Write(Dump()); break;
 					case "log": foreach (string l in server.Log.Skip(logged)) { Console.WriteLine(l); logged++; } break;
-					case "click": Console.WriteLine(Act(words.Length > 1 ? words[1] : "", "Tap", new object[0])); break;
+					case "click": Console.WriteLine(Act(line.Trim().Substring(words[0].Length).Trim(), "Tap", new object[0])); break;	// a name may hold spaces
 					case "type": Console.WriteLine(Act(words.Length > 1 ? words[1] : "", "Type", new object[] { words.Length > 2 ? words[2] : "" })); break;
 					case "press": case "move": case "release": case "touch": Console.WriteLine(Gesture(words[0], line.Trim().Substring(words[0].Length).Trim())); break;
 					default: Console.WriteLine("commands (PATH: names from dump, NAME#N the N-th of a name): click PATH, type PATH TEXT, press PATH, move PATH, move DX DY, release, touch PATH, frames N, dump, log, quit"); break;
