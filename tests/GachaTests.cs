@@ -37,7 +37,7 @@ public class GachaTests : GameTest
 		Assert.Equal(first, Text("Gacha/mPlayerNames[0]"));
 
 		from = Server.Log.Count;
-		Tap("Gacha/onClick_GachaStart");
+		Tap("Gacha/Button_Start");
 		Assert.Contains("Gacha Start Friend Point Free", Program.Dump());
 		Tap(DialogOk);
 		FrameRunner.RunFrames(30);
@@ -61,7 +61,7 @@ public class GachaTests : GameTest
 		Tap("Gacha/mCategoryItems[5]/mBanner(Clone)");
 		FrameRunner.RunFrames(5);
 		int from = Server.Log.Count;
-		Tap("Gacha/onClick_GachaStart");
+		Tap("Gacha/Button_Start");
 		FrameRunner.RunFrames(30);
 		string play = Server.Log.Skip(from).Single(l => l.StartsWith("play_gacha_eleven "));
 		Assert.Contains("\"gacha_group_id\":4", play);

@@ -58,7 +58,7 @@ public class LegendTests : GameTest
 		for (int half = 0; half < 2; half++)
 		{
 			MatchTests.RunUntil(MatchTests.LockerRoomReady);
-			Tap("Team/GameStartButton");
+			Tap("Team/Game Start Button");
 			MatchTests.RunUntil(() => Application.loadedLevelName != "Team");
 			MatchTests.RunUntil(() => Application.loadedLevelName == (half == 0 ? "Team" : "LegendMissionScene"), c => { });
 		}

@@ -36,7 +36,7 @@ public class MatchTests : GameTest
 		for (int half = 0; half < 2; half++)
 		{
 			RunUntil(LockerRoomReady);
-			Tap("Team/GameStartButton");
+			Tap("Team/Game Start Button");
 			RunUntil(() => Application.loadedLevelName != "Team");
 			RunUntil(() => Application.loadedLevelName == (half == 0 ? "Team" : backTo), c => { });
 		}
@@ -62,7 +62,7 @@ public class MatchTests : GameTest
 			RunUntil(LockerRoomReady);
 			Assert.Equal("Team", Application.loadedLevelName);
 			Assert.Equal(half == 1, game.is2ndHalf);
-			Tap("Team/GameStartButton");
+			Tap("Team/Game Start Button");
 			// the half's five attacks as cut scenes (and their goals, free kicks...), then the locker room or the end
 			RunUntil(() => Application.loadedLevelName != "Team");
 			RunUntil(() => Application.loadedLevelName == (half == 0 ? "Team" : "League"), countGoals);
@@ -116,13 +116,13 @@ public class MatchTests : GameTest
 		try
 		{
 			deckCost.SetValue(cup, cost - 1);
-			Tap("Team/GameStartButton");
+			Tap("Team/Game Start Button");
 			Assert.False(game.isStarting);
 			// a warning says why
 			Assert.Contains("[Label \"" + string.Format(TextDataManager.Change("C_DECK_LIMIT_MESSAGE_COST"), cost - 1) + "\"]", Program.Dump());
 
 			deckCost.SetValue(cup, cost);
-			Tap("Team/GameStartButton");
+			Tap("Team/Game Start Button");
 			Assert.True(game.isStarting);
 			FrameRunner.RunFrames(5);
 			Assert.Equal(new[] { "begin_cup_match_transaction", "start_cup_match" }, Apis(from).Where(a => a.Contains("cup_match")));
@@ -254,7 +254,7 @@ public class MatchTests : GameTest
 		Assert.Null(team.captainPlayerID);
 		Assert.Equal(keeper, GameStateManager.TeamData.Value.captain_user_footballer_id);
 
-		Tap("Team/GameStartButton");
+		Tap("Team/Game Start Button");
 		RunUntil(() => Application.loadedLevelName != "Team");
 		RunUntil(LockerRoomReady, c => { });
 		FrameRunner.RunFrames(30);
@@ -313,7 +313,7 @@ public class MatchTests : GameTest
 		from = Server.Log.Count;
 		Tap("RepresentationGame/OnClickMatchStart");
 		RunUntil(LockerRoomReady);
-		Tap("Team/GameStartButton");
+		Tap("Team/Game Start Button");
 		FrameRunner.RunFrames(5);
 		Assert.Equal(new[] { "begin_cup_match_transaction", "start_cup_match" }, Apis(from).Where(a => a.Contains("cup_match")));
 	}

@@ -50,7 +50,7 @@ public class TeamTests : GameTest
 		Assert.True(manager.isUpdated);
 
 		from = Server.Log.Count;
-		Tap("Team/ReturnButton");
+		Tap("Team/Return Button");
 		FrameRunner.RunFrames(10);
 		JsonNode sent = Request(from, "save_user_team");
 		Assert.Equal(after, (int)sent["formation_id"]);
@@ -209,7 +209,7 @@ public class TeamTests : GameTest
 		Assert.Null(GameObject.Find("OwnCaptainBand"));
 
 		int from = Server.Log.Count;
-		Tap("Team/ReturnButton");
+		Tap("Team/Return Button");
 		FrameRunner.RunFrames(10);
 		JsonNode sent = Request(from, "save_user_team");
 		Assert.Null(sent["captain_user_footballer_id"]);	// left out
@@ -244,7 +244,7 @@ public class TeamTests : GameTest
 		Assert.Same(sub, team.fieldPlayers[9]);
 
 		int from = Server.Log.Count;
-		Tap("Team/ReturnButton");
+		Tap("Team/Return Button");
 		FrameRunner.RunFrames(10);
 		JsonNode sent = Request(from, "save_user_team");
 		Assert.Equal(subId, (long)sent["user_footballer_id10"]);

@@ -27,7 +27,7 @@ public class TrainingTests : GameTest
 		int points = GameStateManager.UserData.Value.training_point;
 		UnityEngine.Random.seed = 1;
 
-		Tap("Training/teamButtonStartTraining");
+		Tap("Training/StartTrainingButton");
 		FrameRunner.RunFrames(5);
 		Assert.Equal(points - TacticalTrainingDataManager.Get(1).training_point, GameStateManager.UserData.Value.training_point);
 		string meter = Shown("Training/teamMeterProgress/prefabLabel(Clone)");
@@ -51,7 +51,7 @@ public class TrainingTests : GameTest
 		StartAtTop();
 		Goto(GameScene.Training);
 		int from = Server.Log.Count;
-		Tap("Training/teamButtonStartGame");
+		Tap("Training/StartGameButton");
 		FrameRunner.RunFrames(5);
 		Assert.Contains(TextDataManager.Change("C_TRAINING_TEAM_MESSAGE_START_GAME"), Program.Dump());
 		Tap("DialogManager(Clone)/prefabDialog(Clone)/buttonOk/prefab(Clone)");
@@ -62,7 +62,7 @@ public class TrainingTests : GameTest
 		for (int half = 0; half < 2; half++)
 		{
 			MatchTests.RunUntil(MatchTests.LockerRoomReady);
-			Tap("Team/GameStartButton");
+			Tap("Team/Game Start Button");
 			MatchTests.RunUntil(() => Application.loadedLevelName != "Team");
 			MatchTests.RunUntil(() => Application.loadedLevelName == (half == 0 ? "Team" : "Training"), c => { });
 		}

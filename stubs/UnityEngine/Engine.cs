@@ -329,6 +329,7 @@ namespace UnityEngine
 			Type root = SceneScript(name);
 			if (root == null) Debug.LogWarning("scene " + name + " has no script");
 			else CreateWithPlaceholders(name, root, false);
+			foreach (MonoBehaviour b in Behaviours()) CallByName(b, "OnLevelWasLoaded", 0);	// Unity's message after a scene loads
 			if (op != null) op.m_done = true;
 		}
 		/// <summary>The loaded scene's root object (named after the scene, carrying its root script), or null.</summary>

@@ -55,6 +55,7 @@ namespace UnityEngine
 				+ "mCategoryItems/Description = Label; mCategoryItems/Description2 = Label; mCategoryItems/Description3 = Label",
 			"GachaCandidatePanel: mPlayerParams ^= Row",
 			"GachaResultPanel: mPlayerParams ^= Row",
+			"ScreenFadeInOut: .cutScene = null",	// it finds the scene's as it wakes (a player-get show has none)
 			"GachaHistoryPanel: historyList = GachaListScene.PlayerItem.GachaPlayerListGenerator, GachaListScene.GachaItem.GachaItemListGenerator; "
 				+ "historySwitch = GachaHistorySwitch, UIButton>onClick_HistorySwitch",
 			"ItemGachaControl: m_BlueEffectObj = PackedSprite; m_BlueEffectObj.m_animationObj = m_BlueEffectObj",
@@ -71,6 +72,11 @@ namespace UnityEngine
 			"CLegendTitleListItem: m_checkBoxCtrl.name = \"CheckBox\"",
 			"RepresentationGameScene: ListGame = ScrollList>OnClickMatchPanel",
 			"Tutorial2Scene: .objectPanel = [10]",	// the mission panels 1 to 9
+			// the beginner tutorial: the objects it points at by name (the gacha's draw, the training's buttons, the locker room's
+			// start and return buttons, the bench's bar that the member change leaves free)
+			"GachaScene: Button_Start = UIButton>onClick_GachaStart",
+			"TrainingScene: teamButtonStartTraining.name = \"StartTrainingButton\"; teamButtonStartGame.name = \"StartGameButton\"",
+			"TeamManager: GameStartButton.name = \"Game Start Button\"; ReturnButton.name = \"Return Button\"; /Bar = ",
 			"Login_UserPolicyScrollViewWindow: UserPolicyScrollView = UIScrollList",
 			"Login/UserPolicyListItem: text = Label",	// a prefab without a script, by its path under Resources
 			// legend mission
