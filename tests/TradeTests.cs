@@ -9,6 +9,17 @@ public class TradeTests : GameTest
 	const string Friend = "Trade/friendList/itemPrefab(Clone)/";
 	static string Text(string path) { return ((Label)GameObject.Find(path).GetComponent(typeof(Label))).Text; }
 
+	/// <summary>Taps the button and the dialog's Yes: the request of api that follows.</summary>
+	static string Confirm(string button, string api)
+	{
+		int from = Server.Log.Count;
+		Tap(button);
+		FrameRunner.RunFrames(2);
+		Tap(Dialog + "buttonYes/prefab(Clone)");
+		FrameRunner.RunFrames(30);
+		return Server.Log.Skip(from).Single(l => l.StartsWith(api + " "));
+	}
+
 	[Fact]
 	public void AProposalToAFriendIsSentAndCanBeWithdrawn()
 	{
@@ -34,12 +45,7 @@ public class TradeTests : GameTest
 		Assert.Equal("Barcode FC", Text("Trade/ReleaseLabel"));
 		Assert.Equal(PcFootballerDataManager.Get(17).name, Text("Trade/tradeList1/itemPrefab(Clone)/footballerNameLabel"));
 
-		from = Server.Log.Count;
-		Tap("Trade/confirmOkButton");
-		FrameRunner.RunFrames(2);
-		Tap(Dialog + "buttonYes/prefab(Clone)");
-		FrameRunner.RunFrames(30);
-		Assert.Contains("propose_trade {\"to_user_id\":\"1002\",\"user_footballer_id1\":\"100117\"}", Server.Log.Skip(from).Single(l => l.StartsWith("propose_trade ")));
+		Assert.Contains("propose_trade {\"to_user_id\":\"1002\",\"user_footballer_id1\":\"100117\"}", Confirm("Trade/confirmOkButton", "propose_trade"));
 		Assert.Contains("[Label \"Trade Request Success\"]", Program.Dump());
 		Tap(Dialog + "buttonOk/prefab(Clone)");
 		FrameRunner.RunFrames(30);
@@ -50,12 +56,47 @@ public class TradeTests : GameTest
 		Tap(Friend + "buttonBluePrefab(Clone)");
 		FrameRunner.RunFrames(30);
 		Assert.Equal("Trade Cancel", Text("Trade/confirmOkButton/view"));
-		from = Server.Log.Count;
-		Tap("Trade/confirmOkButton");
-		FrameRunner.RunFrames(2);
-		Tap(Dialog + "buttonYes/prefab(Clone)");
-		FrameRunner.RunFrames(30);
-		Assert.Contains("cancel_trade {\"trade_id\":\"1\"}", Server.Log.Skip(from).Single(l => l.StartsWith("cancel_trade ")));
+		Assert.Contains("cancel_trade {\"trade_id\":\"1\"}", Confirm("Trade/confirmOkButton", "cancel_trade"));
 		Assert.Contains("[Label \"Trade Request Cancel\"]", Program.Dump());
+	}
+
+	[Fact]
+	public void OfTwoProposalsToTheClubOneIsDeclinedAndTheOtherAcceptedWithItsReserve()
+	{
+		StartAtTop("seed-user-1002");
+		GameStateManager.GotoSceneFromMenuBar(GameScene.Trade, null);
+		FrameRunner.RunFrames(30);
+		// the first proposal, Osaka Eleven's, declined
+		Assert.Equal("Osaka Eleven", Text(Friend + "labelName"));
+		Tap(Friend + "buttonBluePrefab(Clone)");
+		FrameRunner.RunFrames(30);
+		Assert.Equal("Trade Reply", Text("Trade/BottomLabel"));
+		Assert.Contains("cancel_trade {\"trade_id\":\"2\"}", Confirm("Trade/confirmCancelButton", "cancel_trade"));
+		Assert.Contains("[Label \"Trade To Stop Popup\"]", Program.Dump());	// the game's message for it
+		Tap(Dialog + "buttonOk/prefab(Clone)");
+		FrameRunner.RunFrames(30);
+
+		// the next, Barcode FC's, accepted with the club's reserve; a count of an item it has none of is put back to 0
+		Assert.Equal("Barcode FC", Text(Friend + "labelName"));
+		Tap(Friend + "buttonBluePrefab(Clone)");
+		FrameRunner.RunFrames(30);
+		Tap("Trade/confirmOkButton");
+		FrameRunner.RunFrames(10);
+		Tap("Trade/playerList/itemPrefab(Clone)/onClickCheckBox");
+		Tap("Trade/playerDeciButton");
+		FrameRunner.RunFrames(5);
+		Assert.Equal("ok type Trade/itemList/itemPrefab(Clone)#1/inputField", Program.Act("Trade/itemList/itemPrefab(Clone)#1/inputField", "Type", new object[] { "3" }));
+		Tap("Trade/OnClickItemDecide");
+		FrameRunner.RunFrames(30);
+		Assert.Contains("Trade/itemList/itemPrefab(Clone)#1/inputField [TradeItemListTextField \"0\"]", Program.Dump());
+		Assert.Contains("accept_trade {\"trade_id\":\"3\",\"user_footballer_id1\":\"100217\"}", Confirm("Trade/confirmOkButton", "accept_trade"));
+		Assert.Contains("[Label \"Trade Reply Popup\"]", Program.Dump());
+		Tap(Dialog + "buttonOk/prefab(Clone)");
+		FrameRunner.RunFrames(30);
+		// read back: the reply waits for Barcode FC, and may only be withdrawn
+		Tap(Friend + "buttonBluePrefab(Clone)");
+		FrameRunner.RunFrames(30);
+		Assert.Equal(TextDataManager.Change("NX_TRADE_CANCEL_MESSAGE"), Text("Trade/BottomLabel"));
+		Assert.Equal(PcFootballerDataManager.Get(17).name, Text("Trade/tradeList2/itemPrefab(Clone)/footballerNameLabel"));
 	}
 }

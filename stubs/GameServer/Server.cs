@@ -455,7 +455,7 @@ namespace GameServer
 
 		/// <summary>Stores a value at "root.key.key..." (the first of "path|path..." whose keys are all there): an
 		/// object is merged into the object that is there; "key+" appends to the list there (a number: adds to the
-		/// number there); "key!" replaces it.</summary>
+		/// number there); "key!" replaces it; a key after a list's is its element's ("2", "field=value").</summary>
 		void Put(string paths, JsonNode value, Context context)
 		{
 			value = Escape(value);
@@ -474,6 +474,11 @@ namespace GameServer
 			}
 			if (node == null) return;
 			for (int i = 1; i < keys.Count - 1; i++) {
+				if (node[keys[i]] is JsonArray list) {	// an element of the list there, by the next key (as Element reads it)
+					node = i + 2 < keys.Count ? Element(list, keys[++i]) as JsonObject : null;
+					if (node == null) return;
+					continue;
+				}
 				if (!(node[keys[i]] is JsonObject next)) node[keys[i]] = next = new JsonObject();
 				node = next;
 			}
