@@ -81,6 +81,8 @@ public class InboxTests : GameTest
 		from = Server.Log.Count;
 		Steps.TapCalling(scene, "ClickSendHistoryTab");
 		Assert.Equal("get_user_box_histories {\"page\":\"1\",\"type\":\"2\"}", Server.Log.Skip(from).First().Split(" -> ")[0]);
-		Assert.Contains(Object.FindObjectsOfType(typeof(InBoxSendHistoryListItem)).Cast<InBoxSendHistoryListItem>(), i => i.gameObject.activeInHierarchy && i.GetComponentsInChildren<Label>().Any(l => l.Text == "佐々木"));
+		var sent = Object.FindObjectsOfType(typeof(InBoxSendHistoryListItem)).Cast<InBoxSendHistoryListItem>().Where(i => i.gameObject.activeInHierarchy).ToList();
+		Assert.Contains(sent, i => i.GetComponentsInChildren<Label>().Any(l => l.Text == "佐々木") && i.mDescription.Text == "Inbox Send User Kawasaki Rovers");	// named by its receiver
+		Assert.Contains(sent, i => i.mDescription.Text == "Inbox Send User Osaka Eleven");
 	}
 }

@@ -74,6 +74,13 @@ public class StartTests : GameTest
 		Assert.Equal("NightRepresentationGame", Application.loadedLevelName);
 		Assert.Equal(new[] { "get_night_cup_info", "get_night_cup_calculated_flags" }, Apis(from));
 		Assert.Contains("第1回 ナイトカップ", Program.Dump().Split('\n').Single(l => l.StartsWith("NightRepresentationGame/LabelBar ")));
+		// its records: a tab a year, each with the night cups played in it
+		Tap("NightRepresentationGame/OnClickRecord");
+		FrameRunner.RunFrames(30);
+		Tap("NightRepresentationGame/TabButtons[1]");
+		Assert.Contains("[Label \"ウィンターナイトカップ\"]", Program.Dump().Split('\n').Single(l => l.StartsWith("NightRepresentationGame/ListGame/itemPrefab(Clone)/labelName ")));
+		Tap("NightRepresentationGame/OnClickRecordCloseButton");
+		FrameRunner.RunFrames(10);
 		Tap("NightRepresentationGame/BackButton");
 		Steps.RunUntilScene("Top");
 		FrameRunner.RunFrames(30);

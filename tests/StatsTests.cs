@@ -72,6 +72,7 @@ public class StatsTests : GameTest
 		Assert.False(scene.TabButtons[2].gameObject.activeSelf);
 		Tap("RepresentationGame/TabButtons[1]");
 		Assert.Contains("2023", scene.ListGame.GetComponentsInChildren<CupMatchPanel>().Single().labelStartTime.Text);
+		Assert.Equal("第3回 関東カップ", scene.ListGame.GetComponentsInChildren<CupMatchPanel>().Single().labelName.Text);	// its final phase's name
 		Tap("RepresentationGame/TabButtons[0]");
 		((UIListItem)scene.ListGame.GetComponentsInChildren<CupMatchPanel>().Single().GetComponent(typeof(UIListItem))).Tap();
 		FrameRunner.RunFrames(5);

@@ -71,6 +71,7 @@ namespace UnityEngine
 			"CLegendTitleHistory: historyList = ScrollList>clickCheckBox",
 			"CLegendTitleListItem: m_checkBoxCtrl.name = \"CheckBox\"",
 			"RepresentationGameScene: ListGame = ScrollList>OnClickMatchPanel",
+			"NightRepresentationGameScene: TabButtons[0] = LabelButton>OnClickTab1; TabButtons[1] = LabelButton>OnClickTab2; TabButtons[2] = LabelButton>OnClickTab3",	// the records' years
 			"Tutorial2Scene: .objectPanel = [10]",	// the mission panels 1 to 9
 			// the beginner tutorial: the objects it points at by name (the gacha's draw, the training's buttons, the locker room's
 			// start and return buttons, the bench's bar that the member change leaves free)
