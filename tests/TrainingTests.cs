@@ -27,7 +27,7 @@ public class TrainingTests : GameTest
 		int points = GameStateManager.UserData.Value.training_point;
 		UnityEngine.Random.seed = 1;
 
-		Tap("Training/teamButtonStartTraining");
+		Tap("Training/StartTrainingButton");
 		FrameRunner.RunFrames(5);
 		Assert.Equal(points - TacticalTrainingDataManager.Get(1).training_point, GameStateManager.UserData.Value.training_point);
 		string meter = Shown("Training/teamMeterProgress/prefabLabel(Clone)");
@@ -64,7 +64,7 @@ public class TrainingTests : GameTest
 		Swipe("1", "-200 0");
 		Assert.Contains("[Label \"4-3-3の基本\"]", Shown("Training/teamLabelFormation"));
 		UnityEngine.Random.seed = 1;
-		Tap("Training/teamButtonStartTraining");
+		Tap("Training/StartTrainingButton");
 		FrameRunner.RunFrames(5);
 
 		int from = Server.Log.Count;
@@ -84,15 +84,15 @@ public class TrainingTests : GameTest
 		// trained to 100 %: saved at once, the meter kept, and the match button shown
 		UnityEngine.Random.seed = 1;
 		int from = Server.Log.Count;
-		for (int i = 0; i < 10 && !GameObject.Find("Training/teamButtonStartGame").collider.enabled; i++)
+		for (int i = 0; i < 10 && !GameObject.Find("Training/StartGameButton").collider.enabled; i++)
 		{
-			Tap("Training/teamButtonStartTraining");
+			Tap("Training/StartTrainingButton");
 			FrameRunner.RunFrames(10);
 		}
 		Assert.Contains("save_tactical_training_state", Apis(from));
 		Assert.Contains("[Label \"99%\"]", Shown("Training/teamMeterProgress/prefabLabel(Clone)"));
 		from = Server.Log.Count;
-		Tap("Training/teamButtonStartGame");
+		Tap("Training/StartGameButton");
 		FrameRunner.RunFrames(5);
 		Assert.Contains(TextDataManager.Change("C_TRAINING_TEAM_MESSAGE_START_GAME"), Program.Dump());
 		Tap("DialogManager(Clone)/prefabDialog(Clone)/buttonOk/prefab(Clone)");
@@ -103,7 +103,7 @@ public class TrainingTests : GameTest
 		for (int half = 0; half < 2; half++)
 		{
 			MatchTests.RunUntil(MatchTests.LockerRoomReady);
-			Tap("Team/GameStartButton");
+			Tap("Team/Game Start Button");
 			MatchTests.RunUntil(() => Application.loadedLevelName != "Team");
 			MatchTests.RunUntil(() => Application.loadedLevelName == (half == 0 ? "Team" : "Training"), c => { });
 		}

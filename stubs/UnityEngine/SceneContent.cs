@@ -105,7 +105,13 @@ namespace UnityEngine
 			"CLegendTitleHistory: historyList = ScrollList>clickCheckBox",
 			"CLegendTitleListItem: m_checkBoxCtrl.name = \"CheckBox\"; m_checkBoxCtrl.m_eCheckState = CHECK",	// a title's box is unchecked until it is the chosen one
 			"RepresentationGameScene: ListGame = ScrollList>OnClickMatchPanel",
+			"NightRepresentationGameScene: TabButtons[0] = LabelButton>OnClickTab1; TabButtons[1] = LabelButton>OnClickTab2; TabButtons[2] = LabelButton>OnClickTab3",	// the records' years
 			"Tutorial2Scene: .objectPanel = [10]",	// the mission panels 1 to 9
+			// the beginner tutorial: the objects it points at by name (the gacha's draw, the training's buttons, the locker room's
+			// start and return buttons, the bench's bar that the member change leaves free)
+			"GachaScene: Button_Start = UIButton>onClick_GachaStart",
+			"TrainingScene: teamButtonStartTraining.name = \"StartTrainingButton\"; teamButtonStartGame.name = \"StartGameButton\"",
+			"TeamManager: GameStartButton.name = \"Game Start Button\"; ReturnButton.name = \"Return Button\"; /Bar = ",
 			"Login_UserPolicyScrollViewWindow: UserPolicyScrollView = UIScrollList",
 			"Login/UserPolicyListItem: text = Label",	// a prefab without a script, by its path under Resources
 			// legend mission
