@@ -79,6 +79,15 @@ public class StartTests : GameTest
 		FrameRunner.RunFrames(30);
 		Tap("NightRepresentationGame/TabButtons[1]");
 		Assert.Contains("[Label \"ウィンターナイトカップ\"]", Program.Dump().Split('\n').Single(l => l.StartsWith("NightRepresentationGame/ListGame/itemPrefab(Clone)/labelName ")));
+		// a cup's ranking, where a club that is not a friend (the third) is invited; a friend's row has no button
+		Tap("NightRepresentationGame/ListGame/itemPrefab(Clone)");
+		FrameRunner.RunFrames(10);
+		Assert.Null(Program.Find("NightRepresentationGame/ListRank/itemPrefab(Clone)#1/buttonPrefab(Clone)"));
+		from = Server.Log.Count;
+		Tap("NightRepresentationGame/ListRank/itemPrefab(Clone)#3/buttonPrefab(Clone)");
+		FrameRunner.RunFrames(5);
+		Assert.Equal("propose_friendships {\"user_id\":1003}", Server.Log.Skip(from).Single(l => l.StartsWith("propose")).Split(" -> ")[0]);
+		Steps.TapDialog("Osaka Eleven");
 		Tap("NightRepresentationGame/OnClickRecordCloseButton");
 		FrameRunner.RunFrames(10);
 		Tap("NightRepresentationGame/BackButton");

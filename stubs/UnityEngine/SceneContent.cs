@@ -133,7 +133,7 @@ namespace UnityEngine
 			// cup and night cup
 			"RepresentationGameScene: /FD_FriendDataManager = FD_FriendDataManager; "
 				+ "TabButtons[0] = LabelButton>OnClickTab1; TabButtons[1] = LabelButton>OnClickTab2; TabButtons[2] = LabelButton>OnClickTab3",
-			"NightRepresentationGameScene: /FD_FriendDataManager = FD_FriendDataManager",
+			"NightRepresentationGameScene: /FD_FriendDataManager = FD_FriendDataManager; ListGame = ScrollList>OnClickMatchPanel",	// a past cup's ranking, its invitations
 			"CupGameStatePanel: buttonPrefab.methodToInvoke = \"OnClickButton\"",	// the phase's button opens its ranking
 			"RepresentationFriendSelectScene: /FD_FriendDataManager = FD_FriendDataManager; FriendSelectDeciButton = LabelButton>onClickPlayerDeci; "
 				+ "RentalDeciButton = LabelButton>onClickPlayerDeci; DispatchDeciButton = LabelButton>onClickDisPatchPlayerDeci",
