@@ -133,6 +133,14 @@ public class FriendTests : GameTest
 		Steps.TapCalling((FD_SearchInviteInputWindow)Object.FindObjectOfType(typeof(FD_SearchInviteInputWindow)), "OnClickOKButton");
 		Assert.StartsWith("get_friendships {\"filter_type\":\"1\",\"filter_value\":\"INV1003\"}", Server.Log.Skip(from).First());
 		Assert.NotEmpty(scene.searchList.GetComponentsInChildren<FD_SearchPanel>());
+
+		// an id no club has: the list empty, the screen kept
+		Steps.TapCalling(scene, "ClickSearchButtonInvaitation");
+		Program.Act("inputInviteIDWindowPrefab(Clone)/inputField", "Type", new object[] { "INV9999" });
+		Steps.TapCalling((FD_SearchInviteInputWindow)Object.FindObjectOfType(typeof(FD_SearchInviteInputWindow)), "OnClickOKButton");
+		Steps.TapDialog("Friend Search Not Found");
+		Assert.Empty(scene.searchList.GetComponentsInChildren<FD_SearchPanel>());
+		Assert.Equal("Friend", Application.loadedLevelName);
 	}
 
 	[Fact]

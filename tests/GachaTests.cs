@@ -52,6 +52,11 @@ public class GachaTests : GameTest
 		FrameRunner.RunFrames(30);
 		Assert.Equal(drawn, Text("Gacha/mPlayerNames[1]"));
 		Assert.Contains("[Label \"Gacha Level Up\"]", Program.Dump());
+
+		// the day's free draw is spent: the next costs 100 friend points, and the club has 30
+		Tap(DialogOk);
+		Tap("Gacha/onClick_GachaRestart");
+		Assert.Contains("[Label \"Gacha Less Friend Point\"]", Program.Dump());
 	}
 
 	[Fact]
@@ -77,6 +82,16 @@ public class GachaTests : GameTest
 		Assert.Equal(9, GachaScene.ElevenResultDataList.Count);
 		Assert.NotNull(GameObject.Find("Gacha/mGachaponPanel/mPlayerGetScenePrefab(Clone)"));
 		Assert.Empty(Apis(from).Where(a => a.StartsWith("play_gacha")).Skip(1));
+
+		// a second draw costs the gacha's price, 50 BFB points
+		Tap("Gacha/onClick_Finish");
+		FrameRunner.RunFrames(30);
+		Tap("Gacha/mCategoryItems[5]/mBanner(Clone)");
+		FrameRunner.RunFrames(5);
+		from = Server.Log.Count;
+		Tap("Gacha/onClick_GachaStart");
+		FrameRunner.RunFrames(30);
+		Assert.Equal(50, (int)Request(from, "play_gacha_eleven")["cost"]);
 	}
 
 	[Fact]

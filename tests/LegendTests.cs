@@ -118,6 +118,16 @@ public class LegendTests : GameTest
 		Steps.TapCalling(select, "onClickDisPatchPlayerDeci");
 		Steps.TapDialog(string.Format(TextDataManager.Change("C_CUP_DISPATCH_SELECT_POPUP"), "中島"), "buttonYes");
 		Assert.Equal(nakajima.data.id, (long)Request(from, "save_user_legend_helper_footballer")["legend_helper_user_footballer_id"]);
+		// read back on coming to the tab again
+		Steps.TapDialog(TextDataManager.Change("C_CUP_DISPATCH_SAVE_POPUP"));
+		Tap("LegendMissionFriendSelect/ClickTopTab");
+		FrameRunner.RunFrames(60);
+		Tap("LegendMissionScene/OnClickFriendTab");
+		Steps.RunUntilScene("LegendMissionFriendSelect");
+		FrameRunner.RunFrames(10);
+		Tap("LegendMissionFriendSelect/pDispatchTab");
+		FrameRunner.RunFrames(10);
+		Assert.Equal(string.Format(TextDataManager.Change("C_CUP_DISPATCH_SELECT_FOOTBALLER"), "中島"), ((LegendMissionFriendSelectScene)Object.FindObjectOfType(typeof(LegendMissionFriendSelectScene))).dispatchTitleLabel.Text);
 	}
 
 	[Fact]

@@ -105,6 +105,19 @@ public class TeamTests : GameTest
 		Assert.True(GameStateManager.IsCupDeckSignUp());
 	}
 	[Fact]
+	public void AClubWithNoDeckForTheRunningCupIsToldItIsNotSignedUp()
+	{
+		StartAtTop("seed-user-1004");	// its legend appears over Top first
+		FrameRunner.RunFrames(300);
+		Tap("m_appearanceLegendPrefab(Clone)/DestroyObj");
+		Tap("TopMenuListItemRepresentationGame");
+		FrameRunner.RunFrames(90);
+		Assert.Null(GameObject.Find("RepresentationGame/TeamSignUpButton"));
+		Tap("RepresentationGame/TeamNotSignUpButton");
+		Steps.TapDialog(TextDataManager.Change("C_CUP_RAGISTRATION_UP_POP_UP_MESSAGE"));
+		Assert.False(GameStateManager.IsCupDeckSignUp());
+	}
+	[Fact]
 	public void TheCupScreensHelperFriendAndTheClubsDispatchedFootballerAreChosenAndSaved()
 	{
 		StartAtTop();
@@ -129,13 +142,17 @@ public class TeamTests : GameTest
 		Assert.Equal(new[] { 1, 1002, 0 }, new[] { (int)setting["manual_mode"], (int)setting["cup_helper_user_id_1"], (int)setting["cup_helper_user_id_2"] });
 
 		// back at the cup screen, the club's own footballer sent to help its friends: 小林 until 井上 is chosen
-		Tap("RepresentationFriendSelect/ClickTopTab");
-		Steps.RunUntilScene("RepresentationGame");
-		FrameRunner.RunFrames(30);
-		Tap("RepresentationGame/ClickDispatchTab");
-		Steps.RunUntilScene("RepresentationFriendSelect");
-		FrameRunner.RunFrames(30);
-		var scene = (RepresentationFriendSelectScene)UnityEngine.Object.FindObjectOfType(typeof(RepresentationFriendSelectScene));
+		RepresentationFriendSelectScene EnterDispatch()
+		{
+			Tap("RepresentationFriendSelect/ClickTopTab");
+			Steps.RunUntilScene("RepresentationGame");
+			FrameRunner.RunFrames(30);
+			Tap("RepresentationGame/ClickDispatchTab");
+			Steps.RunUntilScene("RepresentationFriendSelect");
+			FrameRunner.RunFrames(30);
+			return (RepresentationFriendSelectScene)UnityEngine.Object.FindObjectOfType(typeof(RepresentationFriendSelectScene));
+		}
+		var scene = EnterDispatch();
 		Assert.Equal(string.Format(TextDataManager.Change("C_CUP_DISPATCH_SELECT_FOOTBALLER"), "小林"), scene.dispatchTitleLabel.Text);
 		CupPlayerListPanel chosen = scene.playerList.GetComponentsInChildren<CupPlayerListPanel>().First();
 		Assert.Equal("井上", chosen.nameLabel.Text);
@@ -145,6 +162,7 @@ public class TeamTests : GameTest
 		Steps.TapDialog(string.Format(TextDataManager.Change("C_CUP_DISPATCH_SELECT_POPUP"), "井上"), "buttonYes");
 		Steps.TapDialog(TextDataManager.Change("C_CUP_DISPATCH_SAVE_POPUP"));
 		Assert.Equal(chosen.data.id, (long)Request(from, "save_user_cup_helper_footballer")["cup_helper_user_footballer_id"]);
+		Assert.Equal(string.Format(TextDataManager.Change("C_CUP_DISPATCH_SELECT_FOOTBALLER"), "井上"), EnterDispatch().dispatchTitleLabel.Text);	// read back
 	}
 	[Fact]
 	public void AFootballersBonusPointsAreSpentInItsStatusSetupFromItsDetailWindowAndSaved()

@@ -227,7 +227,9 @@ namespace GameServer
 				string owner = null;
 				foreach (var pair in users) {
 					if ((string)pair.Value["user"]["invitation_id"] != (string)request["invitation_id"]) continue;
-					if ((string)pair.Value["password"] != (string)request["password"]) return Fail(answer, TERMINAL_CHANGE_USER_PASSWORD_IS_NOT_CORRECT);
+					// the password is kept as typed in the options (save_user_password); the game sends its SHA-256 with its salt
+					string password = (string)pair.Value["password"];
+					if (password == null || Sha256(password + (string)settings["password_salt"]) != (string)request["password"]) return Fail(answer, TERMINAL_CHANGE_USER_PASSWORD_IS_NOT_CORRECT);
 					owner = pair.Key;
 					break;
 				}
@@ -263,6 +265,11 @@ namespace GameServer
 			return answer;
 		}
 
+		static string Sha256(string text)
+		{
+			return Convert.ToHexString(System.Security.Cryptography.SHA256.HashData(Encoding.UTF8.GetBytes(text))).ToLowerInvariant();
+		}
+
 		static JsonObject Fail(JsonObject answer, int code)
 		{
 			answer["result_code"] = code;
@@ -291,8 +298,18 @@ namespace GameServer
 			if (!(spec["answer"] is JsonObject fields)) return;
 			foreach (var pair in fields) {
 				var value = Eval(pair.Value, context, null, 0);
-				if (value != null || pair.Value == null) answer[pair.Key] = value;
+				if (value != null || pair.Value == null || IsNull(pair.Value, context)) answer[pair.Key] = value;
 			}
+		}
+
+		/// <summary>Whether a template that found nothing stopped at "@null" (its keys all there).</summary>
+		bool IsNull(JsonNode template, Context context)
+		{
+			if (template.GetValueKind() != JsonValueKind.String) return false;
+			foreach (var path in ((string)template).Split('|')) {
+				if (path.StartsWith("@null") && !Keys(path, context, null).Contains(null)) return true;
+			}
+			return false;
 		}
 
 		class Context
@@ -307,6 +324,8 @@ namespace GameServer
 		/// body), body (the request's JSON body), users.ID (users.*.x: x of every user by id; users.[ID,ID].x: a list),
 		/// now (the time), url (the server's). A key of a list is an index (negative: from the end) or "field=value".
 		/// A key "{path}" is the value at that path; "@a|@b" is the first that is there; "@@..." is the text "@...".
+		/// "@null" is null, there when its keys are ("@null.{request.x}": when the request has x): an answer's field
+		/// that comes to it is null, where one that finds nothing is left out.
 		/// </summary>
 		JsonNode Eval(JsonNode template, Context context, JsonObject self, int depth)
 		{
@@ -326,6 +345,10 @@ namespace GameServer
 			if (template.GetValueKind() == JsonValueKind.String && ((string)template).StartsWith("@")) {
 				if (((string)template).StartsWith("@@")) return ((string)template).Substring(1);
 				foreach (var path in ((string)template).Split('|')) {
+					if (path.StartsWith("@null")) {
+						if (Keys(path, context, self).Contains(null)) continue;
+						return null;
+					}
 					JsonObject owner;
 					var found = Resolve(path.TrimStart('@'), context, self, out owner);
 					if (found != null) return Eval(found, context, owner, depth + 1);
@@ -454,7 +477,8 @@ namespace GameServer
 		}
 
 		/// <summary>Stores a value at "root.key.key..." (the first of "path|path..." whose keys are all there): an
-		/// object is merged into the object that is there; "key+" appends to the list there; "key!" replaces it.</summary>
+		/// object is merged into the object that is there; "key+" appends to the list there; "key!" replaces it. A key
+		/// of a list names its element as in a template; the last one replaces that element, else appends the value.</summary>
 		void Put(string paths, JsonNode value, Context context)
 		{
 			value = Escape(value);
@@ -464,7 +488,7 @@ namespace GameServer
 				if (!keys.Contains(null)) break;
 			}
 			if (keys.Contains(null)) return;
-			JsonObject node;
+			JsonNode node;
 			switch (keys[0]) {
 			case "user": node = context.User; break;
 			case "target": node = context.Target; break;
@@ -473,11 +497,18 @@ namespace GameServer
 			}
 			if (node == null) return;
 			for (int i = 1; i < keys.Count - 1; i++) {
-				if (!(node[keys[i]] is JsonObject next)) node[keys[i]] = next = new JsonObject();
+				JsonNode next = node is JsonArray items ? Element(items, keys[i]) : node[keys[i]];
+				if (!(next is JsonObject || next is JsonArray)) {
+					if (node is JsonArray) return;	// a list has no such element
+					node[keys[i]] = next = new JsonObject();
+				}
 				node = next;
 			}
 			string last = keys[keys.Count - 1];
-			if (last.EndsWith("+")) {
+			if (node is JsonArray elements) {
+				var element = Element(elements, last);
+				if (element == null) elements.Add(value); else elements[elements.IndexOf(element)] = value;
+			} else if (last.EndsWith("+")) {
 				last = last.TrimEnd('+');
 				if (!(node[last] is JsonArray list)) node[last] = list = new JsonArray();
 				list.Add(value);
