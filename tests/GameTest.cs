@@ -35,7 +35,8 @@ public abstract class GameTest : EngineTest
 		PlayerPrefs.SetString("UIID", uuid);
 		StartGame();
 		Assert.Equal("Top", Application.loadedLevelName);
-		// the night cup the club plays in is on: the game says so at every login
+		// a campaign is on, and the night cup the club plays in: the game says so at every login
+		Steps.CloseCampaignNotice();
 		if (Steps.FindDialog("ナイトカップが開催中") != null) Steps.TapDialog("ナイトカップが開催中");
 	}
 
@@ -74,6 +75,18 @@ static class Steps
 		const System.Reflection.BindingFlags fields = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic;
 		System.Type type = scriptField.StartsWith("original") ? typeof(LabelButton) : typeof(UIButton);
 		return type.GetField(scriptField, fields).GetValue(button) as MonoBehaviour == script && (string)type.GetField(methodField, fields).GetValue(button) == method;
+	}
+
+	/// <summary>Closes the running campaign's notice (shown at login after the login bonus) with a touch, once it
+	/// waits for one.</summary>
+	public static void CloseCampaignNotice()
+	{
+		for (int i = 0; i < 30 && GameObject.Find("prefabCampaign(Clone)") != null; i++)
+		{
+			Program.Act("prefabCampaign(Clone)/OnClickScreen", "Tap", new object[0]);
+			FrameRunner.RunFrames(5);
+		}
+		Assert.Null(GameObject.Find("prefabCampaign(Clone)"));
 	}
 
 	/// <summary>The open dialog whose message holds the text, or null.</summary>

@@ -133,9 +133,13 @@ public class LegendTests : GameTest
 	[Fact]
 	public void TheSkillSlotOfAClearedMissionAsksTheServerWhichOfTheCirclesSkillsItGives()
 	{
-		// the seed's club that has cleared the mission, its slot not drawn yet; the login's bonus and cup notices closed
+		// the seed's club that has cleared the mission, its slot not drawn yet; the login's bonus, campaign, black list and
+		// cup notices closed
 		StartAtTop("seed-user-1003");
-		for (int i = 0; i < 4; i++) Steps.TapDialog("");
+		for (int i = 0; i < 2; i++) Steps.TapDialog("");
+		Steps.CloseCampaignNotice();
+		Steps.TapDialog("", "buttonOkRed");
+		for (int i = 0; i < 2; i++) Steps.TapDialog("");
 		EnterLegend();
 		Assert.Contains("[Label \"スキルスロットに挑戦しましょう！\"]", Shown("LegendDialog(Clone)/m_mainTextLabel"));
 		int from = Server.Log.Count;

@@ -273,7 +273,10 @@ public class MatchTests : GameTest
 	{
 		// the seed's club whose match points are spent, with two sports drinks; its login's notices
 		StartAtTop("seed-user-1003");
-		foreach (string notice in new[] { "フレンドポイント", "スポーツドリンク", "ナイトカップが開催中", "川崎カップが開催中" }) Steps.TapDialog(notice);
+		foreach (string notice in new[] { "フレンドポイント", "スポーツドリンク" }) Steps.TapDialog(notice);
+		Steps.CloseCampaignNotice();
+		Steps.TapDialog("ご利用が制限", "buttonOkRed");
+		foreach (string notice in new[] { "ナイトカップが開催中", "川崎カップが開催中" }) Steps.TapDialog(notice);
 		Tap("Top/buttonGotoCup");
 		FrameRunner.RunFrames(90);
 		for (int i = 0; i < 2; i++)

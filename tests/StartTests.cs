@@ -65,6 +65,15 @@ public class StartTests : GameTest
 	}
 
 	[Fact]
+	public void AClubBannedFromTheGameIsToldSoAtLoginAndStaysThere()
+	{
+		PlayerPrefs.SetString("UIID", "seed-user-1006");	// the seed's club on the login black list
+		StartGame();
+		Assert.Equal("Login", Application.loadedLevelName);
+		Assert.Contains("[Label \"Black List Login Ng User\"]", Program.Dump());
+	}
+
+	[Fact]
 	public void TheNightCupAndTheLegendMissionRunningAtTheServersTimeOpenFromTheMenuBar()
 	{
 		StartAtTop();

@@ -17,13 +17,19 @@ public class TopTests : GameTest
 	[Fact]
 	public void AfterLoginTheLoginBonusTheNightCupAndTheCupNewsComeOneAfterAnother()
 	{
-		// the seed's club whose login brings 10 friend points and two sports drinks; the night cup and the cup it plays in are on
+		// the seed's club whose login brings 10 friend points and two sports drinks, on the black list; a campaign, the
+		// night cup and the cup it plays in are on
 		StartAtTop("seed-user-1003");
 		Assert.Contains("ログインボーナス！フレンドポイントを10pt獲得しました。", Message);
 		Tap(Dialog + "buttonOk/prefab(Clone)");
 		FrameRunner.RunFrames(10);
 		Assert.Contains("ログインボーナス！スポーツドリンクを2個獲得しました。", Message);
 		Tap(Dialog + "buttonOk/prefab(Clone)");
+		FrameRunner.RunFrames(10);
+		Assert.Contains("[Label \"経験値アップキャンペーン開催中\"]", Shown("prefabCampaign(Clone)/labelExpSchedule"));
+		Steps.CloseCampaignNotice();
+		Assert.Contains("ご利用が制限されています。", Message);
+		Tap(Dialog + "buttonOkRed/prefab(Clone)");
 		FrameRunner.RunFrames(10);
 		Assert.Contains("第1回 ナイトカップが開催中です！", Message);
 		Tap(Dialog + "buttonOk/prefab(Clone)");

@@ -41,6 +41,7 @@ public class TutorialTests : GameTest
 		// the seed's club whose owner has not started the missions
 		PlayerPrefs.SetString("UIID", "seed-user-1002");
 		StartGame();
+		Steps.CloseCampaignNotice();
 		FrameRunner.RunFrames(60);
 		Assert.NotNull(GameObject.Find("Tutorial2Manager(Clone)/objectsStart"));
 

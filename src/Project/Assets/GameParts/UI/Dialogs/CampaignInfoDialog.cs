@@ -135,7 +135,7 @@ public class CampaignInfoDialog : MonoBehaviour
 	/// </summary>
 	public void Update()
 	{
-		if(state == (int)CAMPAING_INFO_STATE.NONE)
+		if(state == (int)CAMPAING_INFO_STATE.NONE && step != STEP.END)
 			return;
 		
 		float deltaTime = Time.deltaTime;
