@@ -54,6 +54,11 @@ public class GachaTests : GameTest
 		Assert.Contains("[Label \"Gacha Level Up\"]", Program.Dump());
 		// its parameters, each its own: kick, heading, speed, toughness, stamina, finish, assist, control, defense, strategy
 		Assert.Equal(new[] { "36", "37", "38", "39", "45", "40", "41", "42", "43", "44" }, Object.FindObjectOfType<GachaResultPanel>().mPlayerParams.Take(10).Select(l => l.Text));
+
+		// the day's free draw is spent: the next costs 100 friend points, and the club has 30
+		Tap(DialogOk);
+		Tap("Gacha/onClick_GachaRestart");
+		Assert.Contains("[Label \"Gacha Less Friend Point\"]", Program.Dump());
 	}
 
 	[Fact]
@@ -79,6 +84,16 @@ public class GachaTests : GameTest
 		Assert.Equal(9, GachaScene.ElevenResultDataList.Count);
 		Assert.NotNull(GameObject.Find("Gacha/mGachaponPanel/mPlayerGetScenePrefab(Clone)"));
 		Assert.Empty(Apis(from).Where(a => a.StartsWith("play_gacha")).Skip(1));
+
+		// a second draw costs the gacha's price, 50 BFB points
+		Tap("Gacha/onClick_Finish");
+		FrameRunner.RunFrames(30);
+		Tap("Gacha/mCategoryItems[5]/mBanner(Clone)");
+		FrameRunner.RunFrames(5);
+		from = Server.Log.Count;
+		Tap("Gacha/onClick_GachaStart");
+		FrameRunner.RunFrames(30);
+		Assert.Equal(50, (int)Request(from, "play_gacha_eleven")["cost"]);
 	}
 
 	[Fact]

@@ -118,14 +118,28 @@ public class LegendTests : GameTest
 		Steps.TapCalling(select, "onClickDisPatchPlayerDeci");
 		Steps.TapDialog(string.Format(TextDataManager.Change("C_CUP_DISPATCH_SELECT_POPUP"), "中島"), "buttonYes");
 		Assert.Equal(nakajima.data.id, (long)Request(from, "save_user_legend_helper_footballer")["legend_helper_user_footballer_id"]);
+		// read back on coming to the tab again
+		Steps.TapDialog(TextDataManager.Change("C_CUP_DISPATCH_SAVE_POPUP"));
+		Tap("LegendMissionFriendSelect/ClickTopTab");
+		FrameRunner.RunFrames(60);
+		Tap("LegendMissionScene/OnClickFriendTab");
+		Steps.RunUntilScene("LegendMissionFriendSelect");
+		FrameRunner.RunFrames(10);
+		Tap("LegendMissionFriendSelect/pDispatchTab");
+		FrameRunner.RunFrames(10);
+		Assert.Equal(string.Format(TextDataManager.Change("C_CUP_DISPATCH_SELECT_FOOTBALLER"), "中島"), ((LegendMissionFriendSelectScene)Object.FindObjectOfType(typeof(LegendMissionFriendSelectScene))).dispatchTitleLabel.Text);
 	}
 
 	[Fact]
 	public void TheSkillSlotOfAClearedMissionIsPulledStopsOnTheSkillTheServerDrewAndGoesBackToTheLegendWithItsNickname()
 	{
-		// the seed's club that has cleared the mission, its slot not drawn yet; the login's bonus and cup notices closed
+		// the seed's club that has cleared the mission, its slot not drawn yet; the login's bonus, campaign, black list and
+		// cup notices closed
 		StartAtTop("seed-user-1003");
-		for (int i = 0; i < 4; i++) Steps.TapDialog("");
+		for (int i = 0; i < 2; i++) Steps.TapDialog("");
+		Steps.CloseCampaignNotice();
+		Steps.TapDialog("", "buttonOkRed");
+		for (int i = 0; i < 2; i++) Steps.TapDialog("");
 		EnterLegend();
 		Assert.Contains("[Label \"スキルスロットに挑戦しましょう！\"]", Shown("LegendDialog(Clone)/m_mainTextLabel"));
 		int from = Server.Log.Count;
