@@ -91,7 +91,7 @@ public class GachaTests : GameTest
 		Tap("Gacha/mCategoryItems[5]/mBanner(Clone)");
 		FrameRunner.RunFrames(5);
 		from = Server.Log.Count;
-		Tap("Gacha/onClick_GachaStart");
+		Tap("Gacha/Button_Start");
 		FrameRunner.RunFrames(30);
 		Assert.Equal(50, (int)Request(from, "play_gacha_eleven")["cost"]);
 	}

@@ -40,6 +40,17 @@ public abstract class GameTest : EngineTest
 		if (Steps.FindDialog("ナイトカップが開催中") != null) Steps.TapDialog("ナイトカップが開催中");
 	}
 
+	/// <summary>Osaka Eleven (seed-user-1003) logged in, its login's notices closed: the bonus (two), the campaign, the
+	/// black list (its use limited), the night cup and the cup.</summary>
+	protected void StartAtTopAsOsakaEleven()
+	{
+		StartAtTop("seed-user-1003");
+		foreach (string notice in new[] { "フレンドポイント", "スポーツドリンク" }) Steps.TapDialog(notice);
+		Steps.CloseCampaignNotice();
+		Steps.TapDialog("ご利用が制限", "buttonOkRed");
+		foreach (string notice in new[] { "ナイトカップが開催中", "川崎カップが開催中" }) Steps.TapDialog(notice);
+	}
+
 	/// <summary>The request of the server's log line of that API, as JSON.</summary>
 	protected static JsonNode Request(int from, string api)
 	{

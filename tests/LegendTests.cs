@@ -133,13 +133,8 @@ public class LegendTests : GameTest
 	[Fact]
 	public void TheSkillSlotOfAClearedMissionIsPulledStopsOnTheSkillTheServerDrewAndGoesBackToTheLegendWithItsNickname()
 	{
-		// the seed's club that has cleared the mission, its slot not drawn yet; the login's bonus, campaign, black list and
-		// cup notices closed
-		StartAtTop("seed-user-1003");
-		for (int i = 0; i < 2; i++) Steps.TapDialog("");
-		Steps.CloseCampaignNotice();
-		Steps.TapDialog("", "buttonOkRed");
-		for (int i = 0; i < 2; i++) Steps.TapDialog("");
+		// the seed's club that has cleared the mission, its slot not drawn yet
+		StartAtTopAsOsakaEleven();
 		EnterLegend();
 		Assert.Contains("[Label \"スキルスロットに挑戦しましょう！\"]", Shown("LegendDialog(Clone)/m_mainTextLabel"));
 		int from = Server.Log.Count;

@@ -271,12 +271,8 @@ public class MatchTests : GameTest
 	[Fact]
 	public void ASportsDrinkFromTheCupScreensItemButtonRestoresTheSpentMatchPointsAndTheMatchStarts()
 	{
-		// the seed's club whose match points are spent, with two sports drinks; its login's notices
-		StartAtTop("seed-user-1003");
-		foreach (string notice in new[] { "フレンドポイント", "スポーツドリンク" }) Steps.TapDialog(notice);
-		Steps.CloseCampaignNotice();
-		Steps.TapDialog("ご利用が制限", "buttonOkRed");
-		foreach (string notice in new[] { "ナイトカップが開催中", "川崎カップが開催中" }) Steps.TapDialog(notice);
+		// the seed's club whose match points are spent, with two sports drinks
+		StartAtTopAsOsakaEleven();
 		Tap("Top/buttonGotoCup");
 		FrameRunner.RunFrames(90);
 		for (int i = 0; i < 2; i++)

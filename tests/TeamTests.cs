@@ -115,9 +115,8 @@ public class TeamTests : GameTest
 	[Fact]
 	public void TheReserveListIsPagedSortedAndFilteredByItsHeadingsButtons()
 	{
-		// the seed's club with twenty-one reserves, twenty a page; the login's bonus and cup notices closed
-		StartAtTop("seed-user-1003");
-		for (int i = 0; i < 4; i++) Steps.TapDialog("");
+		// the seed's club with twenty-one reserves, twenty a page
+		StartAtTopAsOsakaEleven();
 		OpenTeam();
 		Tap("Team/OnClickReserveMemberTab");
 		FrameRunner.RunFrames(30);
