@@ -5,8 +5,6 @@ using Xunit;
 /// <summary>The title screen's account jobs: creating the club, taking a club over, the news and the options.</summary>
 public class AccountTests : GameTest
 {
-	/// <summary>What the screen shows of the object at path (its lines of the dump).</summary>
-	static string Shown(string path) { return string.Join("\n", Program.Dump().Split('\n').Where(l => l.StartsWith(path + " "))); }
 
 	const string DialogOk = "DialogManager(Clone)/prefabDialog(Clone)/buttonOk/prefab(Clone)";
 

@@ -51,6 +51,23 @@ public abstract class GameTest : EngineTest
 		foreach (string notice in new[] { "ナイトカップが開催中", "川崎カップが開催中" }) Steps.TapDialog(notice);
 	}
 
+	/// <summary>What the screen shows of the object at path, or of each of the objects of its name there (NAME#N): their
+	/// lines of the dump.</summary>
+	protected static string Shown(string path)
+	{
+		return string.Join("\n", Program.Dump().Split('\n').Where(l => System.Text.RegularExpressions.Regex.IsMatch(l, "^" + System.Text.RegularExpressions.Regex.Escape(path) + "(#\\d+)? ")));
+	}
+
+	/// <summary>The self training screen, from the training screen the menu bar opens.</summary>
+	protected static void EnterSelfTraining()
+	{
+		GameStateManager.GotoSceneFromMenuBar(GameScene.Training);
+		FrameRunner.RunFrames(60);
+		Tap("Training/OnButtonClickCommonSelfTraining");
+		FrameRunner.RunFrames(60);
+		Assert.Equal("SelfTraining", Application.loadedLevelName);
+	}
+
 	/// <summary>The request of the server's log line of that API, as JSON.</summary>
 	protected static JsonNode Request(int from, string api)
 	{

@@ -7,8 +7,6 @@ using Xunit;
 /// dispatched to friends, the skill slot of a cleared mission, the legend's appearance at Top.</summary>
 public class LegendTests : GameTest
 {
-	/// <summary>What the screen shows of the object at path (its lines of the dump).</summary>
-	static string Shown(string path) { return string.Join("\n", Program.Dump().Split('\n').Where(l => l.StartsWith(path + " "))); }
 
 	static LegendMissionScene EnterLegend()
 	{

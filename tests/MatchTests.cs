@@ -16,6 +16,16 @@ public class MatchTests : GameTest
 
 	/// <summary>Runs frames until done; a cut scene is handed to onCutScene as it loads, then skipped as soon as it may
 	/// be, as a player who skips every scene does.</summary>
+	/// <summary>A cup screen's two pages past its first: my page (rankings, helpers), then the match card.</summary>
+	static void ToMatchCard(string scene)
+	{
+		for (int i = 0; i < 2; i++)
+		{
+			Tap(scene + "/NextButton");
+			FrameRunner.RunFrames(30);
+		}
+	}
+
 	internal static void RunUntil(Func<bool> done, Action<CutScene> onCutScene = null)
 	{
 		CutScene seen = null;
@@ -96,11 +106,7 @@ public class MatchTests : GameTest
 		// the cup's match card, its start button: the locker room
 		Tap("TopMenuListItemRepresentationGame");
 		FrameRunner.RunFrames(90);
-		for (int i = 0; i < 2; i++)
-		{
-			Tap("RepresentationGame/NextButton");
-			FrameRunner.RunFrames(30);
-		}
+		ToMatchCard("RepresentationGame");
 		Tap("RepresentationGame/OnClickMatchStart");
 		RunUntil(LockerRoomReady);
 		var game = (TheGame)UnityEngine.Object.FindObjectOfType(typeof(TheGame));
@@ -138,11 +144,7 @@ public class MatchTests : GameTest
 		Steps.RunUntilScene("NightRepresentationGame");
 		FrameRunner.RunFrames(60);
 		// my page (the night cup's ranking), then the match card with the opponent
-		for (int i = 0; i < 2; i++)
-		{
-			Tap("NightRepresentationGame/NextButton");
-			FrameRunner.RunFrames(30);
-		}
+		ToMatchCard("NightRepresentationGame");
 		var scene = (NightRepresentationGameScene)UnityEngine.Object.FindObjectOfType(typeof(NightRepresentationGameScene));
 		Assert.Equal("Osaka Eleven", scene.LabelOpponentCulbName.Text);
 		UnityEngine.Random.seed = 1;
@@ -216,10 +218,7 @@ public class MatchTests : GameTest
 		Assert.Contains("[Label \"カップ戦開催中\"]", Program.Dump());
 
 		// my page (rankings, helpers), then the match card with the opponent
-		Tap("RepresentationGame/NextButton");
-		FrameRunner.RunFrames(30);
-		Tap("RepresentationGame/NextButton");
-		FrameRunner.RunFrames(30);
+		ToMatchCard("RepresentationGame");
 		Assert.Equal(new[] { "get_cup_rank_users", "get_cup_helpers", "get_cup_match_opponent" }, Apis(from).Skip(3));
 		string card = Program.Dump();
 		Assert.Contains("RepresentationGame/LabelCupName [MeshRenderer] [MeshFilter] [SystemFontRendererAutoBind] [Label \"第1回 川崎カップ\"]", card);
@@ -275,11 +274,7 @@ public class MatchTests : GameTest
 		StartAtTopAsOsakaEleven();
 		Tap("Top/buttonGotoCup");
 		FrameRunner.RunFrames(90);
-		for (int i = 0; i < 2; i++)
-		{
-			Tap("RepresentationGame/NextButton");
-			FrameRunner.RunFrames(30);
-		}
+		ToMatchCard("RepresentationGame");
 		var cup = (RepresentationGameScene)UnityEngine.Object.FindObjectOfType(typeof(RepresentationGameScene));
 		Assert.Equal("0000", cup.labelCurrentGameCost.Text);
 		Assert.True(cup.labelCantPlayMatch.gameObject.activeInHierarchy);
@@ -301,11 +296,7 @@ public class MatchTests : GameTest
 		Tap("Item/mItemTabPanelItem/mItemTabPanelChildActivator/mItemTabPanelChildItemResult/mButtonPlay");
 		Steps.RunUntilScene("RepresentationGame");
 		FrameRunner.RunFrames(60);
-		for (int i = 0; i < 2; i++)
-		{
-			Tap("RepresentationGame/NextButton");
-			FrameRunner.RunFrames(30);
-		}
+		ToMatchCard("RepresentationGame");
 		cup = (RepresentationGameScene)UnityEngine.Object.FindObjectOfType(typeof(RepresentationGameScene));
 		Assert.Equal("0005", cup.labelCurrentGameCost.Text);
 

@@ -16,11 +16,7 @@ public class MiniGameTests : GameTest
 	public void TheLiftingGameScoresEachTimeTheBallIsTouchedAndItsResultIsSavedAndShown()
 	{
 		StartAtTop();
-		GameStateManager.GotoSceneFromMenuBar(GameScene.Training);
-		FrameRunner.RunFrames(60);
-		Tap("Training/OnButtonClickCommonSelfTraining");
-		FrameRunner.RunFrames(60);
-		Assert.Equal("SelfTraining", Application.loadedLevelName);
+		EnterSelfTraining();
 		// the first of the starting eleven is chosen; the lifting game, confirmed
 		Assert.Contains("SelfTraining/m_objPlayerNameText [MeshRenderer] [MeshFilter] [SystemFontRendererAutoBind] [Label \" 石田\"]", Program.Dump());
 		int from = Server.Log.Count;
@@ -54,10 +50,7 @@ public class MiniGameTests : GameTest
 	public void TheShootingGameShootsTheBallTouchedInFrontOfTheTargetAndItsResultIsSaved()
 	{
 		StartAtTop();
-		GameStateManager.GotoSceneFromMenuBar(GameScene.Training);
-		FrameRunner.RunFrames(60);
-		Tap("Training/OnButtonClickCommonSelfTraining");
-		FrameRunner.RunFrames(60);
+		EnterSelfTraining();
 		int from = Server.Log.Count;
 		// shooting (the select button's first use), the player chosen, confirmed
 		Tap("SelfTraining/buttonSelect");

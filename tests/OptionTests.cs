@@ -5,8 +5,6 @@ using Xunit;
 /// <summary>The options screen, reached in the game from the status bar's button.</summary>
 public class OptionTests : GameTest
 {
-	/// <summary>What the screen shows of the object at path (its lines of the dump).</summary>
-	static string Shown(string path) { return string.Join("\n", Program.Dump().Split('\n').Where(l => System.Text.RegularExpressions.Regex.IsMatch(l, "^" + System.Text.RegularExpressions.Regex.Escape(path) + "(#\\d+)? "))); }
 
 	const string Dialog = "DialogManager(Clone)/prefabDialog(Clone)/";
 

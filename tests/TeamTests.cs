@@ -196,11 +196,7 @@ public class TeamTests : GameTest
 	public void AFootballersBonusPointsAreSpentInItsStatusSetupFromItsDetailWindowAndSavedOrCancelled()
 	{
 		StartAtTop();
-		GameStateManager.GotoSceneFromMenuBar(GameScene.Training);
-		FrameRunner.RunFrames(60);
-		Tap("Training/OnButtonClickCommonSelfTraining");
-		FrameRunner.RunFrames(60);
-		Assert.Equal("SelfTraining", Application.loadedLevelName);
+		EnterSelfTraining();
 		// a footballer of the eleven with two bonus points: its detail window shows each parameter (kick 23, heading 24)
 		OwnedFootballerData player = GameStateManager.OwnedFootballerData.Value.Values.Single(f => f.commonData.name == "中村");
 		Assert.Equal(2, player.bonus_point);

@@ -6,8 +6,6 @@ using Xunit;
 /// <summary>The top screen after login: its notices, shortcuts and web pages, and the status bar above every screen.</summary>
 public class TopTests : GameTest
 {
-	/// <summary>What the screen shows of the object at path (its lines of the dump).</summary>
-	static string Shown(string path) { return string.Join("\n", Program.Dump().Split('\n').Where(l => l.StartsWith(path + " "))); }
 
 	const string Dialog = "DialogManager(Clone)/prefabDialog(Clone)/";
 	const string StatusBar = "GameStateManager(Clone)/prefabStatusBar(Clone)/";

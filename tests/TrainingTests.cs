@@ -14,7 +14,7 @@ public class TrainingTests : GameTest
 		FrameRunner.RunFrames(60);
 	}
 
-	static string Shown(string path) { return Program.Dump().Split('\n').Single(l => l.StartsWith(path + " ")); }
+	new static string Shown(string path) { return Program.Dump().Split('\n').Single(l => l.StartsWith(path + " ")); }
 
 	[Fact]
 	public void ATeamTrainingSpendsTrainingPointsFillsTheMeterAndIsSavedOnLeaving()

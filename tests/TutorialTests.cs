@@ -6,8 +6,6 @@ using Xunit;
 /// <summary>The beginner tutorial of a new club and the missions of tutorial 2.</summary>
 public class TutorialTests : GameTest
 {
-	/// <summary>What the screen shows of the object at path (its lines of the dump).</summary>
-	static string Shown(string path) { return string.Join("\n", Program.Dump().Split('\n').Where(l => l.StartsWith(path + " "))); }
 
 	const string DialogOk = "DialogManager(Clone)/prefabDialog(Clone)/buttonOk/prefab(Clone)";
 
