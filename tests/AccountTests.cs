@@ -71,7 +71,7 @@ public class AccountTests : GameTest
 		Application.LoadLevel("Initial");
 		FrameRunner.RunFrames(30);
 		Assert.NotNull(GameObject.Find("Login/objDeviceChangeButton"));
-		Tap("Login/OnButtonClickDeviceChange");
+		Tap("Login/objDeviceChangeButton/OnButtonClickDeviceChange");
 		Tap("Login/regionChoice");
 		Tap("Login/regionChoice/list/itemPrefab(Clone)");
 		Tap("Login/okButton");

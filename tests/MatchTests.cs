@@ -107,7 +107,7 @@ public class MatchTests : GameTest
 		Tap("TopMenuListItemRepresentationGame");
 		FrameRunner.RunFrames(90);
 		ToMatchCard("RepresentationGame");
-		Tap("RepresentationGame/OnClickMatchStart");
+		Tap("RepresentationGame/panelManager/Panel5/OnClickMatchStart");
 		RunUntil(LockerRoomReady);
 		var game = (TheGame)UnityEngine.Object.FindObjectOfType(typeof(TheGame));
 		var start = (GameStartButton)UnityEngine.Object.FindObjectOfType(typeof(GameStartButton));
@@ -149,7 +149,7 @@ public class MatchTests : GameTest
 		Assert.Equal("Osaka Eleven", scene.LabelOpponentCulbName.Text);
 		UnityEngine.Random.seed = 1;
 		int from = Server.Log.Count;
-		Tap("NightRepresentationGame/OnClickMatchStart");
+		Tap("NightRepresentationGame/panelManager/Panel5/OnClickMatchStart");
 		var game = (TheGame)UnityEngine.Object.FindObjectOfType(typeof(TheGame));
 		Assert.Equal(TheGame.MatchType.NightRepresentationGame, game.matchType);
 		PlayBothHalves("NightRepresentationGame");
@@ -224,7 +224,7 @@ public class MatchTests : GameTest
 		Assert.Contains("RepresentationGame/LabelCupName [MeshRenderer] [MeshFilter] [SystemFontRendererAutoBind] [Label \"第1回 川崎カップ\"]", card);
 		Assert.Contains("RepresentationGame/LabelOpponentCulbName [MeshRenderer] [MeshFilter] [SystemFontRendererAutoBind] [Label \"Osaka Eleven\"]", card);
 
-		Tap("RepresentationGame/OnClickMatchStart");
+		Tap("RepresentationGame/panelManager/Panel5/OnClickMatchStart");
 		RunUntil(LockerRoomReady);
 		Assert.Equal("Team", Application.loadedLevelName);
 		var game = (TheGame)UnityEngine.Object.FindObjectOfType(typeof(TheGame));
@@ -278,7 +278,7 @@ public class MatchTests : GameTest
 		var cup = (RepresentationGameScene)UnityEngine.Object.FindObjectOfType(typeof(RepresentationGameScene));
 		Assert.Equal("0000", cup.labelCurrentGameCost.Text);
 		Assert.True(cup.labelCantPlayMatch.gameObject.activeInHierarchy);
-		Tap("RepresentationGame/OnClickMatchStart");
+		Tap("RepresentationGame/panelManager/Panel5/OnClickMatchStart");
 		Steps.TapDialog(TextDataManager.Change("C_COST_MESSAGE_LACK_MATCH_POINT"), "buttonOkRed");
 
 		// the item button: the inventory at the sports drink, used; its "to the match" button back to the cup
@@ -301,7 +301,7 @@ public class MatchTests : GameTest
 		Assert.Equal("0005", cup.labelCurrentGameCost.Text);
 
 		from = Server.Log.Count;
-		Tap("RepresentationGame/OnClickMatchStart");
+		Tap("RepresentationGame/panelManager/Panel5/OnClickMatchStart");
 		RunUntil(LockerRoomReady);
 		Tap("Team/Game Start Button");
 		FrameRunner.RunFrames(5);

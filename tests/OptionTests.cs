@@ -63,7 +63,7 @@ public class OptionTests : GameTest
 	public void ASerialCodeOfARunningCampaignIsRedeemed()
 	{
 		StartAtOptions();
-		Tap("Option/OnButtonClickSerial");
+		Tap("Option/objCampaignSerialButton/OnButtonClickSerial");
 		Tap("Option/serialView/choiceCampaign");
 		Tap("Option/serialView/choiceCampaign/list/itemPrefab(Clone)#3");
 		Assert.Contains("[LabelButton \"エナジーバーキャンペーン\"]", Shown("Option/serialView/choiceCampaign"));
@@ -123,7 +123,7 @@ public class OptionTests : GameTest
 	public void ATransferPasswordIsSavedForADeviceChange()
 	{
 		StartAtOptions();
-		Tap("Option/OnButtonClickDeviceChange");
+		Tap("Option/objDeviceChangeButton/OnButtonClickDeviceChange");
 		Program.Act("Option/deviceChangeView/inputField", "Type", new object[] { "short" });
 		Tap("Option/deviceChangeView/OnButtonClickOK");
 		Assert.Contains("Password Length", Program.Dump());	// 8 to 16 letters

@@ -18,7 +18,7 @@ public class ShopTests : GameTest
 		// the BFB item tab comes first, its first item chosen
 		Assert.Equal("Shop", Application.loadedLevelName);
 		Assert.Equal(ItemDataManager.Get(121).name, Text("Shop/m_labelName"));
-		Tap("Shop/OnClickBuy");
+		Tap("Shop/m_objBuyButton/OnClickBuy");
 		FrameRunner.RunFrames(10);
 		Assert.Contains("Shop Total Price10", Text("Shop/m_labelConfInfo2"));
 
@@ -64,7 +64,7 @@ public class ShopTests : GameTest
 		Assert.StartsWith("ok", Program.Gesture("touch", "Shop/m_NumSelect/background/button/m_objButton"));
 		FrameRunner.RunFrames(2);
 		Tap("Shop/m_NumSelect/m_List/m_ListItemPrefab(Clone)#" + n);
-		Tap("Shop/OnClickBuy");
+		Tap("Shop/m_objBuyButton/OnClickBuy");
 		FrameRunner.RunFrames(10);
 		Assert.Contains("Shop Buy Count" + n, Text("Shop/m_labelConfInfo2"));
 		Tap("Shop/OnClickBuyOk");
@@ -82,7 +82,7 @@ public class ShopTests : GameTest
 		Assert.Equal("Shop", Application.loadedLevelName);
 		Assert.Contains("[UIPanel]", Program.Dump().Split('\n').Single(l => l.StartsWith("Shop/m_uiPanelManager/BFBPointPanel")));
 		Assert.Equal(IapShopItemDataManager.MakeList(IapShopItemData.Target.Android)[0].name, Text("Shop/m_labelName"));
-		Tap("Shop/OnClickBuy");
+		Tap("Shop/m_objBuyButton/OnClickBuy");
 		FrameRunner.RunFrames(10);
 		Tap("Shop/OnClickBuyOk");
 		FrameRunner.RunFrames(30);

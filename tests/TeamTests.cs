@@ -76,7 +76,7 @@ public class TeamTests : GameTest
 		FrameRunner.RunFrames(5);
 		Assert.Contains("saleViewPrefab(Clone)/theName [PlayerNameLabel] [MeshRenderer] [MeshFilter] [SystemFontRendererAutoBind] [Label \"井上\"]", Program.Dump());
 		OwnedFootballerData sold = GameStateManager.OwnedFootballerData.Value.Values.Single(f => f.commonData.name == "井上");
-		Tap("saleViewPrefab(Clone)/OnClickSaleButton");
+		Tap("saleViewPrefab(Clone)/saleButton/OnClickSaleButton");
 		FrameRunner.RunFrames(5);
 		Assert.Contains(string.Format(TextDataManager.Change("C_PLAYERLIST_MESSAGE_CONFIRM_SELL_WITH_NAME"), sold.pcData.sell_price, "井上"), Program.Dump());
 		from = Server.Log.Count;

@@ -6,7 +6,8 @@
 //   OnButtonClickStart, okButton -> OnButtonClickOkFor..., regionChoice -> OnChoicePanelNameRegion; handlers are named
 //   On..., on... or Click...), else a method of its own named like it (skipButton -> SkipAction), else its only one;
 // - a button handler of a placeholder script that none of its controls calls (a button of the scene that no field
-//   refers to, e.g. a window's "agree" button) gets a blank button of its own, named after the method;
+//   refers to, e.g. a window's "agree" button) gets a blank button of its own, named after the method, in each
+//   object of the script named as its buttons (objDeviceChangeButton) or else on the script's object;
 // - a script asked of a placeholder (see Engine.PlaceholderComponent) is given to it if it is named like the object's
 //   place (prefabDialog: SystemDialog); an abstract one is its subclass named most like it
 //   (regionChoice/list and ListGenerator -> CreateRegionListGenerator).
@@ -64,13 +65,31 @@ internal static class SceneWiring
 			foreach (FieldInfo f in Fields(p.GetType()).Where(IsMethodName)) called.Add((string)f.GetValue(p));
 		called.UnionWith(Engine.StoredStrings(type).Where(p => IsMethodName(p.field)).Select(p => p.value));
 		foreach (MethodInfo m in Handlers(type).Where(m => IsButtonHandler(m.Name) && !called.Contains(m.Name)))
-		{
-			var go = new GameObject(m.Name, script.gameObject.m_isAsset) { m_placeholder = true };
-			go.transform.SetParent(script.transform, false);
-			var button = (UIButton)Engine.AddComponent(go, typeof(UIButton), false);
-			button.scriptWithMethodToInvoke = (MonoBehaviour)script;
-			button.methodToInvoke = m.Name;
-		}
+			foreach (Transform parent in ButtonGroups(script, m.Name).DefaultIfEmpty(script.transform))
+			{
+				var go = new GameObject(m.Name, script.gameObject.m_isAsset) { m_placeholder = true };
+				go.transform.SetParent(parent, false);
+				var button = (UIButton)Engine.AddComponent(go, typeof(UIButton), false);
+				button.scriptWithMethodToInvoke = (MonoBehaviour)script;
+				button.methodToInvoke = m.Name;
+			}
+	}
+	/// <summary>The objects of the script named as buttons of the handler, which the script shows, hides or destroys with
+	/// them: their names' words (past m, obj, button) end with the handler's own (past On, Button, Click), or are all words
+	/// of its handlers (OnButtonClickDeviceChange: objDeviceChangeButton; onCLickOk: mButtonOkCancel, mButtonOkCancelSale;
+	/// not m_objBuyButtonConf for OnClickBuy, nor buttonInvitationGlay, the grey one, for OnButtonClickInvitation).</summary>
+	static IEnumerable<Transform> ButtonGroups(Component script, string handler)
+	{
+		List<string> own = OwnWords(handler);
+		var handlers = new HashSet<string>(Handlers(script.GetType()).SelectMany(m => OwnWords(m.Name)));
+		return Fields(script.GetType()).Where(f => f.FieldType == typeof(GameObject) && own.Count > 0 && WordList(f.Name).Contains("button"))
+			.Select(f => new { Field = f, Words = WordList(f.Name).Where(w => w != "m" && w != "obj" && w != "button").ToList() })
+			.Where(g => g.Words.Skip(g.Words.Count - own.Count).SequenceEqual(own) || own.All(g.Words.Contains) && g.Words.All(handlers.Contains))
+			.Select(g => (g.Field.GetValue(script) as GameObject)?.transform).Where(t => t != null && t.IsChildOf(script.transform));
+	}
+	static List<string> OwnWords(string handler)
+	{
+		return WordList(Regex.Replace(handler, "^(?i:on)?(?i:button)?(?i:click)?", "")).Where(w => w != "button").ToList();
 	}
 
 	/// <summary>The script asked of a placeholder if its name fits the object's place (a word of it is in the path of

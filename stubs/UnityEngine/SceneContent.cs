@@ -72,6 +72,12 @@ namespace UnityEngine
 			"PresentScene: mTabButtons/tabPlayer = UIButton>onSelectedTabPlayer; mTabButtons/tabItem = UIButton>onSelectedTabItem; "
 				+ "mTabButtons/tabAvatar = UIButton>onSelectedTabAvatar; mTabButtons/tabEmblem = UIButton>onSelectedTabEmblem",
 			"PresentTabPanelChildCommon: mAttachButton/buttonOk = LabelButton>onCLickOk; .mAttachButtonTo = mItemTabPanelChildDetail",
+			// a profile's friendship buttons, each in the object the profile shows for a friendship's state
+			"FD_UserDetailedInfoView: buttonFriendApply/OnClickFriendProposeButton = UIButton>OnClickFriendProposeButton; "
+				+ "buttonFriendApplyCancel/OnClickFriendProposeCancelButton = UIButton>OnClickFriendProposeCancelButton; "
+				+ "buttonFriendRemove/OnClickFriendCancelButton = UIButton>OnClickFriendCancelButton; "
+				+ "buttonFriendApproval_OK/OnClickFriendProposeAcceptButton = UIButton>OnClickFriendProposeAcceptButton; "
+				+ "buttonFriendApproval_NG/OnClickFriendProposeDeclineButton = UIButton>OnClickFriendProposeDeclineButton",
 			"InBoxScene: /FD_FriendDataManager = FD_FriendDataManager",
 			"GachaCategoryPanel: mBanner = UIButton; mBanner.scriptWithMethodToInvoke = GachaScene; mBanner_S = UIButton; mBanner_S.scriptWithMethodToInvoke = GachaScene; "
 				+ "mCategoryItems/Description = Label; mCategoryItems/Description2 = Label; mCategoryItems/Description3 = Label",
@@ -131,6 +137,11 @@ namespace UnityEngine
 				+ "RentalDeciButton = LabelButton>onClickPlayerDeci; DispatchDeciButton = LabelButton>onClickDisPatchPlayerDeci",	// the tabs drawn on and off, the manual choice of helpers, the decisions
 			"CupPlayerListPanel: ButtonBlue = LabelButton>onClickSelect; ButtonRed = LabelButton>onClickDisPatch",	// a footballer dispatched or not
 			// cup and night cup
+			// the match start on the match card (the panels' MATCH, brought in when an opponent is found)
+			"RepresentationGameScene: panelManager/Panel5 = UIPanel; panelManager/Panel5.index = 5; panelManager/Panel5.active = false; "
+				+ "panelManager/Panel5/OnClickMatchStart = UIButton>OnClickMatchStart",
+			"NightRepresentationGameScene: panelManager/Panel5 = UIPanel; panelManager/Panel5.index = 5; panelManager/Panel5.active = false; "
+				+ "panelManager/Panel5/OnClickMatchStart = UIButton>OnClickMatchStart",
 			"RepresentationGameScene: /FD_FriendDataManager = FD_FriendDataManager; "
 				+ "TabButtons[0] = LabelButton>OnClickTab1; TabButtons[1] = LabelButton>OnClickTab2; TabButtons[2] = LabelButton>OnClickTab3",
 			"NightRepresentationGameScene: /FD_FriendDataManager = FD_FriendDataManager; ListGame = ScrollList>OnClickMatchPanel",	// a past cup's ranking, its invitations
