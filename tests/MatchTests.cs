@@ -234,6 +234,27 @@ public class MatchTests : GameTest
 	}
 
 	[Fact]
+	public void ACupHelpersDetailOpensFromItsLockerRoomEntryAndItsAffiliationShowsTheOwnersClub()
+	{
+		StartAtTop();
+		Tap("TopMenuListItemRepresentationGame");
+		FrameRunner.RunFrames(90);
+		ToMatchCard("RepresentationGame");
+		Steps.TapCalling((RepresentationGameScene)UnityEngine.Object.FindObjectOfType(typeof(RepresentationGameScene)), "OnClickMatchStart");
+		RunUntil(LockerRoomReady);
+		FrameRunner.RunFrames(30);
+		// the bench's helper (a friend's footballer) shows its friend button: the detail, with the club it is from
+		var helper = UnityEngine.Object.FindObjectsOfType(typeof(PlayerListItem)).Cast<PlayerListItem>().Single(i => i.friendButton.activeSelf);
+		Tap(Program.PathOf(helper.friendButton.transform));
+		var window = (PlayerInformationWindow)UnityEngine.Object.FindObjectOfType(typeof(PlayerInformationWindow));
+		Assert.Equal("Kawasaki Rovers", window.affiliationName.Text);
+		Tap(Program.PathOf(window.affiliationButton.transform));
+		var profile = (FD_UserDetailedInfoView)UnityEngine.Object.FindObjectOfType(typeof(FD_UserDetailedInfoView));
+		Assert.Equal("Kawasaki Rovers", profile.nameView.Text);
+		Assert.Equal("Lv.6", profile.levelView.Text);
+	}
+
+	[Fact]
 	public void TheKeepersCoachButtonTakesOffTheCaptainsBandForTheMatchOnlyAndAtHalfTimeGivesItBack()
 	{
 		StartAtTop();

@@ -38,6 +38,9 @@ namespace UnityEngine
 				+ "dAndD.enabled = false; dAndD.mask = <Field Player, Goal Keeper>; dAndD.list = startingLinups/list; dAndD.reserveList = reserveMemberList/list; "
 				+ "dAndD.formationlist = formaitionList/list; labelPrefab.name = \"LabelBase\"; GameStartButton = GameStartButton, UIButton>StartTheGame; "
 				+ "ReturnButton = ReturnButton, UIButton>OnClickReturnButton; ReturnButton.startButton = GameStartButton; ScoutButton = ScoutButton, UIButton>ScoutOpponent",
+			// a list entry's buttons (one shown: information, allocation, a helper's) open the footballer's detail
+			"PlayerListItem: informationButton = UIButton>OnClickInformationButton; allocatableButton = UIButton>OnClickInformationButton; "
+				+ "friendButton = UIButton>OnClickInformationButton",
 			"PlayerPositionLabel: .dAndD = null",	// it finds the scene's as it wakes
 			"ScoreBoard: helpButton = TeamHelpButton, UIButton>buttonPushed",	// the team help
 			// the reserve list's heading: its page, sort and filter buttons (AddReservesLabel points them at the scene's TeamManager)

@@ -410,6 +410,11 @@ public class PlayerListItem : MonoBehaviour {
 		m_teamManager.playerTeam.UpdatePitchPlayers ();
 	}
 
+	// 選手詳細ウィンドウを開く（情報・割り振り・応援選手ボタン）
+	public void OnClickInformationButton() {
+		m_teamManager.dAndD.ShowTheWindow(m_refPlayer);
+	}
+
 	public void UpdatePlayerEffect(){
 		isClicked = false;
 		if (m_teamManager) {
