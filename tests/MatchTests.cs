@@ -240,7 +240,7 @@ public class MatchTests : GameTest
 		Tap("TopMenuListItemRepresentationGame");
 		FrameRunner.RunFrames(90);
 		ToMatchCard("RepresentationGame");
-		Steps.TapCalling((RepresentationGameScene)UnityEngine.Object.FindObjectOfType(typeof(RepresentationGameScene)), "OnClickMatchStart");
+		Tap("RepresentationGame/panelManager/Panel5/OnClickMatchStart");
 		RunUntil(LockerRoomReady);
 		FrameRunner.RunFrames(30);
 		// the bench's helper (a friend's footballer) shows its friend button: the detail, with the club it is from
