@@ -137,10 +137,10 @@ public class FriendTests : GameTest
 		Steps.TapCalling(scene, "ClickSearchTab");
 		Steps.TapCalling(scene, "ClickSearchButtonInvaitation");
 		from = Server.Log.Count;
-		Assert.StartsWith("ok", Program.Act("inputInviteIDWindowPrefab(Clone)/inputField", "Type", new object[] { "INV1003" }));
+		Assert.StartsWith("ok", Program.Act("inputInviteIDWindowPrefab(Clone)/inputField", "Type", new object[] { "INV1004" }));
 		Steps.TapCalling((FD_SearchInviteInputWindow)Object.FindObjectOfType(typeof(FD_SearchInviteInputWindow)), "OnClickOKButton");
-		Assert.StartsWith("get_friendships {\"filter_type\":\"1\",\"filter_value\":\"INV1003\"}", Server.Log.Skip(from).First());
-		Assert.NotEmpty(scene.searchList.GetComponentsInChildren<FD_SearchPanel>());
+		Assert.StartsWith("get_friendships {\"filter_type\":\"1\",\"filter_value\":\"INV1004\"}", Server.Log.Skip(from).First());
+		Assert.Equal("Sendai Stars", scene.searchList.GetComponentsInChildren<FD_SearchPanel>().Single().labelName.Text);
 
 		// an id no club has: the list empty, the screen kept
 		Steps.TapCalling(scene, "ClickSearchButtonInvaitation");

@@ -82,7 +82,7 @@ public class GachaTests : GameTest
 		Tap("Gacha/onClick_GachaRestart");
 		FrameRunner.RunFrames(5);
 		Assert.Equal(9, GachaScene.ElevenResultDataList.Count);
-		Assert.NotNull(GameObject.Find("Gacha/mGachaponPanel/mPlayerGetScenePrefab(Clone)"));
+		Assert.Equal(PcFootballerDataManager.Get(15).name, Text("Gacha/mGachaponPanel/mPlayerGetScenePrefab(Clone)/labelName"));	// the answer's second
 		Assert.Empty(Apis(from).Where(a => a.StartsWith("play_gacha")).Skip(1));
 
 		// a second draw costs the gacha's price, 50 BFB points

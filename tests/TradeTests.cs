@@ -39,13 +39,14 @@ public class TradeTests : GameTest
 		FrameRunner.Step();
 		Tap("Trade/playerDeciButton");
 		FrameRunner.RunFrames(5);
+		Program.Act("Trade/itemList/itemPrefab(Clone)#1/inputField", "Type", new object[] { "2" });	// two drinks with it
 		Tap("Trade/OnClickItemDecide");
 		FrameRunner.RunFrames(30);
 		Assert.Equal("Kawasaki Rovers", Text("Trade/GetLabel"));
 		Assert.Equal("Barcode FC", Text("Trade/ReleaseLabel"));
 		Assert.Equal(PcFootballerDataManager.Get(17).name, Text("Trade/tradeList1/itemPrefab(Clone)/footballerNameLabel"));
 
-		Assert.Contains("propose_trade {\"to_user_id\":\"1002\",\"user_footballer_id1\":\"100117\"}", Confirm("Trade/confirmOkButton", "propose_trade"));
+		Assert.Contains("propose_trade {\"user_trade_item_list\":[{\"item_id\":121,\"item_count\":2}],\"to_user_id\":\"1002\",\"user_footballer_id1\":\"100117\"}", Confirm("Trade/confirmOkButton", "propose_trade"));
 		Assert.Contains("[Label \"Trade Request Success\"]", Program.Dump());
 		Tap(Dialog + "buttonOk/prefab(Clone)");
 		FrameRunner.RunFrames(30);
@@ -56,6 +57,8 @@ public class TradeTests : GameTest
 		Tap(Friend + "buttonBluePrefab(Clone)");
 		FrameRunner.RunFrames(30);
 		Assert.Equal("Trade Cancel", Text("Trade/confirmOkButton/view"));
+		Assert.Contains("[Label \"スポーツドリンク\"]", Shown("Trade/tradeList1/itemPrefab(Clone)#2/itemNameLabel"));
+		Assert.Contains("[Label \"Trade Item Send Count 2\"]", Shown("Trade/tradeList1/itemPrefab(Clone)#2/itemSendCountLabel"));
 		Assert.Contains("cancel_trade {\"trade_id\":\"1\"}", Confirm("Trade/confirmOkButton", "cancel_trade"));
 		Assert.Contains("[Label \"Trade Request Cancel\"]", Program.Dump());
 	}

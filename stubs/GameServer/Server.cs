@@ -324,7 +324,8 @@ namespace GameServer
 		/// A template: strings "@root.key.key..." are replaced by that part of the state, the rest is copied.
 		/// Roots: user (of the session), target (the user the request names by user_id, else the user), self (the
 		/// state that holds the string: a part of the state may itself hold such strings), world, request (query and
-		/// body), body (the request's JSON body), users.ID (users.*.x: x of every user by id; users.[ID,ID].x: a list),
+		/// body), body (the request's JSON body), users.ID (users.*.x: x of every user by id; users.[ID,ID].x: a list;
+		/// users.field=value.x: a list, of the users whose "user" has that value),
 		/// now (the time), url (the server's). A key of a list is an index (negative: from the end) or "field=value".
 		/// A key "{path}" is the value at that path; "@a|@b" is the first that is there; "@@..." is the text "@...".
 		/// "@null" is null, there when its keys are ("@null.{request.x}": when the request has x): an answer's field
@@ -386,6 +387,14 @@ namespace GameServer
 					var list = new JsonArray();
 					foreach (var id in keys[1].Trim('[', ']').Split(',')) {
 						if (users.ContainsKey(id)) list.Add("@users." + id + rest);
+					}
+					return list;
+				}
+				int equals = keys[1]?.IndexOf('=') ?? -1;
+				if (equals > 0) {
+					var list = new JsonArray();
+					foreach (var pair in users) {
+						if (pair.Value["user"]?[keys[1].Substring(0, equals)]?.ToString() == keys[1].Substring(equals + 1)) list.Add("@users." + pair.Key + rest);
 					}
 					return list;
 				}
@@ -482,7 +491,7 @@ namespace GameServer
 		/// <summary>Stores a value at "root.key.key..." (the first of "path|path..." whose keys are all there): an
 		/// object is merged into the object that is there; "key+" appends to the list there (a number: adds to the
 		/// number there); "key!" replaces it. A key of a list names its element as in a template ("2", "field=value");
-		/// the last one replaces that element, else appends the value.</summary>
+		/// the last one replaces that element, else appends the value; "*" merges the object into every element.</summary>
 		void Put(string paths, JsonNode value, Context context)
 		{
 			value = Escape(value);
@@ -509,7 +518,9 @@ namespace GameServer
 				node = next;
 			}
 			string last = keys[keys.Count - 1];
-			if (node is JsonArray elements) {
+			if (node is JsonArray every && last == "*") {
+				foreach (var item in every) Merge(item as JsonObject, value);
+			} else if (node is JsonArray elements) {
 				var element = Element(elements, last);
 				if (element == null) elements.Add(value); else elements[elements.IndexOf(element)] = value;
 			} else if (last.EndsWith("+") && value.GetValueKind() == JsonValueKind.Number) {
@@ -521,11 +532,17 @@ namespace GameServer
 				list.Add(value);
 			} else if (last.EndsWith("!")) {
 				node[last.TrimEnd('!')] = value;
-			} else if (node[last] is JsonObject old && value is JsonObject fields) {
-				foreach (var pair in fields) old[pair.Key] = pair.Value?.DeepClone();
+			} else if (node[last] is JsonObject old && value is JsonObject) {
+				Merge(old, value);
 			} else {
 				node[last] = value;
 			}
+		}
+
+		static void Merge(JsonObject into, JsonNode value)
+		{
+			if (into == null || !(value is JsonObject fields)) return;
+			foreach (var pair in fields) into[pair.Key] = pair.Value?.DeepClone();
 		}
 	}
 }
