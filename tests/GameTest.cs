@@ -58,6 +58,16 @@ public abstract class GameTest : EngineTest
 		return string.Join("\n", Program.Dump().Split('\n').Where(l => System.Text.RegularExpressions.Regex.IsMatch(l, "^" + System.Text.RegularExpressions.Regex.Escape(path) + "(#\\d+)? ")));
 	}
 
+	/// <summary>The finger on a carousel's area (CoverFlow/m_objArea): one item on (a slow swipe to the left).</summary>
+	protected static void SwipeCarousel(string area)
+	{
+		Assert.StartsWith("ok press", Program.Gesture("press", area));
+		Program.Gesture("move", "-50 0");
+		FrameRunner.RunFrames(12);
+		Program.Gesture("release", "");
+		FrameRunner.RunFrames(30);
+	}
+
 	/// <summary>The self training screen, from the training screen the menu bar opens.</summary>
 	protected static void EnterSelfTraining()
 	{

@@ -18,20 +18,10 @@ public class ItemTests : GameTest
 	/// <summary>Where the panel's carousel takes the finger; amid it, the chosen item is drawn.</summary>
 	static string Area(ItemTabPanel panel) { return "Item/" + panel.name + "/CoverFlow/m_objArea"; }
 
-	/// <summary>The finger on the panel's carousel: one item on (a slow swipe to the left).</summary>
-	static void Swipe(ItemTabPanel panel)
-	{
-		Assert.StartsWith("ok press", Program.Gesture("press", Area(panel)));
-		Program.Gesture("move", "-50 0");
-		FrameRunner.RunFrames(12);
-		Program.Gesture("release", "");
-		FrameRunner.RunFrames(30);
-	}
-
 	/// <summary>The carousel swiped on to the item, then the item touched where it is drawn, amid the carousel.</summary>
 	static void Choose(ItemTabPanel panel, string item)
 	{
-		for (int i = 0; i < 5 && panel.mItemName.Text != item; i++) Swipe(panel);
+		for (int i = 0; i < 5 && panel.mItemName.Text != item; i++) SwipeCarousel(Area(panel));
 		Assert.Equal(item, panel.mItemName.Text);
 		Assert.StartsWith("ok touch", Program.Gesture("touch", Area(panel)));
 		FrameRunner.RunFrames(5);
@@ -68,7 +58,7 @@ public class ItemTests : GameTest
 		var sold = (ItemTabPanelChildItemSaleResult)Object.FindObjectOfType(typeof(ItemTabPanelChildItemSaleResult));
 		Steps.TapCalling(sold, "onCLickSaleExit");
 		Assert.Equal("スポーツドリンク", items.mItemName.Text);	// the one before it, and the level-up stone after it
-		Swipe(items);
+		SwipeCarousel(Area(items));
 		Assert.Equal("レベルアップストーン", items.mItemName.Text);
 	}
 

@@ -67,7 +67,10 @@ namespace UnityEngine
 			"MinigameMain: .timeCountTexture = [10]; .scoreCountTexture = [10]",	// the digits 0-9 (lifting)
 			"FriendMatchScene: /FD_FriendDataManager = FD_FriendDataManager",
 			"FM_CompetitionView: startButton = LabelButton>GoToLockerRoom",
-			"FriendScene: /FD_FriendDataManager = FD_FriendDataManager; /GUI Camera Default = Camera; friendList = ScrollList>ClickListPanel; "
+			// the GUI camera: the present window's carousels' too (FD_UserDetailedInfoView hands it on), sized as CameraUtility sizes
+			// the scenes' orthographic cameras (the scene itself does not call it)
+			"FriendScene: /FD_FriendDataManager = FD_FriendDataManager; /GUI Camera Default = Camera; /GUI Camera Default.orthographic = true; "
+				+ "/GUI Camera Default.orthographicSize = 320; /GUI Camera Default.depth = 1; friendList = ScrollList>ClickListPanel; "
 				+ "searchList = ScrollList>ClickListPanel; historyList = ScrollList>ClickListPanel",
 			"PresentScene: mTabButtons/tabPlayer = UIButton>onSelectedTabPlayer; mTabButtons/tabItem = UIButton>onSelectedTabItem; "
 				+ "mTabButtons/tabAvatar = UIButton>onSelectedTabAvatar; mTabButtons/tabEmblem = UIButton>onSelectedTabEmblem",
