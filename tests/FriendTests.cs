@@ -94,6 +94,16 @@ public class FriendTests : GameTest
 		Steps.TapDialog("Item Present Done 中島 Kawasaki Rovers");
 		Assert.True(present.mItemTabPanelPlayer.gameObject.activeInHierarchy);
 
+		// an emblem, from its tab
+		const string Emblems = "Friend/panelManager/mPresentPrefab(Clone)/mItemTabPanelEmblem";
+		Tap("Friend/panelManager/mPresentPrefab(Clone)/mTabButtons/tabEmblem");
+		Tap(Emblems + "/mSelectButton");
+		from = Server.Log.Count;
+		Tap(Emblems + "/mItemTabPanelChildActivator/mItemTabPanelChildDetail/mAttachButton/buttonOk");
+		Assert.Equal("{\"to_user_id\":1002,\"target_type\":\"item\",\"target_id\":302}", Request(from, "send_gift").ToJsonString());
+		FrameRunner.RunFrames(10);
+		Steps.TapDialog("Item Present Done エンブレム：スター Kawasaki Rovers");
+
 		// an item, the second of its tab: its carousel swiped on, the item amid it touched
 		const string Items = "Friend/panelManager/mPresentPrefab(Clone)/mItemTabPanelItem";
 		Tap("Friend/panelManager/mPresentPrefab(Clone)/mTabButtons/tabItem");
