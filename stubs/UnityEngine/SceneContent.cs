@@ -128,6 +128,7 @@ namespace UnityEngine
 			"Login/UserPolicyListItem: text = Label",	// a prefab without a script, by its path under Resources
 			// legend mission
 			"LegendMissionScene: pLock_Advent/LockMessage = ; .pStamp = [5]; .pStampBox = [5]; .pStampBoxOff = [5]; pLegendMatch/startButton = LabelButton>GoToLockerRoom",	// the progress bar's five stamps, the match card's start
+			"LegendMissionScene: pNextStage = LabelButton>OnClickNextMissionButton; pBackStage = LabelButton>OnClickBackMissionButton",	// the missions' pages
 			"CLegendAppearanceScene: DestroyObj = UIButton>DestroyObj",	// the intro's tap area: it closes when its effect is over
 			"SkillSlotCamera: .m_slotPanelList = [5]; m_slotPanelList[0]/SkillSlotPanel0 = Label; m_slotPanelList[1]/SkillSlotPanel1 = Label; m_slotPanelList[2]/SkillSlotPanel2 = Label; "
 				+ "m_slotPanelList[3]/SkillSlotPanel3 = Label; m_slotPanelList[4]/SkillSlotPanel4 = Label; m_slotPanelList.m_slotCamera = m_slotCamera; "
