@@ -14,8 +14,6 @@ public class MatchTests : GameTest
 		return manager != null && manager.loadingScreen == null && UnityEngine.Object.FindObjectOfType(typeof(GameStartButton)) != null;
 	}
 
-	/// <summary>Runs frames until done; a cut scene is handed to onCutScene as it loads, then skipped as soon as it may
-	/// be, as a player who skips every scene does.</summary>
 	/// <summary>A cup screen's two pages past its first: my page (rankings, helpers), then the match card.</summary>
 	static void ToMatchCard(string scene)
 	{
@@ -26,6 +24,19 @@ public class MatchTests : GameTest
 		}
 	}
 
+	/// <summary>From Top, the menu bar's cup, its match card's start: the locker room.</summary>
+	void ToCupLockerRoom()
+	{
+		StartAtTop();
+		Tap("TopMenuListItemRepresentationGame");
+		FrameRunner.RunFrames(90);
+		ToMatchCard("RepresentationGame");
+		Tap("RepresentationGame/panelManager/Panel5/OnClickMatchStart");
+		RunUntil(LockerRoomReady);
+	}
+
+	/// <summary>Runs frames until done; a cut scene is handed to onCutScene as it loads, then skipped as soon as it may
+	/// be, as a player who skips every scene does.</summary>
 	internal static void RunUntil(Func<bool> done, Action<CutScene> onCutScene = null)
 	{
 		CutScene seen = null;
@@ -102,13 +113,7 @@ public class MatchTests : GameTest
 	[Fact]
 	public void ACupDeckOverTheCupsCostLimitIsRefusedAtTheStartButtonAndStartsWithinIt()
 	{
-		StartAtTop();
-		// the cup's match card, its start button: the locker room
-		Tap("TopMenuListItemRepresentationGame");
-		FrameRunner.RunFrames(90);
-		ToMatchCard("RepresentationGame");
-		Tap("RepresentationGame/panelManager/Panel5/OnClickMatchStart");
-		RunUntil(LockerRoomReady);
+		ToCupLockerRoom();
 		var game = (TheGame)UnityEngine.Object.FindObjectOfType(typeof(TheGame));
 		var start = (GameStartButton)UnityEngine.Object.FindObjectOfType(typeof(GameStartButton));
 		start.deckLimit.Update();
@@ -236,12 +241,7 @@ public class MatchTests : GameTest
 	[Fact]
 	public void ACupHelpersDetailOpensFromItsLockerRoomEntryAndItsAffiliationShowsTheOwnersClub()
 	{
-		StartAtTop();
-		Tap("TopMenuListItemRepresentationGame");
-		FrameRunner.RunFrames(90);
-		ToMatchCard("RepresentationGame");
-		Tap("RepresentationGame/panelManager/Panel5/OnClickMatchStart");
-		RunUntil(LockerRoomReady);
+		ToCupLockerRoom();
 		FrameRunner.RunFrames(30);
 		// the bench's helper (a friend's footballer) shows its friend button: the detail, with the club it is from
 		var helper = UnityEngine.Object.FindObjectsOfType(typeof(PlayerListItem)).Cast<PlayerListItem>().Single(i => i.friendButton.activeSelf);
