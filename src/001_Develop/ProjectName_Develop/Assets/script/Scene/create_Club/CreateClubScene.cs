@@ -272,7 +272,7 @@ public class CreateClubScene : MonoBehaviour
             emblemSelectIndex = emblemCoverFlowList.SelectIndex;
             emblemId = (int)dataList[emblemSelectIndex].id;
         }
-        if(0 != emblemId)
+        if(0 < emblemId)
         {
             panelManager.MoveForward();
             emblemCoverFlowList.Reset();
