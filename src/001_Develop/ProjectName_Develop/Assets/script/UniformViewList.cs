@@ -88,7 +88,7 @@ public class UniformViewList : MonoBehaviour
 
     public void SetupUniformViewList()
     {
-        if(uniformViewList == null)
+        if(dataList == null)
         {
             dataList = UniformSetDataManager.AllDataToArray;
             uniformNum = dataList.Length;
