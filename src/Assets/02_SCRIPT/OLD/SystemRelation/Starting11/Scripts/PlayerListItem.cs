@@ -134,7 +134,7 @@ public class PlayerListItem : MonoBehaviour {
 			if (m_teamManager != null) {
 				long? captainPlayerId = m_teamManager.playerTeam.captainPlayerID;
 				if (captainPlayerId == fieldPlayer.NumberInTheClub || isCaptain) {	// 現在任命選手が入力されている			
-					if (!m_teamManager.playerTeam.IsFieldPlayer (NumberInTheClub) || !m_teamManager.playerTeam.IsFieldPlayer (fieldPlayer.NumberInTheClub)) {
+					if ((isCaptain && !m_teamManager.playerTeam.IsFieldPlayer (NumberInTheClub)) || (captainPlayerId == fieldPlayer.NumberInTheClub && !m_teamManager.playerTeam.IsFieldPlayer (fieldPlayer.NumberInTheClub))) {
 						m_teamManager.playerTeam.captainPlayerID = null;
 					}			
 				}
