@@ -130,6 +130,11 @@ public class PlayerParameterRenderer : MonoBehaviour {
                 }
 			} else {
 				textData[23] = string.Empty;
+				textData[24] = string.Empty;
+				textData[25] = string.Empty;
+				textData[26] = string.Empty;
+				textData[27] = string.Empty;
+				textData[28] = string.Empty;
 			}
 			// 相手チームの場合は表示を秘匿する
 			if (isOpponent && isChallenging) {
