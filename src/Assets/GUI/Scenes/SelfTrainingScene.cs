@@ -485,7 +485,7 @@ public class SelfTrainingScene : MonoBehaviour
 	private IEnumerator GetFieldPlayerPrameter(FieldPlayer player, OwnedFootballerData playerData)
 	{
 		player.Name = playerData.commonData.name;
-		player.Name = playerData.commonData.playing_year;
+		player.PlayingYear = playerData.commonData.playing_year;
 		player.NumberInTheClub = playerData.id;
 		player.positionCategory = (int)playerData.commonData.position_id;
 		player.ShotPower = playerData.dynamicData.kick;
@@ -528,7 +528,7 @@ public class SelfTrainingScene : MonoBehaviour
 	private IEnumerator GetGoalKeeperPrameter(GoalKeeper goalKeeper, OwnedFootballerData keeperData)
 	{
 		goalKeeper.Name = keeperData.commonData.name;
-		goalKeeper.Name = keeperData.commonData.playing_year;
+		goalKeeper.PlayingYear = keeperData.commonData.playing_year;
 		goalKeeper.NumberInTheClub = keeperData.id;
 		goalKeeper.positionCategory = 4;
 		goalKeeper.Jump = keeperData.dynamicData.jump;
