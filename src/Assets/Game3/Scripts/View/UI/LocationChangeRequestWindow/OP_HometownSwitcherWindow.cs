@@ -199,6 +199,8 @@ public class OP_HometownSwitcherWindow :MonoBehaviour
 					
 					return true;
 				}
+				// ボタンフラグオフ
+				isPressedButton = false;
 				break;
 		}
 		
