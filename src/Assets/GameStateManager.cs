@@ -1606,7 +1606,9 @@ public class GameStateManager : MonoBehaviour {
             if (CampaginSchedulesDataManager.IsExpDouble(System.DateTime.Now)) {
                 int campaign_type_exp = DataBase.ManagerBase<GameConstantDataManager, GameConstantData>.Get("CAMPAIGN_TYPE_EXP_UP").intValue;
                 CampaginSchedulesData sData = CampaginSchedulesDataManager.GetSchduleData(System.DateTime.Now, campaign_type_exp);
-                Debug.Log("LEVELUP"+sData.target_id);
+                if (sData != null) {
+                    Debug.Log("LEVELUP"+sData.target_id);
+                }
                 Debug.Log("SUPPORTERS"+DataBase.ManagerBase<GameConstantDataManager, GameConstantData>.Get("SUPPORTERS_POINT_CAMPAIGN_RATIO").floatValue+" "+DataBase.ManagerBase<GameConstantDataManager, GameConstantData>.Get("SUPPORTERS_POINT_CAMPAIGN_RATIO").intValue);
             }
             if (DataBase.ManagerBase<GameConstantDataManager, GameConstantData>.Get("FRIENDPOINT_POINT_CAMPAIGN").intValue != 0) {
