@@ -398,6 +398,7 @@ public class LegendInfo
 			}
 			else if(mission_id[i] > STAR_END_FINISH && mission_id[i] < FINISH_END_SKILL)
 			{
+				result_id[i] = 0;
 				foreach(int id in this.finish_pattern_ids)
 				{
 					Debug.Log("<color=lime>finish_pattern_ids = </color>" + id);
@@ -414,6 +415,7 @@ public class LegendInfo
 			}
 			else if(mission_id[i] > FINISH_END_SKILL && mission_id[i] < SKILL_END)
 			{
+				result_id[i] = 0;
 				foreach(int id in this.skill_ids)
 				{
 					Debug.Log("<color=lime>skill_ids = </color>" + id);
