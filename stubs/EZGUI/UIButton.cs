@@ -6,6 +6,7 @@ using System;
 using UnityEngine;
 
 [RequireComponent(typeof(BoxCollider))]	// as EZ GUI's controls, it is touched through a collider
+[RequireComponent(typeof(MeshRenderer))]	// and, a sprite, has the renderer that would draw it
 public class UIButton : AutoSpriteBase, IUIObject
 {
 	public enum CONTROL_STATE

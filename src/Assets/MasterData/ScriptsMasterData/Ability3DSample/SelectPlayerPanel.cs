@@ -242,6 +242,8 @@ public class SelectPlayerPanel : MonoBehaviour
 			}
 			else
 			{
+				buttonSelect.GetComponent<LabelButton>().enabled = true;
+				buttonSelect.GetComponent<MeshRenderer>().enabled = true;
 				GameStateManager.DeactivateChildren( buttonSelect.gameObject, flag );
 				buttonSelect.gameObject.SetActiveRecursively( flag );
 			}
