@@ -1455,6 +1455,7 @@ public class LegendMissionScene : MonoBehaviour
 					Destroy( m_appearanceLegendObj.gameObject );
 					m_appearanceLegendObj = null;
 				}
+				return;
 			}
 
 			if ( scheduleData.GetTimeSpanFromEnd(DateTime.Now).TotalSeconds < 0.0)
