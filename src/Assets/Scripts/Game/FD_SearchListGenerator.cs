@@ -50,6 +50,7 @@ public class FD_SearchListGenerator : MonoBehaviour {
                 panel.SetCallBack( i , CallbackShortCutButton );
                 panel.SetupAllData();
 
+                item_list.Add( listItem );
             }
         } else {
             item_list.Add( null );
