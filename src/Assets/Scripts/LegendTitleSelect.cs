@@ -71,6 +71,11 @@ public class LegendTitleSelect : MonoBehaviour
 		phrases_id2 = _id2;
 		phrases_id3 = _id3;
 		
+		isPushButton = false;
+		phraseChoice1.GetComponent<UIButton>().controlIsEnabled = true;
+		phraseChoice2.GetComponent<UIButton>().controlIsEnabled = true;
+		phraseChoice3.GetComponent<UIButton>().controlIsEnabled = true;
+		
 		objectScreenMask = Instantiate(prefabScreenMask) as GameObject;
 		objectScreenMask.transform.parent = transform;
 		
