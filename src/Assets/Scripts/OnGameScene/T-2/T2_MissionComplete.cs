@@ -194,7 +194,7 @@ public class T2_MissionComplete : MonoBehaviour
                 speed_Ball = 0;
                 Img_Mask.renderer.material.color = new Color(1.0f,1.0f,1.0f,MASK_ALPHA); //マスクの色を暗くする
             } else {
-                Img_Ball.transform.position += new Vector3(_speed,0,0);
+                Img_Ball.transform.position += new Vector3(Mathf.Sign(Pos_Ball_End.transform.position.x - Pos_Ball_Start.transform.position.x) * _speed,0,0);
                 len_Ball -= _speed;
                 Img_Mask.renderer.material.color = new Color(1.0f,1.0f,1.0f,(alpha / BALL_SPEED) * MASK_ALPHA); //マスクの色を暗くする
             }
