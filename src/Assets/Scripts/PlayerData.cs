@@ -88,12 +88,13 @@ void Start () {
 
 				ray = new Ray (player.transform.position, d);
 
-				if (Physics.Raycast(ray, out hit, Mathf.Infinity, mask)) {
-					if (hit.collider.tag == "Field Player") {
-						whoToChange = hit.collider.gameObject;
-						nextPlayer = whoToChange.GetComponent<FieldPlayer>();
-						nextPlayer.StartScaling();
+				if (Physics.Raycast(ray, out hit, Mathf.Infinity, mask) && hit.collider.tag == "Field Player") {
+					if (nextPlayer && nextPlayer.gameObject != hit.collider.gameObject) {
+						nextPlayer.StopScaling();
 					}
+					whoToChange = hit.collider.gameObject;
+					nextPlayer = whoToChange.GetComponent<FieldPlayer>();
+					nextPlayer.StartScaling();
 				}
 
 				else {
