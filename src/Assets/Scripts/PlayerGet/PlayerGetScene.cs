@@ -147,7 +147,7 @@ public class PlayerGetScene : MonoBehaviour
 		{
 			for(int i = 0; i < starObject.Length; ++i)
 			{
-				Destroy(starObject[i]);
+				Destroy(starObject[i].gameObject);
 				starObject[i] = null;
 			}
 			starObject = null;
@@ -188,6 +188,13 @@ public class PlayerGetScene : MonoBehaviour
 		touchMessage.SetActiveRecursively(false);
 		
 		screenButton.isPlaySeClick = false;
+		
+		if(particles!=null) {
+			for(int i = 0; i< particles.Length; ++i) {
+				GameStateManager.DeactivateChildren(particles[i], false);
+				particles[i].SetActiveRecursively(false);
+			}
+		}
 		
 		isExecute = true;
 		this.callback = _callback;
