@@ -276,7 +276,7 @@ public class CupAwardsWindow : MonoBehaviour
                 bool _is_items = false;
                 //まず日本大会があるかどうか
                 scheduleData = CupScheduleDataManager.GetData(_cup_number, 1);
-                japan_cup_flag = scheduleData.japan_cup_flag;
+                japan_cup_flag = scheduleData != null ? scheduleData.japan_cup_flag : 0;
                 if (japan_cup_flag == 0)
                 {
                     scheduleData = CupScheduleDataManager.GetData(_cup_number, 4);
