@@ -20,6 +20,7 @@ public class CLever : MonoBehaviour
 
 	private int m_counter = 0;
 	private bool m_start = false;
+	private bool m_isLeverMoving = false;
 
     void Start()
     {
@@ -82,6 +83,7 @@ public class CLever : MonoBehaviour
 				));
 
 			m_start = true;
+			m_isLeverMoving = false;
 		}
 		else
 		{
@@ -92,7 +94,8 @@ public class CLever : MonoBehaviour
 
 	public void OnDrag()
 	{
-	    if (m_start) return;
+	    if (m_start || m_isLeverMoving) return;
+	    m_isLeverMoving = true;
         
 		Debug.Log("Drag");
 		m_isAnimationEnd = false;
