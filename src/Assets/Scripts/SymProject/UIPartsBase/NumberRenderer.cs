@@ -2,10 +2,12 @@ using UnityEngine;
 
 public class NumberRenderer : MonoBehaviour {
 	private Label fontRenderer;
+	private int baseTextSize;
 	public Color setColor;
 
 	void Awake () {
 		fontRenderer = GetComponent<Label>();
+		baseTextSize = (int)fontRenderer.textSize;
 		fontRenderer.textColor = setColor;
 	}
 
@@ -18,9 +20,10 @@ public class NumberRenderer : MonoBehaviour {
 	}
 	
 	public void UpdateTheNumber(int number) {
+		Label l = fontRenderer.GetComponent<Label> ();
+		l.textSize = baseTextSize;
 		if(number > 9999) { 
-			Label l = fontRenderer.GetComponent<Label> ();
-			l.textSize = (int)(l.textSize * 0.75f);
+			l.textSize = (int)(baseTextSize * 0.75f);
 		}
 		fontRenderer.Text = number.ToString();	
 	}
