@@ -177,6 +177,7 @@ public class Team : MonoBehaviour {
 		}
 		foreach(GameObject player in subPlayers)
 		{
+			if(player == null) { continue; }
 			MeshRenderer[] renderers = player.GetComponentsInChildren<MeshRenderer>();
 			foreach(MeshRenderer renderer in renderers)
 			{
@@ -203,6 +204,7 @@ public class Team : MonoBehaviour {
 		}
 		foreach(GameObject player in subPlayers)
 		{
+			if(player == null) { continue; }
 			MeshRenderer[] renderers = player.GetComponentsInChildren<MeshRenderer>();
 			foreach(MeshRenderer renderer in renderers)
 			{
@@ -709,7 +711,7 @@ public class Team : MonoBehaviour {
                 {
                     total += DataBase.ManagerBase<GameConstantDataManager, GameConstantData>.Get("SUPER_SUB_SYS_BONUS_POINTS").intValue;
                 }
-                Debug.Log("<color=magenta>GKchange(" + gk.name + ") gk.gkCoachSysBonus=" + total + " manager.isHalf " + manager.isHalf + "</color>");
+                Debug.Log("<color=magenta>GKchange(" + gk.name + ") gk.gkCoachSysBonus=" + total + " manager.isHalf " + (null != manager && manager.isHalf) + "</color>");
             }
 
             if (true == FieldPlayer.isUseNationalityBonus)
@@ -883,7 +885,7 @@ public class Team : MonoBehaviour {
             Debug.Log("<color=magenta>" + teamName + " changePlayer  " + changePlayer.name + " positionID=" + changePlayer.positionID + "</color>");
             if (_captainPlayerID == changePlayer.NumberInTheClub)
             {
-                if (nowPlayer.positionID > 9)
+                if (changePlayer.positionID > 9)
                 {
                     return;
                 }
@@ -894,7 +896,7 @@ public class Team : MonoBehaviour {
                 {
                     // キャプテンを交代にした
                     // 配置を登録
-                    this.captainPositionCategory = Formation.GetPositionType(fp_changer.formationID, nowPlayer.positionID);
+                    this.captainPositionCategory = Formation.GetPositionType(fp_changer.formationID, changePlayer.positionID);
                     return;
                 }
                 else
