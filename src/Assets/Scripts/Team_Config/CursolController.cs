@@ -121,7 +121,7 @@ public class CursolController
 			if( m_isLoop == true ){
 				Index = m_min;
 			}else{
-				Index = m_max;
+				Index = m_max - 1;
 			}
 		}
 	}
