@@ -90,7 +90,7 @@ public class InBoxHistoryListItem : MonoBehaviour
             case Type.PC_FOOTBALLER:
 
                 var pcFootballer = PcFootballerDataManager.Get(itemData.target_id);
-                _name            = pcFootballer.name;
+                _name            = pcFootballer != null ? pcFootballer.name : null;
                 _path            = PLYAER_ICON_PATH;
 
                 mImageRenderer.material.mainTexture = loadImageFromResource( _path );
