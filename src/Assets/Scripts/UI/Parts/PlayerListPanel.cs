@@ -208,6 +208,11 @@ public class PlayerListPanel : MonoBehaviour
 					}
 				}
 
+				if (saleButtonObj != null)
+				{
+					Destroy(saleButtonObj.gameObject);
+					saleButtonObj = null;
+				}
 				if (!_bUri)
 				{
 					// û{^ðbè
