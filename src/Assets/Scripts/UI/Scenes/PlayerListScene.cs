@@ -535,7 +535,10 @@ public class PlayerListScene : MonoBehaviour
             StartCoroutine(GetFieldPlayerPrameter(component, pData));	// NGÌÎd
 			component.NumberInTheClub = pData.id;
 
-            component.formationID = GameStateManager.TeamData.Value.formation_id;
+            if (GameStateManager.TeamData.Value != null)
+            {
+                component.formationID = GameStateManager.TeamData.Value.formation_id;
+            }
             
 			// q©èÉ¢éH¤©H
 			component.isNoGame = true;	// 11.03 äè
