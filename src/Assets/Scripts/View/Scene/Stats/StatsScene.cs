@@ -292,7 +292,7 @@ public class StatsScene : MonoBehaviour
                         total += data.GetTotal();
                         if (is_formation)
                         {
-                            total += FieldPlayer.GetBonusTotalPoint(data, teamData, index, of_keeper.dynamicData.defense);
+                            total += FieldPlayer.GetBonusTotalPoint(data, teamData, index, of_keeper != null ? of_keeper.dynamicData.defense : 0);
                         }
                         count++;
                     }
