@@ -164,7 +164,7 @@ public class CupResultRankImage : MonoBehaviour
 			imageList[_loop].transform.position += new Vector3(total_w / 2.0f, 0.0f, 0.0f);
 		}
 
-		SetAlpha( _alpha);
+		SetAlpha( _alpha, true);
 	}
 
 	private void _AddRankUnit()
