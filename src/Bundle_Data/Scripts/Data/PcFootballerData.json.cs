@@ -92,6 +92,8 @@ public class PcFootballerData : CommonFootballerData
 
 		// ボディ
 		this.body_id = avatar_info.body_id; // M2PRE 2358対応 2012/06/11
+
+		this.parent_footballer_id = parent_footballer_id;
     }
 
 	protected PcFootballerData(SerializationInfo info, StreamingContext context)
