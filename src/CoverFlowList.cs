@@ -122,7 +122,7 @@ public class CoverFlowList : MonoBehaviour
 				return 0;
 			}
 			else {
-				return m_List.Length;
+				return m_List.GetLength(0);
 			}
 		}
 	}
