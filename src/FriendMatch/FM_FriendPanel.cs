@@ -101,9 +101,12 @@ public class FM_FriendPanel : MonoBehaviour {
 					this.imageEmblem.renderer.material.mainTexture = emblemData.LoadIcon();
 				}
 			}
+            if( ! string.IsNullOrEmpty( friendData.LastLogin ) )
+            {
             System.TimeSpan timeSpan = System.DateTime.Now - DateTime.Parse(friendData.LastLogin).Add(TimeSpan.Parse(PlayerPrefs.GetString("TIME_DIFFERENCE")));
             is24hAfter = timeSpan.TotalHours < 24;
 			Debug.Log(timeSpan.TotalHours);
+            }
 		}
 		
 		callback = _callback;
