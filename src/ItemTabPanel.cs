@@ -60,7 +60,11 @@ public abstract class ItemTabPanel : MonoBehaviour
 		{
 			if (mItemName != null)
 			{
-				mItemDesc.Text = mItemName.Text = string.Empty;
+				mItemName.Text = string.Empty;
+			}
+			if (mItemDesc != null)
+			{
+				mItemDesc.Text = string.Empty;
 			}
 			if (mItemCount != null)
 			{
