@@ -47,7 +47,7 @@ public class CLegendTitleHistory : MonoBehaviour
         int tempCheckJd = 0;
         tempCheckJd = ConvertInt(GameStateManager.UserData.Value.user_nickname_id);
 
-        for (sbyte i = 0; i < cNickNameList.Length; ++i)
+        for (int i = 0; i < cNickNameList.Length; ++i)
         {
             if (tempCheckJd == cNickNameList[i].id)
             {
