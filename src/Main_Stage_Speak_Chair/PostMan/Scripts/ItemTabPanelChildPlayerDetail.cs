@@ -137,6 +137,10 @@ public class ItemTabPanelChildPlayerDetail : ItemTabPanelChild {
 		bool isKeeper = (playerData.position_id == FootballerPositionType.GK);
 		
 		if (!isKeeper) {
+			for (int i = (int)Param.FINISH; i <= (int)Param.STRATEGY; i++) {
+				GameStateManager.DeactivateChildren(playerParams [i].transform.parent.gameObject, true);
+				playerParams [i].transform.parent.gameObject.SetActiveRecursively (true);
+			}
 			playerParams [(int)Param.KICK].Text = playerData.kick.ToString ();
 			playerParams [(int)Param.HEADING].Text = playerData.heading.ToString ();
 			playerParams [(int)Param.SPEED].Text = playerData.speed.ToString ();
