@@ -36,7 +36,7 @@ public class TP_ChangeEmblemView : MonoBehaviour {
 		int		index	= emblemList.SelectIndex;
 		if( index != oldIndex && index >= 0 ) {
 			EmblemData[] emblem_list	= EmblemDataManager.MakeListForCreateClub();
-			emblemName.Text		= emblem_list[index].name;
+			emblemName.Text		= list[index].name;
 			oldIndex				= index;
 		}
 	}
