@@ -37,18 +37,18 @@ public class PopUpEffect : MonoBehaviour
 	{
 		if (this.m_direction < 0f)
 		{
-			this.m_currentScale += this.m_popOutSpeed * this.m_direction;
+			this.m_currentScale += this.m_popOutSpeed * this.m_direction * Time.deltaTime;
 		}
 		else
 		{
-			this.m_currentScale += this.m_popInSpeed * this.m_direction;
+			this.m_currentScale += this.m_popInSpeed * this.m_direction * Time.deltaTime;
 		}
 		if (this.m_currentScale >= this.m_endScale)
 		{
 			this.m_direction *= -1f;
 		}
 		Vector3 localScale = base.transform.localScale;
-		localScale += new Vector3(this.m_currentScale, this.m_currentScale, this.m_currentScale);
+		localScale = new Vector3(this.m_currentScale, this.m_currentScale, this.m_currentScale);
 		base.transform.localScale = localScale;
 		this.m_destroyTimer -= Time.deltaTime;
 		if (this.m_destroyTimer < 0f)
