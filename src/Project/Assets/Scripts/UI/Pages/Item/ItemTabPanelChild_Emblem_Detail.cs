@@ -74,8 +74,10 @@ public class ItemTabPanelChildEmblemDetail : ItemTabPanelChild
 		{
 			GameStateManager.DeactivateChildren(mButtonOkCancel, false);
 			mButtonOkCancel.SetActiveRecursively(false);
-			GameStateManager.DeactivateChildren(mButtonOkCancel, false);
-			mButtonOkCancel.SetActiveRecursively(false);
+			if(mButtonCancel != null){
+				GameStateManager.DeactivateChildren(mButtonCancel, false);
+				mButtonCancel.SetActiveRecursively(false);
+			}
 			
 			buttonRoot = mButtonOkCancelSale;
 		}
