@@ -131,6 +131,10 @@ public class TradePanel : MonoBehaviour
 		GameObject gameObject = null;
 		string text2 = string.Empty;
 		string text3 = string.Empty;
+		if (null != this.button2)
+		{
+			UnityEngine.Object.Destroy(this.button2.gameObject);
+		}
 		this.button2 = (UnityEngine.Object.Instantiate(this.buttonBluePrefab) as LabelButton);
 		this.stype2 = FM_FriendView.SHORTCUT_TYPE.INVITED_COMPETITION;
 		if (this.friendData.alive == 0)
@@ -194,6 +198,11 @@ public class TradePanel : MonoBehaviour
 			this.button2.Text = text2;
 			this.button2.scriptWithMethodToInvoke = this;
 			this.button2.methodToInvoke = "OnClickButton2";
+		}
+		else if (null != this.button2)
+		{
+			UnityEngine.Object.Destroy(this.button2.gameObject);
+			this.button2 = null;
 		}
 		if (null != gameObject)
 		{
