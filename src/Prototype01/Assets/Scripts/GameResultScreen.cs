@@ -468,6 +468,7 @@ public class GameResultScreen : MonoBehaviour
                     Destroy(m_appearanceLegendObj.gameObject);
                     m_appearanceLegendObj = null;
                 }
+                return true;
             }
 
 			if (legendScheduleData.GetTimeSpanFromEnd(System.DateTime.Now).TotalSeconds < 0) // 終了時刻を過ぎた場合
