@@ -200,7 +200,10 @@ public class CupFriendPanel : MonoBehaviour
 		
 		stype2 = FM_FriendView.SHORTCUT_TYPE.INVITED_COMPETITION;
 		
-		if (friendData.FriendState == FriendData.STATE.STATUS_INITIAL)
+		if (friendData == null)
+		{
+		}
+		else if (friendData.FriendState == FriendData.STATE.STATUS_INITIAL)
 		{
 		}
 		else if( friendData.FriendState == FriendData.STATE.STATUS_INVITED )
