@@ -55,6 +55,7 @@ public class CupFriendPlayerPanel : MonoBehaviour
 	{
 		if(_data != null)
 		{
+			index			= _index;
 			helper			= _data;
 			schedule_id		= _schedule_id;
 			callback		= _callback;
