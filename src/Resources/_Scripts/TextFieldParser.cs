@@ -217,6 +217,7 @@ public class TextFieldParser {
 		int	startIndex = index;
 
 		newLine = false;
+		bool delimited = false;
 
 		char val;
 		while (index < text.Length) {
@@ -240,6 +241,7 @@ public class TextFieldParser {
 						// 一文字戻してデリミタを確認
 						index --;
 						if (CheckStartsWithArray (text, ref index, Delimiters)) { 
+							delimited = true;
 							break;
 						} else {
 							throw (new MalformedLineException ("wrong end quoation. index=" + index + " line-text=[" + text + "]"));
@@ -250,7 +252,7 @@ public class TextFieldParser {
 				}
 			} else {
 				// デリミタで判定
-				if (CheckStartsWithArray (text, ref index, Delimiters)) { break; }
+				if (CheckStartsWithArray (text, ref index, Delimiters)) { delimited = true; break; }
 
 				
 				val = text [index++];
@@ -267,7 +269,7 @@ public class TextFieldParser {
 		}
 		
 		// 行末のとき
-		newLine |= (index >= text.Length);
+		newLine |= (index >= text.Length && !delimited);
 		if( newLine ) {
 			if (continueLine) {
 				sb.Append (MARK_NEWLINE);
