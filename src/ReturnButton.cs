@@ -34,7 +34,7 @@ public class ReturnButton : MonoBehaviour
 			this.isGame = false;
 		}
 		this.deckLimit = new DeckLimit();
-		if (this.teamManager.teamSignUp)
+		if (this.teamManager != null && this.teamManager.teamSignUp)
 		{
 			CupInfo value = GameStateManager.CupInfo.Value;
 			int currentID = 0;
