@@ -85,7 +85,7 @@ public class InBoxSendHistoryListItem : MonoBehaviour
                 break;
             case Type.PC_FOOTBALLER:
                 PcFootballerData pcFootballer = ManagerBase<PcFootballerDataManager, PcFootballerData>.Get(itemData.target_id);
-                text = pcFootballer.name;
+                text = pcFootballer != null ? pcFootballer.name : string.Empty;
 
                 path = PLYAER_ICON_PATH;
                 this.mImageRenderer.material.mainTexture = this.loadImageFromResource(path);
