@@ -309,6 +309,7 @@ public class FD_UserDetailedInfoView : MonoBehaviour {
 			}
 			leagueView.Text = separator + str;
 			if( isNPC == false ) {
+				str = string.Empty;
 				if( userData.hometown_id != 0 ) {
 					HometownData homwtownData = HometownDataManager.Get( userData.hometown_id );
 					if( homwtownData != null ) {
