@@ -351,6 +351,10 @@ public class FootballerFilterAndSort<T>
 				break;
 			}
 		}
+		mMaxPage =
+			mProcessedFootballerList.Count <= 0 ?
+			0 : (mProcessedFootballerList.Count - 1) / mPerPage + 1;
+		mCurrentPage = Mathf.Max (0, Mathf.Min (mCurrentPage, mMaxPage - 1));
 	}
 
 	public List<T> GetFootballerList()
