@@ -156,6 +156,7 @@ public class FD_FriendDataManager : MonoBehaviour {
 	 * 更新
 	 */
 	public void UpdateFriendList() {
+		callback = null;
 		MessageGetFriendships message = new MessageGetFriendships(new Network.Message.Callback(CallbackMessage));
 		message.Send();
 	}
