@@ -491,6 +491,10 @@ public class InBoxScene : MonoBehaviour
 		{
 			mInBoxMessenger.sendReceiveMultiUserBoxItem(itemIdList);
 		}
+		else
+		{
+			isPushButton = false;
+		}
 	}
 	
 	public void receiveStartInBox(MessageGetUserBoxItems.InBoxItemData itemData, string name)
