@@ -149,7 +149,7 @@ public class OP_SceneViewer : MonoBehaviour
 			Debug.Log( "AAAAAAA" );
 		}
 
-		skillListGen.SetSkillList( UsedSkillList[ ((Formation.FinishPattern)SCENE_VIEWER_CHOICESE).ToString() ] );
+		skillListGen.SetSkillList( UsedSkillList[ SceneRialName[ SceneNameChange[ SCENE_NAME_CHANGE ] ] ] );
 		skillListGen.SetSelectedItemWithData( SCENE_USE_SKILLS );
 		SkillChoiceButton.GetComponent<LabelButton>().TextBuf = ((Player.SkillID)UsedSkillList[ SceneRialName[ SceneNameChange[ SCENE_NAME_CHANGE ] ] ][ SCENE_CHOISE_SKILL_POSS ]).ToString("F");
 	}
