@@ -38,6 +38,7 @@ public class Label : MonoBehaviour
 			{
 				text = value;
 				textId = string.Empty;
+				newFontSizeValue = 0;
 				DetectCustomKey (text);
 				UpdateView();
 			}
@@ -84,6 +85,7 @@ public class Label : MonoBehaviour
 	{
 		if (lastText != text || lastTextId != textId || lastAlign != drawAlign || lastColor != textColor)
 		{
+			if (lastText != text) newFontSizeValue = 0;
 			UpdateView();
 		}
 	}
@@ -118,6 +120,12 @@ public class Label : MonoBehaviour
 		if (view == null)
 			return;
 
+		if (!String.IsNullOrEmpty(textId))
+		{
+			newFontSizeValue = 0;
+			text = TextDataManager.Change(textId);
+		}
+
 		DetectCustomKey (text);
 
 		isDrawOneLine = textHeight / GetFinalTextSize() < 2;
@@ -135,11 +143,6 @@ public class Label : MonoBehaviour
 		thisTransform.localScale = Vector3.Scale(new Vector3(setSizeX, setSizeY, 1), inverse);
 		
 		view.textSize = this.GetFinalTextSize();
-		
-		if (!String.IsNullOrEmpty(textId))
-		{
-			text = TextDataManager.Change(textId);
-		}
 					
 		UpdateLabelText();
 		
@@ -221,7 +224,7 @@ public class Label : MonoBehaviour
 		if (_text == null)
 						return;
 
-		string pattern = "^\\[fontSize:([0-9]*)\\](.*)";
+		string pattern = "^\\[fontSize:([0-9]*)\\]([\\s\\S]*)";
 
 		if (System.Text.RegularExpressions.Regex.IsMatch(_text, pattern)) {
 			newFontSizeValue = int.Parse (System.Text.RegularExpressions.Regex.Replace (_text, pattern, "$1"));
