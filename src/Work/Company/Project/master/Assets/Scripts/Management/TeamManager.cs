@@ -863,7 +863,7 @@ public class TeamManager : MonoBehaviour {
                     startingLinups.AddReservesLabel();
 
                     for (; i < footballerFilterAndSort.GetPerPage(); ++i) {
-                        if ( i + footballerFilterAndSort.GetPageStartIndex() >= playerTeam.reserves.Length - 1) {
+                        if ( i + footballerFilterAndSort.GetPageStartIndex() >= playerTeam.reserves.Length) {
                             break;                            
                         }
                         playerIdData _data = reservesList[i + footballerFilterAndSort.GetPageStartIndex()];
@@ -3835,7 +3835,9 @@ public class TeamManager : MonoBehaviour {
         if (game != null
             && game.is2ndHalf) {
             GameObject obj = GameObject.Find("Button_ReserveMemberList");
-            obj.SetActive(false);
+            if (obj != null) {
+                obj.SetActive(false);
+            }
         }
         m_FormationList.ClipItems();
         m_ReserveMemberList.ClipItems();
@@ -3857,7 +3859,9 @@ public class TeamManager : MonoBehaviour {
         if (game != null
             && game.is2ndHalf) {
             GameObject obj = GameObject.Find("Button_ReserveMemberList");
-            obj.SetActive(false);
+            if (obj != null) {
+                obj.SetActive(false);
+            }
         }
         m_FormationList.ClipItems();
         m_ReserveMemberList.ClipItems();
@@ -4408,7 +4412,9 @@ public class TeamManager : MonoBehaviour {
 
         int idx = 0;
         foreach(playerIdData temp in reservesList) {
-            if (_oldReservePlayer.NumberInTheClub == temp.PlayerID) {
+            if (_oldReservePlayer.NumberInTheClub == temp.PlayerID
+                || (temp.helperData != null && temp.helperData == _oldReservePlayer.helperData)
+                || (temp.legend_helperData != null && temp.legend_helperData == _oldReservePlayer.legend_helperData)) {
                 break;
             }
             idx++;
