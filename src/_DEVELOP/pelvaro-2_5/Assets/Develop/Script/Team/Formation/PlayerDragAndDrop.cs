@@ -126,7 +126,7 @@ public class PlayerDragAndDrop : MonoBehaviour {
 						lastPos = new Vector3(0.0f, 0.0f, 510.0f);
 					}
 					isDragging = true;
-					dragPositonID = thisLabel.thisPlayer.positionID;
+					dragPositonID = (thisLabel.thisPlayer != null) ? thisLabel.thisPlayer.positionID : PlayerPositionLabel.INDEX_START_BENCH;
 					isDragKeeper = thisLabel.isHeKeeper;
 				} 
 				else {
@@ -792,7 +792,7 @@ public class PlayerDragAndDrop : MonoBehaviour {
 				}
 
 				// 最後にvenchメンバーをスクロールリストから外す
-				if (playerAIndex <= 0) { // promoted from the bench list
+				if (newPlayer != null && playerAIndex <= 0) { // promoted from the bench list
 					teamManager.SetupPointLabels(newPlayer, true);
 
 					int removeIndex = teamManager.SwitchReserves(whoToChange, newPlayer); // After switch, scroll list updated
