@@ -1016,6 +1016,10 @@ public class TopScene : MonoBehaviour {
 
     public bool getCupState() {
         CupInfo cupInfo = GameStateManager.CupInfo.Value;
+        if (cupInfo == null) {
+            getNigntCupState();
+            return true;
+        }
         currentScheduleID = cupInfo.current_cup_schedule_id;
         nowSchedule = null;//現在行われているカップのデータ
         if (currentScheduleID != 0) {
