@@ -632,6 +632,8 @@ public class TradeScene : MonoBehaviour
                 }
             }
         }
+        selectedList.Clear();
+        SetUpPlayerSelect();
     }
 
     private void DisableCheckBox()
