@@ -62,8 +62,8 @@ namespace PlayerAvatar
         /* プレハブがなぜかローカルに読まないので、ストレッジからデータだけを読む処理を作った */
         private static Animation animetionData;
         public static void LoadMotion() {
-        UnityEngine.Object.Instantiate(Resources.Load("Character/Motion/modelMotion"));
-           animetionData = UnityEngine.Object.FindObjectOfType(typeof(Animation)) as Animation;
+        GameObject _motionObj = UnityEngine.Object.Instantiate(Resources.Load("Character/Motion/modelMotion")) as GameObject;
+           animetionData = _motionObj.GetComponentInChildren<Animation>();
 
            Animation _anime = prefabList[0].animation;
            Animation _clips = animetionData;
@@ -77,8 +77,8 @@ namespace PlayerAvatar
            }
         }
         public static void LoadMotion2() {
-            UnityEngine.Object.Instantiate(Resources.Load("Character/Motion/modelMotion"));
-            animetionData = UnityEngine.Object.FindObjectOfType(typeof(Animation)) as Animation;
+            GameObject _motionObj = UnityEngine.Object.Instantiate(Resources.Load("Character/Motion/modelMotion")) as GameObject;
+            animetionData = _motionObj.GetComponentInChildren<Animation>();
 
             Animation _clips = animetionData;
             Animation[] animes;
