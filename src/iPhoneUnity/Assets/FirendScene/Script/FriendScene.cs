@@ -1526,7 +1526,7 @@ using UnityEngine;
 		{
 			if(inputInviteIDWindowObject != null)
 			{
-				Destroy(inputInviteIDWindowObject);
+				Destroy(inputInviteIDWindowObject.gameObject);
 				inputInviteIDWindowObject = null;
 			}
 
