@@ -41,6 +41,6 @@ public class TweenScaleAnimation : MonoBehaviour
     
     public void Resume()
     {
-        iTween.Init(this.gameObject);
+        iTween.Resume(this.gameObject, "scale");
     }
 }

@@ -4,7 +4,8 @@
 // "looptype", "islocal", "path" (a Catmull-Rom curve through the points, as iTween draws it), and the "onstart",
 // "onupdate", "oncomplete" callbacks, sent by method name to their "...target" (default: the tweened object) with
 // their "...params" (ValueTo sends the current value to "onupdate"). A new tween of the same kind on an object
-// replaces the one running there. Stop and Pause act on running tweens. "orienttopath" and "looktarget" turn nothing.
+// replaces the one running there. Stop and Pause act on running tweens, Resume on paused ones of a kind.
+// "orienttopath" and "looktarget" turn nothing.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -167,6 +168,14 @@ public class iTween : MonoBehaviour
 	{
 		foreach (iTween tween in target.GetComponents<iTween>())
 			tween.enabled = false;
+	}
+
+	// type: "scale" などの種類 (その種類で始まる tween が動き出す)
+	public static void Resume(GameObject target, string type)
+	{
+		foreach (iTween tween in target.GetComponents<iTween>())
+			if (tween.m_kind.StartsWith(type.ToLowerInvariant()))
+				tween.enabled = true;
 	}
 
 	static iTween Launch(GameObject target, string kind, Hashtable args)
