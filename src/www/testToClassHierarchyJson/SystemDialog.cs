@@ -314,7 +314,7 @@ public class SystemDialog : Dialog {
             messages = null;
         }
         page = 0;
-        SetMessageProcess(messages[page]);
+        SetMessageProcess(messages != null ? messages[page] : string.Empty);
         UpdateButtonType();
     }
 
