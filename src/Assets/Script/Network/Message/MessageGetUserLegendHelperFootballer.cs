@@ -50,11 +50,11 @@ namespace Network
 				{
 					if( userList[ i ] > 0 )
 					{
-						url += string.Format( "{0}", userList[ i ] );
-						if( i < userList.Length - 1 )
+						if( !url.EndsWith( "=" ) )
 						{ 
 							url += string.Format( "," );
 						}
+						url += string.Format( "{0}", userList[ i ] );
 					}
 				}
 			}
