@@ -174,7 +174,7 @@ public class T2_MissionClear : MonoBehaviour
                 Img_MissionClear.transform.position = Pos_MissionClear_End.transform.position;
                 speed_MissionClear = 0;
             } else {
-                Img_MissionClear.transform.position += new Vector3(_speed,0,0);
+                Img_MissionClear.transform.position += new Vector3(Mathf.Sign(Pos_MissionClear_End.transform.position.x - Pos_MissionClear_Start.transform.position.x) * _speed,0,0);
                 len_MissionClear -= _speed;
             }
         }
@@ -184,7 +184,7 @@ public class T2_MissionClear : MonoBehaviour
                 Img_Ball.transform.position = Pos_Ball_End.transform.position;
                 speed_Ball = 0;
             } else {
-                Img_Ball.transform.position += new Vector3(_speed,0,0);
+                Img_Ball.transform.position += new Vector3(Mathf.Sign(Pos_Ball_End.transform.position.x - Pos_Ball_Start.transform.position.x) * _speed,0,0);
                 len_Ball -= _speed;
             }
         }
@@ -204,7 +204,7 @@ public class T2_MissionClear : MonoBehaviour
                 Img_Line_Low.transform.position = Pos_Line_Low_End.transform.position;
                 speed_Line_Low = 0;
             } else {
-                Img_Line_Low.transform.position += new Vector3(_speed,0,0);
+                Img_Line_Low.transform.position += new Vector3(Mathf.Sign(Pos_Line_Low_End.transform.position.x - Pos_Line_Low_Start.transform.position.x) * _speed,0,0);
                 len_Line_Low -= _speed;
             }
         }
