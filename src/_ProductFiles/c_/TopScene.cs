@@ -970,7 +970,7 @@ public class TopScene : MonoBehaviour {
                     //ボーナス:isBonusがtrueだったらボーナス付与するように
                     if (isBonus)
                     {
-                        total += FieldPlayer.GetBonusTotalPoint(_tmpof, _tdt, field_player_index, ownedGKData.dynamicData.defense);
+                        total += FieldPlayer.GetBonusTotalPoint(_tmpof, _tdt, field_player_index, ownedGKData != null ? ownedGKData.dynamicData.defense : 0);
                     }
                     fieldPlayerNum++;
                 }
