@@ -1064,6 +1064,10 @@ public class TopScene : MonoBehaviour {
 
 
         NightCupInfo cupInfo = GameStateManager.NightCupInfo.Value;
+        if (cupInfo == null) {
+            StartShowInfo();
+            return;
+        }
         currentNightScheduleID = cupInfo.current_night_cup_schedule_id;
         nowSchedule_night = null;
         if (currentNightScheduleID != 0) {
