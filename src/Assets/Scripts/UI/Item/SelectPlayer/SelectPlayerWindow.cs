@@ -390,7 +390,7 @@ public class SelectPlayerWindow : MonoBehaviour
         {
             FootballerFilterAndSort<OwnedFootballerData>.SortByRarity(_list,true);
 
-            for(sbyte i=0; i < _list.Count; ++i)
+            for(int i=0; i < _list.Count; ++i)
             {
                 if(in_useSkillSpoit && _list[i].skill_slot_number == 0)
                 {
