@@ -1153,7 +1153,10 @@ public class TradeScene : MonoBehaviour
             StartCoroutine(GetFieldPlayerPrameter(fielder, pData));
             fielder.NumberInTheClub = pData.id;
 
-            fielder.formationID = GameStateManager.TeamData.Value.formation_id;
+            if (GameStateManager.TeamData.Value != null)
+            {
+                fielder.formationID = GameStateManager.TeamData.Value.formation_id;
+            }
             fielder.isNoGame = true;
 
             fielder.positionID = 12;

@@ -1280,7 +1280,10 @@ public class RepresentationFriendSelectScene : MonoBehaviour
 			FieldPlayer player = _preObject.gameObject.AddComponent<FieldPlayer>();
 			StartCoroutine(GetFieldPlayerPrameter(player, pData));
 			player.NumberInTheClub = pData.id;
-			player.formationID = GameStateManager.TeamData.Value.formation_id;
+			if (GameStateManager.TeamData.Value != null)
+			{
+				player.formationID = GameStateManager.TeamData.Value.formation_id;
+			}
 			player.isNoGame = true;
 			player.positionID = 12;
 			if (GameStateManager.TeamData.Value != null)

@@ -1187,7 +1187,10 @@ public class LegendMissionFriendSelectScene : MonoBehaviour
 			FieldPlayer fieldPlayer = avatarController.gameObject.AddComponent<FieldPlayer>();
 			StartCoroutine(GetFieldPlayerPrameter(fieldPlayer, pData));
 			fieldPlayer.NumberInTheClub = pData.id;
-			fieldPlayer.formationID = GameStateManager.TeamData.Value.formation_id;
+			if (GameStateManager.TeamData.Value != null)
+			{
+				fieldPlayer.formationID = GameStateManager.TeamData.Value.formation_id;
+			}
 			fieldPlayer.isNoGame = true;
 			fieldPlayer.positionID = 12;
 			if (GameStateManager.TeamData.Value != null)

@@ -2204,7 +2204,10 @@ public class NightRepresentationGameScene : MonoBehaviour
 			FieldPlayer fieldPlayer = avatorObj.gameObject.AddComponent<FieldPlayer>();
 			StartCoroutine(GetFieldPlayerPrameter(fieldPlayer, pData));
 			fieldPlayer.NumberInTheClub = pData.id; 
-			fieldPlayer.formationID = GameStateManager.TeamData.Value.formation_id;
+			if(GameStateManager.TeamData.Value != null)
+			{
+				fieldPlayer.formationID = GameStateManager.TeamData.Value.formation_id;
+			}
 			
 			// フォーメーションと違うなら出さない処理
 			fieldPlayer.isNoGame = true;

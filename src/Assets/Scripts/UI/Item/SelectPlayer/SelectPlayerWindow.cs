@@ -814,7 +814,9 @@ public class SelectPlayerWindow : MonoBehaviour
             StartCoroutine (GetFieldPlayerPrameter (fieldPlayer, pData));
             fieldPlayer.NumberInTheClub = pData.id;
 
-            fieldPlayer.formationID = GameStateManager.TeamData.Value.formation_id; 
+            if (GameStateManager.TeamData.Value != null) {
+                fieldPlayer.formationID = GameStateManager.TeamData.Value.formation_id;
+            }
             fieldPlayer.id = pData.footballer_id;
             fieldPlayer.isNoGame = true;
             fieldPlayer.positionID = 12;

@@ -3101,7 +3101,10 @@ public class RepresentationGameScene : MonoBehaviour {
             FieldPlayer player = a.gameObject.AddComponent<FieldPlayer>();
             StartCoroutine(GetFieldPlayerPrameter(player, pData));
             player.NumberInTheClub = pData.id;
-            player.formationID = GameStateManager.TeamData.Value.formation_id;
+            if(GameStateManager.TeamData.Value != null)
+            {
+                player.formationID = GameStateManager.TeamData.Value.formation_id;
+            }
             player.isNoGame = true;
             player.positionID = (int)FieldPlayer.HISTORY.SUBSTITUTE_PLAYER;
             if(GameStateManager.TeamData.Value != null)
