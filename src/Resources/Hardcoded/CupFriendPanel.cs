@@ -178,10 +178,13 @@ public class CupFriendPanel : MonoBehaviour
 			}
 			
 			
-			TimeSpan	tmp			= DateTime.Now - DateTime.Parse (friendData.LastLogin).Add(TimeSpan.Parse (PlayerPrefs.GetString ("TIME_DIFFERENCE")));
-			invited_now				= tmp.TotalHours < 24;
+			if (!string.IsNullOrEmpty(friendData.LastLogin))
+			{
+				TimeSpan	tmp			= DateTime.Now - DateTime.Parse (friendData.LastLogin).Add(TimeSpan.Parse (PlayerPrefs.GetString ("TIME_DIFFERENCE")));
+				invited_now				= tmp.TotalHours < 24;
 
-			Debug.Log (tmp.TotalHours);
+				Debug.Log (tmp.TotalHours);
+			}
 		}
 
 		callback = _callback;

@@ -134,9 +134,12 @@ public class FD_FriendPanel : MonoBehaviour
 					this.imageEmblem.renderer.material.mainTexture = emblemData.LoadIcon();
 				}
 			}
-			TimeSpan timeSpan = DateTime.Now - DateTime.Parse(this.friendData.LastLogin).Add(TimeSpan.Parse(PlayerPrefs.GetString("TIME_DIFFERENCE")));
-			flag = (timeSpan.TotalHours < 24.0);
-			Debug.Log(timeSpan.TotalHours);
+			if (!string.IsNullOrEmpty(this.friendData.LastLogin))
+			{
+				TimeSpan timeSpan = DateTime.Now - DateTime.Parse(this.friendData.LastLogin).Add(TimeSpan.Parse(PlayerPrefs.GetString("TIME_DIFFERENCE")));
+				flag = (timeSpan.TotalHours < 24.0);
+				Debug.Log(timeSpan.TotalHours);
+			}
 		}
 		this.callback = _callback;
 		if (this.callback == null)
