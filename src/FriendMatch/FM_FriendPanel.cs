@@ -125,7 +125,10 @@ public class FM_FriendPanel : MonoBehaviour {
         textButton2 = TextDataManager.Change("C_FRIEND_LABEL_BUTTON_INVITED_COMPETITION");
         stype2 = FM_FriendView.SHORTCUT_TYPE.INVITED_COMPETITION;
 
-        if (friendData.FriendState == FriendData.STATE.STATUS_INITIAL)
+        if (friendData == null)
+        {
+        }
+        else if (friendData.FriendState == FriendData.STATE.STATUS_INITIAL)
         {
             
 

@@ -150,7 +150,10 @@ public class FD_FriendPanel : MonoBehaviour
 		string text2 = string.Empty;
 		string text3 = string.Empty;
 		string text4 = string.Empty;
-		if (this.friendData.FriendState == FriendData.STATE.STATUS_INITIAL)
+		if (this.friendData == null)
+		{
+		}
+		else if (this.friendData.FriendState == FriendData.STATE.STATUS_INITIAL)
 		{
 			this.button = (UnityEngine.Object.Instantiate(this.buttonRedPrefab) as LabelButton);
 			text2 = TextDataManager.Change("C_FRIEND_LABEL_BUTTON_PROPOSE");

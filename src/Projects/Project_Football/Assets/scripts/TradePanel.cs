@@ -137,7 +137,10 @@ public class TradePanel : MonoBehaviour
 		}
 		this.button2 = (UnityEngine.Object.Instantiate(this.buttonBluePrefab) as LabelButton);
 		this.stype2 = FM_FriendView.SHORTCUT_TYPE.INVITED_COMPETITION;
-		if (this.friendData.alive == 0)
+		if (this.friendData == null)
+		{
+		}
+		else if (this.friendData.alive == 0)
 		{
 			this.iconType = TradePanel.ICON_TYPE.OK;
 		}
