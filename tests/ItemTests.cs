@@ -35,6 +35,7 @@ public class ItemTests : GameTest
 		Choose(items, "エナジーバー");
 		var detail = (ItemTabPanelChildItemDetail)Object.FindObjectOfType(typeof(ItemTabPanelChildItemDetail));
 		Assert.Equal("レジェンドポイントを回復する", detail.mItemDesc.Text);
+		Assert.False(detail.mButtonCancel.activeInHierarchy);	// a sellable item: OK, Cancel and Sale only
 		int from = Server.Log.Count;
 		Steps.TapCalling(detail, "onCLickOk");
 		Assert.StartsWith("use_item {\"item_id\":122}", Server.Log.Skip(from).First());

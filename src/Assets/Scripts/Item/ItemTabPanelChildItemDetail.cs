@@ -92,8 +92,10 @@ public class ItemTabPanelChildItemDetail : ItemTabPanelChild
         {
         GameStateManager.DeactivateChildren(mButtonOkCancel, false);
         mButtonOkCancel.SetActiveRecursively(false);
-        GameStateManager.DeactivateChildren(mButtonOkCancel, false);
-        mButtonOkCancel.SetActiveRecursively(false);
+        if(mButtonCancel != null){
+        GameStateManager.DeactivateChildren(mButtonCancel, false);
+        mButtonCancel.SetActiveRecursively(false);
+		}
         
 		target	= mButtonOkCancelSale;
 	}
