@@ -37,6 +37,10 @@ public class TradeTests : GameTest
 		var reserve = Object.FindObjectsOfType(typeof(TradePlayerListPanel)).Cast<TradePlayerListPanel>().Single(p => p.data.id == 100117);
 		((UIButton)reserve.transform.Find("onClickCheckBox").GetComponent(typeof(UIButton))).Tap();
 		FrameRunner.Step();
+		Steps.TapCalling((TradeScene)Object.FindObjectOfType(typeof(TradeScene)), "onClickCheckReset");	// ticked off again: nothing to decide
+		Assert.Equal("", Shown("Trade/playerDeciButton"));
+		((UIButton)reserve.transform.Find("onClickCheckBox").GetComponent(typeof(UIButton))).Tap();
+		FrameRunner.Step();
 		Tap("Trade/playerDeciButton");
 		FrameRunner.RunFrames(5);
 		Program.Act("Trade/itemList/itemPrefab(Clone)#1/inputField", "Type", new object[] { "2" });	// two drinks with it
