@@ -1153,15 +1153,12 @@ public class TradeScene : MonoBehaviour
             StartCoroutine(GetFieldPlayerPrameter(fielder, pData));
             fielder.NumberInTheClub = pData.id;
 
-            if (GameStateManager.TeamData.Value != null)
-            {
-                fielder.formationID = GameStateManager.TeamData.Value.formation_id;
-            }
             fielder.isNoGame = true;
 
             fielder.positionID = 12;
             if (GameStateManager.TeamData.Value != null)
             {
+                fielder.formationID = GameStateManager.TeamData.Value.formation_id;
                 long[] num = GameStateManager.TeamData.Value.fieldPlayers;
                 if (num != null)
                 {

@@ -1280,14 +1280,11 @@ public class RepresentationFriendSelectScene : MonoBehaviour
 			FieldPlayer player = _preObject.gameObject.AddComponent<FieldPlayer>();
 			StartCoroutine(GetFieldPlayerPrameter(player, pData));
 			player.NumberInTheClub = pData.id;
-			if (GameStateManager.TeamData.Value != null)
-			{
-				player.formationID = GameStateManager.TeamData.Value.formation_id;
-			}
 			player.isNoGame = true;
 			player.positionID = 12;
 			if (GameStateManager.TeamData.Value != null)
 			{
+				player.formationID = GameStateManager.TeamData.Value.formation_id;
 				long[] playerIds = GameStateManager.TeamData.Value.fieldPlayers;
 				if (playerIds != null)
 				{

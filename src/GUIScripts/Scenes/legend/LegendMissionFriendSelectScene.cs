@@ -1187,14 +1187,11 @@ public class LegendMissionFriendSelectScene : MonoBehaviour
 			FieldPlayer fieldPlayer = avatarController.gameObject.AddComponent<FieldPlayer>();
 			StartCoroutine(GetFieldPlayerPrameter(fieldPlayer, pData));
 			fieldPlayer.NumberInTheClub = pData.id;
-			if (GameStateManager.TeamData.Value != null)
-			{
-				fieldPlayer.formationID = GameStateManager.TeamData.Value.formation_id;
-			}
 			fieldPlayer.isNoGame = true;
 			fieldPlayer.positionID = 12;
 			if (GameStateManager.TeamData.Value != null)
 			{
+				fieldPlayer.formationID = GameStateManager.TeamData.Value.formation_id;
 				long[] fieldPlayers = GameStateManager.TeamData.Value.fieldPlayers;
 				if (fieldPlayers != null)
 				{

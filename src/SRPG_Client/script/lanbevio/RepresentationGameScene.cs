@@ -2204,16 +2204,13 @@ public class NightRepresentationGameScene : MonoBehaviour
 			FieldPlayer fieldPlayer = avatorObj.gameObject.AddComponent<FieldPlayer>();
 			StartCoroutine(GetFieldPlayerPrameter(fieldPlayer, pData));
 			fieldPlayer.NumberInTheClub = pData.id; 
-			if(GameStateManager.TeamData.Value != null)
-			{
-				fieldPlayer.formationID = GameStateManager.TeamData.Value.formation_id;
-			}
 			
 			// フォーメーションと違うなら出さない処理
 			fieldPlayer.isNoGame = true;
 			fieldPlayer.positionID = 12;
 			if(GameStateManager.TeamData.Value != null)
 			{
+				fieldPlayer.formationID = GameStateManager.TeamData.Value.formation_id;
 				long[] CheckPlayerList = GameStateManager.TeamData.Value.fieldPlayers;
 				if(CheckPlayerList != null)
 				{

@@ -535,10 +535,6 @@ public class PlayerListScene : MonoBehaviour
             StartCoroutine(GetFieldPlayerPrameter(component, pData));	// NGÌÎd
 			component.NumberInTheClub = pData.id;
 
-            if (GameStateManager.TeamData.Value != null)
-            {
-                component.formationID = GameStateManager.TeamData.Value.formation_id;
-            }
             
 			// q©èÉ¢éH¤©H
 			component.isNoGame = true;	// 11.03 äè
@@ -546,6 +542,7 @@ public class PlayerListScene : MonoBehaviour
 
             if (GameStateManager.TeamData.Value != null)
             {
+                component.formationID = GameStateManager.TeamData.Value.formation_id;
                 long[] fieldPlayers = GameStateManager.TeamData.Value.fieldPlayers;
                 if (fieldPlayers != null)
                 {

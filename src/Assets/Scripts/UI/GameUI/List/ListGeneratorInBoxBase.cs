@@ -123,15 +123,12 @@ public abstract class InBoxBaseListGenerator : ListGenerator
             fp.footballer_type = (footballer_type) ? OwnedFootballerType.Barcode : OwnedFootballerType.Pc;
             StartCoroutine(GetFieldPlayerPrameter(fp, pData));
             fp.NumberInTheClub = pData.id;
-            if (GameStateManager.TeamData.Value != null)
-            {
-                fp.formationID = GameStateManager.TeamData.Value.formation_id;
-            }
             fp.id = pData.footballer_id;
             fp.isNoGame = true;
             fp.positionID = 12;
             if (GameStateManager.TeamData.Value != null)
             {
+                fp.formationID = GameStateManager.TeamData.Value.formation_id;
                 long[] fieldPlayers = GameStateManager.TeamData.Value.fieldPlayers;
                 if (fieldPlayers != null)
                 {

@@ -814,14 +814,12 @@ public class SelectPlayerWindow : MonoBehaviour
             StartCoroutine (GetFieldPlayerPrameter (fieldPlayer, pData));
             fieldPlayer.NumberInTheClub = pData.id;
 
-            if (GameStateManager.TeamData.Value != null) {
-                fieldPlayer.formationID = GameStateManager.TeamData.Value.formation_id;
-            }
             fieldPlayer.id = pData.footballer_id;
             fieldPlayer.isNoGame = true;
             fieldPlayer.positionID = 12;
 
             if (GameStateManager.TeamData.Value != null) {
+                fieldPlayer.formationID = GameStateManager.TeamData.Value.formation_id;
                 long[] fieldPlayers = GameStateManager.TeamData.Value.fieldPlayers;
                 if (fieldPlayers != null) {
                     for (int i = 0; i < fieldPlayers.Length; i++) {

@@ -3101,14 +3101,11 @@ public class RepresentationGameScene : MonoBehaviour {
             FieldPlayer player = a.gameObject.AddComponent<FieldPlayer>();
             StartCoroutine(GetFieldPlayerPrameter(player, pData));
             player.NumberInTheClub = pData.id;
-            if(GameStateManager.TeamData.Value != null)
-            {
-                player.formationID = GameStateManager.TeamData.Value.formation_id;
-            }
             player.isNoGame = true;
             player.positionID = (int)FieldPlayer.HISTORY.SUBSTITUTE_PLAYER;
             if(GameStateManager.TeamData.Value != null)
             {
+                player.formationID = GameStateManager.TeamData.Value.formation_id;
                 long[] fieldPlayerIds = GameStateManager.TeamData.Value.fieldPlayers;
                 if(fieldPlayerIds != null)
                 {
