@@ -76,6 +76,8 @@ public class TopTests : GameTest
 	public void TheStatusBarExplainsThePointsAndLeadsToBuyingBfbPoints()
 	{
 		StartAtTop();
+		// the missing legend point comes back in the legend's own time (an hour), not in the match points' half hour
+		Assert.InRange(GameStateManager.UserData.Value.seconds_to_recover_legend_point, 3540, 3600);
 		foreach (var point in new[] { Tuple.Create("Training", "トレーニングポイント"), Tuple.Create("Match", "試合ポイント"), Tuple.Create("Legend", "レジェンドポイント") })
 		{
 			Tap(StatusBar + "OnButtonClickDescription" + point.Item1);

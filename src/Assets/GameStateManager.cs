@@ -1029,7 +1029,7 @@ public class GameStateManager : MonoBehaviour {
     private static void UserDataSetup(UserData userData) {
         recoveryTimeCostTraiing = DataBase.ManagerBase<GameConstantDataManager, GameConstantData>.Get("RECOVERY_TIME_TRAINING_POINT").intValue;
         recoveryTimeCostMatch = DataBase.ManagerBase<GameConstantDataManager, GameConstantData>.Get("RECOVERY_TIME_MATCH_POINT").intValue;
-        recoveryTimeCostLegend = DataBase.ManagerBase<GameConstantDataManager, GameConstantData>.Get("RECOVERY_TIME_MATCH_POINT").intValue;
+        recoveryTimeCostLegend = DataBase.ManagerBase<GameConstantDataManager, GameConstantData>.Get("RECOVERY_TIME_LEGEND_POINT").intValue;
         
         UserId = userData.id;
         SetBackgroundImageUser();
