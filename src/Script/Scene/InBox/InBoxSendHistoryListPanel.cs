@@ -204,20 +204,20 @@ public class InBoxSendHistoryListPanel : MonoBehaviour, InBoxSendHistoryListGene
         if (now_page == 1)
         {
             //戻るを押せないように
-            this.buttonAdvance.gameObject.SetActive(false);
-        }
-        else
-        {
-            this.buttonAdvance.gameObject.SetActive(true);
-        }
-        //　最終ページなら
-        if (now_page >= max_page)
-        {
             this.buttonBack.gameObject.SetActive(false);
         }
         else
         {
             this.buttonBack.gameObject.SetActive(true);
+        }
+        //　最終ページなら
+        if (now_page >= max_page)
+        {
+            this.buttonAdvance.gameObject.SetActive(false);
+        }
+        else
+        {
+            this.buttonAdvance.gameObject.SetActive(true);
         }
     }
 

@@ -209,15 +209,15 @@ public class InBoxListPanel : MonoBehaviour, InBoxListGenerator.IOnInBoxListGene
 		}
 
 		if(now_page == 1) {
-			buttonAdvance.gameObject.SetActive(false);
-		} else {
-			buttonAdvance.gameObject.SetActive(true);
-		}
-
-		if(now_page == max_page) {
 			buttonBack.gameObject.SetActive(false);
 		} else {
 			buttonBack.gameObject.SetActive(true);
+		}
+
+		if(now_page == max_page) {
+			buttonAdvance.gameObject.SetActive(false);
+		} else {
+			buttonAdvance.gameObject.SetActive(true);
 		}
 	}
 
