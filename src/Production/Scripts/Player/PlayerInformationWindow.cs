@@ -342,7 +342,7 @@ public class PlayerInformationWindow : MonoBehaviour
 						goalKeeperSlot += DataBase.ManagerBase<GameConstantDataManager, GameConstantData>.Get("STAR_PLAYER_SYS_BONUS_POINTS").intValue;
 					}
 					if(FieldPlayer.isUseSuperSubBonus && tm.playerTeam.isSuperSubList(gk.NumberInTheClub) && gk.NumberInTheClub == theGoalKeeepr){
-						goalKeeperSlot += DataBase.ManagerBase<GameConstantDataManager, GameConstantData>.Get("STAR_PLAYER_SYS_BONUS_POINTS").intValue;
+						goalKeeperSlot += DataBase.ManagerBase<GameConstantDataManager, GameConstantData>.Get("SUPER_SUB_SYS_BONUS_POINTS").intValue;
 					}
 					gk.gkCoachSysBonus = goalKeeperSlot;
 
