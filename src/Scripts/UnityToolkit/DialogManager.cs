@@ -384,6 +384,7 @@ public class DialogManager : MonoBehaviour
         {
             Debug.LogWarning("DialogManager#StartDialog exist old=" + objectDialog[(int)type].GetComponent<Dialog>() + " new=" + dialog);
             Debug.LogError("DialogManager#StartDialog exist type=" + type);
+            GameObject.Destroy(dialog.gameObject);
             return;
         }
         // 引数をメンバ変数へ
