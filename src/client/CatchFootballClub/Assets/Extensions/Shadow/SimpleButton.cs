@@ -191,12 +191,12 @@ public class SimpleButton : MonoBehaviour
 				vBoundsCenter.z = vTapPos.z;
 				boundsButton.center = vBoundsCenter;
 
-				// 押された時のスケールにする
-				m_objButton.transform.localScale = m_vPushButtonScl;
-
 				if (boundsButton.Contains(vTapPos))
 				{	// 押された
 					m_bTouch = true;
+
+					// 押された時のスケールにする
+					m_objButton.transform.localScale = m_vPushButtonScl;
 					
 					// タッチされたときにトリガを引くときは
 					if (m_bPushTrigger) {
