@@ -507,7 +507,9 @@ public class InBoxScene : MonoBehaviour
 		var callback    = (Dialog.Callback)null;
 		var buttonType  = (SystemDialog.ButtonType)SystemDialog.ButtonType.Ok;
 		var type		= SystemDialog.AppearanceType.Non;
-		PcFootballerData		pcData = PcFootballerDataManager.GetPcFootBaller(itemData.target_id);
+		CommonFootballerData	pcData = PcFootballerDataManager.GetPcFootBaller(itemData.target_id);
+		if (itemData.target_type == MessageSellItem.ItemType.BC_FOOTBALLER && GameStateManager.BarcodeFootballerData.Value.ContainsKey(itemData.target_id))
+			pcData = GameStateManager.BarcodeFootballerData.Value[itemData.target_id];
 		Dictionary<int, int[]>	useStoneId= new Dictionary<int, int[]>();
 		
 		if(itemData.target_type != MessageSellItem.ItemType.ITEM)
